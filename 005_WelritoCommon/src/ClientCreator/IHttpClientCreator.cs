@@ -1,0 +1,9 @@
+using System.Net.Http;
+
+namespace Welrito.Common.ClientCreator
+{
+    public interface IHttpClientCreator
+    {
+        HttpClient Create();
+    }
+}

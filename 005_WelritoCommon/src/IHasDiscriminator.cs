@@ -1,0 +1,7 @@
+namespace Welrito.Common
+{
+    public interface IHasDiscriminator
+    {
+        string Discriminator { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Welrito.Common.NowProvider
+{
+    public interface INowProvider
+    {
+        DateTime Now();
+        DateTimeOffset NowAsOffset();
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Welrito.Common.SharedDomain
+{
+    [Serializable]
+    public enum ExplanationEntryType
+    {
+        ImageWithText,
+        Video
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Welrito.Common.SharedDomain
+{
+    [Serializable]
+    public enum PlayType
+    {
+        Regular,
+        RhythmGame,
+        WaitMode
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Globalization;
+using CommunityToolkit.Maui.Converters;
+using Microsoft.Maui.Controls;
+
+namespace Welrito.Mobile.Converter;
+
+public class SongCoverUrlConverter : IValueConverter
+{
+    private readonly FileDownloadManagerImageSourceConverter _fileDownloadManagerImageSourceConverter = new FileDownloadManagerImageSourceConverter();
+
+    public object? Convert(object? value, Type targetType, object? parameter, CultureInfo culture)
+    {
+        // Null, non-string, empty or whitespace values all fall back to the bundled cover image.
+        if (value is not string stringValue || string.IsNullOrWhiteSpace(stringValue))
+        {
+            return "default_song_cover.png";
+        }
+
+        return _fileDownloadManagerImageSourceConverter.ConvertFrom(stringValue, culture);
+    }
+
+    public object? ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture)
+    {
+        // Returns the value unchanged, with no reverse conversion.
+        return value;
+    }
+}

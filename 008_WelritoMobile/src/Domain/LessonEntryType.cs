@@ -1,0 +1,15 @@
+using System;
+
+namespace Welrito.Mobile.Domain
+{
+    /// <summary>
+    /// Kind of lesson entry; Unknown is the default value zero.
+    /// </summary>
+    [Serializable]
+    public enum LessonEntryType
+    {
+        Unknown,
+        Exercise,
+        Explanation,
+    }
+}

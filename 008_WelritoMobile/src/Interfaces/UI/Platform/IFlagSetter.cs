@@ -1,0 +1,11 @@
+namespace Welrito.Mobile.Interfaces.UI.Platform
+{
+	/// <summary>
+	/// Toggles full-screen mode.
+	/// </summary>
+	public interface IFlagSetter
+	{
+		void AddFullScreenFlag();
+		void ClearFullScreenFlag();
+	}
+}

@@ -1,0 +1,12 @@
+using Welrito.Mobile.ViewModel;
+
+namespace Welrito.Mobile.ViewModels.Obsolete.TabbedPages.Profile
+{
+	public class NotificationsViewModel : BaseViewModel
+	{
+		/// <summary>
+		/// Localized on every read, so the title follows the current culture.
+		/// </summary>
+		public override string PageTitle => Helper.ResxHelper.Localize("NotificationsPageTitle");
+	}
+}

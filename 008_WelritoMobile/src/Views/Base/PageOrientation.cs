@@ -1,0 +1,12 @@
+namespace Welrito.Mobile.Views.Base
+{
+	/// <summary>
+	/// Page orientation.
+	/// </summary>
+	public enum PageOrientation
+	{
+		Undefined,
+		Horizontal,
+		Vertical
+	}
+}

@@ -1,0 +1,19 @@
+using Welrito.Mobile.ViewModels.LearnPath;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Xamarin.Forms.Xaml.Diagnostics;
+
+namespace Welrito.Mobile.Views.LearnPath
+{
+	[XamlFilePath("Views/LearnPath/ExamExerciseDataTemplate.xaml")]
+	public partial class ExamExerciseDataTemplate
+	{
+		/// <summary>
+		/// Each list item gets its own new ExamExerciseView from this template.
+		/// </summary>
+		public ExamExerciseDataTemplate()
+		{
+			InitializeComponent();
+		}
+	}
+}

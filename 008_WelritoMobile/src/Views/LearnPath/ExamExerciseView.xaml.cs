@@ -1,0 +1,18 @@
+using Welrito.Mobile.ViewModels.LearnPath;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Welrito.Mobile.Views.LearnPath
+{
+	[XamlFilePath("Views/LearnPath/ExamExerciseView.xaml")]
+	public partial class ExamExerciseView
+	{
+		public ExamExerciseView()
+		{
+			InitializeComponent();
+			
+			// Must follow InitializeComponent, which assigns the SongEntryView field.
+			SongEntryView.DisableSkiaRegistration();
+		}
+	}
+}

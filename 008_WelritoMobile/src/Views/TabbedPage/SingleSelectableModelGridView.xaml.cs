@@ -1,0 +1,9 @@
+namespace Welrito.Mobile.Views.TabbedPage
+{
+    public enum DisplayMode
+    {
+        CollectionView,
+        Carousel,
+        StackLayout
+    }
+}

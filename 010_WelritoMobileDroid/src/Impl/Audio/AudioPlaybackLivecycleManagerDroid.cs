@@ -1,0 +1,21 @@
+using Welrito.LiveFeedback.Lib.Api;
+using Welrito.Mobile.AudioPlayerLifecycle;
+using Welrito.Mobile.WebRequestManagement.Api;
+
+namespace Welrito.Mobile.Droid.Impl.Audio
+{
+    public class AudioPlaybackLivecycleManagerDroid : AbstractAudioPlaybackLivecycleManager
+    {
+        public AudioPlaybackLivecycleManagerDroid(IAudioPlayerProvider audioPlayerProvider, IAudioDownloadManager audioDownloadManager)
+        : base(audioPlayerProvider, audioDownloadManager)
+        {
+        }
+
+        /// <summary>
+        /// Android needs no audio session activation, so this step does nothing.
+        /// </summary>
+        protected override void InternalActivateAudioSession()
+        {
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using Welrito.Mobile.CanvasComponents.FontMapping.Types;
+using Welrito.ScoresParser.Lib.Domain;
+
+namespace Welrito.Mobile.CanvasComponents
+{
+    public static class AKUtil
+    {
+        public static Clef MapClef(ClefInfo clefInfo)
+        {
+            // C clefs and any unlisted value fall back to Treble.
+            switch (clefInfo)
+            {
+                case ClefInfo.G:
+                    return Clef.Treble;
+                case ClefInfo.F:
+                    return Clef.Bass;
+                case ClefInfo.C:
+                    return Clef.Treble;
+                default:
+                    return Clef.Treble;
+            }
+        }
+
+        public static int GetScorePosition(int octave, char step, Clef clef)
+        {
+            int index = Array.IndexOf(new[] {'C', 'D', 'E', 'F', 'G', 'A', 'B'}, step);
+            // Steps from C4 = -5, for example E4 = -3. A step outside C to B gives index -1, which
+            // shifts the result down one.
+            int pos = (octave - 4) * 7 + index - 5;
+            switch (clef)
+            {
+                case Clef.Treble:
+                    return pos;
+                case Clef.Bass:
+                    // Bass shifts the same note up 12 steps, so A3 gives -7 + 12 = 5.
+                    return pos + 12;
+                default:
+                    throw new ArgumentOutOfRangeException();
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Welrito.Mobile.CanvasComponents.FontMapping.Types {
+    /// <summary>
+    /// The two clefs the canvas can draw.
+    /// </summary>
+    public enum Clef {
+        Treble,
+        Bass
+    }
+}

@@ -1,0 +1,8 @@
+using SkiaSharp.Views.Forms;
+
+namespace Welrito.Mobile.CanvasComponents
+{
+    public class SKGLViewWithObjectDisposeFix : SKGLView
+    {
+    }
+}
