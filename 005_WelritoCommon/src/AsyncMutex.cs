@@ -8,7 +8,7 @@ namespace Welrito.Common;
 /// Single-slot semaphore, so at most one delegate runs at a time across all LockAsync overloads
 /// sharing an instance.
 /// </summary>
-public sealed class AsyncMutex : SemaphoreSlim
+public sealed partial class AsyncMutex : SemaphoreSlim
 {
   public AsyncMutex()
     : base(1, 1)

@@ -13,6 +13,8 @@ namespace Welrito.Common.NowProvider
             _nowFunc = NotNullUtil.CheckNonNull(nowFunc, nameof(nowFunc));
         }
 
+        public DateTimeOffset NowAsOffset() => new DateTimeOffset(Now());
+
         public DateTime Now()
         {
             return _nowFunc.Invoke();
