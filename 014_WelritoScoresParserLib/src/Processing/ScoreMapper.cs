@@ -12,7 +12,7 @@ namespace Welrito.ScoresParser.Lib.Processing
     /// </summary>
     public static class ScoreMapper
     {
-        public static System.Collections.Generic.IList<MeasureInfo> FromMusicXmlModel(MusicXml.Lib.Domain.Score musicXmlScore)
+        public static System.Collections.Generic.IList<MeasureInfo> FromMusicXmlModel(this MusicXml.Lib.Domain.Score musicXmlScore)
         {
             var measureInfos = new System.Collections.Generic.List<MeasureInfo>();
 

@@ -1,0 +1,8 @@
+namespace MusicXml.Lib.Domain
+{
+    public enum Placement
+    {
+        Above,
+        Below,
+    }
+}
