@@ -6,6 +6,7 @@ using Azure.Core;
 using Azure.Core.Pipeline;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using JsonSerializer = Newtonsoft.Json.JsonSerializer;
 using Welrito.Mobile.RestClient.Internal;
 
 namespace Welrito.Mobile.RestClient.Proxy.Models

@@ -18,7 +18,9 @@ namespace Welrito.Mobile.RestClient.Proxy
 		public enum ServiceVersion
 		{
 			/// <summary> Service version &quot;v3.0&quot;. </summary>
-			Vv3_0 = 1
+			Vv3_0 = 1,
+			/// <summary> Service version &quot;v3.9&quot;. </summary>
+			Vv3_9 = 2
 		}
 
 		/// <summary>
@@ -35,6 +37,7 @@ namespace Welrito.Mobile.RestClient.Proxy
 			Version = version switch
 			{
 				ServiceVersion.Vv3_0 => "v3.0",
+				ServiceVersion.Vv3_9 => "v3.9",
 				_ => throw new NotSupportedException()
 			};
 		}
