@@ -1,4 +1,5 @@
 using NLog;
+using Welrito.Common;
 using Welrito.LiveFeedback.Lib.Api;
 using Welrito.LiveFeedback.Lib.Helper;
 using Welrito.LiveFeedback.Lib.Timers;
@@ -57,18 +58,18 @@ namespace Welrito.LiveFeedback.Lib
         public void Start()
         {
             ITimer timer = new DefaultTimer();
-            timer.Start();
+            timer.StartAsync(0);
             _pitchProcessor.Start(timer);
         }
 
         public void Stop()
         {
-            _pitchProcessor.Stop();
+            _pitchProcessor.StopAsync().GetAwaiter().GetResult();
         }
         
         public void Dispose()
         {
-            _pitchProcessor.Dispose();
+            _pitchProcessor.DisposeAsync().AsTask().GetAwaiter().GetResult();
         }
         
         private double CalculateDeviationInCents(double recordedPitch, double targetPitch)
@@ -101,14 +102,8 @@ namespace Welrito.LiveFeedback.Lib
 
         private WelritoSessionInfo ProvideTunerSessionInfo(WelritoSessionInfo welritoSessionInfo)
         {
-            return new WelritoSessionInfo
-            {
-                MinDetectFrequency = welritoSessionInfo.MinDetectFrequency,
-                MaxDetectFrequency = welritoSessionInfo.MaxDetectFrequency,
-                Bpm = Bpm,
-                PitchRecordsPerBeat = PitchRecordsPerBeat,
-                SampleRate = welritoSessionInfo.SampleRate
-            };
+            return WelritoSessionInfo.CreateTunerSessionInfo(Bpm, PitchRecordsPerBeat, welritoSessionInfo.SampleRate,
+                welritoSessionInfo.MinDetectFrequency, welritoSessionInfo.MaxDetectFrequency);
         }
 
         private void PitchResultReceived(PitchTracker.PitchRecord pitchRecord)
@@ -123,7 +118,7 @@ namespace Welrito.LiveFeedback.Lib
                 }
                 _outlierCorrectionQueue.Enqueue(pitchRecord.Pitch);
 
-                var outlierCorrectedPitch = VectorProcessor.Median(_outlierCorrectionQueue);
+                var outlierCorrectedPitch = _outlierCorrectionQueue.Median();
                 _smoothingQueue.Enqueue(outlierCorrectedPitch);
                 var smoothedPitch = _smoothingQueue.Average();
 

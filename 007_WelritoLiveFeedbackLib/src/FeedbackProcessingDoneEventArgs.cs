@@ -68,7 +68,7 @@ namespace Welrito.LiveFeedback.Lib
 		/// <param name="assessedBpm">The assessed BPM.</param>
 		/// <param name="processingException">An <see cref="Exception"/> that occurred
 		/// during processing.</param>
-		public FeedbackProcessingDoneEventArgs(ILiveFeedback liveFeedback, Guid trackId, int assessedBpm, Exception processingException)
+		public FeedbackProcessingDoneEventArgs(ILiveFeedback liveFeedback, Guid trackId, int assessedBpm, Exception processingException = null)
 		{
 			// No argument is checked for null, so LiveFeedback can be null and consumers must test
 			// it themselves.

@@ -89,6 +89,40 @@ namespace Welrito.LiveFeedback.Lib
         public static readonly double RhythmScoreWeight = 35;
 
         /// <summary>
+        /// Weight of stability score in overall score. The app reports only rhythm, intonation
+        /// and tempo, so stability is computed per note but does not move the overall score.
+        /// </summary>
+        public static readonly double StabilityScoreWeight = 0;
+
+        /// <summary>
+        /// Drift in cent between the ends of a note's regression line that scores 0 for
+        /// stability (at sensitivity 0 a drift up to this value still scores 100).
+        /// </summary>
+        public static readonly double StabilityDistanceAllowance = 20;
+
+        /// <summary>
+        /// Share of a note's pitch values left out at its start (attack) for the stability
+        /// regression.
+        /// </summary>
+        public static readonly double RelaxationInPercentAtOnset = 0.2;
+
+        /// <summary>
+        /// Share of a note's pitch values left out at its end (release) for the stability
+        /// regression.
+        /// </summary>
+        public static readonly double RelaxationInPercentAtOffset = 0.1;
+
+        /// <summary>
+        /// Fewest pitch values left after relaxation for which a stability regression is made.
+        /// </summary>
+        public static readonly int MinimumStabilityDataPoints = 3;
+
+        /// <summary>
+        /// Wait in milliseconds before audio playback and measuring start.
+        /// </summary>
+        public static readonly int StartDelayForAudioStartInMs = 500;
+
+        /// <summary>
         /// Minimum sensitivity value for tone recognition.
         /// </summary>
         public static readonly double MinSensitivityFactor = 0;

@@ -1,6 +1,6 @@
 using System;
 using Welrito.Common;
-using Welrito.ScoresParser.Lib.Score;
+using Welrito.ScoresParser.Lib.Domain;
 
 namespace Welrito.LiveFeedback.Lib
 {

@@ -1,4 +1,4 @@
-using MusicXml.Domain;
+using MusicXml.Lib.Domain;
 
 namespace Welrito.LiveFeedback.Lib
 {

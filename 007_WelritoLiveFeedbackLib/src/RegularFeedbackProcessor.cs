@@ -158,10 +158,9 @@ namespace Welrito.LiveFeedback.Lib
                beatDuration, welritoSessionInfo.Bpm);
 
             // The first note start is the first note's duration plus the count-in length plus the
-            // delay. At 120 bpm with 4 pre-beats, the count-in is 4 × 500 = 2000 ms. Note that 60
-            // / Bpm uses integer division if Bpm is an int.
+            // delay. At 120 bpm with 4 pre-beats, the count-in is 4 × 500 = 2000 ms.
             _noteStartTimestampsInMilli = _noteDurations[0] + _numberOfPreBeats *
-               (int) TimeSpan.FromSeconds(60 / _welritoSessionInfo.Bpm).TotalMilliseconds + _timeDelayInMillisec;
+               (int) TimeSpan.FromSeconds(60.0 / _welritoSessionInfo.Bpm).TotalMilliseconds + _timeDelayInMillisec;
 
             _noteEndTimestampsInMilli = _noteStartTimestampsInMilli + RhythmFeedbackConstants
                                            .ObservationRangeFutureInMilliseconds;
@@ -228,7 +227,7 @@ namespace Welrito.LiveFeedback.Lib
             _calculationIsCompleteProcessed = true;
             try
             {
-               _feedback.CalculateScores();
+               _feedback.CalculateScores(_welritoSessionInfo);
             }
             catch (Exception e)
             {
@@ -242,7 +241,7 @@ namespace Welrito.LiveFeedback.Lib
                var processingDone = _processingDone;
                processingDone?.Invoke(
                   new FeedbackProcessingDoneEventArgs(_feedback, _welritoSessionInfo.EntryId, _welritoSessionInfo.Bpm,
-                     _welritoSessionInfo.IsPracticeMode, exception));
+                     exception));
             }
 
             return;
@@ -317,7 +316,7 @@ namespace Welrito.LiveFeedback.Lib
                _calculationIsCompleteProcessed = true;
                var feedbackProcessingDoneEventArgs =
                   new FeedbackProcessingDoneEventArgs(_feedback, _welritoSessionInfo.EntryId,
-                     _welritoSessionInfo.Bpm, _welritoSessionInfo.IsPracticeMode, e);
+                     _welritoSessionInfo.Bpm, e);
                _processingDone?.Invoke(feedbackProcessingDoneEventArgs);
             }
          }

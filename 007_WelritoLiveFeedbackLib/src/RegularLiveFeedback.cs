@@ -30,6 +30,14 @@ namespace Welrito.LiveFeedback.Lib
             Logger = LogManager.GetCurrentClassLogger();
         }
 
+        public double? StabilityScoreTotal { get; private set; }
+
+        /// <summary>
+        /// The suggested instrument tuning in Hz; null when the median deviation stays within the
+        /// tolerance.
+        /// </summary>
+        public double? RecommendedInstrumentTuning { get; private set; }
+
         public RegularLiveFeedback(double instrumentTuning)
         {
             this.instrumentTuning = instrumentTuning;
@@ -85,7 +93,7 @@ namespace Welrito.LiveFeedback.Lib
             tuningDeviationsInCent.Clear();
         }
 
-        public override void CalculateScores()
+        public override void CalculateScores(WelritoSessionInfo sessionInfo)
         {
             try
             {
@@ -119,7 +127,7 @@ namespace Welrito.LiveFeedback.Lib
                 // level and leaves the recommendation unset.
                 double medDeviationInTon = tuningDeviationsInCent.Median();
 
-                if (Math.Abs(medDeviationInTon) > FeedbackProcessorConstants.TuningRecommendationCentToleranceThreshold)
+                if (Math.Abs(medDeviationInTon) > IntonationFeedbackConstants.InstrumentTuningSuggestionThresholdInCents)
                 {
                     // Converts a cent offset to a frequency ratio: +1200 cents doubles the tuning,
                     // +12 cents multiplies it by about 1.007.

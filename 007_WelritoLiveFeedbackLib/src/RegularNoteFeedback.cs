@@ -54,6 +54,8 @@ namespace Welrito.LiveFeedback.Lib
             private set { finalCandidate = value; }
         }
 
+        public StabilityFeedback StabilityFeedback { get; private set; }
+
         public RegularNoteFeedback(
             List<double> estimatedFrequenciesCurrent,
             double currentTargetFrequency,

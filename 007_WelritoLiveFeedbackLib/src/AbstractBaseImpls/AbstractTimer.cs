@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Threading;
 using System.Threading.Tasks;
 
 using Welrito.LiveFeedback.Lib.Api;
@@ -21,6 +22,11 @@ namespace Welrito.LiveFeedback.Lib.AbstractBaseImpls
         /// </summary>
         private volatile int delayMs;
 
+        /// <summary>
+        /// Added to the stopwatch reading; set by SeekTo.
+        /// </summary>
+        private long seekOffsetMs;
+
 
         public abstract Task StartAsync(int prebeatsToSkip);
 
@@ -39,7 +45,18 @@ namespace Welrito.LiveFeedback.Lib.AbstractBaseImpls
         /// until the delay has passed.
         /// </summary>
         public long GetElapsedTimeWithDelayInMilliseconds()
-            => Math.Max(0, Stopwatch.ElapsedMilliseconds - delayMs);
+            => Math.Max(0, Stopwatch.ElapsedMilliseconds + Interlocked.Read(ref seekOffsetMs) - delayMs);
+
+        public bool Running => Stopwatch.IsRunning;
+
+        public void Start()
+            => Stopwatch.Start();
+
+        /// <summary>
+        /// Sets the elapsed time to the position; the note index is not needed for that.
+        /// </summary>
+        public void SeekTo(int noteIndex, long positionInMilliseconds)
+            => Interlocked.Exchange(ref seekOffsetMs, positionInMilliseconds - Stopwatch.ElapsedMilliseconds);
 
         /// <summary>
         /// Derived timers call this when playback ends; with no subscribers it does nothing.

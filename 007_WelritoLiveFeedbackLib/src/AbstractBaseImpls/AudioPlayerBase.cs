@@ -38,6 +38,10 @@ namespace Welrito.LiveFeedback.Lib.AbstractBaseImpls
             InternalStop();
         }
 
+        public abstract void Pause();
+
+        public abstract void SeekTo(long positionInMilliseconds);
+
         public abstract Task PlayAsync(double? startTime, CancellationToken cancellationToken = default);
 
         public abstract bool Start(double? startTime);

@@ -21,6 +21,13 @@ namespace Welrito.LiveFeedback.Lib.Api
         void Stop();
 
         /// <summary>
+        /// Stops playback, keeping the position for the next start.
+        /// </summary>
+        void Pause();
+
+        void SeekTo(long positionInMilliseconds);
+
+        /// <summary>
         /// Time on the device clock, the same reference as the start times passed to PlayAsync and
         /// Start.
         /// </summary>

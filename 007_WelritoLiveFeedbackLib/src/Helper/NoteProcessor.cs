@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using MusicXml.Lib.Domain;
 using NLog;
-using Welrito.LiveFeedback.Lib.Regular;
 using Welrito.ScoresParser.Lib.Domain;
 
 namespace Welrito.LiveFeedback.Lib.Helper
@@ -66,7 +65,7 @@ namespace Welrito.LiveFeedback.Lib.Helper
             return res;
         }
 
-        public static void WriteFeedbackDebugInfoToLogger(RegularNoteFeedback noteFeedback, int noteFeedbackCount)
+        public static string GetFeedbackDebugInfo(RegularNoteFeedback noteFeedback, int noteFeedbackCount, bool printToConsole)
         {
             var debugMessage = new StringBuilder();
             // The try keeps a failure while reading feedback fields from stopping the log call.
@@ -102,6 +101,9 @@ namespace Welrito.LiveFeedback.Lib.Helper
             // This runs even after an error, and then logs only the part of the message built so
             // far.
             Logger.Debug(debugMessage);
+            if (printToConsole)
+                Console.WriteLine(debugMessage);
+            return debugMessage.ToString();
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Welrito.LiveFeedback.Lib.Helper {
         /// Calculates a vector of frequency offsets (in cents).
         /// Returns all positive and negative values.
         /// </summary>
-        public static List<double> CalculateCentDeviationVector(List<double> recorded,
+        public static List<double> CalculateCentDeviationVector(this List<double> recorded,
             double currentTargetFrequency) {
             var output = new List<double>();
 
@@ -38,7 +38,7 @@ namespace Welrito.LiveFeedback.Lib.Helper {
         /// <summary>
         /// Smoothens a given vector by a moving mean of the given window size.
         /// </summary>
-        public static List<double> SmoothenVectorByMean(List<double> vector, int windowSize) {
+        public static List<double> SmoothenVectorByMean(this List<double> vector, int windowSize) {
             List<double> newVal = new List<double>();
 
             // The input list itself is returned, not a copy, so the caller gets back the same
@@ -127,7 +127,7 @@ namespace Welrito.LiveFeedback.Lib.Helper {
         /// E.g. 1 1 5 1 1 5 5 5 5 becomes 1 1 1 1 1 5 5 5 5.
         /// Operates on non-continuous act recording, so this behaviour is desired.
         /// </summary>
-        public static List<double> ReplaceSingleOutliers(double[] vector) {
+        public static List<double> ReplaceSingleOutliers(this double[] vector) {
             // Needs at least one element: an empty array throws here. With one element, that
             // element is added twice, once here and once after the loop.
             var output = new List<double>() { vector[0] };

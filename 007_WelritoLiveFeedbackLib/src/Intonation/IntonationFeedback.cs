@@ -26,6 +26,13 @@ public class IntonationFeedback
         set => _score = value;
     }
 
+    /// <summary>
+    /// For a missed note: the MIDI note played most often instead (null when none) and the target.
+    /// </summary>
+    public int? PlayedMidiNote { get; set; }
+
+    public int TargetMidiNote { get; set; }
+
     public double InstrumentTuningDeviationInCent
     {
         get => _instrumentTuningDeviationInCent;
@@ -89,15 +96,15 @@ public class IntonationFeedback
 
     /// <summary>
     /// Thresholds are checked from highest to lowest, so the first bound the score reaches wins;
-    /// scores below MinScorePerNote, including 0, are Nok.
+    /// scores below MinPointsForRedShift, including 0, are Nok.
     /// </summary>
     public static IntonationFeedbackCategory GetIntonationFeedbackCategoryFromScore(double score, bool isTooLow)
     {
         return score switch
         {
-            _ when score >= FeedbackProcessorConstants.PerfectIntonationMinScore => IntonationFeedbackCategory.Ok,
-            _ when score >= FeedbackProcessorConstants.GoodIntonationMinScore => isTooLow ? IntonationFeedbackCategory.LowSlight : IntonationFeedbackCategory.HighSlight,
-            _ when score >= FeedbackProcessorConstants.MinScorePerNote => isTooLow ? IntonationFeedbackCategory.LowSevere : IntonationFeedbackCategory.HighSevere,
+            _ when score >= IntonationFeedbackConstants.MinPointsForGreen => IntonationFeedbackCategory.Ok,
+            _ when score >= IntonationFeedbackConstants.MinPointsForOrangeShift => isTooLow ? IntonationFeedbackCategory.LowSlight : IntonationFeedbackCategory.HighSlight,
+            _ when score >= IntonationFeedbackConstants.MinPointsForRedShift => isTooLow ? IntonationFeedbackCategory.LowSevere : IntonationFeedbackCategory.HighSevere,
             _ => IntonationFeedbackCategory.Nok
         };
     }
@@ -114,9 +121,9 @@ public class IntonationFeedback
     public static double GetIntonationScoreFromDeviation(double absoluteMedianDeviation, double intonationSensitivityFactor)
     {
 
-        var scoreTop = FeedbackProcessorConstants.MaxScorePerNote - FeedbackProcessorConstants.MinScorePerNote;
-        var minLogarithmBase = FeedbackProcessorConstants.MinLogarithmBase;
-        var maxLogarithmBase = FeedbackProcessorConstants.MaxLogarithmBase;
+        var scoreTop = IntonationFeedbackConstants.MaxScore - IntonationFeedbackConstants.MinPointsForRedShift;
+        var minLogarithmBase = IntonationFeedbackConstants.MinExpBase;
+        var maxLogarithmBase = IntonationFeedbackConstants.MaxExpBase;
         var logBaseInterpolationDelta = maxLogarithmBase - minLogarithmBase;
         // Sensitivity interpolates the base linearly: 0 gives MinLogarithmBase, 1 gives
         // MaxLogarithmBase; a larger base makes the score fall off faster with deviation.
@@ -137,8 +144,8 @@ public class IntonationFeedback
         // runs from scoreTop at 0 cents down to exactly 0 at 50 cents, and Max clamps anything
         // further out to 0.
         var score = Math.Max(0, (scoreTop / (fixedCorrectionFactor - fixedCorrectionPowFalloffFactor) * (Math.Pow(factorModifiedLogarithmBase, -absoluteMedianDeviation) - fixedCorrectionFactor) + scoreTop));
-        // Only a positive raw score gets MinScorePerNote added, so every graded note lands in
-        // [MinScorePerNote, MaxScorePerNote] and a deviation of 50 cents or more returns plain 0.
-        return score > 0 ? FeedbackProcessorConstants.MinScorePerNote + score : 0;
+        // Only a positive raw score gets MinPointsForRedShift added, so every graded note lands in
+        // [MinPointsForRedShift, MaxScore] and a deviation of 50 cents or more returns plain 0.
+        return score > 0 ? IntonationFeedbackConstants.MinPointsForRedShift + score : 0;
     }
 }

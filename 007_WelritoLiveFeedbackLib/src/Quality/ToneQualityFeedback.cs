@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NLog;
+using Welrito.Common;
 using Welrito.LiveFeedback.Lib.AbstractBaseImpls;
 using Welrito.LiveFeedback.Lib.Helper;
 
@@ -28,7 +29,7 @@ namespace Welrito.LiveFeedback.Lib.Quality
         {
             try
             {
-                double medianInCents = VectorProcessor.Median(_centVector);
+                double medianInCents = _centVector.Median();
                 // Only values within 50 cents of the median are kept, because the factor 2 times
                 // 25 gives 50.
                 var lowerBound = medianInCents - ToneQualityFeedbackParameters.QualityCorrectionFactor * 25;

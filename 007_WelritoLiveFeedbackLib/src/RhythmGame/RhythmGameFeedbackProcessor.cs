@@ -112,7 +112,7 @@ namespace Welrito.LiveFeedback.Lib.RhythmGame
             ProcessFeedback(index - 1, feedback);
 
             // The tied continuation inherits the missed result.
-            if (_tieInfos[index - 1]?.Type == StartStop.start)
+            if (_tieInfos[index - 1]?.Type == StartStop.Start)
             {
                 ProcessTiedNoteFeedback(index, feedback);
             }
@@ -234,7 +234,7 @@ namespace Welrito.LiveFeedback.Lib.RhythmGame
             Tie tieInfo = _tieInfos[_processingIndex];
             if (tieInfo != null)
             {
-                isTie = tieInfo.Type == StartStop.start;
+                isTie = tieInfo.Type == StartStop.Start;
             }
             else
             {
