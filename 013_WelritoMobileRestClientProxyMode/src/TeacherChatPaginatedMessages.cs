@@ -10,7 +10,7 @@ using Welrito.Mobile.RestClient.Internal;
 namespace Welrito.Mobile.RestClient.Proxy.Models
 {
     /// <summary>
-    /// One page of teacher chat messages, oldest first, and whether more follow the last one.
+    /// One page of teacher chat messages, oldest first, whether more follow, and the id of its last message.
     /// </summary>
     [JsonConverter(typeof(TeacherChatPaginatedMessagesNewtonsoftConverter))]
     [System.Text.Json.Serialization.JsonConverter(typeof(TeacherChatPaginatedMessagesConverter))]
@@ -31,6 +31,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
         public IList<TeacherChatMessage> Messages { get; }
         public bool HasMore { get; set; }
+        public string LastId { get; set; }
 
         public void Write(JsonWriter writer)
         {
@@ -44,6 +45,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             writer.WriteEndArray();
             writer.WritePropertyName("hasMore");
             writer.WriteBooleanValue(HasMore);
+            writer.WritePropertyName("lastId");
+            writer.WriteStringValue(LastId);
             writer.WriteEndObject();
         }
 
@@ -51,6 +54,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
         {
             List<TeacherChatMessage> messages = new List<TeacherChatMessage>();
             bool hasMore = default;
+            string lastId = default;
             foreach (var property in element.EnumerateObject())
             {
                 if (property.NameEquals("messages"))
@@ -66,8 +70,13 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
                     hasMore = property.Item2.GetBoolean();
                     continue;
                 }
+                if (property.NameEquals("lastId"))
+                {
+                    lastId = property.Item2.GetString();
+                    continue;
+                }
             }
-            return new TeacherChatPaginatedMessages(messages, hasMore);
+            return new TeacherChatPaginatedMessages(messages, hasMore) { LastId = lastId };
         }
 
         void IUtf8JsonSerializable.Write(Utf8JsonWriter writer)
@@ -82,6 +91,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             writer.WriteEndArray();
             writer.WritePropertyName("hasMore");
             writer.WriteBooleanValue(HasMore);
+            writer.WritePropertyName("lastId");
+            writer.WriteStringValue(LastId);
             writer.WriteEndObject();
         }
 
@@ -89,6 +100,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
         {
             List<TeacherChatMessage> messages = new List<TeacherChatMessage>();
             bool hasMore = default;
+            string lastId = default;
             foreach (var property in element.EnumerateObject())
             {
                 if (property.NameEquals("messages"))
@@ -104,8 +116,13 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
                     hasMore = property.Value.GetBoolean();
                     continue;
                 }
+                if (property.NameEquals("lastId"))
+                {
+                    lastId = property.Value.GetString();
+                    continue;
+                }
             }
-            return new TeacherChatPaginatedMessages(messages, hasMore);
+            return new TeacherChatPaginatedMessages(messages, hasMore) { LastId = lastId };
         }
 
         internal class TeacherChatPaginatedMessagesNewtonsoftConverter : JsonConverter<TeacherChatPaginatedMessages>

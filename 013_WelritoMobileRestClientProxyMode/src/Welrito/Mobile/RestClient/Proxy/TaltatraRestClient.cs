@@ -7,7 +7,8 @@
 //   writer writes it, a collection as a JSON array, a string as a JSON string;
 // - 2xx: the JSON response body read by the model's Deserialize method (no body or JSON null gives
 //   no value); any other status raises RequestFailedException, except a 401 on the refresh
-//   operations marked below, which returns a response without a value (the app signs out on it).
+//   operations marked below, which returns a response without a value (the app signs out on it);
+//   a 204 on the operations marked below raises RequestFailedException (no challenge found).
 // Every request says Accept: application/json; the pipeline adds the bearer token and app headers.
 //
 // | Operation                                               | Verb   | Query (name:type)                                                                                                    | Body (JSON)                         | Response (200 JSON)                                     |
@@ -31,11 +32,11 @@
 // | DeleteUser                                              | DELETE | facebookAccessToken:string                                                                                           | -                                   | (none: 204)                                             |
 // | DoIFollow                                               | GET    | leaderId:Guid                                                                                                        | -                                   | BoolHolder                                              |
 // | FindAllAccomplishments                                  | GET    | -                                                                                                                    | -                                   | IReadOnlyList<ClientAccomplishment>                     |
-// | FindChallengeById                                       | GET    | challengeId:Guid                                                                                                     | -                                   | ClientChallengeWithNow                                  |
+// | FindChallengeById                                       | GET    | challengeId:Guid                                                                                                     | -                                   | ClientChallengeWithNow ; 204 -> throws                  |
 // | FindChallengeEntryIdsWithAccomplishments                | GET    | challengeId:Guid                                                                                                     | -                                   | IReadOnlyList<ChallengeEntryIdWithClientAccomplishment> |
 // | FindLevelEntriesByInstrumentGroupId                     | GET    | instrumentGroupId:Guid                                                                                               | -                                   | IReadOnlyList<ClientLevelEntry>                         |
 // | FindLevelEntryIdsWithAccomplishments                    | GET    | -                                                                                                                    | -                                   | IReadOnlyList<LevelEntryIdWithClientAccomplishment>     |
-// | FindMostRecentActiveChallengeByInstrumentGroup          | GET    | -                                                                                                                    | -                                   | ClientChallengeWithNow                                  |
+// | FindMostRecentActiveChallengeByInstrumentGroup          | GET    | -                                                                                                                    | -                                   | ClientChallengeWithNow ; 204 -> throws                  |
 // | FollowUsers                                             | POST   | fellowshipSource:string                                                                                              | IEnumerable<Guid>                   | IReadOnlyList<Fellowship>                               |
 // | GetActiveSpecialOffer                                   | GET    | -                                                                                                                    | -                                   | ClientPublicSpecialOffer                                |
 // | GetAllChallengesWithRankInfo                            | GET    | userIdentifier:string, instrumentGroupInternalName:string, limit:int?                                                | -                                   | IReadOnlyList<ClientChallengeWithRankInfo>              |
@@ -195,21 +196,21 @@ namespace Welrito.Mobile.RestClient.Proxy
             message.Request.Content = content;
         }
 
-        private async Task<Response<T>> SendAsync<T>(HttpMessage message, Func<JsonElement, T> deserialize, CancellationToken cancellationToken, bool noValueOn401 = false)
+        private async Task<Response<T>> SendAsync<T>(HttpMessage message, Func<JsonElement, T> deserialize, CancellationToken cancellationToken, bool noValueOn401 = false, bool failOn204 = false)
         {
             using (message)
             {
                 await _pipeline.SendAsync(message, cancellationToken).ConfigureAwait(false);
-                return ReadValue(message.Response, deserialize, noValueOn401);
+                return ReadValue(message.Response, deserialize, noValueOn401, failOn204);
             }
         }
 
-        private Response<T> Send<T>(HttpMessage message, Func<JsonElement, T> deserialize, CancellationToken cancellationToken, bool noValueOn401 = false)
+        private Response<T> Send<T>(HttpMessage message, Func<JsonElement, T> deserialize, CancellationToken cancellationToken, bool noValueOn401 = false, bool failOn204 = false)
         {
             using (message)
             {
                 _pipeline.Send(message, cancellationToken);
-                return ReadValue(message.Response, deserialize, noValueOn401);
+                return ReadValue(message.Response, deserialize, noValueOn401, failOn204);
             }
         }
 
@@ -240,8 +241,12 @@ namespace Welrito.Mobile.RestClient.Proxy
             return response;
         }
 
-        private Response<T> ReadValue<T>(Response response, Func<JsonElement, T> deserialize, bool noValueOn401)
+        private Response<T> ReadValue<T>(Response response, Func<JsonElement, T> deserialize, bool noValueOn401, bool failOn204)
         {
+            if (failOn204 && response.Status == 204)
+            {
+                throw ClientDiagnostics.CreateRequestFailedException(response);
+            }
             if (!(noValueOn401 && response.Status == 401))
             {
                 CheckStatus(response);
@@ -435,8 +440,8 @@ namespace Welrito.Mobile.RestClient.Proxy
             AppendQuery(message, "challengeId", challengeId);
             return message;
         }
-        public Task<Response<ClientChallengeWithNow>> FindChallengeByIdAsync(Guid challengeId, CancellationToken cancellationToken = default) => SendAsync(CreateFindChallengeByIdRequest(challengeId), ClientChallengeWithNow.DeserializeClientChallengeWithNow, cancellationToken);
-        public Response<ClientChallengeWithNow> FindChallengeById(Guid challengeId, CancellationToken cancellationToken = default) => Send(CreateFindChallengeByIdRequest(challengeId), ClientChallengeWithNow.DeserializeClientChallengeWithNow, cancellationToken);
+        public Task<Response<ClientChallengeWithNow>> FindChallengeByIdAsync(Guid challengeId, CancellationToken cancellationToken = default) => SendAsync(CreateFindChallengeByIdRequest(challengeId), ClientChallengeWithNow.DeserializeClientChallengeWithNow, cancellationToken, failOn204: true);
+        public Response<ClientChallengeWithNow> FindChallengeById(Guid challengeId, CancellationToken cancellationToken = default) => Send(CreateFindChallengeByIdRequest(challengeId), ClientChallengeWithNow.DeserializeClientChallengeWithNow, cancellationToken, failOn204: true);
 
         internal HttpMessage CreateFindChallengeEntryIdsWithAccomplishmentsRequest(Guid challengeId)
         {
@@ -469,8 +474,8 @@ namespace Welrito.Mobile.RestClient.Proxy
             var message = CreateMessage(RequestMethod.Get, "FindMostRecentActiveChallengeByInstrumentGroup");
             return message;
         }
-        public Task<Response<ClientChallengeWithNow>> FindMostRecentActiveChallengeByInstrumentGroupAsync(CancellationToken cancellationToken = default) => SendAsync(CreateFindMostRecentActiveChallengeByInstrumentGroupRequest(), ClientChallengeWithNow.DeserializeClientChallengeWithNow, cancellationToken);
-        public Response<ClientChallengeWithNow> FindMostRecentActiveChallengeByInstrumentGroup(CancellationToken cancellationToken = default) => Send(CreateFindMostRecentActiveChallengeByInstrumentGroupRequest(), ClientChallengeWithNow.DeserializeClientChallengeWithNow, cancellationToken);
+        public Task<Response<ClientChallengeWithNow>> FindMostRecentActiveChallengeByInstrumentGroupAsync(CancellationToken cancellationToken = default) => SendAsync(CreateFindMostRecentActiveChallengeByInstrumentGroupRequest(), ClientChallengeWithNow.DeserializeClientChallengeWithNow, cancellationToken, failOn204: true);
+        public Response<ClientChallengeWithNow> FindMostRecentActiveChallengeByInstrumentGroup(CancellationToken cancellationToken = default) => Send(CreateFindMostRecentActiveChallengeByInstrumentGroupRequest(), ClientChallengeWithNow.DeserializeClientChallengeWithNow, cancellationToken, failOn204: true);
 
         internal HttpMessage CreateFollowUsersRequest(string fellowshipSource, IEnumerable<Guid> body)
         {
