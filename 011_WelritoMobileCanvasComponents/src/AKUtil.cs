@@ -6,17 +6,15 @@ namespace Welrito.Mobile.CanvasComponents
 {
     public static class AKUtil
     {
-        public static Clef MapClef(ClefInfo clefInfo)
+        public static Clef MapClef(this ClefInfo clefInfo)
         {
-            // C clefs and any unlisted value fall back to Treble.
+            // Any unlisted value falls back to Treble.
             switch (clefInfo)
             {
-                case ClefInfo.G:
+                case ClefInfo.Treble:
                     return Clef.Treble;
-                case ClefInfo.F:
+                case ClefInfo.Bass:
                     return Clef.Bass;
-                case ClefInfo.C:
-                    return Clef.Treble;
                 default:
                     return Clef.Treble;
             }

@@ -269,7 +269,7 @@ namespace Welrito.Mobile.CanvasComponents
 
             // In pitch-only play there is no timing feedback. The middle line and timing label are
             // skipped, and their Y fields are not updated.
-            if (Container.SessionInfo.PlayType == PlayType.PitchOnly)
+            if (Container.SessionInfo.PlayType == PlayType.WaitMode)
             {
                 return;
             }

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Windows.Input;
-using Welrito.ScoresParser.DataStorage;
 using Welrito.ScoresParser.Lib;
-using Welrito.ScoresParser.MusicXml;
 using Welrito.Mobile.Common;
 using Welrito.Mobile.CanvasComponents.Entry;
 using Welrito.Mobile.CanvasComponents.Util;
@@ -16,7 +14,6 @@ using Welrito.Mobile.CanvasComponents.SkiaScroller;
 using SkiaSharp.Views.Forms;
 using SkiaSharp;
 using Xamarin.Forms;
-using Welrito.Mobile.CanvasComponents.Entry.NoteValueEntry;
 using Welrito.LiveFeedback.Lib;
 using Welrito.Common.SharedDomain;
 
@@ -56,7 +53,7 @@ namespace Welrito.Mobile.CanvasComponents
         private readonly IList<ITouchAware> _touchAwareUIElements = new List<ITouchAware>();
         private readonly SemaphoreSlim _itemsPerMeasureParsingTasksSignal = new SemaphoreSlim(1);
         private readonly SemaphoreSlim _graphicsParsingTasksSignal = new SemaphoreSlim(1);
-        private readonly IList<(CanvasMeasure itemsPerMeasure, DescriptiveCanvasMeasure graphics)> _canvasMeasureAndDescriptiveMeasuresPair = new List<(CanvasMeasure itemsPerMeasure, DescriptiveCanvasMeasure graphics)>();
+        private readonly IList<(CanvasMeasure Measure, DescriptiveCanvasMeasure DescriptiveMeasure)> _canvasMeasureAndDescriptiveMeasuresPair = new List<(CanvasMeasure Measure, DescriptiveCanvasMeasure DescriptiveMeasure)>();
         private readonly IList<CanvasScoreLine> _scoreLines = new List<CanvasScoreLine>();
         private readonly IList<Exception> _exceptions = new List<Exception>();
         private readonly IDictionary<long, FingerInfo> _fingerInfos = new Dictionary<long, FingerInfo>();
@@ -80,23 +77,23 @@ namespace Welrito.Mobile.CanvasComponents
             Padding = (Thickness)0;
             Margin = (Thickness)0;
 
-            dy = skViewWrapper;
+            skiaView = skViewWrapper;
             SKResources = skResources;
-            dy.View.HorizontalOptions = LayoutOptions.FillAndExpand;
-            dy.View.VerticalOptions = LayoutOptions.FillAndExpand;
-            dy.EnableTouchEvents = true;
-            dy.Touch += OnTouch;
-            dy.PaintSurface += OnPaintSurface;
+            skiaView.View.HorizontalOptions = LayoutOptions.FillAndExpand;
+            skiaView.View.VerticalOptions = LayoutOptions.FillAndExpand;
+            skiaView.EnableTouchEvents = true;
+            skiaView.Touch += OnTouch;
+            skiaView.PaintSurface += _canvasView_PaintSurface;
 
-            // eg calls UpdateScrollOffset for every offset it computes, so all scrolling passes
+            // canvasScroller calls UpdateScrollOffset for every offset it computes, so all scrolling passes
             // through the bounds check.
-            eg = new SkiaScroller.SkiaScroller(UpdateScrollOffset, true);
+            canvasScroller = new SkiaScroller.SkiaScroller(UpdateScrollOffset, true);
 
-            Content = dy.View;
+            Content = skiaView.View;
 
             // The button takes Height at construction, which may not be laid out yet.
             // OnOrientationChanged sets it again.
-            ee = new CanvasStartStopButton(this)
+            cssb = new CanvasStartStopButton(this)
             {
                 DrawingSurfaceFormsHeight = (float)Height,
                 IsStart = true
@@ -104,7 +101,7 @@ namespace Welrito.Mobile.CanvasComponents
 
             // The button goes in the touch list so OnTouch offers it each touch before the
             // scroller.
-            _touchAwareUIElements.Add(ee);
+            _touchAwareUIElements.Add(cssb);
 
             Initialize();
         }
@@ -116,23 +113,24 @@ namespace Welrito.Mobile.CanvasComponents
             // the canvas is resized. When the start/stop button is not yet instantiated, this
             // resize will not happen. Once a page has been loaded in landscape mode, this call will
             // never happen and the drawing surface will never be resized!
-            if (ee != null)
+            if (cssb != null)
             {
-                ee.DrawingSurfaceFormsHeight = (float)Height;
+                cssb.DrawingSurfaceFormsHeight = (float)Height;
             }
 
-            // Clearing StyleCache under the lock stops drawing from reading styles sized for the
-            // old orientation.
+            // The lines are laid out again for the new width.
             ResetScoreSheet();
         }
 
         private void Initialize()
 		{
-			PlayCurrentNotePickerNoteCommand = new Command(PlayCurrentNotePickerNote);
+			PlayCurrentNotePickerNoteCommand = new Command(Play_OnClick);
 		}
 
-        private void ResetScoreSheet()
+        private void OnDeactivate()
         {
+            // Clearing StyleCache under the lock stops drawing from reading styles that are
+            // dropped or sized for another surface.
             lock (_lockObject)
             {
                 StyleCache.ClearCache();
@@ -149,9 +147,9 @@ namespace Welrito.Mobile.CanvasComponents
             {
                 case SKTouchAction.Entered:
                 case SKTouchAction.Pressed:
-                    // A new finger resets ah, so the next pinch measures from its own start spread
+                    // A new finger resets zoomLevel, so the next pinch measures from its own start spread
                     // and not from the previous pinch.
-                    ah = 0;
+                    zoomLevel = 0;
 
                     _fingerInfos[skTouchEventArgs.Id] = new FingerInfo(skTouchEventArgs.Location);
 
@@ -168,7 +166,7 @@ namespace Welrito.Mobile.CanvasComponents
                 case SKTouchAction.Released:
                 case SKTouchAction.Cancelled:
                 case SKTouchAction.Exited:
-                    ah = 0;
+                    zoomLevel = 0;
                     _fingerInfos.Remove(skTouchEventArgs.Id);
 
                     // When one finger remains after a pinch, it is passed on below as a fresh
@@ -201,7 +199,7 @@ namespace Welrito.Mobile.CanvasComponents
             {
                 // Any stops at the first element that claims the touch, so list order sets
                 // priority.
-                if (_touchAwareUIElements.Any(ui => ui.HandleSKTouch(skTouchEventArgs) == true))
+                if (_touchAwareUIElements.Any(ui => HandleTouch(ui, s, skTouchEventArgs)))
                 {
                     skTouchEventArgs.Handled = true;
 
@@ -234,8 +232,8 @@ namespace Welrito.Mobile.CanvasComponents
         private bool HandleGestures(
             FingerInfo[] fingerInfos)
         {
-            // While a4 is set, pinches never change the zoom.
-            if (a4)
+            // While isFeedbackProcessing is set, pinches never change the zoom.
+            if (isFeedbackProcessing)
             {
                 return false;
             }
@@ -246,11 +244,11 @@ namespace Welrito.Mobile.CanvasComponents
             var startDistance = GetDistance(fingerInfo0.StartLocation, fingerInfo1.StartLocation);
             var currentDistance = GetDistance(fingerInfo0.CurrentLocation, fingerInfo1.CurrentLocation);
 
-            // ah holds the spread change already turned into zoom steps, so only the part past the
-            // last step counts. Example: spread grows 100 to 250 with ah at 0; if the threshold
-            // scales to 100, one step fires and ah becomes 150, so a further step needs the spread
+            // zoomLevel holds the spread change already turned into zoom steps, so only the part past the
+            // last step counts. Example: spread grows 100 to 250 with zoomLevel at 0; if the threshold
+            // scales to 100, one step fires and zoomLevel becomes 150, so a further step needs the spread
             // to pass 250 or fall below 50.
-            var distanceDelta = currentDistance - startDistance - ah;
+            var distanceDelta = currentDistance - startDistance - zoomLevel;
 
             // The threshold runs through ScalingInfo so a zoom step needs about the same physical
             // finger travel on every screen density.
@@ -269,7 +267,7 @@ namespace Welrito.Mobile.CanvasComponents
             }
 
             // valid pinch gesture happened
-            ah = currentDistance - startDistance;
+            zoomLevel = currentDistance - startDistance;
 
             return true;
         }
@@ -280,8 +278,8 @@ namespace Welrito.Mobile.CanvasComponents
             {
                 var welritoSessionInfo = SessionInfo;
 
-                // A null SessionInfo counts as not Games, so the unscaled factor is used.
-                var playCategory = welritoSessionInfo?.PlayType == PlayType.Games;
+                // A null SessionInfo counts as not RhythmGame, so the unscaled factor is used.
+                var playCategory = welritoSessionInfo?.PlayType == PlayType.RhythmGame;
 
                 // The 1.3 factor comes from the fact that we chose a font size that
                 // fits the games play category.
@@ -331,11 +329,11 @@ namespace Welrito.Mobile.CanvasComponents
         {
             try
             {
-                // A touch cancels the pending ag work. A source that is already disposed is
+                // A touch cancels the pending cancelAnim work. A source that is already disposed is
                 // ignored so touch handling still runs.
-                if (ag != null)
+                if (cancelAnim != null)
                 {
-                    ag.Cancel();
+                    cancelAnim.Cancel();
                 }
             }
             catch (ObjectDisposedException)
@@ -352,7 +350,7 @@ namespace Welrito.Mobile.CanvasComponents
                     break;
             }
 
-            return eg.HandleSKTouch(skTouchEventArgs);
+            return canvasScroller.HandleSKTouch(skTouchEventArgs);
         }
 
         private float CheckScrollBounds(float currentScrollOffset)
@@ -360,14 +358,13 @@ namespace Welrito.Mobile.CanvasComponents
             // A sheet shorter than the viewport is pinned at offset 0 and cannot scroll.
             if (_canvasViewPortHeight > ScoreSheetHeight)
             {
-                ac = 0.0f;
-                return ac;
+                previousSkiaCanvasWidth = 0.0f;
+                return previousSkiaCanvasWidth;
             }
 
-            // Offsets are negative when scrolled down, so the lower limit comes from
-            // GetMaxScrollOffset and the upper from GetMinScrollOffset. The names are swapped on
-            // purpose; keep the pairing.
-            var minScrollOffset = GetMaxScrollOffset();
+            // Offsets grow as the sheet scrolls down: the lower limit is one line above the top,
+            // the upper one line past the end.
+            var minScrollOffset = GetMinimumScrollOffset();
 
             if (currentScrollOffset < minScrollOffset)
             {
@@ -375,7 +372,7 @@ namespace Welrito.Mobile.CanvasComponents
             }
             else
             {
-                var maxScrollOffset = GetMinScrollOffset();
+                var maxScrollOffset = GetMaximumScrollOffset();
 
                 if (currentScrollOffset >= maxScrollOffset)
                 {
@@ -383,10 +380,10 @@ namespace Welrito.Mobile.CanvasComponents
                 }
             }
 
-            // ac keeps the last clamped offset for later use.
-            ac = currentScrollOffset;
+            // previousSkiaCanvasWidth keeps the last clamped offset for later use.
+            previousSkiaCanvasWidth = currentScrollOffset;
 
-            return ac;
+            return previousSkiaCanvasWidth;
         }
 
         private float UpdateScrollOffset(float currentScrollOffset)
@@ -394,7 +391,7 @@ namespace Welrito.Mobile.CanvasComponents
             // Touch scrolling applies only when not playing and the sheet is ready for the current
             // viewport height. Otherwise the offset is reset to 0, clamped, and handed to the
             // scroller as an offset that did not come from a gesture.
-            if (!IsPlaying && GetReady(_canvasViewPortHeight))
+            if (!IsPlaying && CheckIfNotInited(_canvasViewPortHeight))
             {
                 return CheckScrollBounds(currentScrollOffset);
             }
@@ -402,6 +399,6 @@ namespace Welrito.Mobile.CanvasComponents
             return UpdateScrollOffsetAwayFromTouchGestures(0);
         }
 
-        private float UpdateScrollOffsetAwayFromTouchGestures(float currentScrollOffset) => eg.UpdateCurrentScrollOffsetAwayFromTouchGestures(CheckScrollBounds(currentScrollOffset));
+        private float UpdateScrollOffsetAwayFromTouchGestures(float currentScrollOffset) => canvasScroller.UpdateCurrentScrollOffsetAwayFromTouchGestures(CheckScrollBounds(currentScrollOffset));
     }
 }

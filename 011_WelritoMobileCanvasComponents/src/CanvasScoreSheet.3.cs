@@ -24,7 +24,7 @@ namespace Welrito.Mobile.CanvasComponents
         private float GetMinimumScrollOffset()
         {
             var offset = (float?)-1;
-            var firstOrDefault = ej.FirstOrDefault();
+            var firstOrDefault = _scoreLineSnapshot.FirstOrDefault();
             if (firstOrDefault == null)
             {
                 offset = null;
@@ -45,7 +45,7 @@ namespace Welrito.Mobile.CanvasComponents
         private float GetMaximumScrollOffset()
         {
             float? offset = ScoreSheetHeight - _canvasViewPortHeight;
-            var lastOrDefault = ej.LastOrDefault();
+            var lastOrDefault = _scoreLineSnapshot.LastOrDefault();
             if (lastOrDefault == null)
             {
                 offset = null;
@@ -61,7 +61,7 @@ namespace Welrito.Mobile.CanvasComponents
 
         private void AddMeasure(CanvasMeasure measure, DescriptiveCanvasMeasure descriptiveMeasure = null)
         {
-            this.ec.Add((measure, descriptiveMeasure));
+            this._canvasMeasureAndDescriptiveMeasuresPair.Add((measure, descriptiveMeasure));
         }
 
         /// <summary>
@@ -70,14 +70,14 @@ namespace Welrito.Mobile.CanvasComponents
         public void ResetScoreSheet()
         {
             // Placement, line refresh and the entry array are rebuilt together under the lock, so
-            // other users of dx never see a half-built layout.
-            lock (this.dx)
+            // other users of _lockObject never see a half-built layout.
+            lock (this._lockObject)
             {
                 // Clearing the current line makes the first PlaceMeasure start a new line.
-                this.ek = null;
-                this.ed.Clear();
+                this.canvasScoreLine = null;
+                this._scoreLines.Clear();
 
-                foreach (var valueTuple in this.ec)
+                foreach (var valueTuple in this._canvasMeasureAndDescriptiveMeasuresPair)
                 {
                     // Shrink is reset before placing, so each measure is measured at its natural
                     // width for the new line break.
@@ -86,16 +86,16 @@ namespace Welrito.Mobile.CanvasComponents
                 }
 
                 this.RefreshLines();
-                this.ao = 0;
+                this.prevWidth = 0;
                 // Must run after RefreshLines, because it flattens the new line array.
-                this._entries = this.ej.SelectMany(line => line.Entries).ToArray();
+                this._entries = this._scoreLineSnapshot.SelectMany(line => line.Entries).ToArray();
             }
         }
 
         private void RefreshLines()
         {
-            this.ej = this.ed.ToArray();
-            foreach (var canvasScoreLine in this.ej)
+            this._scoreLineSnapshot = this._scoreLines.ToArray();
+            foreach (var canvasScoreLine in this._scoreLineSnapshot)
             {
                 canvasScoreLine.CalculateEntriesCount();
             }
@@ -108,28 +108,28 @@ namespace Welrito.Mobile.CanvasComponents
         /// </summary>
         private bool PlaceMeasure(CanvasMeasure measure, DescriptiveCanvasMeasure descriptiveMeasure = null)
         {
-            if (this.ek != null && this.ek.PlaceMeasureOnLine(measure, this.CustomScaleFactorPlayTypeAware))
+            if (this.canvasScoreLine != null && this.canvasScoreLine.PlaceMeasureOnLine(measure, this.CustomScaleFactorPlayTypeAware))
             {
                 var regularMeasure = measure as RegularCanvasMeasure;
                 if (regularMeasure != null)
                 {
                     // Links placed regular measures into a doubly linked chain in placement order.
-                    if (this.ad != null)
+                    if (this.regularCanvasMeasure != null)
                     {
-                        this.ad.SuccessorRegularMeasure = regularMeasure;
+                        this.regularCanvasMeasure.SuccessorRegularMeasure = regularMeasure;
                     }
 
-                    regularMeasure.PredecessorRegularMeasure = this.ad;
-                    this.ad = regularMeasure;
+                    regularMeasure.PredecessorRegularMeasure = this.regularCanvasMeasure;
+                    this.regularCanvasMeasure = regularMeasure;
                 }
 
-                measure.Line = this.ek;
+                measure.Line = this.canvasScoreLine;
                 return true;
             }
 
             var newLine = new CanvasScoreLine((float)this.Width, this);
-            this.ek = newLine;
-            this.ed.Add(newLine);
+            this.canvasScoreLine = newLine;
+            this._scoreLines.Add(newLine);
 
             if (descriptiveMeasure != null)
             {
@@ -145,11 +145,11 @@ namespace Welrito.Mobile.CanvasComponents
         /// <param name="currentRegularIndex">The global note index of the current note.</param>
         private void SetCurrentNote(int currentRegularIndex)
         {
-            this.ai = currentRegularIndex;
+            this.D2DAnimationDurationInMilliseconds = currentRegularIndex;
 
-            if (this.az != null)
+            if (this.rhythmGameFeedbackProcessor != null)
             {
-                this.az.UpdateNoteIndex(currentRegularIndex - this.a2);
+                this.rhythmGameFeedbackProcessor.UpdateNoteIndex(currentRegularIndex - this.scorePendingElapsedTime);
             }
 
             // Counts entries of regular measures only, line by line, to find the line holding the
@@ -159,7 +159,7 @@ namespace Welrito.Mobile.CanvasComponents
             var currentLineIndex = -1;
             var lineFound = false;
 
-            foreach (var line in this.ej)
+            foreach (var line in this._scoreLineSnapshot)
             {
                 currentLineIndex++;
                 foreach (var measure in line.RegularMeasures)
@@ -188,9 +188,9 @@ namespace Welrito.Mobile.CanvasComponents
             // Counts lines from the current scroll line that fit completely in the viewport.
             var linesHeight = 0f;
             var visibleLinesCount = 0;
-            for (var lineIndex = this.ao; lineIndex < this.ej.Length; lineIndex++)
+            for (var lineIndex = this.prevWidth; lineIndex < this._scoreLineSnapshot.Length; lineIndex++)
             {
-                linesHeight += this.ej[lineIndex].Height;
+                linesHeight += this._scoreLineSnapshot[lineIndex].Height;
                 if (linesHeight >= this._canvasViewPortHeight)
                 {
                     break;
@@ -206,16 +206,16 @@ namespace Welrito.Mobile.CanvasComponents
             // than 1. For example, a viewport of 800 with lines of 250 counts 2. That gives a step
             // of 2 in landscape and 1 in portrait.
             var scrollStep = MathF.Max(1f, base.Height < base.Width ? visibleLinesCount : visibleLinesCount - 1);
-            // Only lines reached since the last call are checked. ao changes inside ScrollToLine,
+            // Only lines reached since the last call are checked. prevWidth changes inside ScrollToLine,
             // so later lines are measured from the new scroll line.
-            for (var lineIndex = this.aj + 1; lineIndex <= currentLineIndex; lineIndex++)
+            for (var lineIndex = this.curAnimElapsedTimeInMili + 1; lineIndex <= currentLineIndex; lineIndex++)
             {
-                if (this.ao == lineIndex)
+                if (this.prevWidth == lineIndex)
                 {
                     continue;
                 }
 
-                if ((lineIndex - this.ao) % scrollStep != 0f)
+                if ((lineIndex - this.prevWidth) % scrollStep != 0f)
                 {
                     continue;
                 }
@@ -223,15 +223,15 @@ namespace Welrito.Mobile.CanvasComponents
                 this.ScrollToLine(lineIndex);
             }
 
-            this.aj = currentLineIndex;
+            this.curAnimElapsedTimeInMili = currentLineIndex;
         }
 
         private void ScrollToLine(int lineIndex)
         {
-            this.ao = lineIndex;
+            this.prevWidth = lineIndex;
 
             // The target offset is the total height of all lines above lineIndex.
-            var firstLinesPreviousMeasureCount = this.ej.Take(lineIndex).Sum(l => l.Height);
+            var firstLinesPreviousMeasureCount = this._scoreLineSnapshot.Take(lineIndex).Sum(l => l.Height);
             this.AnimateScrollTo(firstLinesPreviousMeasureCount, 2500);
         }
 
@@ -242,12 +242,12 @@ namespace Welrito.Mobile.CanvasComponents
             var frameDelay = 1000 / CanvasScoreSheet.FramesPerSecond;
 
             // Cancels any running animation, so two loops never write the offset at once.
-            this.ag?.Cancel();
+            this.cancelAnim?.Cancel();
 
-            this.ag.QuietDispose();
+            this.cancelAnim.QuietDispose();
 
-            this.ag = new CancellationTokenSource();
-            var startOffset = this.ac;
+            this.cancelAnim = new CancellationTokenSource();
+            var startOffset = this.previousSkiaCanvasWidth;
             var offsetChange = targetOffset - startOffset;
             var steps = durationMilliseconds / frameDelay;
             Task.Run(async () =>
@@ -265,17 +265,17 @@ namespace Welrito.Mobile.CanvasComponents
                              // bounds stops the animation after the current frame.
                              Device.BeginInvokeOnMainThread(() =>
                                                             {
-                                                                this.ac = newYOffset;
-                                                                if (this.ac < this.GetMinimumScrollOffset() || this.GetMaximumScrollOffset() < this.ac)
+                                                                this.previousSkiaCanvasWidth = newYOffset;
+                                                                if (this.previousSkiaCanvasWidth < this.GetMinimumScrollOffset() || this.GetMaximumScrollOffset() < this.previousSkiaCanvasWidth)
                                                                 {
-                                                                    this.ag.Cancel();
+                                                                    this.cancelAnim.Cancel();
                                                                 }
 
                                                                 this.InvalidateSurface();
                                                             });
 
                              await Task.Delay(frameDelay);
-                             if (this.ag.IsCancellationRequested)
+                             if (this.cancelAnim.IsCancellationRequested)
                              {
                                  return;
                              }

@@ -26,16 +26,16 @@ namespace Welrito.Mobile.CanvasComponents
 
         private void _canvasView_PaintSurface(object sender, PaintSurfaceEventArgs e)
         {
-            lock (dx)
+            lock (_lockObject)
             {
-                if (!CanPaint())
+                if (!IsDrawLoopRunning())
                 {
                     return;
                 }
 
-                if (ej == null || ej.Length == 0)
+                if (_scoreLineSnapshot == null || _scoreLineSnapshot.Length == 0)
                 {
-                    dk.Warn("_lines is null or empty, skipping paint method");
+                    log.Warn("_lines is null or empty, skipping paint method");
                     return;
                 }
 
@@ -47,14 +47,14 @@ namespace Welrito.Mobile.CanvasComponents
                     canvas.Clear(SKResources.SKColors.White);
                     // The ratio of canvas pixels to Forms units sets the device scale used by
                     // every DrawInfo in this frame.
-                    ae = e.CanvasSize.Width / (float) Width;
-                    ScalingInfo = new ScalingInfo(ae, CustomScaleFactorPlayTypeAware);
+                    loadingForXPos = e.CanvasSize.Width / (float) Width;
+                    ScalingInfo = new ScalingInfo(loadingForXPos, CustomScaleFactorPlayTypeAware);
                     var scalingInfo = ScalingInfo;
                     var startY = scalingInfo.ScaleWithoutAdaption(CanvasScoreLine.FormsInitialY);
-                    var elapsedOnCanvasScaled = ac;
-                    if (dy.UseEmulator.Value)
+                    var elapsedOnCanvasScaled = previousSkiaCanvasWidth;
+                    if (skiaView.UseEmulator.Value)
                     {
-                        DrawWarning(new DrawInfo(0, 0, ae, CustomScaleFactorPlayTypeAware, canvas, false));
+                        DrawWarning(new DrawInfo(0, 0, loadingForXPos, CustomScaleFactorPlayTypeAware, canvas, false));
                     }
 
                     var y = startY - elapsedOnCanvasScaled;
@@ -65,7 +65,7 @@ namespace Welrito.Mobile.CanvasComponents
                     var yReached = 0f;
                     float? estimatedHeaderHeight = null;
                     var viewPortDrawOffsetY = 0f;
-                    var lines = ej;
+                    var lines = _scoreLineSnapshot;
                     var lineI = 0;
                     while (lineI < lines.Length)
                     {
@@ -118,7 +118,7 @@ namespace Welrito.Mobile.CanvasComponents
                     for (var i = startLineI; i < endLineI + 1; i++)
                     {
                         var line = lines[i];
-                        var drawInfo = new DrawInfo(0, lineY, ae, CustomScaleFactorPlayTypeAware, canvas, false);
+                        var drawInfo = new DrawInfo(0, lineY, loadingForXPos, CustomScaleFactorPlayTypeAware, canvas, false);
                         line.Draw(drawInfo);
                         lineY += line.Height;
                     }
@@ -133,18 +133,18 @@ namespace Welrito.Mobile.CanvasComponents
                         lineI++;
                     }
 
-                    ee.Draw(new DrawInfo(0, 0, ae, CustomScaleFactorPlayTypeAware, canvas, false));
+                    cssb.Draw(new DrawInfo(0, 0, loadingForXPos, CustomScaleFactorPlayTypeAware, canvas, false));
 
                     // The position marker is only drawn when the current entry lies inside the
                     // visible entry range, so it is not painted for off-screen notes.
-                    if (ai >= startEntryI && ai <= endEntryI)
+                    if (D2DAnimationDurationInMilliseconds >= startEntryI && D2DAnimationDurationInMilliseconds <= endEntryI)
                     {
                         // Draw infos are collected from every line, not just the visible ones, so
                         // the array index matches the index into _entries.
-                        var pointInfo = lines.SelectMany(line => line.GetEntryDrawInfos()).ToArray();
+                        var pointInfo = lines.SelectMany(line => line.EntryDrawInfos).ToArray();
 
-                        ak?.DrawIndicator(pointInfo, _entries, ai,
-                            a1?.GetElapsedTimeWithDelayInMilliseconds() ?? 0,
+                        canvasPositionIndicatorDrawer?.DrawIndicator(pointInfo, _entries, D2DAnimationDurationInMilliseconds,
+                            feedbackFadeTimeTimer?.GetElapsedTimeWithDelayInMilliseconds() ?? 0,
                             PositionIndicatorBallActive, PositionIndicatorBeatAnimationActive);
                     }
                 }
@@ -153,14 +153,14 @@ namespace Welrito.Mobile.CanvasComponents
                     // Painting errors are collected and only reported once three have piled up, so
                     // a single failed frame does not end the session. The list is cleared after
                     // reporting so counting starts again.
-                    ef.Add(ex);
-                    if (ef.Count >= 3)
+                    _exceptions.Add(ex);
+                    if (_exceptions.Count >= 3)
                     {
-                        ActivatingFailed(
-                            new AggregateException(ef),
+                        HandleDrawingException(
+                            new AggregateException(_exceptions),
                             "Error while painting surface.",
                             SKResources.Texts.CanvasScoreSheetActivatingFailed!);
-                        ef.Clear();
+                        _exceptions.Clear();
                     }
                 }
             }
@@ -179,7 +179,7 @@ namespace Welrito.Mobile.CanvasComponents
                 Style = SKPaintStyle.StrokeAndFill,
                 IsAntialias = true,
                 TextSize = drawInfo.ScalingInfo.ScaleWithoutAdaption(9),
-                Typeface = SKResources.Typefaces.RobotoMonoRegular
+                Typeface = SKResources.SKFontReader.GetLatoRegular()
             });
             drawInfo.Canvas.DrawText("Using CPU for rendering because running in emulator",
                 drawInfo.ScalingInfo.ScaleWithHorizontalAdaption(3), drawInfo.ScalingInfo.ScaleWithoutAdaption(15),
@@ -190,14 +190,14 @@ namespace Welrito.Mobile.CanvasComponents
         {
             // Original play type turns on duration-based widths and note picker feedback before
             // any measures are built.
-            if (SessionInfo.PlayType == PlayType.Original)
+            if (SessionInfo.PlayType == PlayType.WaitMode)
             {
                 DurationBasedNoteWidthEnabled = true;
                 NotePickerFeedbackEnabled = true;
             }
 
-            ed.Clear();
-            ec.Clear();
+            _scoreLines.Clear();
+            _canvasMeasureAndDescriptiveMeasuresPair.Clear();
             var measureInfos = ScoreMapper.FromMusicXmlModel(score);
             var firstMeasureInfo = measureInfos.FirstOrDefault();
             if (firstMeasureInfo == null)
@@ -209,7 +209,7 @@ namespace Welrito.Mobile.CanvasComponents
             // compared with them to find changes.
             var previousKeyInfo = firstMeasureInfo.KeyInfo;
             var previousBarInfo = firstMeasureInfo.BarInfo;
-            a3 = GetCountdownBeatsFromBarInfo(previousBarInfo);
+            scoreListenElapsedTime = GetTimeStampsPerMeasure(previousBarInfo);
             var previousClef = AKUtil.MapClef(firstMeasureInfo.ClefInfo);
             var keyEntriesInitial = KeySignatureGenerator.GetKeySignatureEntries(previousKeyInfo.Fifths,
                 previousClef);
@@ -227,14 +227,14 @@ namespace Welrito.Mobile.CanvasComponents
             (
                 this,
                 previousClef,
-                initialEntries: keyEntriesInitial
+                keySignatureEntries: keyEntriesInitial
             );
             AddMeasure(firstDescriptor, null);
 
             // Count-in bars are added only when there is no backing track and the play type is not
             // Original. They go right after the opening descriptor and before the score's
             // measures.
-            if (SessionInfo.BackingTrackData == null && SessionInfo.PlayType != PlayType.Original)
+            if (SessionInfo.BackingTrackData == null && SessionInfo.PlayType != PlayType.WaitMode)
             {
                 RestartScoreSheet();
             }
@@ -281,7 +281,7 @@ namespace Welrito.Mobile.CanvasComponents
                     (
                         this,
                         descriptorClef,
-                        initialEntries: keyEntries
+                        keySignatureEntries: keyEntries
                     );
                     AddMeasure(changeDescriptor, null);
                     previousBarInfo = info.BarInfo;
@@ -310,7 +310,7 @@ namespace Welrito.Mobile.CanvasComponents
             }
 
             ResetScoreSheet();
-            ak = new CanvasPositionIndicatorDrawer(ScoreSheet, SessionInfo, a2, SKResources);
+            canvasPositionIndicatorDrawer = new CanvasPositionIndicatorDrawer(ScoreSheet, SessionInfo, scorePendingElapsedTime, SKResources);
         }
 
         private void RestartScoreSheet()
@@ -318,8 +318,8 @@ namespace Welrito.Mobile.CanvasComponents
             // Countdown length is about three seconds of beats, rounded up to whole bars. Example:
             // 120 bpm gives round(3 * 2) = 6 beats; with 4 beats per bar, ceiling(6 / 4) = 2 bars,
             // so 8 count-in beats are stored.
-            var countdown = (int) MathF.Ceiling((int) MathF.Round(3f * (SessionInfo.Bpm / 60f)) / (float) a3);
-            a2 = countdown * a3;
+            var countdown = (int) MathF.Ceiling((int) MathF.Round(3f * (SessionInfo.Bpm / 60f)) / (float) scoreListenElapsedTime);
+            scorePendingElapsedTime = countdown * scoreListenElapsedTime;
             var countdownMeasuresCreated = 0;
             while (countdownMeasuresCreated < countdown)
             {
@@ -330,7 +330,7 @@ namespace Welrito.Mobile.CanvasComponents
                 const int countdownStepX = 25;
                 var countdownX = countdownStepX;
                 var countdownBeatsCreated = 0;
-                while (countdownBeatsCreated < a3)
+                while (countdownBeatsCreated < scoreListenElapsedTime)
                 {
                     var countdownRest = new Note
                     {

@@ -8,7 +8,6 @@ using Welrito.LiveFeedback.Lib.Helper;
 using Welrito.LiveFeedback.Lib.Intonation;
 using Welrito.LiveFeedback.Lib.Rhythm;
 using Welrito.LiveFeedback.Lib.RhythmGame;
-using Welrito.Mobile.CanvasComponents.Calculation;
 using Welrito.Mobile.CanvasComponents.Entry;
 using Welrito.Mobile.CanvasComponents.Resources;
 using Welrito.Mobile.Common;
@@ -61,7 +60,7 @@ namespace Welrito.Mobile.CanvasComponents
     {
       // In game mode the feedback is not drawn; the highlight only moves to the next note entry.
       // If no later entry is a note, nothing is highlighted.
-      if (SessionInfo.PlayType == PlayType.Game)
+      if (SessionInfo.PlayType == PlayType.WaitMode)
       {
         var nextIndex = index + 1;
         // Non-note entries such as bars are skipped.
@@ -69,7 +68,7 @@ namespace Welrito.Mobile.CanvasComponents
         {
           if (_entries[nextIndex] is CanvasNote)
           {
-            HighlightNote(nextIndex);
+            SetCurrentNote(nextIndex);
             return;
           }
         }
@@ -95,28 +94,28 @@ namespace Welrito.Mobile.CanvasComponents
       }
       switch (intonationCategory)
       {
-        case IntonationFeedbackCategory.CorrectIntonation:
+        case IntonationFeedbackCategory.Ok:
           canvasNote.AnnotateIntonationCorrect();
           break;
-        case IntonationFeedbackCategory.LowSevereWrongIntonation:
+        case IntonationFeedbackCategory.LowSevere:
           canvasNote.AnnotateLowSevereWrongIntonation();
           break;
-        case IntonationFeedbackCategory.LowSlightWrongIntonation:
+        case IntonationFeedbackCategory.LowSlight:
           canvasNote.AnnotateLowSlightWrongIntonation();
           break;
-        case IntonationFeedbackCategory.HighSlightWrongIntonation:
+        case IntonationFeedbackCategory.HighSlight:
           canvasNote.AnnotateHighSlightWrongIntonation();
           break;
-        case IntonationFeedbackCategory.HighSevereWrongIntonation:
+        case IntonationFeedbackCategory.HighSevere:
           canvasNote.AnnotateHighSevereWrongIntonation();
           break;
-        case IntonationFeedbackCategory.ResultCouldNotBeComputed:
+        case IntonationFeedbackCategory.Nok:
           canvasNote.AnnotateIntonationFailed();
           break;
       }
       switch (rhythmCategory)
       {
-        case RhythmFeedbackCategory.Correct:
+        case RhythmFeedbackCategory.Ok:
           canvasNote.AnnotateRhythmCorrect();
           break;
         case RhythmFeedbackCategory.EarlySlight:
@@ -131,7 +130,7 @@ namespace Welrito.Mobile.CanvasComponents
         case RhythmFeedbackCategory.LateSevere:
           canvasNote.AnnotateRhythmLateSevere();
           break;
-        case RhythmFeedbackCategory.ResultCouldNotBeComputed:
+        case RhythmFeedbackCategory.Nok:
           canvasNote.AnnotateRhythmFailed();
           break;
         default:
@@ -140,35 +139,35 @@ namespace Welrito.Mobile.CanvasComponents
     }
     public void Dispose()
     {
-      // Playback is stopped and the view deactivated before dy is disposed.
+      // Playback is stopped and the view deactivated before skiaView is disposed.
       IsPlaying = false;
       Deactivate();
-      dy.Dispose();
+      skiaView.Dispose();
     }
     protected override void OnSizeAllocated(double width, double height)
     {
       base.OnSizeAllocated(width, height);
-      // The size can be allocated before ee exists; the height is then not passed on.
-      if (ee == null) return;
-      ee.DrawingSurfaceFormsHeight = (float)height;
+      // The size can be allocated before cssb exists; the height is then not passed on.
+      if (cssb == null) return;
+      cssb.DrawingSurfaceFormsHeight = (float)height;
     }
     public void StartTapTone()
     {
-      // Without a1 the tap tone starts at time 0.
-      var elapsedTime = a1?.GetElapsedTimeWithDelayInMilliseconds() ?? 0;
-      az?.StartTapTone(elapsedTime);
+      // Without feedbackFadeTimeTimer the tap tone starts at time 0.
+      var elapsedTime = feedbackFadeTimeTimer?.GetElapsedTimeWithDelayInMilliseconds() ?? 0;
+      rhythmGameFeedbackProcessor?.StartTapTone(elapsedTime);
     }
     private IAudioPlayerProvider AudioPlayerProvider => SKResources.AudioPlayerProvider;
     private INotePlayerProvider NotePlayerProvider => SKResources.NotePlayerProvider;
     public bool DurationBasedNoteWidthEnabled
     {
-      get => ap;
-      set => ap = value;
+      get => renderingThreadBusy;
+      set => renderingThreadBusy = value;
     }
     public bool NotePickerFeedbackEnabled
     {
-      get => aq;
-      set => aq = value;
+      get => isFullyInitialized;
+      set => isFullyInitialized = value;
     }
 
 
@@ -183,25 +182,24 @@ namespace Welrito.Mobile.CanvasComponents
 
       var inMilliSecNoteDurections = NoteProcessor.GetNoteDurationsInMilliseconds(measures, sessionInfo.Bpm, sessionInfo.BeatDuration);
 
-      av = NotePlayerProvider.CreateNotePlayer(sessionInfo.InstrumentGroup, midiNotesAsList);
+      notePlayer = NotePlayerProvider.CreateNotePlayer(sessionInfo.InstrumentGroup, midiNotesAsList);
 
-      // Counts the leading bar entries and subtracts a2, which is passed to the processor
+      // Counts the leading rest entries and subtracts scorePendingElapsedTime, which is passed to the processor
       // separately.
-      var countBars = _entries.TakeWhile(n => n is CanvasBar).Count() - a2;
+      var countBars = _entries.TakeWhile(n => n is CanvasRest).Count() - scorePendingElapsedTime;
       var allTies = _entries.Select(n => n.Tie).ToList();
 
-      az =
+      rhythmGameFeedbackProcessor =
         new RhythmGameFeedbackProcessor(
           midiNotes,
           allTies,
           inMilliSecNoteDurections,
-          av,
+          notePlayer,
           countBars,
-          a2,
+          scorePendingElapsedTime,
           sessionInfo);
-      az.FeedbackReceived += SetFeedback;
-      // Grading uses the session info captured when the entries were filled.
-      az.OnProcessingDone += delegate { PostPreProcessGrading(sessionInfo); };
+      rhythmGameFeedbackProcessor.FeedbackReceived += SetFeedback;
+      rhythmGameFeedbackProcessor.OnProcessingDone += OnFeedbackProcessingDone;
     }
   }
 }

@@ -4,7 +4,6 @@ using Welrito.LiveFeedback.Lib;
 using Welrito.LiveFeedback.Lib.Api;
 using Welrito.LiveFeedback.Lib.Calibrator;
 using Welrito.LiveFeedback.Lib.NotePicker;
-using Welrito.LiveFeedback.Lib.Regular;
 using Welrito.Mobile.CanvasComponents.Drawers;
 using Welrito.Mobile.CanvasComponents.Entry;
 using Welrito.Mobile.CanvasComponents.Resources;
@@ -22,9 +21,9 @@ namespace Welrito.Mobile.CanvasComponents
     {
         private void InitListenMode(WelritoSessionInfo sessionInfo)
         {
-            // Count of leading entries without a note, less a2; this is the starting position
-            // handed to InitScrollState. Example: 3 leading empty entries and a2 of 1 give 2.
-            var currentNote = _entries.TakeWhile(x => x.Note == null).Count() - a2;
+            // Count of leading entries without a note, less scorePendingElapsedTime; this is the starting position
+            // handed to SetCurrentNote. Example: 3 leading empty entries and scorePendingElapsedTime of 1 give 2.
+            var currentNote = _entries.TakeWhile(x => x.Note == null).Count() - scorePendingElapsedTime;
             // Indexes into _entries of every entry that carries a note, in order; empty entries
             // are skipped but still count toward the index.
             var measures = _entries.Select((x, index) => new
@@ -47,37 +46,24 @@ namespace Welrito.Mobile.CanvasComponents
                 .OrderBy(x => x).ToList();
 
             // The note player must exist before the processor, which receives it as an argument.
-            av = NotePlayerProvider.CreateNotePlayer(sessionInfo.InstrumentGroup, notes);
+            notePlayer = NotePlayerProvider.CreateNotePlayer(sessionInfo.InstrumentGroup, notes);
 
-            a0 = new NotePickerFeedbackProcessor(
-                SKResources.MicrophoneInterface, sessionInfo, measureInfo, measures, av);
+            notePickerFeedbackProcessor = new NotePickerFeedbackProcessor(
+                SKResources.MicrophoneInterface, sessionInfo, measureInfo, measures, notePlayer);
 
-            a0.FeedbackReceived += OnFeedbackReceived;
-            // Processor events are wrapped in GlobalSettings.SafeExecutor before they touch the
-            // canvas or scroll position.
-            a0.OnNoteHintChanged += (oldNote, newNote) =>
-                GlobalSettings.SafeExecutor(() => canvasAnimationView.InvalidateSurface());
-            a0.OnNoteProgressUpdated += (progress) =>
-                GlobalSettings.SafeExecutor(() => canvasAnimationView.InvalidateSurface());
-            a0.OnNoteFailed += (measure, note) =>
-                GlobalSettings.SafeExecutor(() => canvasAnimationView.InvalidateSurface());
-            a0.OnPositionReset += (measure, note) =>
-                GlobalSettings.SafeExecutor(() => ScrollToMeasureAndRest(measure));
-            a0.OnNotePassed += (measure, note) =>
-                GlobalSettings.SafeExecutor(() => ScrollToNoteAndRest(note));
-            // ak may be null here, in which case spotlight changes are ignored.
-            a0.OnSpotlightEnabled += (measure, note) =>
-                GlobalSettings.SafeExecutor(() => ak?.JumpToNote(note));
-            a0.OnSpotlightDisabled += (measure, note) =>
-                GlobalSettings.SafeExecutor(() => ak?.ResetPosition());
-            a0.OnFadeoutStarted += (measure) =>
-                GlobalSettings.SafeExecutor(() => canvasAnimationView.InvalidateSurface());
-            a0.OnFadeoutReset += () =>
-                GlobalSettings.SafeExecutor(() => canvasAnimationView.InvalidateSurface());
-            a0.OnProcessingDone += (progress) =>
-                GlobalSettings.SafeExecutor(() => canvasAnimationView.InvalidateSurface());
+            notePickerFeedbackProcessor.FeedbackReceived += SetFeedback;
+            notePickerFeedbackProcessor.OnNoteHintChanged += OnNoteHint;
+            notePickerFeedbackProcessor.OnNoteProgressUpdated += OnNotePickerProgress;
+            notePickerFeedbackProcessor.OnNoteFailed += OnNotePickerFailed;
+            notePickerFeedbackProcessor.OnPositionReset += OnNotePickerReset;
+            notePickerFeedbackProcessor.OnNotePassed += OnNotePickerSuccess;
+            notePickerFeedbackProcessor.OnSpotlightEnabled += OnNotePickerSpotlightShown;
+            notePickerFeedbackProcessor.OnSpotlightDisabled += OnNotePickerSpotlightHidden;
+            notePickerFeedbackProcessor.OnFadeoutStarted += duration => InvalidateSurface();
+            notePickerFeedbackProcessor.OnFadeoutReset += InvalidateSurface;
+            notePickerFeedbackProcessor.OnProcessingDone += OnFeedbackProcessingDone;
 
-            InitScrollState(currentNote);
+            SetCurrentNote(currentNote);
         }
 
         private void InitPlayMode(WelritoSessionInfo sessionInfo)
@@ -91,12 +77,12 @@ namespace Welrito.Mobile.CanvasComponents
                     return;
                 }
 
-                ar = AudioPlayerProvider.CreateMusicPlayer(
+                fbAudioPlayer = AudioPlayerProvider.CreateMusicPlayer(
                     sessionInfo.PlaybackRate, 1.0f, sessionInfo.SoloTrackData);
 
                 if (sessionInfo.BackingTrackData != null)
                 {
-                    @as = AudioPlayerProvider.CreateMusicPlayer(
+                    muteFBAudioPlayer = AudioPlayerProvider.CreateMusicPlayer(
                         sessionInfo.PlaybackRate, 1.0f, sessionInfo.BackingTrackData);
                 }
 
@@ -110,27 +96,27 @@ namespace Welrito.Mobile.CanvasComponents
             // The count-in player is created only when there is no backing track.
             if (sessionInfo.BackingTrackData == null)
             {
-                at = AudioPlayerProvider.CreatePrebeatPlayer(
+                singlePitchAudioPlayer = AudioPlayerProvider.CreatePrebeatPlayer(
                     sessionInfo.Bpm, prebeatVolume);
             }
 
             // metronome
-            au = AudioPlayerProvider.CreateMetronomePlayer(
+            rhythmGameAudioPlayer = AudioPlayerProvider.CreateMetronomePlayer(
                 sessionInfo.Bpm,
-                a3,
+                scoreListenElapsedTime,
                 sessionInfo.MetronomeVolume);
 
             // Solo and backing players are created only when their track is active; inactive
             // tracks leave the field untouched.
             if (sessionInfo.SoloTrackActive)
             {
-                ar = AudioPlayerProvider.CreateMusicPlayer(
+                fbAudioPlayer = AudioPlayerProvider.CreateMusicPlayer(
                     sessionInfo.PlaybackRate, sessionInfo.SoloTrackVolume, sessionInfo.SoloTrackData);
             }
 
             if (sessionInfo.BackingTrackActive)
             {
-                @as = AudioPlayerProvider.CreateMusicPlayer(
+                muteFBAudioPlayer = AudioPlayerProvider.CreateMusicPlayer(
                     sessionInfo.PlaybackRate, sessionInfo.BackingTrackVolume, sessionInfo.BackingTrackData);
             }
         }
@@ -143,12 +129,12 @@ namespace Welrito.Mobile.CanvasComponents
             switch (sessionInfo.AudioDelay)
             {
                 case null:
-                    dk.Info("Calibration value not found in session info. Using fixed default value of {0} ms.",
+                    log.Info("Calibration value not found in session info. Using fixed default value of {0} ms.",
                         FeedbackProcessorConstants.DefaultTimeDelayInMilliseconds);
                     break;
                 default:
                     audioDelay = sessionInfo.AudioDelay.Value;
-                    dk.Info("Calibration value read from session info. Using value of {0} ms.",
+                    log.Info("Calibration value read from session info. Using value of {0} ms.",
                         audioDelay);
                     break;
             }
@@ -157,31 +143,31 @@ namespace Welrito.Mobile.CanvasComponents
 
             // A fresh score mapping is built from ScoreSheet for this processor rather than shared
             // with listen mode.
-            ay = new RegularFeedbackProcessor(
+            regularFeedbackProcessor = new RegularFeedbackProcessor(
                 SKResources.MicrophoneInterface, sessionInfo, measureInfo,
-                sessionInfo.BeatDuration, audioDelay, true, a2);
+                sessionInfo.BeatDuration, audioDelay, true, scorePendingElapsedTime);
 
-            ay.FeedbackReceived += OnFeedbackReceived;
-            ay.OnProcessingDone += OnFeedbackProcessingDone;
-            ay.Calibrator.ResultReceived += OnCalibrationResultReceived;
+            regularFeedbackProcessor.FeedbackReceived += SetFeedback;
+            regularFeedbackProcessor.OnProcessingDone += OnFeedbackProcessingDone;
+            regularFeedbackProcessor.Calibrator.ResultReceived += OnPrebeatCalibrationMeasurementDone;
         }
 
         /// <summary>
-        /// Failures are logged and collected in ei instead of thrown, so the caller carries on.
+        /// Failures are logged and collected in _collectedExceptions instead of thrown, so the caller carries on.
         /// </summary>
         private void ResetScorePosition(WelritoSessionInfo sessionInfo)
         {
             try
             {
-                ai = 0;
-                ao = 0;
+                D2DAnimationDurationInMilliseconds = 0;
+                prevWidth = 0;
 
-                ak?.UpdateScoreParameters(sessionInfo, 0);
+                canvasPositionIndicatorDrawer?.UpdateScoreParameters(sessionInfo, 0);
             }
             catch (Exception e)
             {
-                dk.Error(e, "Error while resetting score position");
-                ei.Add(e);
+                log.Error(e, "Error while resetting score position");
+                _collectedExceptions.Add(e);
             }
         }
 
@@ -189,30 +175,30 @@ namespace Welrito.Mobile.CanvasComponents
         {
             try
             {
-                // a5 is assumed to be set by the time finalization completes.
+                // args is assumed to be set by the time finalization completes.
                 OnScoreSheetStoppedCommand?.Execute(new OnScoreSheetStoppedCommandParameter
                 {
-                    FeedbackProcessingDoneEventArgs = a5!,
+                    FeedbackProcessingDoneEventArgs = args!,
                     IsListenMode = IsPlayingInListenMode
                 });
             }
             catch (Exception e)
             {
-                LogException(e, "Something went wrong executing OnCompletedCommand", SKResources.Texts.CanvasScoreSheetStopPlayingFailed);
+                HandleDrawingException(e, "Something went wrong executing OnCompletedCommand", SKResources.Texts.CanvasScoreSheetStopPlayingFailed);
             }
             finally
             {
                 // Cleared even when the command throws, so a later session does not report stale
                 // results.
-                a5 = null;
+                args = null;
             }
         }
 
         private void FinalizePlayMode()
         {
-            // eb serialises player shutdown; the release in finally keeps it free even if a stop
+            // _graphicsParsingTasksSignal serialises player shutdown; the release in finally keeps it free even if a stop
             // throws.
-            eb.Wait();
+            _graphicsParsingTasksSignal.Wait();
             try
             {
                 // Each stop method catches its own errors, so one failing player does not keep the
@@ -224,7 +210,7 @@ namespace Welrito.Mobile.CanvasComponents
             }
             finally
             {
-                eb.Release();
+                _graphicsParsingTasksSignal.Release();
             }
         }
 
@@ -233,17 +219,17 @@ namespace Welrito.Mobile.CanvasComponents
             try
             {
                 // Stop, dispose, then null the field, so a repeated call does nothing.
-                if (ar != null)
+                if (fbAudioPlayer != null)
                 {
-                    ar.Stop();
-                    ar.Dispose();
-                    ar = null;
+                    fbAudioPlayer.Stop();
+                    fbAudioPlayer.Dispose();
+                    fbAudioPlayer = null;
                 }
             }
             catch (Exception e)
             {
-                dk.Error(e, "Error while stopping solo track player");
-                ei.Add(e);
+                log.Error(e, "Error while stopping solo track player");
+                _collectedExceptions.Add(e);
             }
         }
 
@@ -251,17 +237,17 @@ namespace Welrito.Mobile.CanvasComponents
         {
             try
             {
-                if (@as != null)
+                if (muteFBAudioPlayer != null)
                 {
-                    @as.Stop();
-                    @as.Dispose();
-                    @as = null;
+                    muteFBAudioPlayer.Stop();
+                    muteFBAudioPlayer.Dispose();
+                    muteFBAudioPlayer = null;
                 }
             }
             catch (Exception e)
             {
-                dk.Error(e, "Error while stopping backing track player");
-                ei.Add(e);
+                log.Error(e, "Error while stopping backing track player");
+                _collectedExceptions.Add(e);
             }
         }
 
@@ -269,17 +255,17 @@ namespace Welrito.Mobile.CanvasComponents
         {
             try
             {
-                if (au != null)
+                if (rhythmGameAudioPlayer != null)
                 {
-                    au.Stop();
-                    au.Dispose();
-                    au = null;
+                    rhythmGameAudioPlayer.Stop();
+                    rhythmGameAudioPlayer.Dispose();
+                    rhythmGameAudioPlayer = null;
                 }
             }
             catch (Exception e)
             {
-                dk.Error(e, "Error while stopping metronome player");
-                ei.Add(e);
+                log.Error(e, "Error while stopping metronome player");
+                _collectedExceptions.Add(e);
             }
         }
 
@@ -287,29 +273,29 @@ namespace Welrito.Mobile.CanvasComponents
         {
             try
             {
-                if (at != null)
+                if (singlePitchAudioPlayer != null)
                 {
-                    at.Stop();
-                    at.Dispose();
-                    at = null;
+                    singlePitchAudioPlayer.Stop();
+                    singlePitchAudioPlayer.Dispose();
+                    singlePitchAudioPlayer = null;
                 }
 
-                // aw is disposed but not nulled, so a second call disposes it again.
-                if (aw != null)
+                // songStopTimer is disposed but not nulled, so a second call disposes it again.
+                if (songStopTimer != null)
                 {
-                    aw.Dispose();
+                    songStopTimer.Dispose();
                 }
             }
             catch (Exception e)
             {
-                dk.Error(e, "Error while stopping prebeat player");
-                ei.Add(e);
+                log.Error(e, "Error while stopping prebeat player");
+                _collectedExceptions.Add(e);
             }
         }
 
         public void InvalidateSurface()
         {
-            dy.InvalidateSurface();
+            skiaView.InvalidateSurface();
         }
     }
 }

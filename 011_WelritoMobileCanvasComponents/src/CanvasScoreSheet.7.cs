@@ -10,7 +10,6 @@ using Welrito.LiveFeedback.Lib.Helper;
 using Welrito.LiveFeedback.Lib.NotePicker;
 using Welrito.LiveFeedback.Lib.RhythmGame;
 using Welrito.Mobile.CanvasComponents.Entry;
-using Welrito.Mobile.CanvasComponents.Extensions;
 using Welrito.Mobile.CanvasComponents.Resources;
 using Welrito.Mobile.CanvasComponents.Util;
 using Welrito.Mobile.Common;
@@ -26,18 +25,12 @@ namespace Welrito.Mobile.CanvasComponents
     {
         public void SkiaComponentRegistered()
         {
-            dy.SkiaComponentRegistered();
-        }
-
-        public CanvasScoreSheet()
-        {
-            // Resources are resolved here so that GetPaint can use their colors later.
-            this.SKResources = new SkResourcesResolver(SKCanvasView).Resolve();
+            skiaView.SkiaComponentRegistered();
         }
 
         private void Play_OnClick()
         {
-            a0?.PlayCurrentNote();
+            notePickerFeedbackProcessor?.PlayCurrentNote();
         }
 
         private SKPaint GetPaint()
@@ -49,35 +42,18 @@ namespace Welrito.Mobile.CanvasComponents
             };
         }
 
-        private async void OnFeedbackProcessingDone(FeedbackProcessingDoneEventArgs e)
-        {
-            dk.Info("Score done.");
-            dk.Info("Corrects: {0}, Mistakes: {1}, Missings: {2}.", SessionInfo.Corrects, SessionInfo.Mistakes, SessionInfo.Missings);
-
-            IsPlaying = false;
-            // Disable further callbacks before disposing, so the playback timer cannot tick again
-            // after the session is marked finished.
-            aw?.Change(Timeout.Infinite, Timeout.Infinite);
-            aw?.Dispose();
-
-            dk.Info("Current playing timer stopped.");
-
-            // The result is reported only after playback and the timer have stopped.
-            OnScoreSheetStoppedCommand.ExecuteIfPossible(SessionInfo.ToFeedbackProcessingDoneDto());
-        }
-
         private void OnPrebeatCalibrationMeasurementDone(CalibrationStatus calibrationStatus, double meanOffset)
         {
             // Only a successful calibration changes the delay. On failure the previous delay value
             // stays in use.
-            if (calibrationStatus == CalibrationStatus.Success)
+            if (calibrationStatus == CalibrationStatus.Successful)
             {
-                dk.Info("Prebeat calibration successful. Updating delay to: {0} ms.", meanOffset);
-                ay.UpdateDelayValue(meanOffset);
+                log.Info("Prebeat calibration successful. Updating delay to: {0} ms.", meanOffset);
+                regularFeedbackProcessor.UpdateDelayValue(meanOffset);
             }
             else
             {
-                dk.Info("Prebeat calibration failed.");
+                log.Info("Prebeat calibration failed.");
             }
         }
 
@@ -88,18 +64,18 @@ namespace Welrito.Mobile.CanvasComponents
 
         private void UpdateRhythmGameNoteIndex()
         {
-            m();
+            FinalizePlayMode();
             // The index is counted from the end of the entries. For example, with 10 entries and
-            // a2 at 3, the index is 7.
-            az?.UpdateNoteIndex(_entries.Length - a2);
+            // scorePendingElapsedTime at 3, the index is 7.
+            rhythmGameFeedbackProcessor?.UpdateNoteIndex(_entries.Length - scorePendingElapsedTime);
         }
 
         private void StartAudioPlayers(object state)
         {
-            AudioSyncHelper.StartMultiplePlayers(new IAudioPlayer[] { ar, @as, au });
+            AudioSyncHelper.StartMultiplePlayers(new IAudioPlayer[] { fbAudioPlayer, muteFBAudioPlayer, rhythmGameAudioPlayer });
             // The timer only needs to fire once to start the players, so it is disposed inside its
             // own callback to stop it firing again.
-            aw?.Dispose();
+            songStopTimer?.Dispose();
         }
     }
 }

@@ -61,7 +61,7 @@ namespace Welrito.Mobile.CanvasComponents
             {
                 // Checked before every step, including the first, so a cancellation stops the
                 // animation without applying another value.
-                if (_cancellationTokenSource?.IsCancellationRequested ?? false)
+                if (cancelAnim?.IsCancellationRequested ?? false)
                 {
                     return;
                 }
@@ -78,7 +78,7 @@ namespace Welrito.Mobile.CanvasComponents
                     {
                         // Without a token source the default token is used, so the delay then
                         // cannot be cancelled and only the check above ends the loop.
-                        await Task.Delay(delay, _cancellationTokenSource?.Token ?? default);
+                        await Task.Delay(delay, cancelAnim?.Token ?? default);
                     }
                     catch (OperationCanceledException)
                     {
@@ -88,7 +88,7 @@ namespace Welrito.Mobile.CanvasComponents
                     }
                 }
 
-                ApplyAnimationValue(CalculateAnimationValue(step, start, end, steps));
+                UpdateScrollOffsetAwayFromTouchGestures(EaseInOutExpo(step, start, end, steps));
             }
         }
 
@@ -114,22 +114,22 @@ namespace Welrito.Mobile.CanvasComponents
         {
             // Waits for any pending task first, so the result is stored and playing stops only
             // after that work has finished.
-            if (_pendingTask != null)
+            if (listenRhythmGameTask != null)
             {
-                await _pendingTask;
+                await listenRhythmGameTask;
             }
 
             if (args.ResultValid)
             {
                 // The result is kept before the flag is cleared, because clearing it runs the stop
                 // logic through the property change handler.
-                _lastFeedbackResult = args;
+                args = args;
                 IsPlaying = false;
             }
             else
             {
                 // An invalid result leaves playing on and only reports the error.
-                ShowError(args.ProcessingException, "Error while evaluating rhythm game feedback.",
+                HandleDrawingException(args.ProcessingException, "Error while evaluating rhythm game feedback.",
                     SKResources.Texts.CanvasScoreSheetCalculateFeedbackFailed);
             }
         }
@@ -147,16 +147,16 @@ namespace Welrito.Mobile.CanvasComponents
 
         private void OnNoteHint(int? hint, int value)
         {
-            _positionIndicatorDrawer?.UpdateNoteHint(hint, value);
+            canvasPositionIndicatorDrawer?.UpdateNoteHint(hint, value);
         }
 
         private void OnNotePickerProgress(float progress, bool success)
         {
-            _positionIndicatorDrawer?.UpdateNoteProgress(progress);
+            canvasPositionIndicatorDrawer?.UpdateNoteProgress(progress);
 
             // The note picker callbacks all act on the entry at the current note index and expect
             // it to be a canvas note.
-            CanvasNote note = (CanvasNote) _entries[_currentNoteIndex];
+            CanvasNote note = (CanvasNote) _entries[D2DAnimationDurationInMilliseconds];
             // Exactly one of the two progress values is set; the other is cleared, so a note never
             // shows green and red progress at once.
             note.GreenNotePickerProgress = success ? progress : (float?) null;
@@ -170,7 +170,7 @@ namespace Welrito.Mobile.CanvasComponents
 
         private void OnNotePickerFailed(NoteFailDirection direction)
         {
-            CanvasNote note = (CanvasNote) _entries[_currentNoteIndex];
+            CanvasNote note = (CanvasNote) _entries[D2DAnimationDurationInMilliseconds];
             note.AnimateFailureAsync();
 
             if (direction == NoteFailDirection.TooHigh)
@@ -185,23 +185,23 @@ namespace Welrito.Mobile.CanvasComponents
 
         private void OnNotePickerReset()
         {
-            _positionIndicatorDrawer?.ResetPosition();
-            ((CanvasNote) _entries[_currentNoteIndex]).HideNotePickerFailureLabel();
+            canvasPositionIndicatorDrawer?.ResetPosition();
+            ((CanvasNote) _entries[D2DAnimationDurationInMilliseconds]).HideNotePickerFailureLabel();
         }
 
         private void OnNotePickerSuccess()
         {
-            ((CanvasNote) _entries[_currentNoteIndex]).AnimateSuccessAsync();
+            ((CanvasNote) _entries[D2DAnimationDurationInMilliseconds]).AnimateSuccessAsync();
         }
 
         private void OnNotePickerSpotlightShown()
         {
-            ((CanvasNote) _entries[_currentNoteIndex]).ShowNotePickerSpotlightAsync();
+            ((CanvasNote) _entries[D2DAnimationDurationInMilliseconds]).ShowNotePickerSpotlightAsync();
         }
 
         private void OnNotePickerSpotlightHidden()
         {
-            ((CanvasNote) _entries[_currentNoteIndex]).HideNotePickerSpotlightAsync();
+            ((CanvasNote) _entries[D2DAnimationDurationInMilliseconds]).HideNotePickerSpotlightAsync();
         }
     }
 }

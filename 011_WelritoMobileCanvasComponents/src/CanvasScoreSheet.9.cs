@@ -18,23 +18,23 @@ namespace Welrito.Mobile.CanvasComponents
     public partial class CanvasScoreSheet
     {
         /// <summary>
-        /// Starts playback for the session's play type. Calls are serialized by ea, and a second
-        /// start while af is set does nothing.
+        /// Starts playback for the session's play type. Calls are serialized by _itemsPerMeasureParsingTasksSignal, and a second
+        /// start while tryToStopIt is set does nothing.
         /// </summary>
         public async Task StartPlayingAsync(WelritoSessionInfo d)
         {
             try
             {
-                await this.ea.WaitAsync();
+                await this._itemsPerMeasureParsingTasksSignal.WaitAsync();
 
-                if (this.af)
+                if (this.tryToStopIt)
                 {
                     return;
                 }
 
                 // Set before any await, so a concurrent start returns early even while this call
                 // is still in its delays.
-                this.af = true;
+                this.tryToStopIt = true;
                 int milliseconds = (int)this.UIAnimationDelay;
 
                 if (milliseconds > 0)
@@ -42,70 +42,70 @@ namespace Welrito.Mobile.CanvasComponents
                     await Task.Delay(milliseconds);
                 }
 
-                this.z();
+                this.RemoveFeedbackLegendInstantly();
 
-                if (this.ag != null)
+                if (this.cancelAnim != null)
                 {
-                    this.ag.Cancel();
+                    this.cancelAnim.Cancel();
                 }
 
-                this.ag = new CancellationTokenSource();
+                this.cancelAnim = new CancellationTokenSource();
                 double quarterDuration = NoteProcessor.NoteDurationToMilliseconds(Welrito.ScoresParser.Lib.Domain.Duration.DQuarter.RatioToFullNote, Welrito.ScoresParser.Lib.Domain.Duration.DQuarter, d.Bpm);
                 List<double> noteDurations = NoteProcessor.GetNoteDurationsInMilliseconds(ScoreMapper.FromMusicXmlModel(this.ScoreSheet), d.Bpm, d.BeatDuration).ToList<double>();
-                // The timer's duration list begins with a2 quarter-note beats for the count-in,
+                // The timer's duration list begins with scorePendingElapsedTime quarter-note beats for the count-in,
                 // followed by the score's own note durations.
-                List<double> durations = Enumerable.Repeat<double>(quarterDuration, this.a2).Concat<double>(noteDurations).ToList<double>();
+                List<double> durations = Enumerable.Repeat<double>(quarterDuration, this.scorePendingElapsedTime).Concat<double>(noteDurations).ToList<double>();
 
-                if (d.PlayType == PlayType.NotePicker)
+                if (d.PlayType == PlayType.WaitMode)
                 {
-                    this.a1 = new DefaultTimer();
+                    this.feedbackFadeTimeTimer = new DefaultTimer();
                 }
                 else
                 {
-                    this.e(d);
-                    this.a1 = new ScoreTimer(durations, new NoteCallback(this.b));
+                    this.InitPlayMode(d);
+                    this.feedbackFadeTimeTimer = new ScoreTimer(durations, new NoteCallback(this.SetCurrentNote));
                 }
 
-                this.x();
-                this.a(0f);
-                this.a(0);
-                this.ee.IsStart = false;
-                this.ee.IsVisible = true;
-                int countInBeats = this.a2;
+                this.ClearAnnotations();
+                this.UpdateScrollOffsetAwayFromTouchGestures(0f);
+                this.ScrollToLine(0);
+                this.cssb.IsStart = false;
+                this.cssb.IsVisible = true;
+                int countInBeats = this.scorePendingElapsedTime;
 
                 if (this.IsPlayingInListenMode)
                 {
                     // Listen mode plays without a count-in, whatever the play type.
                     countInBeats = 0;
-                    this.a1.SongFinished += new System.Action(this.b);
+                    this.feedbackFadeTimeTimer.SongFinished += new System.Action(this.StopPlaying);
                 }
                 else if (d.PlayType == PlayType.Regular)
                 {
-                    this.d(d);
-                    this.a1.SongFinished += new System.Action(this.m);
+                    this.CreateFeedbackProcessor(d);
+                    this.feedbackFadeTimeTimer.SongFinished += new System.Action(this.FinalizePlayMode);
 
-                    if (this.ay != null)
+                    if (this.regularFeedbackProcessor != null)
                     {
-                        this.ay.Start(this.a1);
+                        this.regularFeedbackProcessor.Start(this.feedbackFadeTimeTimer);
                     }
                 }
                 else if (d.PlayType == PlayType.RhythmGame)
                 {
-                    this.g(d);
-                    this.a1.SongFinished += new System.Action(this.a);
+                    this.FillEntries(d);
+                    this.feedbackFadeTimeTimer.SongFinished += new System.Action(this.UpdateRhythmGameNoteIndex);
 
-                    if (this.az != null)
+                    if (this.rhythmGameFeedbackProcessor != null)
                     {
-                        this.az.Start();
+                        this.rhythmGameFeedbackProcessor.Start();
                     }
                 }
-                else if (d.PlayType == PlayType.NotePicker)
+                else if (d.PlayType == PlayType.WaitMode)
                 {
-                    this.f(d);
+                    this.InitListenMode(d);
 
-                    if (this.a0 != null)
+                    if (this.notePickerFeedbackProcessor != null)
                     {
-                        this.a0.Start();
+                        this.notePickerFeedbackProcessor.Start();
                     }
                 }
 
@@ -116,41 +116,41 @@ namespace Welrito.Mobile.CanvasComponents
                 // Fixed half-second pause before the count-in timer starts, in addition to
                 // UIAnimationDelay.
                 await Task.Delay(500);
-                this.aw = new System.Threading.Timer(new TimerCallback(this.a));
-                this.aw.Change(countInMilliseconds, -1);
+                this.songStopTimer = new System.Threading.Timer(new TimerCallback(this.StartAudioPlayers));
+                this.songStopTimer.Change(countInMilliseconds, -1);
 
-                if (this.at != null)
+                if (this.singlePitchAudioPlayer != null)
                 {
                     // The count-in indicator stops half a beat before playback begins. Example at
                     // 120 bpm: 500 ms beats, 4 count-in beats, timer fires at 2000 ms, indicator
                     // stops at 1750 ms.
-                    this.at.StartNowAndStopAfter(countInMilliseconds - (beatMilliseconds / 2));
+                    this.singlePitchAudioPlayer.StartNowAndStopAfter(countInMilliseconds - (beatMilliseconds / 2));
                 }
 
-                // With a count-in, the timer starts at beat 0 and plays the a2 quarter-note slots
+                // With a count-in, the timer starts at beat 0 and plays the scorePendingElapsedTime quarter-note slots
                 // prepended to durations. Without one (listen mode), those slots are skipped by
-                // starting at beat a2.
-                int startBeat = countInBeats != 0 ? 0 : this.a2;
+                // starting at beat scorePendingElapsedTime.
+                int startBeat = countInBeats != 0 ? 0 : this.scorePendingElapsedTime;
 
-                if (this.ak != null)
+                if (this.canvasPositionIndicatorDrawer != null)
                 {
-                    this.ak.UpdateScoreParameters(d, startBeat);
+                    this.canvasPositionIndicatorDrawer.UpdateScoreParameters(d, startBeat);
                 }
 
-                this.ax = this.a1.StartAsync(startBeat);
+                this.listenRhythmGameTask = this.feedbackFadeTimeTimer.StartAsync(startBeat);
             }
             catch (Exception ex)
             {
-                this.a(ex, "Error while starting playing.", SKResources.Texts.CanvasScoreSheetStartPlayingFailed);
+                this.HandleDrawingException(ex, "Error while starting playing.", SKResources.Texts.CanvasScoreSheetStartPlayingFailed);
             }
             finally
             {
-                this.ea.Release();
+                this._itemsPerMeasureParsingTasksSignal.Release();
             }
         }
 
         /// <summary>
-        /// Does nothing unless playback was started. Errors gathered in ei while stopping are
+        /// Does nothing unless playback was started. Errors gathered in _collectedExceptions while stopping are
         /// thrown together as one AggregateException, so they pass through the same error reporting
         /// as other failures.
         /// </summary>
@@ -158,60 +158,60 @@ namespace Welrito.Mobile.CanvasComponents
         {
             try
             {
-                await this.ea.WaitAsync();
+                await this._itemsPerMeasureParsingTasksSignal.WaitAsync();
 
-                if (!this.af)
+                if (!this.tryToStopIt)
                 {
                     return;
                 }
 
-                // af is cleared only after n runs and before the per-mode teardown.
-                this.n();
-                this.af = false;
-                this.m();
+                // tryToStopIt is cleared only after OnFinalizationCompleted runs and before the per-mode teardown.
+                this.OnFinalizationCompleted();
+                this.tryToStopIt = false;
+                this.FinalizePlayMode();
 
                 if (d.PlayType == PlayType.Regular)
                 {
-                    await this.l();
+                    await this.StopRegularFeedback();
                 }
                 else if (d.PlayType == PlayType.RhythmGame)
                 {
-                    await this.k();
+                    await this.StopRhythmGameFeedback();
                 }
-                else if (d.PlayType == PlayType.NotePicker)
+                else if (d.PlayType == PlayType.WaitMode)
                 {
-                    await this.j();
-                    ((CanvasNote)this._entries[this.ai]).HideNotePickerSpotlightAsync();
+                    await this.StopNotePickerFeedback();
+                    ((CanvasNote)this._entries[this.D2DAnimationDurationInMilliseconds]).HideNotePickerSpotlightAsync();
 
-                    if (this.ak != null)
+                    if (this.canvasPositionIndicatorDrawer != null)
                     {
-                        this.ak.UpdateNoteHint(default(int?), 0);
+                        this.canvasPositionIndicatorDrawer.UpdateNoteHint(default(int?), 0);
                     }
                 }
 
-                this.ee.IsStart = true;
-                this.ee.IsVisible = false;
-                this.a(d);
-                this.av.QuietDispose();
-                await this.e();
-                this.h(d);
+                this.cssb.IsStart = true;
+                this.cssb.IsVisible = false;
+                this.ResetScorePosition(d);
+                this.notePlayer.QuietDispose();
+                await this.StopScoreTimerAndScrolling();
+                this.ToggleFeedbackLegend(d);
 
-                // Mode teardown collects errors in ei rather than stopping early, so every step
+                // Mode teardown collects errors in _collectedExceptions rather than stopping early, so every step
                 // runs before the errors are reported.
-                if (this.ei.Count > 0)
+                if (this._collectedExceptions.Count > 0)
                 {
-                    throw new AggregateException(this.ei);
+                    throw new AggregateException(this._collectedExceptions);
                 }
             }
             catch (Exception ex)
             {
-                this.a(ex, "Error while stopping playing.", SKResources.Texts.CanvasScoreSheetStopPlayingFailed);
+                this.HandleDrawingException(ex, "Error while stopping playing.", SKResources.Texts.CanvasScoreSheetStopPlayingFailed);
             }
             finally
             {
-                // ei is emptied even on failure so the next stop starts with no stale errors.
-                this.ei.Clear();
-                this.ea.Release();
+                // _collectedExceptions is emptied even on failure so the next stop starts with no stale errors.
+                this._collectedExceptions.Clear();
+                this._itemsPerMeasureParsingTasksSignal.Release();
             }
         }
     }

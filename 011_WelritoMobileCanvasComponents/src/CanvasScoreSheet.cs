@@ -10,7 +10,6 @@ using Welrito.LiveFeedback.Lib;
 using Welrito.LiveFeedback.Lib.Api;
 using Welrito.LiveFeedback.Lib.NotePicker;
 using Welrito.LiveFeedback.Lib.RhythmGame;
-using Welrito.LiveFeedback.Lib.Regular;
 using Welrito.Mobile.CanvasComponents.Drawers;
 using Welrito.Mobile.CanvasComponents.Measure;
 using Welrito.Mobile.CanvasComponents.Resources;
@@ -65,7 +64,7 @@ namespace Welrito.Mobile.CanvasComponents
         /// The height is the sum of all line heights plus a margin of 200 that goes through
         /// ScalingInfo, so an empty line list gives only the margin.
         /// </summary>
-        private float ScoreSheetHeight => _CanvasScoreLine.Sum(x => x.CanvasHeight) + ScalingInfo.ScaleWithoutAdaption(200);
+        private float ScoreSheetHeight => _scoreLineSnapshot.Sum(x => x.Height) + ScalingInfo.ScaleWithoutAdaption(200);
         public readonly ISKResources SKResources;
         public ScalingInfo ScalingInfo { get; private set; }
 
@@ -84,7 +83,7 @@ namespace Welrito.Mobile.CanvasComponents
             // turns it on.
             switch (sessionInfo.PlayType)
             {
-                case PlayType.MobileNotePicker:
+                case PlayType.WaitMode:
                     break;
                 default:
                     ShowFeedbackLegend = true;
@@ -98,6 +97,16 @@ namespace Welrito.Mobile.CanvasComponents
         private void RemoveFeedbackLegendInstantly()
         {
             ShowFeedbackLegend = false;
+        }
+
+        /// <summary>
+        /// Hides the legend once the given seconds plus milliseconds have passed.
+        /// </summary>
+        private async void RemoveFeedbackLegendAfterWhile(float seconds, int milliseconds)
+        {
+            await Task.Delay(TimeSpan.FromSeconds(seconds) + TimeSpan.FromMilliseconds(milliseconds));
+            RemoveFeedbackLegendInstantly();
+            InvalidateSurface();
         }
 
         public bool RethrowDrawingExceptions { get; set; } = false;
@@ -223,7 +232,7 @@ namespace Welrito.Mobile.CanvasComponents
                     var oldWidth = score.previousSkiaCanvasWidth / old;
                     var newScoreSheet = (float)newValue;
                     var width = oldWidth * newScoreSheet;
-                    score.ChangeZoom(width);
+                    score.UpdateScrollOffsetAwayFromTouchGestures(width);
                 }
 
                 // The zoom change runs before the deactivate and reset, so the reset works with
@@ -264,7 +273,7 @@ namespace Welrito.Mobile.CanvasComponents
                     // Any exception from deactivating or loading goes to HandleDrawingException
                     // rather than out of the property setter.
                     cs.OnDeactivate();
-                    cs.ActivateRenderingReloadScoreSheet(val);
+                    cs.CreateMeasures(val);
                 }
                 catch (Exception e) 
                 {
@@ -287,7 +296,8 @@ namespace Welrito.Mobile.CanvasComponents
         }
 
         public static readonly BindableProperty IsPlayingProperty =
-            BindableProperty.Create(nameof(IsPlaying), typeof(bool), typeof(CanvasScoreSheet), false);
+            BindableProperty.Create(nameof(IsPlaying), typeof(bool), typeof(CanvasScoreSheet), false,
+                propertyChanged: OnIsPlayingChanged);
 
         /// <summary>
         /// Gets / sets IsPlayingInListenMode. 

@@ -6,20 +6,20 @@ using static Welrito.Mobile.CanvasComponents.FontMapping.Types.Clef;
 
 namespace Welrito.Mobile.CanvasComponents
 {
-    using Entry = ValueTuple<MusicXml.Lib.Domain.Accidental, int>;
+    using KeyEntry = (MusicXml.Lib.Domain.Accidental Accidental, int Position);
     /// <summary>
     /// Computes staff positions for key signature accidentals. Each entry pairs an accidental with
     /// a staff line index; bass positions sit 2 below treble.
     /// </summary>
     public static class KeySignatureGenerator
     {
-        public static Entry[] GetKeySignatureEntries(int fifths, FontMapping.Types.Clef clef)
+        public static KeyEntry[] GetKeySignatureEntries(int fifths, FontMapping.Types.Clef clef)
         {
-            var accidental = None;
+            var accidental = Natural;
             var line = 0;
             var entryLine = 0;
 
-            var entries = new List<Entry>();
+            var entries = new List<KeyEntry>();
 
             if (clef == Bass)
                 line = -2;
@@ -65,13 +65,13 @@ namespace Welrito.Mobile.CanvasComponents
         /// <summary>
         /// Returns cancelling naturals for the old key, then the new key's accidentals.
         /// </summary>
-        public static Entry[] GetKeySignatureChangeEntries(int currentFifths, int newFifths, FontMapping.Types.Clef clef)
+        public static KeyEntry[] GetKeySignatureChangeEntries(int currentFifths, int newFifths, FontMapping.Types.Clef clef)
         {
             var entryGeneratorClef = Treble;
 
-            var temporaryEntries = new List<Entry>();
-            var currentEntries = new List<Entry>();
-            var changeEntries = new List<Entry>();
+            var temporaryEntries = new List<KeyEntry>();
+            var currentEntries = new List<KeyEntry>();
+            var changeEntries = new List<KeyEntry>();
 
             // When the old and new keys differ in sign, every old accidental gets a natural.
             var isSign = Math.Sign(currentFifths) == Math.Sign(newFifths);
@@ -87,7 +87,7 @@ namespace Welrito.Mobile.CanvasComponents
                 // A natural is needed only where the new key has no accidental on that line.
                 if (currentEntries.All(x => x.Item2 != line) || isSign is false)
                 {
-                    changeEntries.Add((None, line));
+                    changeEntries.Add((Natural, line));
                 }
             }
 

@@ -21,8 +21,8 @@ public partial class CanvasScoreSheet : ContentView, IDisposable, IHasSkia
             }
             catch (Exception e)
             {
-                logger.Error(e, "Error while stopping regular feedback processor");
-                exceptions.Add(e);
+                log.Error(e, "Error while stopping regular feedback processor");
+                _collectedExceptions.Add(e);
             }
         }
     }
@@ -37,8 +37,8 @@ public partial class CanvasScoreSheet : ContentView, IDisposable, IHasSkia
             }
             catch (Exception e)
             {
-                logger.Error(e, "Error while stopping rhythm game feedback processor");
-                exceptions.Add(e);
+                log.Error(e, "Error while stopping rhythm game feedback processor");
+                _collectedExceptions.Add(e);
             }
         }
     }
@@ -53,8 +53,8 @@ public partial class CanvasScoreSheet : ContentView, IDisposable, IHasSkia
             }
             catch (Exception e)
             {
-                logger.Error(e, "Error while stopping note picker feedback processor");
-                exceptions.Add(e);
+                log.Error(e, "Error while stopping note picker feedback processor");
+                _collectedExceptions.Add(e);
             }
         }
     }
@@ -63,39 +63,39 @@ public partial class CanvasScoreSheet : ContentView, IDisposable, IHasSkia
         try
         {
             // Cancel the token before stopping the timer, so any pending tick loop ends first.
-            if (scoreTimerCancellationTokenSource != null)
-                scoreTimerCancellationTokenSource.Cancel();
-            if (scoreTimer is not null)
+            if (cancelAnim != null)
+                cancelAnim.Cancel();
+            if (feedbackFadeTimeTimer is not null)
             {
-                await scoreTimer.StopAsync();
-                await ((IAsyncDisposable)scoreTimer).DisposeAsync();
+                await feedbackFadeTimeTimer.StopAsync();
+                await ((IAsyncDisposable)feedbackFadeTimeTimer).DisposeAsync();
                 // Cleared only after a successful dispose; if StopAsync throws, the timer stays
                 // set and a later call retries.
-                scoreTimer = null;
+                feedbackFadeTimeTimer = null;
             }
         }
         catch (Exception e)
         {
-            logger.Error(e, "Error while stopping score timer & scrolling");
-            exceptions.Add(e);
+            log.Error(e, "Error while stopping score timer & scrolling");
+            _collectedExceptions.Add(e);
         }
     }
     async void processor_FeedbackCalculationDone(object? sender, FeedbackProcessingDoneEventArgs e)
     {
         // Wait for input recording to finish before taking the result, so the result is not
         // applied while recording is still running.
-        if (inputRecordingTask is not null)
-            await inputRecordingTask;
+        if (listenRhythmGameTask is not null)
+            await listenRhythmGameTask;
         if (e.ResultValid)
         {
-            lastFeedbackResult = e;
+            args = e;
             // Playback ends only on a valid result; an invalid one goes to HandleException and
             // IsPlaying is left unchanged.
             IsPlaying = false;
         }
         else
         {
-            HandleException(e: e.ProcessingException, message: "Error while evaluating pitch record/calculating feedback.", statusBarText: SKResources.Texts.CanvasScoreSheetCalculateFeedbackFailed);
+            HandleDrawingException(e.ProcessingException, "Error while evaluating pitch record/calculating feedback.", SKResources.Texts.CanvasScoreSheetCalculateFeedbackFailed);
         }
     }
 }

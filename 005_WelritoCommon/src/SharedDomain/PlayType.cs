@@ -7,6 +7,10 @@ namespace Welrito.Common.SharedDomain
     {
         Regular,
         RhythmGame,
-        WaitMode
+        WaitMode,
+        // Read by the canvas (011): the position line without offset, and piano listening
+        // without the backing track.
+        Visual,
+        Listen30Full
     }
 }

@@ -58,5 +58,9 @@ namespace Welrito.Mobile.CanvasComponents.Cache
         NoteLabelTextStyle,
         NotePickerSpotlightBackground,
         NotePickerSpotlightText,
+        Flag,
+        PianoBarLine,
+        PianoBracket,
+        PianoPositionIndicator,
     }
 }

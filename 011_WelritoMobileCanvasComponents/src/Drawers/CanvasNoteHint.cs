@@ -117,7 +117,7 @@ namespace Welrito.Mobile.CanvasComponents.Drawers
 
         private float GetLineOffset(int noteHintMidiNote, int targetMidiNote)
         {
-            const float linePosFacit = CanvasScoreLine.FormsHalflineHeight;
+            float linePosFacit = CanvasScoreLine.FormsHalflineHeight;
 
             // The reference pitch sits five half-lines below the offset origin in the default clef
             // and at the origin in bass clef.

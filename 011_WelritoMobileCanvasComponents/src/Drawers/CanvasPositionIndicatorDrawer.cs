@@ -131,7 +131,7 @@ namespace Welrito.Mobile.CanvasComponents.Drawers
             float? triangleHeight;
             float totalNoteDuration;
 
-            if (playType == PlayType.Practice)
+            if (playType == PlayType.WaitMode)
             {
                 // progress is set from outside, the line only pulses in a fixed rhythm
                 triangleHeight = null;
@@ -205,7 +205,7 @@ namespace Welrito.Mobile.CanvasComponents.Drawers
             indicatorLine.Draw(entryDrawInfo, progress, phase, triangleHeight, totalNoteDuration);
 
             // position indicator stuff
-            if (drawBall && playType != PlayType.Practice)
+            if (drawBall && playType != PlayType.WaitMode)
             {
                 var ballProgress = elapsedTimeInCurrentEntry / totalEntryDurationInMilliseconds;
                 ball.Draw(entryDrawInfo, ballProgress, entries, currentEntryIndex, deltaBallAnchor, relativeMaxBallHeightFromLowestNote, indicatorLine);

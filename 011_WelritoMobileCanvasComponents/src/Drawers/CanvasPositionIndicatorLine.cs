@@ -103,7 +103,7 @@ namespace Welrito.Mobile.CanvasComponents.Drawers
             }
 
             drawInfo.Canvas.DrawRoundRect(
-                bounds: SKRect.Create(drawPoint, new SKSize(actualWidth, actualHeight)),
+                rect: SKRect.Create(drawPoint, new SKSize(actualWidth, actualHeight)),
                 rx: roundnessValue,
                 ry: roundnessValue,
                 paint: paint);

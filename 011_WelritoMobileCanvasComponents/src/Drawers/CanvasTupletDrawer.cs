@@ -1,6 +1,6 @@
 using System;
 using SkiaSharp;
-using MusicXml.Domain;
+using MusicXml.Lib.Domain;
 using Welrito.Mobile.CanvasComponents.Util;
 using Welrito.Mobile.CanvasComponents.Cache;
 

@@ -1,11 +1,10 @@
+using System.Linq;
 using MusicXml.Lib.Domain;
 using Welrito.Mobile.CanvasComponents.Cache;
 using Welrito.Mobile.CanvasComponents.FontMapping;
 using Welrito.Mobile.CanvasComponents.Measure;
 using Welrito.Mobile.CanvasComponents.SKUtil;
 using Welrito.Mobile.CanvasComponents.Util;
-using Welrito.ScoresParser.Lib.NoteEntry;
-using Welrito.ScoresParser.Lib.NoteEntry.Bars;
 using SkiaSharp;
 
 namespace Welrito.Mobile.CanvasComponents.Entry
@@ -59,6 +58,16 @@ namespace Welrito.Mobile.CanvasComponents.Entry
         public Notations Notations => notations;
         public TimeModifications TimeModifications => timeModifications;
         public int MusicXmlDuration => musicXmlDuration;
+
+        /// <summary>
+        /// The score note a note entry plays; null for rests, which carry no note to play.
+        /// </summary>
+        public Note Note { get; internal set; }
+
+        /// <summary>
+        /// The tie this entry starts, else the one it ends; null when it has no tie.
+        /// </summary>
+        public Tie Tie => notations?.Ties.FirstOrDefault(tie => tie.Type == StartStop.Start) ?? notations?.Ties.FirstOrDefault();
 
         public float RelativeY
         {
@@ -121,7 +130,7 @@ namespace Welrito.Mobile.CanvasComponents.Entry
 
             { // pitch
                 var drawInfoTemp = drawInfo.GetWithNewCoordinates(null, Measure.Line?.FeedbackLegendPitchY).WithTranslation(AbsoluteEntryWidth / 2f, 0);
-                var pos = drawInfoTemp.Translate();
+                var pos = drawInfoTemp.Translate(0, 0);
 
                 // The cache key includes the colour text, so each annotation colour gets its own
                 // paint. The factory only runs when that key is missing.
@@ -145,11 +154,11 @@ namespace Welrito.Mobile.CanvasComponents.Entry
 
             // In intonation-only sessions the method stops after the pitch legend, so the rhythm
             // circle and icon are never drawn.
-            if (Container.SessionInfo.PlayType == Welrito.Common.SharedDomain.PlayType.Intonation) return; // no rhythm
+            if (Container.SessionInfo.PlayType == Welrito.Common.SharedDomain.PlayType.WaitMode) return; // no rhythm
 
             { // rhythm
                 var drawInfoTemp = drawInfo.WithTranslation(AbsoluteEntryWidth / 2f, 0).GetWithNewCoordinates(null, Measure.Line?.FeedbackLegendTimingY);
-                var pos = drawInfoTemp.Translate();
+                var pos = drawInfoTemp.Translate(0, 0);
 
                 // When no rhythm colour is given, the rhythm legend reuses the pitch colour. Key,
                 // stroke and filter all use the same fallback, so cache entries stay consistent.

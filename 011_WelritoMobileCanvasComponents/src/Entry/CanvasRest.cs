@@ -2,10 +2,8 @@ using System;
 using MusicXml.Lib.Domain;
 using SkiaSharp;
 using Welrito.Mobile.CanvasComponents.Cache;
-using Welrito.Mobile.CanvasComponents.FontMapping.Mappings;
 using Welrito.Mobile.CanvasComponents.Measure;
 using Welrito.Mobile.CanvasComponents.Util;
-using Welrito.Mobile.Common.IO.Data.Model;
 
 namespace Welrito.Mobile.CanvasComponents.Entry
 {
@@ -29,7 +27,7 @@ namespace Welrito.Mobile.CanvasComponents.Entry
             // Colour and style key are chosen together so the cached paint matches the colour it
             // was created with.
             RestColor = isPreBeat ? Container.SKResources.SKColors.Gray.WithAlpha((byte) 80) : Container.SKResources.SKColors.Black;
-            EntryStyleCacheKey = isPreBeat ? StyleCacheKey.GreyRestStyle : StyleCacheKey.RestStyle;
+            EntryStyleCacheKey = isPreBeat ? StyleCacheKey.PreBeatRest : StyleCacheKey.Rest;
         }
 
         protected override Dimension InternalDraw(DrawInfo drawInfo)
@@ -37,7 +35,7 @@ namespace Welrito.Mobile.CanvasComponents.Entry
             DrawFeedbackLegend(drawInfo);
 
             // Whole rests sit three half-lines up the staff, every other rest one half-line up.
-            var restLinePosition = Length == CanvasEntryLength.Whole ? 3 : 1;
+            var restLinePosition = Length == CanvasEntryLength.Full ? 3 : 1;
             var restValue = CharMapper.MapRestToChar(Length);
             var restStr = restValue.ToString();
             // The factory runs only when no paint is cached under this key, so the colour and text

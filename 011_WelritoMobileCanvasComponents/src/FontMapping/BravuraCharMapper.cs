@@ -232,6 +232,26 @@ namespace Welrito.Mobile.CanvasComponents.FontMapping
             }
         }
 
+        /// <inheritdoc cref="ICharMapper" />
+        public char MapNoteToFlagChar(CanvasEntryLength length, bool upsidedown)
+        {
+            // Only eighth and shorter values have a flag; upsidedown selects the flag of a stem
+            // turned down, as in MapNoteToChar.
+            switch (length)
+            {
+                case CanvasEntryLength.Eighth:
+                    return upsidedown ? '\uE241' : '\uE240';
+                case CanvasEntryLength.Sixteenth:
+                    return upsidedown ? '\uE243' : '\uE242';
+                case CanvasEntryLength.ThirtySecond:
+                    return upsidedown ? '\uE245' : '\uE244';
+                case CanvasEntryLength.SixtyFourth:
+                    return upsidedown ? '\uE247' : '\uE246';
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(length), length, null);
+            }
+        }
+
         /// <summary>
         /// Many articulation types map to a space, so they draw nothing while still counting as
         /// known; only types missing from the list throw.
@@ -281,16 +301,25 @@ namespace Welrito.Mobile.CanvasComponents.FontMapping
         public char MapDynamicsToChar(Dynamics dynamics) => dynamics.Type switch
         {
             DynamicsType.P => '\uE520',
-            DynamicsType.Pp => '\uE530',
-            DynamicsType.Ppp => '\uE522',
+            DynamicsType.Pp => '\uE52B',
+            DynamicsType.Ppp => '\uE52A',
             DynamicsType.Pppp => ' ',
-            DynamicsType.Pf => '\uE52F',
-            DynamicsType.F => '\uE52A',
-            DynamicsType.Ff => '\uE52B',
-            DynamicsType.Fff => '\uE52C',
-            DynamicsType.Ffff => '\uE52D',
+            DynamicsType.Mp => '\uE52C',
+            DynamicsType.Mf => '\uE52D',
+            DynamicsType.Pf => '\uE52E',
+            DynamicsType.F => '\uE522',
+            DynamicsType.Ff => '\uE52F',
+            DynamicsType.Fff => '\uE530',
+            DynamicsType.Ffff => '\uE531',
             _ => throw new ArgumentOutOfRangeException(nameof(dynamics), dynamics, null)
         };
+
+        /// <summary>
+        /// One time signature digit glyph; numbers outside 0 to 9 throw.
+        /// </summary>
+        public char MapTimeSignatureNumberToChar(int number) => number is >= 0 and <= 9
+            ? (char)('\uE080' + number)
+            : throw new ArgumentOutOfRangeException(nameof(number), number, null);
 
         public string MapNumberToText(int number) => String.Concat(MathF.Abs(number).ToString().ToCharArray().Select(c => MapDigitToChar(c)));
 

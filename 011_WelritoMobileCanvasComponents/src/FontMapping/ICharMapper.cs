@@ -14,11 +14,14 @@ namespace Welrito.Mobile.CanvasComponents.FontMapping {
         char MapRestToChar(CanvasEntryLength length);
         char MapNoteToChar(CanvasEntryLength length, bool upsidedown);
         char MapNoteToNoteHeadChar(CanvasEntryLength length);
+        char MapNoteToFlagChar(CanvasEntryLength length, bool upsidedown);
         char MapArticulationToChar(Articulation articulation);
         char MapTechnicalToChar(Technical technical);
 
         char MapDynamicsToChar(Dynamics dynamics);
 
         string MapNumberToText(int number);
+
+        char MapTimeSignatureNumberToChar(int number);
     }
 }

@@ -135,6 +135,7 @@ namespace Welrito.Mobile.CanvasComponents.Measure
             note.Duration,
             MapPitchAlterToSingleAccidentalChar(note),
             this);
+         canvasNote.Note = note;
          Add(canvasNote);
       }
 

@@ -530,7 +530,7 @@ namespace Welrito.Mobile.CanvasComponents.Piano
         private bool HasFlag()
         {
             return Beams.Count == 0 &&
-                   Length != Entry.CanvasEntryLength.Whole &&
+                   Length != Entry.CanvasEntryLength.Full &&
                    Length != Entry.CanvasEntryLength.Half &&
                    Length != Entry.CanvasEntryLength.Quarter;
         }

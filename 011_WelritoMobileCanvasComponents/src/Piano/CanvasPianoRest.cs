@@ -26,7 +26,7 @@ namespace Welrito.Mobile.CanvasComponents.Piano
         {
             // Whole rests sit three half lines higher than other rests, so they hang from a staff
             // line.
-            var adjustLines = Length == Entry.CanvasEntryLength.Whole ? 3 : 1;
+            var adjustLines = Length == Entry.CanvasEntryLength.Full ? 3 : 1;
             var restChar = CharMapper.MapRestToChar(Length).ToString();
 
             var restStyle = StyleCache.GetStyle(_styleCacheKey, drawInfo, 

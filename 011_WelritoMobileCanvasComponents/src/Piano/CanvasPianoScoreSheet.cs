@@ -8,7 +8,6 @@ using MusicXml.Lib.Domain;
 using NLog;
 using Welrito.LiveFeedback.Lib;
 using Welrito.LiveFeedback.Lib.Api;
-using Welrito.LiveFeedback.Lib.Exceptions;
 using Welrito.LiveFeedback.Lib.Helper;
 using Welrito.LiveFeedback.Lib.Piano;
 using Welrito.LiveFeedback.Lib.Timers;
@@ -373,7 +372,7 @@ namespace Welrito.Mobile.CanvasComponents.Piano
                     var measureX = _scrollingCanvasXOffset;
                     float offsetX = left - measureX;
 
-                    var drawInfo = new DrawInfo(offsetX, top, _displayScaleFactor, CustomScaleFactor, canvas);
+                    var drawInfo = new DrawInfo(offsetX, top, _displayScaleFactor, CustomScaleFactor, canvas, false);
                     _grandStaff.Draw(drawInfo, this, left);
 
                     // Beats per millisecond of tempo: at 120 BPM one beat lasts 60000 / 120 = 500
@@ -385,7 +384,7 @@ namespace Welrito.Mobile.CanvasComponents.Piano
                     // as the tempo.
                     var pixelsPerBeat = scaledMeasureWidth / _beatsPerMeasure;
 
-                    var currentTime = _timer?.GetElapsedTimeInMs() ?? 0;
+                    var currentTime = _timer?.GetElapsedTimeWithDelayInMilliseconds() ?? 0;
                     // A timer reading of zero, or no timer at all, means playback has not started,
                     // so the offset stays where touch scrolling left it.
                     if (currentTime > 0)

@@ -6,7 +6,6 @@ using MusicXml.Lib.Domain;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using Xamarin.Forms;
-using Welrito.Common.Helper;
 using Welrito.LiveFeedback.Lib;
 using Welrito.Mobile.CanvasComponents.Cache;
 using Welrito.Mobile.CanvasComponents.Drawers;

@@ -1,6 +1,5 @@
 using SkiaSharp;
 using SkiaSharp.Extended.Svg;
-using SkiaSharp.Extended.Svg.Model;
 using Welrito.Mobile.CanvasComponents.Util;
 
 namespace Welrito.Mobile.CanvasComponents.SkUtil

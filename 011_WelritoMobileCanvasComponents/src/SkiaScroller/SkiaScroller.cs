@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading;
-using Welrito.Mobile.CanvasComponents.FreeItems;
 using Welrito.Mobile.Common;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
@@ -18,10 +17,12 @@ public class SkiaScroller
 
     #region Public
 
-    public SkiaScroller(UpdateScrollOffsetDelegate updateScrollOffsetDelegated, bool reverseMode = false)
+    /// <param name="horizontalMode">Scrolls with horizontal drags (X) instead of vertical ones.</param>
+    public SkiaScroller(UpdateScrollOffsetDelegate updateScrollOffsetDelegated, bool reverseMode = false, bool horizontalMode = false)
     {
         _updateScrollOffsetDelegate = updateScrollOffsetDelegated;
         _reverseMode = reverseMode;
+        _horizontalMode = horizontalMode;
     }
 
     /// <summary>
@@ -70,12 +71,15 @@ public class SkiaScroller
     /// </summary>
     private readonly CircularBuffer<ScrollVelocityEntry> _scrollVelocityEntries = new(5);
     private readonly bool _reverseMode;
+    private readonly bool _horizontalMode;
     private SKPoint _lastLocation = SKPoint.Empty;
     private ScrollDirection? _currentScrollDirection;
     private float _currentScrollOffset;
 
     private CancellationTokenSource _cancellationTokenSource;
     
+    private float Along(SKPoint point) => _horizontalMode ? point.X : point.Y;
+
     private static float Easing(float x) => MathF.Sin(x * PI_HALF);
 
     private void HandleTouchUp(SKPoint point)
@@ -114,11 +118,11 @@ public class SkiaScroller
             return;
         }
 
-        if (point.Y > _lastLocation.Y)
+        if (Along(point) > Along(_lastLocation))
         {
             scrollDirection = _reverseMode ? ScrollDirection.Down : ScrollDirection.Up;
         }
-        else if (point.Y < _lastLocation.Y)
+        else if (Along(point) < Along(_lastLocation))
         {
             scrollDirection = _reverseMode ? ScrollDirection.Up : ScrollDirection.Down;
         }
@@ -229,7 +233,7 @@ public class SkiaScroller
         var velocityEntry = new ScrollVelocityEntry
         {
             ScrolledTime = DateTime.Now,
-            Distance = MathF.Abs(currentPoint.Y - _lastLocation.Y)
+            Distance = MathF.Abs(Along(currentPoint) - Along(_lastLocation))
         };
 
         // The offset follows the finger during the drag; momentum only adds to it after release.
@@ -241,11 +245,11 @@ public class SkiaScroller
     {
         if (_reverseMode)
         {
-            _currentScrollOffset -= currentPoint.Y - _lastLocation.Y;
+            _currentScrollOffset -= Along(currentPoint) - Along(_lastLocation);
         }
         else
         {
-            _currentScrollOffset += currentPoint.Y - _lastLocation.Y;
+            _currentScrollOffset += Along(currentPoint) - Along(_lastLocation);
         }
 
         // The delegate may clamp or adjust the offset, so its return value is stored.
