@@ -184,9 +184,13 @@ namespace Com.Revenuecat.Purchases {
 		}
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.revenuecat.purchases']/class[@name='CustomerInfo']/method[@name='getEntitlements' and count(parameter)=0]"
-		public global::Com.Revenuecat.Purchases.EntitlementInfos Entitlements {
+		public unsafe global::Com.Revenuecat.Purchases.EntitlementInfos Entitlements {
 			[global::Android.Runtime.Register ("getEntitlements", "()Lcom/revenuecat/purchases/EntitlementInfos;", "")]
-			get;
+			get {
+				const string __id = "getEntitlements.()Lcom/revenuecat/purchases/EntitlementInfos;";
+				var __rm = _members.InstanceMethods.InvokeNonvirtualObjectMethod (__id, this, null);
+				return global::Java.Lang.Object.GetObject<global::Com.Revenuecat.Purchases.EntitlementInfos> (__rm.Handle, JniHandleOwnership.TransferLocalRef)!;
+			}
 		}
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.revenuecat.purchases']/class[@name='CustomerInfo']/method[@name='getFirstSeen' and count(parameter)=0]"

@@ -14,7 +14,7 @@ namespace Com.Revenuecat.Purchases
         /// Holds the JNI class and method lookups for the Java Package type; every member call here
         /// goes through it.
         /// </summary>
-        private static readonly JniPeerMembers _members;
+        private static readonly JniPeerMembers _members = new XAPeerMembers ("com/revenuecat/purchases/Package", typeof (Package));
 
         internal static new IntPtr class_ref {
             get { return _members.JniPeerType.PeerReference.Handle; }
@@ -76,9 +76,14 @@ namespace Com.Revenuecat.Purchases
             }
         }
 
-        public string Identifier {
+        public unsafe string Identifier {
             [Register ("getIdentifier", "()Ljava/lang/String;", "")]
-            get;
+            get {
+                const string __id = "getIdentifier.()Ljava/lang/String;";
+
+                var __rm = _members.InstanceMethods.InvokeNonvirtualObjectMethod (__id, this, null);
+                return JNIEnv.GetString (__rm.Handle, JniHandleOwnership.TransferLocalRef);
+            }
         }
 
         public unsafe string Offering {
@@ -107,9 +112,14 @@ namespace Com.Revenuecat.Purchases
             }
         }
 
-        public IStoreProduct Product {
+        public unsafe IStoreProduct Product {
             [Register ("getProduct", "()Lcom/revenuecat/purchases/models/StoreProduct;", "")]
-            get;
+            get {
+                const string __id = "getProduct.()Lcom/revenuecat/purchases/models/StoreProduct;";
+
+                var __rm = _members.InstanceMethods.InvokeNonvirtualObjectMethod (__id, this, null);
+                return Java.Lang.Object.GetObject<Com.Revenuecat.Purchases.Models.IStoreProduct>(__rm.Handle, JniHandleOwnership.TransferLocalRef);
+            }
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace Com.Revenuecat.Purchases.Models {
 
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.revenuecat.purchases.models']/class[@name='Price']"
 	[global::Android.Runtime.Register("com/revenuecat/purchases/models/Price", DoNotGenerateAcw=true)]
-	public sealed class Price : global::Java.Lang.Object, global::Android.OS.IParcelable {
+	public sealed unsafe class Price : global::Java.Lang.Object, global::Android.OS.IParcelable {
 
 		/// <summary>
 		/// Binds this managed type to the Java class by its JNI name; the name must match the Java
