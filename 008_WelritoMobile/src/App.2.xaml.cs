@@ -5,6 +5,7 @@ using Welrito.Common;
 using Welrito.Mobile.RestClient.Proxy.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 
 // ReSharper disable InconsistentNaming
 
@@ -19,25 +20,20 @@ namespace Welrito.Mobile
 		/// </summary>
 		private static RestClient.Proxy.Models.Configuration _unauthorizedConfiguration =
 			new RestClient.Proxy.Models.Configuration(
-				maxDegreeOfParallelism: 30,
-				true,
-				updateDataPollIntervalSeconds: 3600,
-				wsUpdateIntervalSeconds: 30,
+				storageAuthenticationTimeoutInMinutes: 30,
+				clientCacheActive: true,
+				absoluteClientCacheExpirationInSeconds: 3600,
+				asyncReloadClientCacheExpirationInSeconds: 30,
 				androidDevicesWithCpuFallback: new AndroidDevicesWithCpuFallback(
 					DefaultAndroidDevicesWithFallback.ClientDeviceInfos.ToDictionary(e => e.Key, e => e.Value)),
-				wsHeartbeatTimeoutSeconds: 10,
-				minutesWhenScoreIsShownInDetail: 4,
-				hideResultsActivities: false,
-				maximumDownloadBackoffDelayMillis: 300,
-				maximumDownloadRetryCount: 3,
-				queueTrackingMessages: true,
-				queueTrackingMessagesBatchSizeBytes: 1200,
-				questionnairesAvailableSinceVersion: new DateTimeOffset(new DateTime(2022, 11, 1, 0, 0, 0, DateTimeKind.Utc)),
-				minimumUserLevelCalculationDelayMillis: 300,
-				isToolUserParticipatitionEnabled: false)
-			{
-				InitDelayAfterAutostartMillis = 250
-			}; // ReSharper disable once InconsistentNaming
+				welcomeOfferDurationInHours: 10,
+				challengeHistoryLimit: 4,
+				profileChallengeHistoryLimit: 4,
+				lessonBookingSupported: false,
+				dailyPlayTimeGoalInSeconds: 300,
+				weeklyGoalNumberOfDays: 3,
+				videoSeriesEnabled: false,
+				welcomeOfferDurationInSeconds: 36000); // ReSharper disable once InconsistentNaming
 		
 		/// <summary>
 		/// Evaluated once on first access, then cached.

@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using NLog;
+#if WELRITO_OTHER_APP // the App part below is another app's version (PracticeDay/Challenges); App.xaml.cs is built
 using DryIoc;
 using NLog.Targets;
 using Prism;
@@ -13,7 +14,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Microsoft.ApplicationInsights;
 using Prism.Plugin.Popups;
+#endif
 using Welrito.Common;
+#if WELRITO_OTHER_APP
 using Welrito.Mobile.Common;
 using Welrito.Mobile.Common.Subscriptions;
 using Welrito.Mobile.Navigation;
@@ -24,9 +27,11 @@ using Welrito.Mobile.Utils;
 using Welrito.Mobile.ViewModels;
 using Welrito.Mobile.Views;
 using Welrito.ThrottledNLog;
+#endif
 
 namespace Welrito.Mobile
 {
+#if WELRITO_OTHER_APP
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class App : PrismApplication
     {
@@ -193,6 +198,7 @@ namespace Welrito.Mobile
             return frame;
         }
     }
+#endif
 
     public static class CancellationTokenSourceExtensions
     {

@@ -40,7 +40,7 @@ namespace Welrito.Mobile
 
         public static bool AppIsOnSleep = false;
 
-        public static async Task SetUserAsync(User user, bool isAnonymousToRegisteredTransfer)
+        public static async Task SetUserAsync(User user, bool isAnonymousToRegisteredTransfer = false)
         {
             // Signing out keeps the last known configuration as the unauthorized one, so
             // Configuration stays non-null for as long as one has been loaded.
@@ -62,6 +62,20 @@ namespace Welrito.Mobile
             var userCreated = _configurationAndUserResponse?.UserCreated ?? false;
 
             await App.SetConfigurationAndUserResponseAsync(new ConfigurationAndUserResponse(user, userCreated, configuration), isAnonymousToRegisteredTransfer);
+        }
+
+        /// <summary>
+        /// Stores the signed-in user with its configuration. When a guest becomes a registered user,
+        /// the data cached for the guest is dropped.
+        /// </summary>
+        public static async Task SetConfigurationAndUserResponseAsync(ConfigurationAndUserResponse configurationAndUserResponse, bool isAnonymousToRegisteredTransfer)
+        {
+            _configurationAndUserResponse = configurationAndUserResponse;
+
+            if (isAnonymousToRegisteredTransfer)
+            {
+                await ResolvePrismService<IAkavacheUtil>().PurgeAllAsync().ConfigureAwait(false);
+            }
         }
 
         public static void SetConfiguration(Configuration configuration)

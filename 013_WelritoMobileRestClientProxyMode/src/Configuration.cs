@@ -116,6 +116,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
         public bool VideoSeriesEnabled { get; set; }
         /// <summary> Duration of the welcome special offer. </summary>
         public int WelcomeOfferDurationInSeconds { get; set; }
+        /// <summary> Whether the opt-in free trial paywall is shown in onboarding. </summary>
+        public bool FeatureFlagEnabled { get; set; }
 
         /// <summary> Internal. </summary>
         public void Write(JsonWriter writer)
@@ -193,6 +195,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             int weeklyGoalNumberOfDays = default;
             bool videoSeriesEnabled = default;
             int welcomeOfferDurationInSeconds = default;
+            bool featureFlagEnabled = default;
             // Names are matched one by one and unknown properties are skipped. If a name repeats,
             // the last occurrence wins, because each match overwrites the local.
             foreach (var property in element.EnumerateObject())
@@ -275,11 +278,16 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
                     welcomeOfferDurationInSeconds = property.Item2.GetInt32();
                     continue;
                 }
+                if (property.NameEquals("featureFlagEnabled"))
+                {
+                    featureFlagEnabled = property.Item2.GetBoolean();
+                    continue;
+                }
             }
             // clientLogLevel.Value is passed whether or not the property was present. The internal
             // constructor is used, so a missing androidDevicesWithCpuFallback is not rejected
             // here.
-            return new Configuration(storageAuthenticationTimeoutInMinutes, clientCacheActive, absoluteClientCacheExpirationInSeconds, asyncReloadClientCacheExpirationInSeconds, androidDevicesWithCpuFallback, clientLogLevel.Value, welcomeOfferDurationInHours, challengeHistoryLimit, profileChallengeHistoryLimit, lessonBookingSupported, dailyPlayTimeGoalInSeconds, weeklyGoalNumberOfDays, videoSeriesEnabled, welcomeOfferDurationInSeconds);
+            return new Configuration(storageAuthenticationTimeoutInMinutes, clientCacheActive, absoluteClientCacheExpirationInSeconds, asyncReloadClientCacheExpirationInSeconds, androidDevicesWithCpuFallback, clientLogLevel.Value, welcomeOfferDurationInHours, challengeHistoryLimit, profileChallengeHistoryLimit, lessonBookingSupported, dailyPlayTimeGoalInSeconds, weeklyGoalNumberOfDays, videoSeriesEnabled, welcomeOfferDurationInSeconds) { FeatureFlagEnabled = featureFlagEnabled };
         }
 
         /// <summary> Internal. </summary>
@@ -349,6 +357,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             int weeklyGoalNumberOfDays = default;
             bool videoSeriesEnabled = default;
             int welcomeOfferDurationInSeconds = default;
+            bool featureFlagEnabled = default;
             foreach (var property in element.EnumerateObject())
             {
                 if (property.NameEquals("storageAuthenticationTimeoutInMinutes"))
@@ -428,10 +437,15 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
                     welcomeOfferDurationInSeconds = property.Value.GetInt32();
                     continue;
                 }
+                if (property.NameEquals("featureFlagEnabled"))
+                {
+                    featureFlagEnabled = property.Value.GetBoolean();
+                    continue;
+                }
             }
             // This mirrors the return of the JToken overload, so both libraries produce equal
             // instances from the same payload.
-            return new Configuration(storageAuthenticationTimeoutInMinutes, clientCacheActive, absoluteClientCacheExpirationInSeconds, asyncReloadClientCacheExpirationInSeconds, androidDevicesWithCpuFallback, clientLogLevel.Value, welcomeOfferDurationInHours, challengeHistoryLimit, profileChallengeHistoryLimit, lessonBookingSupported, dailyPlayTimeGoalInSeconds, weeklyGoalNumberOfDays, videoSeriesEnabled, welcomeOfferDurationInSeconds);
+            return new Configuration(storageAuthenticationTimeoutInMinutes, clientCacheActive, absoluteClientCacheExpirationInSeconds, asyncReloadClientCacheExpirationInSeconds, androidDevicesWithCpuFallback, clientLogLevel.Value, welcomeOfferDurationInHours, challengeHistoryLimit, profileChallengeHistoryLimit, lessonBookingSupported, dailyPlayTimeGoalInSeconds, weeklyGoalNumberOfDays, videoSeriesEnabled, welcomeOfferDurationInSeconds) { FeatureFlagEnabled = featureFlagEnabled };
         }
 
         internal class ConfigurationNewtonsoftConverter : Newtonsoft.Json.JsonConverter<Configuration>

@@ -159,7 +159,7 @@ namespace Welrito.Mobile.Akavache
             return tcs.Task;
         }
 
-        public Task DeleteByKeyAsync(string key)
+        public Task ClearCacheByKeyAsync(string key)
         {
             EnsureInitialized();
 
@@ -167,7 +167,7 @@ namespace Welrito.Mobile.Akavache
             return ExecuteSynchronizedAsync(c => c.Invalidate(key), default);
         }
 
-        public void PurgeAllData()
+        public void PurgeAll()
         {
             EnsureInitialized();
             if (!_initialized)
@@ -220,7 +220,7 @@ namespace Welrito.Mobile.Akavache
             }
         }
 
-        public async Task PurgeAllDataAsync()
+        public async Task PurgeAllAsync()
         {
             EnsureInitialized();
 
@@ -259,7 +259,7 @@ namespace Welrito.Mobile.Akavache
             }
         }
 
-        public void FlushAllData()
+        public void FlushAll()
         {
             EnsureInitialized();
             if (!_initialized)

@@ -124,12 +124,12 @@ namespace Welrito.Mobile.Auth
             {
                 var currentTimeZone = _timeZoneProvider.Local.Id;
                 return client.SignInWithAppleAsync(new AppleUserCreationRequest(
-                    idToken: appleAccount.IdToken,
-                    authorizationCodec: appleAccount.AuthorizationCode,
-                    userId: appleAccount.UserId,
-                    realUserStatus: appleAccount.RealUserStatus.ToString(),
-                    hasNewsletter: appleNewsletterAllowed ?? false,
-                    language: CultureInfo.CurrentCulture.TwoLetterISOLanguageName,
+                    appleIdToken: appleAccount.IdToken,
+                    appleAuthorizationCode: appleAccount.AuthorizationCode,
+                    appleUserId: appleAccount.UserId,
+                    appleRealUserStatus: appleAccount.RealUserStatus.ToString(),
+                    newsletterAllowed: appleNewsletterAllowed ?? false,
+                    iso639KeyLanguageCode: CultureInfo.CurrentCulture.TwoLetterISOLanguageName,
                     timeZone: currentTimeZone)
                 {
                     Email = appleAccount.Email,
@@ -207,9 +207,9 @@ namespace Welrito.Mobile.Auth
             if (facebookAuthData.UserExists)
             {
                 response = await ExecuteUsingUnauthenticatedHttpClient(async client => await client.UpdateFacebookUserAsync(new FacebookUserUpdateRequest(
-                    accessToken: facebookAuthData.FacebookAccessToken,
-                    hasExplicitEmail: isCustom,
-                    language: CultureInfo.CurrentCulture.TwoLetterISOLanguageName,
+                    fbAccessToken: facebookAuthData.FacebookAccessToken,
+                    isCustomEmail: isCustom,
+                    iso639KeyLanguageCode: CultureInfo.CurrentCulture.TwoLetterISOLanguageName,
                     timeZone: currentTimeZone)
                 {
                     NewEmail = newEmail,
@@ -220,11 +220,11 @@ namespace Welrito.Mobile.Auth
             {
                 var referrer = _mobileStorageFactory.LocalStorage.GetString("referrer");
                 response = await ExecuteUsingUnauthenticatedHttpClient(async client => await client.CreateFacebookUserAsync(new FacebookUserCreationRequest(
-                    accessToken: facebookAuthData.FacebookAccessToken,
+                    fbAccessToken: facebookAuthData.FacebookAccessToken,
                     email: newEmail,
-                    hasExplicitEmail: isCustom,
-                    hasNewsletter: facebookAuthData.HasNewsletter,
-                    language: CultureInfo.CurrentCulture.TwoLetterISOLanguageName,
+                    isCustomEmail: isCustom,
+                    newsletterAllowed: facebookAuthData.HasNewsletter,
+                    iso639KeyLanguageCode: CultureInfo.CurrentCulture.TwoLetterISOLanguageName,
                     timeZone: currentTimeZone)
                 {
                     PictureUrl = facebookAuthData.FacebookData.PictureUrl,

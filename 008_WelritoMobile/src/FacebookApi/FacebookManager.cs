@@ -57,7 +57,7 @@ namespace Welrito.Mobile.FacebookApi
                 accessToken = additionalFacebookToken.FacebookAccessToken;
             }
 
-            var result = await _authManager.ExecuteUsingUnauthenticatedHttpClient((client) =>
+            StringFacebookDelegationResult result = await _authManager.ExecuteUsingUnauthenticatedHttpClient((client) =>
                     client.GetMyFacebookNameAsync(accessToken, cancellationToken))
                 .ConfigureAwait(false);
             // The server reports Facebook failures in Error rather than by throwing, so Result is
@@ -96,7 +96,7 @@ namespace Welrito.Mobile.FacebookApi
                 accessToken = additionalFacebookToken.FacebookAccessToken;
             }
 
-            var  result = await _authManager.ExecuteUsingUnauthenticatedHttpClient((client) =>
+            FacebookFriendIEnumerableFacebookDelegationResult result = await _authManager.ExecuteUsingUnauthenticatedHttpClient((client) =>
                 client.GetMyFacebookFriendsAsync(accessToken, cancellationToken))
                 .ConfigureAwait(false);
             if (result.Error != null)
@@ -267,7 +267,7 @@ namespace Welrito.Mobile.FacebookApi
         /// </summary>
         private async Task<FacebookPermission> GetUserFriendsPermissionAsync(string accessToken, CancellationToken cancellationToken)
         {
-            var result = await _authManager.ExecuteUsingUnauthenticatedHttpClient((client) =>
+            FacebookPermissionIEnumerableFacebookDelegationResult result = await _authManager.ExecuteUsingUnauthenticatedHttpClient((client) =>
                         client.GetMyFacebookPermissionsAsync(accessToken, cancellationToken))
                 .ConfigureAwait(false);
             if (result.Error != null)

@@ -16,6 +16,7 @@ using Application = Xamarin.Forms.Application;
 using LogLevel = NLog.LogLevel;
 using Logger = NLog.Logger;
 using TimeSource = NLog.Time.TimeSource;
+using Layout = NLog.Layouts.Layout;
 
 namespace Welrito.Mobile.Logging
 {

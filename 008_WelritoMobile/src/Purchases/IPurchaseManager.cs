@@ -24,7 +24,7 @@ namespace Welrito.Mobile.Purchases
         /// <summary>
         /// Checks if the user cancelled a free trial.
         /// </summary>
-        Task<bool> DidCancelFreeTrialAsync(CancellationToken cancellationToken);
+        Task<bool> DidCancelFreeTrialAsync(CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Opens the user's subscription settings page based on the platform the user is using.

@@ -119,7 +119,7 @@ namespace Welrito.Mobile.PushNotifications
                 if (string.IsNullOrWhiteSpace(deviceToken))
                 {
                     var status = await GetPermissionStatusAsync(cancellationToken);
-                    if (status == PushNotificationStatus.NotDetermined || status == PushNotificationStatus.Provisional)
+                    if (status == PushNotificationStatus.Unknown || status == PushNotificationStatus.Provisional)
                     {
                         await RequestPlatformPermissionAsync();
                     }

@@ -47,6 +47,8 @@ using Welrito.Mobile.WebRequestManagement.Api;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
+using Instrument = Welrito.Mobile.CustomControls.IconFontControls.Fonts.Instrument.Instrument;
 
 namespace Welrito.Mobile.ViewModels
 {

@@ -11,7 +11,7 @@ namespace Welrito.Mobile.CustomControls.Toast
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ToastDroid7PopupPage : PrismPopupPageBase
     {
-        public ToastDroid7PopupPage(string message)
+        public ToastDroid7PopupPage(string message) : base(NLog.LogManager.GetCurrentClassLogger())
         {
             InitializeComponent();
             ToastLabel.Text = message;

@@ -10,8 +10,8 @@ namespace Welrito.Mobile.Helper.OnBoardingHelpers
         /// Returns a path and its parameters for the caller to navigate with.
         /// NavigateToFinalOnboardingAsync is the only member that navigates by itself.
         /// </summary>
-        Task<(string path, INavigationParameters parameters)> GetNavigationPathToInstrumentAsync(IHasUiHandlers handlers, bool isFromSettings);
-        Task<(string path, INavigationParameters parameters)> GetNavigationPathToSubscriptionPageAsync(
+        Task<(string Path, INavigationParameters NavigationParameters)> GetNavigationPathToInstrumentAsync(IHasUiHandlers handlers, bool isFromSettings);
+        Task<(string Path, INavigationParameters NavigationParameters)> GetNavigationPathToSubscriptionPageAsync(
             IHasUiHandlers handlers);
         /// <summary>
         /// Check if settings view is shown, if not navigate to settings and then view final onboarding, otherwise show final onboarding
@@ -21,7 +21,7 @@ namespace Welrito.Mobile.Helper.OnBoardingHelpers
         /// isAfterAppStart defaults to false, so callers that omit it are treated as not coming
         /// from app start.
         /// </summary>
-        Task<(string path, INavigationParameters parameters)> GetNavigationPathToFinalOnboardingAsync(IHasUiHandlers viewModel, bool isAfterAppStart = false);
+        Task<(string Path, INavigationParameters NavigationParameters)> GetNavigationPathToFinalOnboardingAsync(IHasUiHandlers viewModel, bool isAfterAppStart = false);
         void SetOnboardingDone();
     }
 }

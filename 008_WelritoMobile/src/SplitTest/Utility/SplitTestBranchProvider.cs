@@ -1,7 +1,6 @@
 using System;
 using Welrito.Common;
 using Welrito.Mobile.MobileStorage;
-using Welrito.Mobile.RestClient.Client;
 
 namespace Welrito.Mobile.SplitTest.Utility
 {

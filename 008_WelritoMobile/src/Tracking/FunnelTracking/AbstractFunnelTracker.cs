@@ -44,6 +44,19 @@ namespace Welrito.Mobile.Tracking.FunnelTracking
             }
         }
 
+        /// <summary>
+        /// Does nothing when initialization failed; a failing track is only logged.
+        /// </summary>
+        public void TrackEvent(string eventName, IDictionary<string, object> eventProperties = null)
+        {
+            if (!_isInitialized)
+            {
+                return;
+            }
+
+            GracefulExecutor.ExecuteGracefully(() => InternalTrack(eventName, eventProperties), Logger.Error, $"tracking funnel event {eventName}");
+        }
+
         protected abstract void InternalInitialize();
 
         protected abstract void InternalTrack(string eventName, IDictionary<string, object> eventProperties = null);

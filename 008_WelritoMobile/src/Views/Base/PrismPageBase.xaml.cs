@@ -9,7 +9,6 @@ using Welrito.Mobile.CustomControls.LazyViews;
 using Welrito.Mobile.Enums;
 using Welrito.Mobile.Extensions;
 using Welrito.Mobile.Interfaces.UI;
-using Welrito.Mobile.Tracking.Behaviour;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
 using Welrito.Mobile.ViewModels.Base;
 using Microsoft.AppCenter.Analytics;
@@ -123,7 +122,7 @@ namespace Welrito.Mobile.Views.Base
             OnScreenSizeAllocated(this.GetScreenSize());
             // A square size counts as landscape, e.g. 400 x 400 gives Landscape; only width <
             // height is Portrait.
-            var orientationChangeEventArgs = new PageOrientationEventArgs(width < height ? PageOrientation.Portrait : PageOrientation.Landscape, width, height);
+            var orientationChangeEventArgs = new PageOrientationEventArgs(width < height ? PageOrientation.Vertical : PageOrientation.Horizontal, width, height);
             HandleOrientationChangePlatformDependent(orientationChangeEventArgs.Orientation);
             OrientationChanged?.Invoke(this, orientationChangeEventArgs);
         }

@@ -13,7 +13,6 @@ namespace Welrito.Mobile.Views.Base
         }
     }
 
-    [XamlFilePath(nameof(Views) + "/" + nameof(Base) + "/" + nameof(PrismPageWithNavigationHeaderBase) + ".xaml")]
     public abstract partial class PrismPageWithNavigationHeaderBase : PrismPageBase
     {
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Welrito.Common.Exceptions;
 using Welrito.Mobile.Auth;
 
 namespace Welrito.Mobile.WebRequestManagement.Api

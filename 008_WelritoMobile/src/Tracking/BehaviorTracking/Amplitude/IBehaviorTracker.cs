@@ -25,7 +25,7 @@ namespace Welrito.Mobile.Tracking.BehaviorTracking.Amplitude
         /// <summary>
         /// The instrument id and internal name are optional, but the group internal name is not.
         /// </summary>
-        void SetInstrument(string currentInstrumentGroupInternalName, Guid? currentInstrumentId, string? currentInstrumentInternalName);
+        void SetInstrument(string currentInstrumentGroupInternalName, Guid? currentInstrumentId = null, string? currentInstrumentInternalName = null);
 
         void SetReferrer(string referrer);
         void LogRevenue(RevenueLogInfo revenueLogInfo);

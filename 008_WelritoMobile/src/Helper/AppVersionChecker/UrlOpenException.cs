@@ -1,0 +1,9 @@
+namespace Welrito.Mobile.Helper.AppVersionChecker
+{
+    public class UrlOpenException : Exception
+    {
+        public UrlOpenException(Exception innerException, string message) : base(message, innerException)
+        {
+        }
+    }
+}

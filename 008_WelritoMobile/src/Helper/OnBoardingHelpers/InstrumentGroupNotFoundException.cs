@@ -1,0 +1,11 @@
+using Welrito.Common;
+
+namespace Welrito.Mobile.Helper.OnBoardingHelpers
+{
+    public class InstrumentGroupNotFoundException : MessageOnlyException
+    {
+        public InstrumentGroupNotFoundException(string errorMessage) : base(errorMessage)
+        {
+        }
+    }
+}
