@@ -53,6 +53,9 @@ namespace Welrito.Mobile.Droid
 
         public bool IsDisposed { get; private set; }
 
+        /// <summary>The running activity, for code that needs an Android context outside it.</summary>
+        public static MainActivity Activity { get; private set; }
+
         // Volatile because the messaging service reads it off the UI thread while lifecycle
         // callbacks write it.
         public static volatile bool IsApplicationVisible;
@@ -67,6 +70,7 @@ namespace Welrito.Mobile.Droid
         // LoadApplication builds the App.
         protected override void OnCreate(Bundle bundle)
         {
+            Activity = this;
             SyncfusionLicenseProvider.RegisterLicense("YOUR_SYNCFUSION_LICENSE_KEY");
             // Lets Essentials SecureStorage still read values stored under its older key-hashing
             // scheme.
@@ -156,7 +160,7 @@ namespace Welrito.Mobile.Droid
                         return;
                     }
 
-                    DynamicLinkManagerBase.SetDataLink(uriString, NotificationConfidence.Certain);
+                    DynamicLinkManagerBase.SetDataLink(uriString, NotificationConfidence.Sure);
                 }))
                 .AddOnFailureListener(this, new AndroidTaskUtil.FailureListenerDelegator(exception =>
                 {

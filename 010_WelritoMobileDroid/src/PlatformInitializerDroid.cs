@@ -27,7 +27,9 @@ using Welrito.Mobile.Interfaces.UI.Platform;
 using Welrito.Mobile.MobileStorage.Wrappers;
 using Welrito.Mobile.PushNotifications;
 using Welrito.Mobile.Purchases;
+using Welrito.Mobile.Droid.BehaviorTracking;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
+using Welrito.Mobile.Tracking.FunnelTracking.Appsflyer;
 using Welrito.Mobile.Tracking.FunnelTracking.Facebook;
 using Welrito.Mobile.Tracking.FunnelTracking.Firebase;
 using Xamarin.Forms;
@@ -51,6 +53,7 @@ namespace Welrito.Mobile.Droid
             containerRegistry.RegisterSingleton<IBehaviorTracker, BehaviorTrackerDroid>();
             containerRegistry.RegisterSingleton<IFirebaseTracker, FirebaseTrackerDroid>();
             containerRegistry.RegisterSingleton<IFacebookTracker, FacebookTrackerDroid>();
+            containerRegistry.RegisterSingleton<IAppsflyerTracker, AppsflyerTrackerDroid>();
             // The messaging service resolves this at token refresh and skips registration if it is
             // absent. MainActivity also calls AuthManagerDroid statically for activity results.
             containerRegistry.RegisterSingleton<IAuthManager, AuthManagerDroid>();
@@ -64,7 +67,7 @@ namespace Welrito.Mobile.Droid
             // InstallReferrerBroadcastReceiver, not through this instance.
             containerRegistry.RegisterSingleton<IReferrerReporter, ReferrerReporterDroid>();
             containerRegistry.RegisterSingleton<IPhotosManager, PhotosManagerDroid>();
-            containerRegistry.RegisterSingleton<IUiLocationFetcher, UiLocationFetcherDroid>();
+            containerRegistry.RegisterSingleton<IUILocationFetcher, UiLocationFetcherDroid>();
             containerRegistry.RegisterSingleton<IPurchaseManager, PurchaseManagerDroid>();
             containerRegistry.RegisterSingleton<ITimeZoneProvider, TimeZoneProviderDroid>();
             containerRegistry.RegisterSingleton<IMicrophonePermissionManager, MicrophonePermissionManagerDroid>();

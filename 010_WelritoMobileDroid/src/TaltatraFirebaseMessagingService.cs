@@ -89,7 +89,7 @@ namespace Welrito.Mobile.Droid
 
             NotificationPayloadManager.AddPayload(
                 new NotificationPayload(NotificationSource.Push, messageData, isApplicationVisible,
-                    NotificationConfidence.Certain));
+                    NotificationConfidence.Sure));
         }
     }
 }

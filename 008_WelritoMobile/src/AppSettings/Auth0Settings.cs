@@ -10,5 +10,7 @@ namespace Welrito.Mobile.AppSettings
         public string ClientId { get; set; }
 
         public string Audience { get; set; }
+
+        public string RedirectUri { get; set; }
     }
 }

@@ -74,7 +74,7 @@ namespace Welrito.Mobile.AudioPlayerLifecycle
 
             var audioPlayers = soundsData
                 .Where(songData => songData != null)
-                .Select(songData => _audioPlayerProvider.CreateMusicPlayer(leftVolume: 1f, rightVolume: 1f, songData))
+                .Select(songData => _audioPlayerProvider.CreateMusicPlayer(1f, 1f, songData))
                 .ToArray();
 
             // The wait happens only when there are two players. Cancelling during the wait throws

@@ -46,6 +46,14 @@ namespace Welrito.Mobile.Auth
             _appleAuthManager = appleAuthManager;
         }
 
+        /// <summary>
+        /// The extra parameters of the Auth0 login request: the API the access token is for.
+        /// </summary>
+        protected static object GetExtraOidcParameters()
+        {
+            return new { audience = App.Settings.Auth0Settings.Audience };
+        }
+
         public async Task<FacebookAuthData> StartFacebookAuthAsync(CancellationToken cancellationToken)
         {
             var facebookAccessToken = await AuthenticateUsingFacebookSdkAsync(cancellationToken).ConfigureAwait(false);

@@ -31,6 +31,8 @@ namespace Welrito.Mobile.Auth
 
         public bool Valid { get; set; }
 
+        public AuthTokens? AuthTokens { get; set; } // null, if not authenticated with Auth0
+
         /// <summary>
         /// Setting null clears only this token and leaves the other kinds untouched, so assigning
         /// null never switches the login kind.

@@ -7,17 +7,28 @@ namespace Welrito.Mobile.Purchases
     {
         public PurchaseExceptionType ExceptionType { get; }
 
+        private readonly bool? _retrySuggested;
+
         /// <summary>
-        /// True when the store could not be reached, so the same call may succeed a moment later.
+        /// As the platform said when it gave an answer; otherwise true when the store could not be
+        /// reached, so the same call may succeed a moment later.
         /// </summary>
-        public bool RetrySuggested => ExceptionType == PurchaseExceptionType.PurchaseSystemConnectivityError
-                                      || ExceptionType == PurchaseExceptionType.NetworkProblems
-                                      || ExceptionType == PurchaseExceptionType.PurchaseSystemOffline;
+        public bool RetrySuggested => _retrySuggested
+                                      ?? (ExceptionType == PurchaseExceptionType.PurchaseSystemConnectivityError
+                                          || ExceptionType == PurchaseExceptionType.NetworkProblems
+                                          || ExceptionType == PurchaseExceptionType.PurchaseSystemOffline);
 
         public PurchaseException(PurchaseExceptionType exceptionType, Exception innerException = null)
             : base(exceptionType.ToString(), innerException)
         {
             ExceptionType = exceptionType;
+        }
+
+        public PurchaseException(PurchaseExceptionType exceptionType, bool retrySuggested, Exception innerException, string message)
+            : base(message ?? exceptionType.ToString(), innerException)
+        {
+            ExceptionType = exceptionType;
+            _retrySuggested = retrySuggested;
         }
     }
 

@@ -8,16 +8,12 @@ using Plugin.CurrentActivity;
 using Prism.Ioc;
 using Welrito.Common;
 using Welrito.Common.NowProvider;
-using Welrito.Common.StringReplacer;
 using Welrito.Mobile.Api;
-using Welrito.Mobile.Api.ErrorUtil;
-using Welrito.Mobile.Api.ErrorUtil.Parsing;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.Auth.Apple;
 using Welrito.Mobile.FacebookApi;
 using Welrito.Mobile.MobileStorage;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
-using Welrito.Mobile.Tracking.PageDuration;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -49,6 +45,8 @@ namespace Welrito.Mobile.Droid.Auth
 
         private readonly FacebookCallbackRedirector _facebookCallbackRedirector;
 
+        private readonly INowProvider NowProvider;
+
         /// <summary>
         /// Holds the single pending Facebook login or permission request; a new request replaces it
         /// after failing the old one.
@@ -59,9 +57,10 @@ namespace Welrito.Mobile.Droid.Auth
             IMobileStorageFactory mobileStorageFactory, IAdditionalFacebookTokenHandler additionalFacebookTokenHandler,
             IIdentityInfoHandler identityInfoHandler, ITimeZoneProvider timeZoneProvider,
             IAppleAuthManager appleAuthManager, IAdditionalUserInfosStorage additionalUserInfosStorage) : base(
-            behaviorTracker, nowProvider, mobileStorageFactory, additionalFacebookTokenHandler, identityInfoHandler,
-            timeZoneProvider, appleAuthManager, additionalUserInfosStorage)
+            behaviorTracker, mobileStorageFactory, additionalFacebookTokenHandler, identityInfoHandler,
+            timeZoneProvider, appleAuthManager)
         {
+            NowProvider = nowProvider;
 
             // Each SDK outcome is routed to whatever completion source is current when it fires,
             // so callbacks for a replaced request land on the new one.
@@ -83,7 +82,7 @@ namespace Welrito.Mobile.Droid.Auth
             LoginManager.Instance.RegisterCallback(CallbackManager, _facebookCallbackRedirector);
         }
 
-        protected override async Task<IAuthInfo> InternalPrepareAuthAsync(string additionalParameters,
+        protected async Task<IAuthInfo> InternalPrepareAuthAsync(string additionalParameters,
             CancellationToken cancellationToken)
         {
             object extraParameters = GetExtraOidcParameters();
@@ -100,7 +99,7 @@ namespace Welrito.Mobile.Droid.Auth
             return new AuthInfoDroid(v);
         }
         
-        public override async Task<IdentityInfo> ProcessAuth0Async(string data, IAuthInfo authInfo,
+        public async Task<IdentityInfo> ProcessAuth0Async(string data, IAuthInfo authInfo,
             CancellationToken cancellationToken)
         {
             // Throws InvalidCastException if the auth info did not come from
@@ -115,7 +114,7 @@ namespace Welrito.Mobile.Droid.Auth
 
             // Expiry is rebased onto the local clock using the token lifetime, e.g. issued 10:00,
             // expiring 11:00, local now 14:05 gives 15:05.
-            DateTime expiration = NowProvider.Now() + (loginResult.AccessTokenExpiration - loginResult.AuthenticationTime);
+            DateTime expiration = NowProvider.Now() + (loginResult.AccessTokenExpiration - loginResult.AuthenticationTime).Value;
 
             var identityInfo = new IdentityInfo
             {
@@ -205,7 +204,7 @@ namespace Welrito.Mobile.Droid.Auth
             catch (FacebookException ex)
             {
                 var parserFacebookException = new ParsedFacebookException(ex);
-                throw new AuthException(AuthExceptionType.AuthError, parserFacebookException);
+                throw new AuthException(AuthExceptionType.FacebookAuthFailed, parserFacebookException);
             }
         }
 

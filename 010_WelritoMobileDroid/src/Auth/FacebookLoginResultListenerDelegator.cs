@@ -30,7 +30,7 @@ namespace Welrito.Mobile.Droid.Auth
         public void OnCanceled() =>
             _tcs.TrySetCanceled();
 
-        public void OnError(Exception exception) =>
+        public void OnError(Java.Lang.Exception exception) =>
             _tcs.TrySetException(exception);
 
         public void OnSuccess(ILoginResultSlim loginResult) =>

@@ -47,7 +47,7 @@ namespace Welrito.Mobile.Droid.Auth
         /// <summary>
         /// Copies the refresh result fields unchanged, errors included; callers decide on IsError.
         /// </summary>
-        protected override async Task<RefreshTokenResult> RefreshAuth0TokenAsync(string refreshToken,
+        protected async Task<RefreshTokenResult> RefreshAuth0TokenAsync(string refreshToken,
             CancellationToken cancellationToken)
         {
             var auth0Result = await Auth0ClientUtil.CreateClient()

@@ -1,8 +1,14 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Android.Content;
 using Org.Json;
+using Welrito.Common.GracefulExecution;
 using Welrito.Mobile.AmplitudeBindings.Droid;
-using Welrito.Mobile.BehaviorTracking;
+using Welrito.Mobile.AppSettings;
+using Welrito.Mobile.RestClient.Proxy.Models;
+using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
+using Welrito.Mobile.Tracking.FunnelTracking.Appsflyer;
+using Welrito.Mobile.Tracking.FunnelTracking.Firebase;
 
 namespace Welrito.Mobile.Droid.BehaviorTracking
 {
@@ -12,6 +18,11 @@ namespace Welrito.Mobile.Droid.BehaviorTracking
 	/// </summary>
 	public class BehaviorTrackerDroid : BehaviorTrackerBase
 	{
+		public BehaviorTrackerDroid(IFirebaseTracker firebaseTracker, IAppSettingsProvider appSettingsProvider, IAppsflyerTracker appsflyerTracker, IGracefulExecutor gracefulExecutor)
+			: base(firebaseTracker, appSettingsProvider, appsflyerTracker, gracefulExecutor)
+		{
+		}
+
 		protected override void SetupAmplitude()
 		{
 			var token = App.Settings.AmplitudeToken;
@@ -23,42 +34,48 @@ namespace Welrito.Mobile.Droid.BehaviorTracking
 				.TrackSessionEvents(true);
 		}
 
-		public override void LogEvent(string eventType)
+		protected override void LogEventInternal(string eventType)
 		{
 			Amplitude.Instance.LogEvent(eventType);
 		}
 
-		public override void LogEvent(string eventType, IDictionary<string, object> eventProperties)
+		protected override void LogEventInternal(string eventType, IDictionary<string, object> eventProperties)
 		{
 			Amplitude.Instance.LogEvent(eventType, ConvertToJsonObject(eventProperties));
 		}
 
-		public override void LogEvent(string eventType, IDictionary<string, object> eventProperties, bool outOfSession)
+		protected override void LogEventInternal(string eventType, IDictionary<string, object> eventProperties, bool outOfSession)
 		{
 			Amplitude.Instance.LogEvent(eventType, ConvertToJsonObject(eventProperties), outOfSession);
 		}
 
-		public override void LogEvent(string eventType, IDictionary<string, object> eventProperties, IDictionary<string, object> groups)
+		protected override void LogEventInternal(string eventType, IDictionary<string, object> eventProperties, IDictionary<string, object> groups)
 		{
 			Amplitude.Instance.LogEvent(eventType, ConvertToJsonObject(eventProperties), ConvertToJsonObject(groups));
 		}
 
-		public override void LogEvent(string eventType, IDictionary<string, object> eventProperties, IDictionary<string, object> groups, bool outOfSession)
+		protected override void LogEventInternal(string eventType, IDictionary<string, object> eventProperties, IDictionary<string, object> groups, bool outOfSession)
 		{
 			Amplitude.Instance.LogEvent(eventType, ConvertToJsonObject(eventProperties), ConvertToJsonObject(groups), outOfSession);
 		}
 
-		public override void LogEvent(string eventType, IDictionary<string, object> eventProperties, IDictionary<string, object> groups, long timestamp, bool outOfSession)
+		protected override void LogEventInternal(string eventType, IDictionary<string, object> eventProperties, IDictionary<string, object> groups, long timestamp, bool outOfSession)
 		{
 			Amplitude.Instance.LogEvent(eventType, ConvertToJsonObject(eventProperties), ConvertToJsonObject(groups), timestamp, outOfSession);
 		}
 
-		protected override void SetAmplitudeUserId(string userId)
+		protected override Task SetPlatformUserAsync(User user)
 		{
-			Amplitude.Instance.SetUserId(userId);
+			Amplitude.Instance.SetUserId(user.Id.ToString());
+			return Task.CompletedTask;
 	  }
 
-    public override void LogRevenue(RevenueLogInfo revenueLogInfo)
+		protected override void PlatformLogout()
+		{
+			Amplitude.Instance.SetUserId(null);
+		}
+
+    protected override void LogRevenueInternal(RevenueLogInfo revenueLogInfo)
     {
       var androidRevenueLogInfo = new Revenue();
       
@@ -87,7 +104,7 @@ namespace Welrito.Mobile.Droid.BehaviorTracking
       Amplitude.Instance.LogRevenueV2(androidRevenueLogInfo);
 		}
 
-    protected override void AddUserProperties(IDictionary<string, object> userProperties)
+    protected override void SetPlatformUserProperties(IDictionary<string, object> userProperties)
     {
       var identifyObject = new Identify();
 

@@ -6,13 +6,18 @@ namespace Welrito.Mobile.Droid.Impl
 {
     /// <summary>
     /// Decides from the device's manufacturer, model and OS release against the list in
-    /// App.AndroidDevicesWithCpuFallback.
+    /// App.Configuration.AndroidDevicesWithCpuFallback.
     /// </summary>
     public class CpuFallbackManagerDroid : ICpuFallbackManager
     {
         public bool HasToUseCpuFallback()
         {
-            return CpuFallbackManagerDroidImpl.UseCpuFallback(Build.Manufacturer, Build.Model, Build.VERSION.Release, App.AndroidDevicesWithCpuFallback.DeviceInfos);
+            return CpuFallbackManagerDroidImpl.UseCpuFallback(Build.Manufacturer, Build.Model, Build.VERSION.Release, App.Configuration.AndroidDevicesWithCpuFallback?.DeviceInfos);
+        }
+
+        public string GetModelIdentifier()
+        {
+            return CpuFallbackManagerDroidImpl.ModelIdentifier(Build.Manufacturer, Build.Model);
         }
     }
 }

@@ -3,7 +3,13 @@ using Com.Revenuecat.Purchases;
 using NLog;
 using Plugin.CurrentActivity;
 using Welrito.Mobile.Auth;
+using Welrito.Common.NowProvider;
+using Welrito.Mobile.Akavache;
+using Welrito.Mobile.ConfigAndUser;
 using Welrito.Mobile.Purchases;
+using Welrito.Mobile.Purchases.SubscriptionStartedReferrers;
+using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
+using Welrito.Mobile.Tracking.FunnelTracking.Facebook;
 using Welrito.Mobile.Tracking.FunnelTracking;
 using Welrito.Mobile.ViewModels._Helper.SubscriptionsStateFetcher;
 using System;
@@ -31,9 +37,34 @@ namespace Welrito.Mobile.Droid.Impl
 
         public PurchaseManagerDroid(IAuthManager authManager,
             ISubscriptionsStateManager subscriptionsStateManager,
-            IFunnelTracker funnelTracker)
-            : base(authManager, subscriptionsStateManager, funnelTracker)
+            IFunnelTracker funnelTracker, IFacebookTracker facebookTracker, IUserProvider userProvider,
+            INowProvider nowProvider, IAkavacheUtil akavacheUtil, IBehaviorTracker behaviorTracker,
+            ISubscriptionStartedReferrerManager subscriptionStartedReferrerManager)
+            : base(authManager, subscriptionsStateManager, funnelTracker, facebookTracker, userProvider,
+                nowProvider, akavacheUtil, behaviorTracker, subscriptionStartedReferrerManager)
         {
+        }
+
+        /// <summary>
+        /// Google Play offers no family sharing for the app's subscriptions.
+        /// </summary>
+        public override bool AreFamilyPurchasesSupported => false;
+
+        /// <summary>
+        /// The RevenueCat binding (016) and its extensions give no uncached customer-info call here,
+        /// so no entitlements are known; the base reads an empty list as "could not be fetched".
+        /// </summary>
+        protected override Task<List<RevenueCatEntitlement>> GetAllEntitlementsWithoutRevenueCatCacheAsync(CancellationToken cancellationToken)
+        {
+            return Task.FromResult(new List<RevenueCatEntitlement>());
+        }
+
+        /// <summary>
+        /// Subscriptions are managed in the Play Store's account page.
+        /// </summary>
+        public override Task OpenSubscriptionSettingsAsync(CancellationToken cancellationToken)
+        {
+            return Xamarin.Essentials.Launcher.OpenAsync("https://play.google.com/store/account/subscriptions");
         }
 
         protected override async Task<IReadOnlyList<IPurchasableProduct>> GetInternalProductsAsync(CancellationToken cancellationToken)
@@ -108,7 +139,7 @@ namespace Welrito.Mobile.Droid.Impl
             return revenueCat.ActiveSubscriptions.Count > 0;
         }
 
-        public override Task<bool> IsPurchasingSupportedAsync(CancellationToken cancellationToken)
+        public Task<bool> IsPurchasingSupportedAsync(CancellationToken cancellationToken)
         {
             var result = PurchasesUtil.IsBillingSupportedAsync(CrossCurrentActivity.Current.Activity, cancellationToken);
             return result;

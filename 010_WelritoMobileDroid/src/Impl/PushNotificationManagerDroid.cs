@@ -8,6 +8,7 @@ using IdentityModel;
 using IdentityModel.Client;
 using Java.Lang;
 using NLog;
+using Welrito.Mobile.Enums;
 using Welrito.Common;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.MobileStorage;
@@ -32,7 +33,8 @@ namespace Welrito.Mobile.Droid.Impl
         private static readonly string[] FirebaseMessageIntentMarkers = { "google.message_id", "google.message" };
         private static readonly NLog.Logger Logger = LogManager.GetCurrentClassLogger();
 
-        public PushNotificationManagerDroid(IAuthManager authManager, IMobileStorageFactory mobileStorageFactory) : base(authManager, mobileStorageFactory)
+        public PushNotificationManagerDroid(IAuthManager authManager, IMobileStorageFactory mobileStorageFactory, IUtcOffsetProvider utcOffsetProvider, Welrito.Mobile.CanvasComponents.IMainThreadService mainThreadService)
+            : base(authManager, mobileStorageFactory, utcOffsetProvider, mainThreadService)
         {
         }
 
@@ -76,7 +78,7 @@ namespace Welrito.Mobile.Droid.Impl
             // converted form.
             payload = PushNotificationDataHelper.ConvertBack(payload);
 
-            NotificationPayloadManager.AddPayload(new NotificationPayload(NotificationSource.Push, payload, isRead: false, NotificationConfidence.High));
+            NotificationPayloadManager.AddPayload(new NotificationPayload(NotificationSource.Push, payload, isForegroundNotification: false, NotificationConfidence.QuiteSure));
 
             Logger.Info("successfully processed notification intent from {0}", senderName);
         }
@@ -85,11 +87,11 @@ namespace Welrito.Mobile.Droid.Impl
         /// Creates the device first, then registers a push token; any failure after the token
         /// lookup is logged, not thrown.
         /// </summary>
-        public override async Task StartProcessingNotificationsAsync(CancellationToken cancellationToken = default)
+        public async Task StartProcessingNotificationsAsync(CancellationToken cancellationToken = default)
         {
             // Runs even when no token can be found later, so the device record exists regardless
             // of push availability.
-            await CreateDeviceWithoutUserAsync(cancellationToken).ConfigureAwait(false);
+            await CreateDeviceWithoutUserAsync().ConfigureAwait(false);
 
             string token = null;
 
@@ -172,11 +174,21 @@ namespace Welrito.Mobile.Droid.Impl
         }
 
         /// <summary>
-        /// Android needs no runtime prompt here, so the state is always reported as authorized.
+        /// Android needs no runtime prompt here, so the state is always reported as on.
         /// </summary>
-        protected override Task<NotificationPermissionState> GetNotificationPermissionStateAsync() => Task.FromResult(NotificationPermissionState.Authorized);
+        public override Task<PushNotificationStatus> GetPermissionStatusAsync(CancellationToken cancellationToken = default) => Task.FromResult(PushNotificationStatus.On);
 
-        public override Task<bool> RequestPermissionAsync(CancellationToken cancellationToken = default) => Task.FromResult(true);
+        protected override Task RequestPlatformPermissionAsync() => Task.CompletedTask;
+
+        /// <summary>
+        /// No prompt is needed, so a provisional request registers like a full one.
+        /// </summary>
+        public override async Task<bool> RequestAndRegisterAsync(bool registerProvisionally)
+        {
+            await RequestPlatformPermissionAsync().ConfigureAwait(false);
+            await StartProcessingNotificationsAsync().ConfigureAwait(false);
+            return true;
+        }
     }
 
 }

@@ -5,10 +5,7 @@ namespace Welrito.Mobile.Droid.Impl
 {
     public class TimeZoneProviderDroid : ITimeZoneProvider
     {
-        public string GetCurrentTimeZone()
-        {
-            // Returns the platform zone id, not a display name.
-            return TimeZoneInfo.Local.Id;
-        }
+        // Callers read the platform zone id (Local.Id), not a display name.
+        public TimeZoneInfo Local => TimeZoneInfo.Local;
     }
 }

@@ -26,7 +26,7 @@ namespace Welrito.Mobile.Droid.Auth.Apple
 
         public Task<AppleCredentialState> GetCredentialStateAsync(string appleUserId, CancellationToken cancellationToken = default)
         {
-            return Task.FromResult<AppleCredentialState>(AppleCredentialState.Unkown);
+            return Task.FromResult<AppleCredentialState>(AppleCredentialState.Unknown);
         }
     }
 }

@@ -6,8 +6,8 @@ namespace Welrito.Mobile.Droid.Impl.Audio
 {
     public class AudioPlaybackLivecycleManagerDroid : AbstractAudioPlaybackLivecycleManager
     {
-        public AudioPlaybackLivecycleManagerDroid(IAudioPlayerProvider audioPlayerProvider, IAudioDownloadManager audioDownloadManager)
-        : base(audioPlayerProvider, audioDownloadManager)
+        public AudioPlaybackLivecycleManagerDroid(IAudioPlayerProvider audioPlayerProvider, IFileDownloadManager fileDownloadManager)
+        : base(audioPlayerProvider, fileDownloadManager)
         {
         }
 

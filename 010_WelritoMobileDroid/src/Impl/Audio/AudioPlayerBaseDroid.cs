@@ -139,6 +139,45 @@ namespace Welrito.Mobile.Droid.Impl.Audio
             }
         }
 
+        public override void Pause()
+        {
+            try
+            {
+                if (!CheckAudioPlayer()) return;
+                if (!AudioPlayer.IsPlaying) return;
+
+                AudioPlayer.Pause();
+                Logger.Debug("Audio player paused ({0}).", GetType().Name);
+            }
+            catch (IllegalStateException ex)
+            {
+                Logger.Error(ex, "Error while checking state of audio player.");
+            }
+            catch (System.Exception ex)
+            {
+                Logger.Error(ex, "Error while pausing audio player.");
+            }
+        }
+
+        public override void SeekTo(long positionInMilliseconds)
+        {
+            try
+            {
+                if (!CheckAudioPlayer()) return;
+
+                // MediaPlayer takes the position as an int of milliseconds.
+                AudioPlayer.SeekTo((int)Math.Min(positionInMilliseconds, int.MaxValue));
+            }
+            catch (IllegalStateException ex)
+            {
+                Logger.Error(ex, "Error while checking state of audio player.");
+            }
+            catch (System.Exception ex)
+            {
+                Logger.Error(ex, "Error while seeking audio player.");
+            }
+        }
+
         /// <summary>
         /// This implementation gives no device clock and always reports 0.
         /// </summary>

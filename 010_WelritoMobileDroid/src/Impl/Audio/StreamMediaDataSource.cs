@@ -9,9 +9,9 @@ namespace Welrito.Mobile.Droid.Impl.Audio
     /// </summary>
     public class StreamMediaDataSource : MediaDataSource
     {
-        private Stream _data;
+        private System.IO.Stream _data;
 
-        public StreamMediaDataSource(Stream data)
+        public StreamMediaDataSource(System.IO.Stream data)
         {
             _data = data;
         }

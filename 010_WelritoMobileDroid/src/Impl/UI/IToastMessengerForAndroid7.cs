@@ -1,4 +1,3 @@
-using Welrito.Mobile.Impl.UI;
 using System.Threading.Tasks;
 
 

@@ -6,12 +6,12 @@ using ADroidView = Android.Views.View;
 
 namespace Welrito.Mobile.Droid.Impl.UI
 {
-    public class UiLocationFetcherDroid : AbstractUiLocationFetcher
+    public class UiLocationFetcherDroid : AbstractUILocationFetcher
     {
         /// <summary>
         /// Returns null when the element has no renderer yet, for example before it is laid out.
         /// </summary>
-        protected override NativeUiLocationInfo InternalGetNativeUiLocationInfo(VisualElement view)
+        protected override NativeUILocationInfo InternalGetNativeUILocationInfo(VisualElement view)
         {
             var renderer = Platform.GetRenderer(view);
 
@@ -30,7 +30,7 @@ namespace Welrito.Mobile.Droid.Impl.UI
                 locationLabel.GetLocationInWindow(nativePositionAndroid);
 
                 // Width and height are native pixels, matching the window position.
-                return new NativeUiLocationInfo(nativePositionAndroid[0], nativePositionAndroid[1], locationLabel.Width, locationLabel.Height);
+                return new NativeUILocationInfo(nativePositionAndroid[0], nativePositionAndroid[1], locationLabel.Width, locationLabel.Height);
             }
         }
     }

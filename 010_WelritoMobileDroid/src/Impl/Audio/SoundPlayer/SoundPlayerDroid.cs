@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using Android.App;
 using Android.Media;
 using NLog;
 using Welrito.Common;
@@ -19,6 +22,50 @@ namespace Welrito.Mobile.Droid.Impl.Audio.SoundPlayer
         private bool _loop;
         private SoundPool _soundPool;
         
+        /// <summary>
+        /// Loads each name from the raw resources into one SoundPool; a name without a resource is
+        /// logged and left out, so playing it later logs SoundResourceNotFoundException.
+        /// </summary>
+        protected override Task<bool> InternalInitializeSoundPlayerAsync(string[] fileNames, float volume, bool loop)
+        {
+            _volume = volume;
+            _loop = loop;
+
+            var audioAttributes = new AudioAttributes.Builder()
+                .SetUsage(AudioUsageKind.Game)
+                .SetContentType(AudioContentType.Sonification)
+                .Build();
+            _soundPool = new SoundPool.Builder()
+                .SetMaxStreams(Math.Max(1, fileNames.Length))
+                .SetAudioAttributes(audioAttributes)
+                .Build() ?? throw new SoundPoolInitException("SoundPool could not be created");
+
+            var context = Application.Context;
+            foreach (var fileName in fileNames)
+            {
+                int resourceId = context.Resources.GetIdentifier(fileName, "raw", context.PackageName);
+                int sampleId = resourceId == 0 ? 0 : _soundPool.Load(context, resourceId, 1);
+                if (sampleId == 0)
+                {
+                    var msg = "could not load sound " + fileName;
+                    Logger.Error(new SoundLoadException(msg), msg);
+                    continue;
+                }
+
+                _sampleIds[fileName] = sampleId;
+            }
+
+            return Task.FromResult(true);
+        }
+
+        protected override void InternalDispose()
+        {
+            _soundPool?.Release();
+            _soundPool = null;
+            _sampleIds.Clear();
+            _streamIds.Clear();
+        }
+
         protected override void InternalPlay(string fileName)
         {
             if (_sampleIds.TryGetValue(fileName, out var sampleId))

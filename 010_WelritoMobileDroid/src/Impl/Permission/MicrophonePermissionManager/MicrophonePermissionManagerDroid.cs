@@ -13,7 +13,7 @@ namespace Welrito.Mobile.Droid.Impl.Permission.MicrophonePermissionManager
         private readonly IMobileStorageFactory _mobileStorageFactory;
 
         public MicrophonePermissionManagerDroid(IPageDialogService pageDialogService, IMobileStorageFactory mobileStorageFactory)
-            : base(pageDialogService, false)
+            : base(pageDialogService)
         {
             _mobileStorageFactory = mobileStorageFactory;
         }
@@ -38,7 +38,7 @@ namespace Welrito.Mobile.Droid.Impl.Permission.MicrophonePermissionManager
         /// Same flow as the photo permission: prompt once on first call, then only re-check the
         /// status.
         /// </summary>
-        public override async Task<bool> RequestPermissionsAsync()
+        protected override async Task<bool?> RequestPermissionsAsync()
         {
             var checkResult = await AEssentialsPermissions.CheckStatusAsync<AOPermission>().ConfigureAwait(false);
             var localStorage = _mobileStorageFactory.LocalStorage;

@@ -13,7 +13,7 @@ namespace Welrito.Mobile.Droid.Impl.Permission.PhotosManager
         private readonly IMobileStorageFactory _mobileStorageFactory;
 
         public PhotosManagerDroid(IPageDialogService pageDialogService, IMobileStorageFactory mobileStorageFactory)
-            : base(pageDialogService, false)
+            : base(pageDialogService)
         {
             _mobileStorageFactory = mobileStorageFactory;
         }
@@ -31,7 +31,7 @@ namespace Welrito.Mobile.Droid.Impl.Permission.PhotosManager
         /// The first call always prompts and records that it did; later calls only re-check the
         /// status.
         /// </summary>
-        public override async Task<bool> RequestPermissionsAsync()
+        protected override async Task<bool?> RequestPermissionsAsync()
         {
             var checkResult = await AEssentialsPermissions.CheckStatusAsync<AOPermission>().ConfigureAwait(false);
             var localStorage = _mobileStorageFactory.LocalStorage;

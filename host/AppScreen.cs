@@ -1,0 +1,401 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using Android.Runtime;
+using Rg.Plugins.Popup.Services;
+using SkiaSharp;
+using SkiaSharp.Views.Forms;
+using Welrito.Mobile.Droid;
+using Xamarin.CommunityToolkit.Effects;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
+
+namespace Welrito.Host
+{
+    /// <summary>
+    /// Does Android's part of the start (MainApplication, then MainActivity's create, start and
+    /// resume) and stands in for the screen and touch: the page on top as text, taps, typing, back.
+    /// Everything that touches the UI runs on the Forms main thread.
+    /// </summary>
+    public class AppScreen
+    {
+        private readonly object _dialogLock = new object();
+        private readonly List<object> _dialogs = new List<object>();
+        private readonly string _canvasDir;
+        private MainActivity _activity;
+        private int _canvasCount;
+
+        public AppScreen(string canvasDir = null)
+        {
+            _canvasDir = canvasDir ?? Path.Combine(Path.GetTempPath(), "welrito-screen");
+        }
+
+        public void Start()
+        {
+            Forms.AlertHandler = (_, args) => AddDialog(args);
+            Forms.ActionSheetHandler = (_, args) => AddDialog(args);
+            MainThreadDispatcher.Invoke(() =>
+            {
+                new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer).OnCreate();
+                _activity = new MainActivity();
+                _activity.PerformCreate(null);
+                _activity.PerformStart();
+                _activity.PerformResume();
+            });
+        }
+
+        /// <summary>The page on top (with its popups and open dialogs) as text.</summary>
+        public string Screen() => OnMain(() =>
+        {
+            var text = new StringBuilder();
+            var page = TopPage();
+            if (page != null)
+            {
+                text.AppendLine($"== {page.GetType().Name}: {page.Title}");
+                var entries = 0;
+                foreach (var (view, line) in Shown())
+                {
+                    if (view is InputView)
+                    {
+                        entries++;
+                    }
+
+                    text.AppendLine(view is InputView ? $"<{entries}: {line}>" : view is SKCanvasView canvas ? $"(canvas: {Draw(canvas)})" : line);
+                }
+            }
+
+            foreach (var dialog in Dialogs())
+            {
+                text.AppendLine(dialog is AlertArguments alert
+                    ? $"!! {alert.Title}: {alert.Message} [{alert.Accept}] [{alert.Cancel}]"
+                    : DescribeSheet((ActionSheetArguments)dialog));
+            }
+
+            return text.ToString();
+        });
+
+        /// <summary>Taps the open dialog's button, or else the first element on top showing the text.</summary>
+        public bool Tap(string text)
+        {
+            if (AnswerDialog(text))
+            {
+                return true;
+            }
+
+            return OnMain(() =>
+            {
+                var found = Shown();
+                var match = found.FirstOrDefault(e => string.Equals(e.Item2.Replace("tab ", "").Trim('[', ']', '*', ' '), text, StringComparison.OrdinalIgnoreCase));
+                match = match.Item1 != null ? match : found.FirstOrDefault(e => e.Item2.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
+                for (var element = match.Item1; element != null; element = element.Parent)
+                {
+                    if (Activate(element))
+                    {
+                        return true;
+                    }
+                }
+
+                return false;
+            });
+        }
+
+        /// <summary>Types into the n-th (from 1) Entry or Editor on top.</summary>
+        public bool Type(int n, string text) => OnMain(() =>
+        {
+            var page = TopPage();
+            var input = page == null ? null : Elements(page).Select(e => e.Item1).OfType<InputView>().Skip(n - 1).FirstOrDefault();
+            if (input is Entry entry)
+            {
+                entry.Text = text;
+            }
+            else if (input is Editor editor)
+            {
+                editor.Text = text;
+            }
+
+            return input != null;
+        });
+
+        /// <summary>The back button: cancels an open dialog, else goes to the activity.</summary>
+        public void Back()
+        {
+            lock (_dialogLock)
+            {
+                var dialog = _dialogs.LastOrDefault();
+                if (dialog != null)
+                {
+                    Answer(dialog, null);
+                    return;
+                }
+            }
+
+            OnMain(() => { _activity.OnBackPressed(); return true; });
+        }
+
+        /// <summary>Waits until the screen stops changing (checked every 100 ms, at most maxMs).</summary>
+        public string Settle(int maxMs = 5000)
+        {
+            var last = Screen();
+            for (var waited = 0; waited < maxMs; waited += 100)
+            {
+                Thread.Sleep(100);
+                var now = Screen();
+                if (now == last)
+                {
+                    return now;
+                }
+
+                last = now;
+            }
+
+            return last;
+        }
+
+        private static T OnMain<T>(Func<T> func) =>
+            MainThreadDispatcher.IsMainThread ? func() : MainThreadDispatcher.InvokeAsync(func).GetAwaiter().GetResult();
+
+        private static Page TopPage() => TopPage(out _);
+
+        private static Page TopPage(out TabbedPage tabs)
+        {
+            tabs = null;
+            var popups = PopupNavigation.Instance.PopupStack;
+            if (popups.Count > 0)
+            {
+                return popups[popups.Count - 1];
+            }
+
+            Page page = Application.Current?.MainPage;
+            while (page != null)
+            {
+                var modal = page.Navigation.ModalStack.LastOrDefault();
+                tabs = modal == null && page is TabbedPage tabbed ? tabbed : tabs;
+                Page next = modal ?? (page is NavigationPage navigation ? navigation.CurrentPage
+                    : page is MultiPage<Page> multi ? multi.CurrentPage
+                    : page is FlyoutPage flyout ? flyout.Detail : null);
+                if (next == null || next == page)
+                {
+                    return page;
+                }
+
+                page = next;
+            }
+
+            return null;
+        }
+
+        /// <summary>What is on top: the page's elements, then the tabs of the tabbed page it is in.</summary>
+        private static List<(Element, string)> Shown()
+        {
+            var page = TopPage(out var tabs);
+            var shown = page == null ? new List<(Element, string)>() : Elements(page).ToList();
+            foreach (var tab in tabs?.Children ?? Enumerable.Empty<Page>())
+            {
+                shown.Add((new Button { Command = new Command(() => tabs.CurrentPage = tab) }, tab == tabs.CurrentPage ? $"tab [*{tab.Title}*]" : $"tab [{tab.Title}]"));
+            }
+
+            return shown;
+        }
+
+        /// <summary>The visible elements that show something, in order, each with its text.</summary>
+        private static IEnumerable<(Element, string)> Elements(Element element)
+        {
+            if (element is VisualElement visual && !visual.IsVisible)
+            {
+                yield break;
+            }
+
+            var line = Describe(element);
+            if (line != null)
+            {
+                yield return (element, line);
+            }
+
+            foreach (var child in Children(element))
+            {
+                foreach (var shown in Elements(child))
+                {
+                    yield return shown;
+                }
+            }
+        }
+
+        private static string Describe(Element element) => element switch
+        {
+            Button button => $"[{button.Text}]",
+            Label label => string.IsNullOrEmpty(label.Text) ? label.FormattedText?.ToString() : label.Text,
+            Entry entry => $"{entry.Placeholder} = \"{entry.Text}\"",
+            Editor editor => $"{editor.Placeholder} = \"{editor.Text}\"",
+            Switch toggle => $"switch {(toggle.IsToggled ? "on" : "off")}",
+            CheckBox box => $"checkbox {(box.IsChecked ? "on" : "off")}",
+            SKCanvasView _ => "canvas",
+            _ => null,
+        } is string text && text.Length > 0 ? text : null;
+
+        private static IEnumerable<Element> Children(Element element)
+        {
+            switch (element)
+            {
+                case ListView list:
+                    return Items(list, list.ItemsSource, list.ItemTemplate, list.IsGroupingEnabled);
+                case ItemsView items:
+                    return Items(items, items.ItemsSource, items.ItemTemplate, items is GroupableItemsView g && g.IsGrouped);
+                default:
+                    return ((IElementController)element).LogicalChildren;
+            }
+        }
+
+        /// <summary>A list's items realised from its template (or the selector's), bound to each item.</summary>
+        private static IEnumerable<Element> Items(View owner, IEnumerable source, object template, bool grouped)
+        {
+            foreach (var item in (source ?? new object[0]).Cast<object>().SelectMany(i => grouped && i is IEnumerable g && !(i is string) ? g.Cast<object>() : new[] { i }))
+            {
+                var dataTemplate = template is DataTemplateSelector selector ? selector.SelectTemplate(item, owner) : template as DataTemplate;
+                var content = dataTemplate?.CreateContent();
+                var view = content is ViewCell cell ? cell.View : content as View ?? new Label { Text = content is TextCell textCell ? textCell.Text : item?.ToString() };
+                view.BindingContext = item;
+                view.Parent = owner;
+                ListItems.Add(view, item);
+                yield return view;
+            }
+        }
+
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<View, object> ListItems = new System.Runtime.CompilerServices.ConditionalWeakTable<View, object>();
+
+        private static bool Activate(Element element)
+        {
+            if (element is VisualElement visual && !visual.IsEnabled)
+            {
+                return false;
+            }
+
+            if (element is IButtonController button)
+            {
+                button.SendClicked();
+                return true;
+            }
+
+            if (element is View view)
+            {
+                var taps = view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList();
+                taps.ForEach(tap => tap.SendTapped(view));
+                var touches = view.Effects.OfType<ITouchEffectController>().ToList();
+                touches.ForEach(touch => touch.OnTouchCompleted(view));
+                if (taps.Count + touches.Count > 0)
+                {
+                    return true;
+                }
+
+                if (ListItems.TryGetValue(view, out var item))
+                {
+                    if (view.Parent is ListView list)
+                    {
+                        list.SelectedItem = item;
+                        list.NotifyRowTapped(0, IndexOf(list.ItemsSource, item));
+                    }
+                    else if (view.Parent is SelectableItemsView selectable)
+                    {
+                        selectable.SelectedItem = item;
+                    }
+
+                    return true;
+                }
+            }
+
+            return false;
+        }
+
+        private static int IndexOf(IEnumerable source, object item) => source.Cast<object>().TakeWhile(i => !Equals(i, item)).Count();
+
+        /// <summary>Draws the canvas to a new PNG file and returns its name.</summary>
+        private string Draw(SKCanvasView canvas)
+        {
+            Directory.CreateDirectory(_canvasDir);
+            var file = Path.Combine(_canvasDir, $"canvas-{Interlocked.Increment(ref _canvasCount)}.png");
+            void Save(object sender, SKPaintSurfaceEventArgs e)
+            {
+                using var image = e.Surface.Snapshot();
+                using var data = image.Encode(SKEncodedImageFormat.Png, 100);
+                File.WriteAllBytes(file, data.ToArray());
+            }
+
+            canvas.PaintSurface += Save;
+            try
+            {
+                if (canvas.Width > 0 && canvas.Height > 0)
+                {
+                    canvas.InvalidateSurface();
+                }
+                else
+                {
+                    var width = canvas.WidthRequest > 0 ? canvas.WidthRequest : 360;
+                    canvas.Layout(new Rectangle(0, 0, width, canvas.HeightRequest > 0 ? canvas.HeightRequest : width));
+                }
+            }
+            finally
+            {
+                canvas.PaintSurface -= Save;
+            }
+
+            return File.Exists(file) ? file : "not drawn";
+        }
+
+        private void AddDialog(object dialog)
+        {
+            lock (_dialogLock)
+            {
+                _dialogs.Add(dialog);
+            }
+        }
+
+        private List<object> Dialogs()
+        {
+            lock (_dialogLock)
+            {
+                return _dialogs.ToList();
+            }
+        }
+
+        private static string DescribeSheet(ActionSheetArguments sheet) =>
+            $"!! {sheet.Title}: " + string.Join(" ", new[] { sheet.Destruction }.Concat(sheet.Buttons ?? new string[0]).Append(sheet.Cancel).Where(b => b != null).Select(b => $"[{b}]"));
+
+        private bool AnswerDialog(string text)
+        {
+            lock (_dialogLock)
+            {
+                foreach (var dialog in Enumerable.Reverse(_dialogs))
+                {
+                    var buttons = dialog is AlertArguments alert ? new[] { alert.Accept, alert.Cancel }
+                        : new[] { ((ActionSheetArguments)dialog).Destruction, ((ActionSheetArguments)dialog).Cancel }.Concat(((ActionSheetArguments)dialog).Buttons ?? new string[0]);
+                    var button = buttons.FirstOrDefault(b => string.Equals(b, text, StringComparison.OrdinalIgnoreCase));
+                    if (button != null)
+                    {
+                        Answer(dialog, button);
+                        return true;
+                    }
+                }
+            }
+
+            return false;
+        }
+
+        /// <summary>Closes a dialog with the button pressed (null: dismissed, as the back button does).</summary>
+        private void Answer(object dialog, string button)
+        {
+            _dialogs.Remove(dialog);
+            if (dialog is AlertArguments alert)
+            {
+                alert.SetResult(button != null && button == alert.Accept);
+            }
+            else
+            {
+                ((ActionSheetArguments)dialog).SetResult(button ?? ((ActionSheetArguments)dialog).Cancel);
+            }
+        }
+    }
+}
