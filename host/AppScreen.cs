@@ -156,6 +156,20 @@ namespace Welrito.Host
             return last;
         }
 
+        /// <summary>Waits (checked every 100 ms, at most maxMs) until the screen shows what is asked
+        /// for, and returns the screen.</summary>
+        public string WaitFor(Func<string, bool> shown, int maxMs = 30000)
+        {
+            var screen = Screen();
+            for (var waited = 0; waited < maxMs && !shown(screen); waited += 100)
+            {
+                Thread.Sleep(100);
+                screen = Screen();
+            }
+
+            return screen;
+        }
+
         private static T OnMain<T>(Func<T> func) =>
             MainThreadDispatcher.IsMainThread ? func() : MainThreadDispatcher.InvokeAsync(func).GetAwaiter().GetResult();
 
@@ -284,9 +298,12 @@ namespace Welrito.Host
             {
                 var taps = view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList();
                 taps.ForEach(tap => tap.SendTapped(view));
+                // The app's own tap recognizers (CustomGestureRecognizer) are fired through their SendTapped().
+                var ownTaps = view.GestureRecognizers.Where(g => !(g is TapGestureRecognizer) && g.GetType().GetMethod("SendTapped", System.Type.EmptyTypes) != null).ToList();
+                ownTaps.ForEach(tap => tap.GetType().GetMethod("SendTapped", System.Type.EmptyTypes).Invoke(tap, null));
                 var touches = view.Effects.OfType<ITouchEffectController>().ToList();
                 touches.ForEach(touch => touch.OnTouchCompleted(view));
-                if (taps.Count + touches.Count > 0)
+                if (taps.Count + ownTaps.Count + touches.Count > 0)
                 {
                     return true;
                 }

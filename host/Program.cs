@@ -13,6 +13,8 @@ namespace Welrito.Host
         {
             var screen = new AppScreen(Environment.GetEnvironmentVariable("WELRITO_SCREEN_DIR"));
             screen.Start();
+            // The loading page stays until the start has routed (or asks something).
+            screen.WaitFor(shown => !shown.StartsWith("== LoadingPage") || shown.Contains("\n!! "), 60000);
             Console.Write(screen.Settle());
             string line;
             while ((line = Console.ReadLine()) != null)

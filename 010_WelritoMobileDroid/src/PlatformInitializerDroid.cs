@@ -70,6 +70,7 @@ namespace Welrito.Mobile.Droid
             containerRegistry.RegisterSingleton<IUILocationFetcher, UiLocationFetcherDroid>();
             containerRegistry.RegisterSingleton<IPurchaseManager, PurchaseManagerDroid>();
             containerRegistry.RegisterSingleton<ITimeZoneProvider, TimeZoneProviderDroid>();
+            containerRegistry.RegisterSingleton<IUtcOffsetProvider, TimeZoneProviderDroid>();
             containerRegistry.RegisterSingleton<IMicrophonePermissionManager, MicrophonePermissionManagerDroid>();
             containerRegistry.RegisterSingleton<IDynamicLinkManager, DynamicLinkManagerDroid>();
             containerRegistry.RegisterSingleton<IStreamResourceLoader, StreamResourceLoaderDroid>();

@@ -54,8 +54,8 @@ namespace Welrito.Mobile.Droid
                         // unchanged.
                         if (pushRegistration?.RegistrationId != null)
                         {
-                            mobileStorageFactory.LocalStorage.SetString("ApnRegistrationId",
-                                pushRegistration.RegistrationId);
+                            await mobileStorageFactory.LocalSecureStorage.SetStringAsync("ApnRegistrationId",
+                                pushRegistration.RegistrationId).ConfigureAwait(false);
                         }
                     }
                     else if (response.GetRawResponse().Status == 504)

@@ -109,6 +109,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
         public bool IsPremium { get; set; }
         public bool IsAlwaysAccessible { get; set; }
         public string LocalizedDescription { get; set; }
+        /// <summary> The lesson's internal name (sent with the lesson's feedback). </summary>
+        public string InternalName { get; set; }
         public string ImageUrl { get; set; }
 
         /// <summary>
@@ -169,6 +171,11 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             writer.WriteBooleanValue(IsPremium);
             writer.WritePropertyName("isAlwaysAccessible");
             writer.WriteBooleanValue(IsAlwaysAccessible);
+            if (InternalName != null)
+            {
+                writer.WritePropertyName("internalName");
+                writer.WriteStringValue(InternalName);
+            }
             if (Optional.IsDefined(LocalizedDescription))
             {
                 if (LocalizedDescription != null)
@@ -217,6 +224,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             bool isPremium = default;
             bool isAlwaysAccessible = default;
             Optional<string> localizedDescription = default;
+            string internalName = null;
             Optional<string> imageUrl = default;
             foreach (var property in element.EnumerateObject())
             {
@@ -289,6 +297,11 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
                     isAlwaysAccessible = property.Item2.GetBoolean();
                     continue;
                 }
+                if (property.NameEquals("internalName"))
+                {
+                    internalName = property.Item2.Type == JTokenType.Null ? null : property.Item2.GetString();
+                    continue;
+                }
                 if (property.NameEquals("localizedDescription"))
                 {
                     if (property.Item2.Type == JTokenType.Null)
@@ -312,7 +325,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
             // Optional.ToNullable and .Value turn the wrappers back into the plain nullable values
             // that the internal constructor expects.
-            return new ClientFlatLesson(id, localizedName, instrumentGroupId, instrumentGroupInternalName, Optional.ToNullable(parentId), edgeLabel.Value, entries, category, isPremium, isAlwaysAccessible, localizedDescription.Value, imageUrl.Value);
+            return new ClientFlatLesson(id, localizedName, instrumentGroupId, instrumentGroupInternalName, Optional.ToNullable(parentId), edgeLabel.Value, entries, category, isPremium, isAlwaysAccessible, localizedDescription.Value, imageUrl.Value) { InternalName = internalName };
         }
 
         /// <summary>
@@ -369,6 +382,11 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             writer.WriteBooleanValue(IsPremium);
             writer.WritePropertyName("isAlwaysAccessible");
             writer.WriteBooleanValue(IsAlwaysAccessible);
+            if (InternalName != null)
+            {
+                writer.WritePropertyName("internalName");
+                writer.WriteStringValue(InternalName);
+            }
             if (Optional.IsDefined(LocalizedDescription))
             {
                 if (LocalizedDescription != null)
@@ -413,6 +431,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             bool isPremium = default;
             bool isAlwaysAccessible = default;
             Optional<string> localizedDescription = default;
+            string internalName = null;
             Optional<string> imageUrl = default;
             foreach (var property in element.EnumerateObject())
             {
@@ -485,6 +504,11 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
                     isAlwaysAccessible = property.Value.GetBoolean();
                     continue;
                 }
+                if (property.NameEquals("internalName"))
+                {
+                    internalName = property.Value.ValueKind == JsonValueKind.Null ? null : property.Value.GetString();
+                    continue;
+                }
                 if (property.NameEquals("localizedDescription"))
                 {
                     if (property.Value.ValueKind == JsonValueKind.Null)
@@ -508,7 +532,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
             // A missing "entries" property leaves the entries local null, and that null is passed
             // straight into the unchecked constructor.
-            return new ClientFlatLesson(id, localizedName, instrumentGroupId, instrumentGroupInternalName, Optional.ToNullable(parentId), edgeLabel.Value, entries, category, isPremium, isAlwaysAccessible, localizedDescription.Value, imageUrl.Value);
+            return new ClientFlatLesson(id, localizedName, instrumentGroupId, instrumentGroupInternalName, Optional.ToNullable(parentId), edgeLabel.Value, entries, category, isPremium, isAlwaysAccessible, localizedDescription.Value, imageUrl.Value) { InternalName = internalName };
         }
 
         /// <summary>

@@ -119,6 +119,9 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
         /// <summary> Whether the opt-in free trial paywall is shown in onboarding. </summary>
         public bool FeatureFlagEnabled { get; set; }
 
+        /// <summary> Delay before a play session starts by itself, in milliseconds; null starts it at once. </summary>
+        public int? InitDelayAfterAutostartMillis { get; set; }
+
         /// <summary> Internal. </summary>
         public void Write(JsonWriter writer)
         {
@@ -196,6 +199,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             bool videoSeriesEnabled = default;
             int welcomeOfferDurationInSeconds = default;
             bool featureFlagEnabled = default;
+            int? initDelayAfterAutostartMillis = default;
             // Names are matched one by one and unknown properties are skipped. If a name repeats,
             // the last occurrence wins, because each match overwrites the local.
             foreach (var property in element.EnumerateObject())
@@ -283,11 +287,16 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
                     featureFlagEnabled = property.Item2.GetBoolean();
                     continue;
                 }
+                if (property.NameEquals("initDelayAfterAutostartMillis"))
+                {
+                    initDelayAfterAutostartMillis = property.Item2.Type == JTokenType.Null ? null : property.Item2.GetInt32();
+                    continue;
+                }
             }
             // clientLogLevel.Value is passed whether or not the property was present. The internal
             // constructor is used, so a missing androidDevicesWithCpuFallback is not rejected
             // here.
-            return new Configuration(storageAuthenticationTimeoutInMinutes, clientCacheActive, absoluteClientCacheExpirationInSeconds, asyncReloadClientCacheExpirationInSeconds, androidDevicesWithCpuFallback, clientLogLevel.Value, welcomeOfferDurationInHours, challengeHistoryLimit, profileChallengeHistoryLimit, lessonBookingSupported, dailyPlayTimeGoalInSeconds, weeklyGoalNumberOfDays, videoSeriesEnabled, welcomeOfferDurationInSeconds) { FeatureFlagEnabled = featureFlagEnabled };
+            return new Configuration(storageAuthenticationTimeoutInMinutes, clientCacheActive, absoluteClientCacheExpirationInSeconds, asyncReloadClientCacheExpirationInSeconds, androidDevicesWithCpuFallback, clientLogLevel.Value, welcomeOfferDurationInHours, challengeHistoryLimit, profileChallengeHistoryLimit, lessonBookingSupported, dailyPlayTimeGoalInSeconds, weeklyGoalNumberOfDays, videoSeriesEnabled, welcomeOfferDurationInSeconds) { FeatureFlagEnabled = featureFlagEnabled, InitDelayAfterAutostartMillis = initDelayAfterAutostartMillis };
         }
 
         /// <summary> Internal. </summary>
@@ -358,6 +367,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             bool videoSeriesEnabled = default;
             int welcomeOfferDurationInSeconds = default;
             bool featureFlagEnabled = default;
+            int? initDelayAfterAutostartMillis = default;
             foreach (var property in element.EnumerateObject())
             {
                 if (property.NameEquals("storageAuthenticationTimeoutInMinutes"))
@@ -442,10 +452,15 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
                     featureFlagEnabled = property.Value.GetBoolean();
                     continue;
                 }
+                if (property.NameEquals("initDelayAfterAutostartMillis"))
+                {
+                    initDelayAfterAutostartMillis = property.Value.ValueKind == JsonValueKind.Null ? null : property.Value.GetInt32();
+                    continue;
+                }
             }
             // This mirrors the return of the JToken overload, so both libraries produce equal
             // instances from the same payload.
-            return new Configuration(storageAuthenticationTimeoutInMinutes, clientCacheActive, absoluteClientCacheExpirationInSeconds, asyncReloadClientCacheExpirationInSeconds, androidDevicesWithCpuFallback, clientLogLevel.Value, welcomeOfferDurationInHours, challengeHistoryLimit, profileChallengeHistoryLimit, lessonBookingSupported, dailyPlayTimeGoalInSeconds, weeklyGoalNumberOfDays, videoSeriesEnabled, welcomeOfferDurationInSeconds) { FeatureFlagEnabled = featureFlagEnabled };
+            return new Configuration(storageAuthenticationTimeoutInMinutes, clientCacheActive, absoluteClientCacheExpirationInSeconds, asyncReloadClientCacheExpirationInSeconds, androidDevicesWithCpuFallback, clientLogLevel.Value, welcomeOfferDurationInHours, challengeHistoryLimit, profileChallengeHistoryLimit, lessonBookingSupported, dailyPlayTimeGoalInSeconds, weeklyGoalNumberOfDays, videoSeriesEnabled, welcomeOfferDurationInSeconds) { FeatureFlagEnabled = featureFlagEnabled, InitDelayAfterAutostartMillis = initDelayAfterAutostartMillis };
         }
 
         internal class ConfigurationNewtonsoftConverter : Newtonsoft.Json.JsonConverter<Configuration>

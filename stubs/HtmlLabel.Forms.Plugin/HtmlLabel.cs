@@ -1,5 +1,5 @@
 // Stand-in for LabelHtml.Forms (assembly HtmlLabel.Forms.Plugin): HtmlLabel, a Label whose Text is
-// HTML, and the Android renderer's Initialize call. Xamarin.Forms' own Label shows HTML text when
+// HTML (the Android renderer's Initialize is in LabelHtml.Forms.Plugin.Droid). Xamarin.Forms' own Label shows HTML text when
 // its TextType is Html, so HtmlLabel hands on to that.
 using Xamarin.Forms;
 
@@ -10,20 +10,6 @@ namespace LabelHtml.Forms.Plugin.Abstractions
         public HtmlLabel()
         {
             TextType = TextType.Html;
-        }
-    }
-}
-
-namespace LabelHtml.Forms.Plugin.Droid
-{
-    /// <summary>
-    /// The platform renderer's start call. HtmlLabel needs no renderer of its own here (it is a
-    /// Label with TextType Html), so there is nothing to register.
-    /// </summary>
-    public static class HtmlLabelRenderer
-    {
-        public static void Initialize()
-        {
         }
     }
 }

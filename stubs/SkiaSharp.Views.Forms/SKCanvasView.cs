@@ -116,6 +116,9 @@ namespace SkiaSharp.Views.Forms
         }
 
         public SKSurface Surface { get; }
+
+        /// <summary>The size of the surface being painted.</summary>
+        public SKImageInfo Info => new SKImageInfo(Surface.Canvas.DeviceClipBounds.Width, Surface.Canvas.DeviceClipBounds.Height);
     }
 
     public class SKPaintGLSurfaceEventArgs : EventArgs

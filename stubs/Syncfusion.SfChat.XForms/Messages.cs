@@ -30,8 +30,15 @@ namespace Syncfusion.XForms.Chat
         Image
     }
 
-    public class ChatTypingIndicator
+    /// <summary>
+    /// Disposable like the control's other parts; it holds nothing to release.
+    /// </summary>
+    public class ChatTypingIndicator : System.IDisposable
     {
+        public void Dispose()
+        {
+        }
+
         public string Text { get; set; }
         public IEnumerable<Author> Authors { get; set; }
         public AvatarViewType AvatarViewType { get; set; }

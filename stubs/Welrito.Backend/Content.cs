@@ -239,7 +239,7 @@ namespace Welrito.Backend
             var category = LearnPath.Categories.First(c => c.InternalName == l.Category);
             return new
             {
-                id = l.Id, localizedName = l.LocalizedName, instrumentGroupId = group.Id, instrumentGroupInternalName = group.InternalName,
+                id = l.Id, internalName = l.LocalizedName.ToLowerInvariant().Replace(' ', '-'), localizedName = l.LocalizedName, instrumentGroupId = group.Id, instrumentGroupInternalName = group.InternalName,
                 parentId = ParentLesson(l.Id),
                 edgeLabel = new
                 {

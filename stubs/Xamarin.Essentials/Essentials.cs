@@ -3,7 +3,8 @@
 // JSON files in $WELRITO_ANDROID_DATA (default: <temp>/welrito-android/data); the main thread is
 // the Xamarin.Forms platform's; the device is a stand-in phone; permissions are granted; browser,
 // launcher, share, email, clipboard and media picker calls are recorded (Essentials.Recorded) and
-// answered as a user who cancels.
+// answered as a user who cancels; the photo picker picks the image file named by
+// $WELRITO_PICK_PHOTO when that is set.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -573,7 +574,8 @@ namespace Xamarin.Essentials
         public static Task<FileResult> PickPhotoAsync(MediaPickerOptions options = null)
         {
             Recorded.Add("MediaPicker.PickPhotoAsync");
-            return Task.FromResult<FileResult>(null);
+            var path = Environment.GetEnvironmentVariable("WELRITO_PICK_PHOTO");
+            return Task.FromResult(string.IsNullOrEmpty(path) || !File.Exists(path) ? null : new FileResult(path) { ContentType = "image/" + Path.GetExtension(path).TrimStart('.').ToLowerInvariant().Replace("jpg", "jpeg") });
         }
     }
 

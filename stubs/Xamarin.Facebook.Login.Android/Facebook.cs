@@ -150,7 +150,8 @@ namespace Xamarin.Facebook.Login
                             callback.OnError(new FacebookException("login failed"));
                             break;
                         default:
-                            CurrentAccessToken = new AccessToken("local-fb-" + TestUserId + "-" + Guid.NewGuid().ToString("N"), TestUserId, granted);
+                            // "fb|<id>" is the form the server stand-in reads as that Facebook user.
+                            CurrentAccessToken = new AccessToken("fb|" + TestUserId, TestUserId, granted);
                             callback.OnSuccess(new LoginResult(CurrentAccessToken, granted, new List<string>()));
                             break;
                     }

@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Forms' FormsAppCompatActivity: the activity that hosts the Forms
 // application. LoadApplication makes it Application.Current and starts it; the lifecycle calls
-// pass on to the application (start, sleep, resume).
+// pass on to the application (start, sleep, resume), and the page that comes on screen gets
+// Appearing (the one it covers Disappearing), as the renderers give them on a device.
 using System;
 using Android.Runtime;
 
@@ -23,25 +24,82 @@ namespace Xamarin.Forms.Platform.Android
 
         public static int ToolbarResource { get; set; }
 
-        /// <summary>The application this activity hosts.</summary>
-        public Application Application { get; private set; }
+        /// <summary>The Forms application this activity hosts (Activity.Application stays Android's).</summary>
+        private Application _formsApplication;
+        private Page _shownPage;
+        private readonly System.Collections.Generic.HashSet<Element> _watched = new System.Collections.Generic.HashSet<Element>();
 
         protected void LoadApplication(Application application)
         {
-            Application = application ?? throw new ArgumentNullException(nameof(application));
-            Application.Current = application;
-            application.DescendantAdded += (sender, e) => EnablePlatform(e.Element);
+            _formsApplication = application ?? throw new ArgumentNullException(nameof(application));
+            Xamarin.Forms.Application.Current = application;
+            application.DescendantAdded += (sender, e) =>
+            {
+                EnablePlatform(e.Element);
+                WatchNavigation(e.Element);
+            };
             application.ModalPushing += (sender, e) => EnablePlatform(e.Modal);
+            application.ModalPushed += (sender, e) => ShowTopPage();
+            application.ModalPopped += (sender, e) => ShowTopPage();
             application.PropertyChanged += (sender, e) =>
             {
                 if (e.PropertyName == nameof(Xamarin.Forms.Application.MainPage))
                 {
                     EnablePlatform(application.MainPage);
+                    ShowTopPage();
                 }
             };
             EnablePlatform(application.MainPage);
+            ShowTopPage();
             _started = true;
             application.SendStart();
+        }
+
+        /// <summary>What the renderers do when the page on screen changes: the page that goes gets
+        /// Disappearing, the page now on top (and the containers it is in) Appearing.</summary>
+        private void ShowTopPage()
+        {
+            var chain = new System.Collections.Generic.List<Page>();
+            Page page = _formsApplication?.MainPage;
+            if (page != null && page.Navigation.ModalStack.Count > 0)
+            {
+                page = page.Navigation.ModalStack[page.Navigation.ModalStack.Count - 1];
+            }
+
+            while (page != null && !chain.Contains(page))
+            {
+                chain.Add(page);
+                page = page is IPageContainer<Page> container ? container.CurrentPage : page is FlyoutPage flyout ? flyout.Detail : null;
+            }
+
+            var top = chain.Count > 0 ? chain[chain.Count - 1] : null;
+            if (top == _shownPage)
+            {
+                return;
+            }
+
+            ((IPageController)_shownPage)?.SendDisappearing();
+            _shownPage = top;
+            chain.ForEach(shown => ((IPageController)shown).SendAppearing());
+        }
+
+        private void WatchNavigation(Element element)
+        {
+            if (!_watched.Add(element))
+            {
+                return;
+            }
+
+            if (element is NavigationPage navigation)
+            {
+                navigation.Pushed += (sender, e) => ShowTopPage();
+                navigation.Popped += (sender, e) => ShowTopPage();
+                navigation.PoppedToRoot += (sender, e) => ShowTopPage();
+            }
+            else if (element is MultiPage<Page> tabs)
+            {
+                tabs.CurrentPageChanged += (sender, e) => ShowTopPage();
+            }
         }
 
         /// <summary>Marks elements as shown by the platform (what renderers do on a device), so
@@ -77,7 +135,7 @@ namespace Xamarin.Forms.Platform.Android
             base.OnResume();
             if (_started)
             {
-                Application?.SendResume();
+                _formsApplication?.SendResume();
             }
         }
 
@@ -89,14 +147,14 @@ namespace Xamarin.Forms.Platform.Android
         protected override void OnStop()
         {
             base.OnStop();
-            Application?.SendSleep();
+            _formsApplication?.SendSleep();
         }
 
         /// <summary>Back goes to the Forms navigation first; the activity finishes when nothing
         /// there handles it.</summary>
         public override void OnBackPressed()
         {
-            var page = Application?.MainPage;
+            var page = _formsApplication?.MainPage;
             if (page != null && page.SendBackButtonPressed())
             {
                 return;

@@ -56,6 +56,14 @@ namespace Xamarin.RevenueCat.Android.Extensions
             new TestStoreProduct("welcomeofferpremium", "welcomeofferpremium", 35_990_000, "EUR", TimeSpan.FromDays(365)),
             new TestStoreProduct("1mpremium", "1mpremium", 9_990_000, "EUR", TimeSpan.FromDays(30)),
             new TestStoreProduct("1ypremium", "1ypremium", 59_990_000, "EUR", TimeSpan.FromDays(365)),
+            // the identifiers of the pricing manager (yearly with free trial, monthly, yearly
+            // without trial, quarterly, special offer, discounted yearly)
+            new TestStoreProduct("ft7_p8_1ypremium", "ft7_p8_1ypremium", 59_990_000, "EUR", TimeSpan.FromDays(365)),
+            new TestStoreProduct("ft0_p8_1mpremium", "ft0_p8_1mpremium", 9_990_000, "EUR", TimeSpan.FromDays(30)),
+            new TestStoreProduct("ft0_p8_1ypremium", "ft0_p8_1ypremium", 59_990_000, "EUR", TimeSpan.FromDays(365)),
+            new TestStoreProduct("ft0_p8_3mpremium", "ft0_p8_3mpremium", 24_990_000, "EUR", TimeSpan.FromDays(90)),
+            new TestStoreProduct("ft0_p8_specialoffer", "ft0_p8_specialoffer", 35_990_000, "EUR", TimeSpan.FromDays(365)),
+            new TestStoreProduct("ft0_p9_1yoffer", "ft0_p9_1yoffer", 39_990_000, "EUR", TimeSpan.FromDays(365)),
         };
 
         /// <summary>Test hook: the next purchase goes through (once).</summary>

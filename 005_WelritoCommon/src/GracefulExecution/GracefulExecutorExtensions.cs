@@ -15,5 +15,17 @@ namespace Welrito.Common.Loggers
         {
             gracefulExecutor.ExecuteGracefully(action, (exception, message, args) => Logger.Error(exception, message, args), "graceful execution");
         }
+
+        /// <summary>
+        /// Runs the action; an exception is logged and handed to onException.
+        /// </summary>
+        public static void Execute(this IGracefulExecutor gracefulExecutor, Action action, Action<Exception> onException)
+        {
+            gracefulExecutor.ExecuteGracefully(action, (exception, message, args) =>
+            {
+                Logger.Error(exception, message, args);
+                onException(exception);
+            }, "graceful execution");
+        }
     }
 }

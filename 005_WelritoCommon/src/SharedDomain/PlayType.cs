@@ -11,6 +11,15 @@ namespace Welrito.Common.SharedDomain
         // Read by the canvas (011): the position line without offset, and piano listening
         // without the backing track.
         Visual,
-        Listen30Full
+        Listen30Full,
+        // Named by the play screens (008): note picker, rhythm tapping, free and play-along modes.
+        Control,
+        ControlWithFixedPlayType,
+        Rhythm,
+        FreePlay,
+        PlayAlong,
+        AudioPlayAlong,
+        Classification,
+        IntervalRecognition
     }
 }

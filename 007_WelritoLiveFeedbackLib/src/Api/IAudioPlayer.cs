@@ -32,5 +32,13 @@ namespace Welrito.LiveFeedback.Lib.Api
         /// Start.
         /// </summary>
         double GetDeviceCurrentTime();
+
+        /// <summary>
+        /// Prepares the platform's audio session for playback (iOS); Android needs none, so players do
+        /// nothing here unless they override it.
+        /// </summary>
+        void ActivateAudioSession()
+        {
+        }
     }
 }

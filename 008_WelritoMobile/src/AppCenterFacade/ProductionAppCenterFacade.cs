@@ -13,6 +13,26 @@ public partial class ProductionAppCenterFacade : IAppCenterFacade
     private readonly IOperatingSystemVersionProvider _operatingSystemVersionProvider;
     private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 
+    public ProductionAppCenterFacade(ICpuFallbackManager cpuFallbackManager, IOperatingSystemVersionProvider operatingSystemVersionProvider)
+    {
+        _cpuFallbackManager = cpuFallbackManager;
+        _operatingSystemVersionProvider = operatingSystemVersionProvider;
+    }
+
+    /// <inheritdoc />
+    public void Configure(Func<Task<IdentityInfo?>> identityInfoProvider)
+    {
+        // Crash reports carry the signed-in user and the device (ErrorAttachmentsProvider).
+        var attachmentsProvider = new ErrorAttachmentsProvider { identityInfoProvider = identityInfoProvider, facade = this };
+        Crashes.GetErrorAttachments = attachmentsProvider.GetErrorAttachments;
+    }
+
+    /// <inheritdoc />
+    public void TrackEvent(string eventName, Dictionary<string, string> properties)
+    {
+        Analytics.TrackEvent(eventName, properties);
+    }
+
     /// <inheritdoc />
     public Guid? GetInstallId()
     {

@@ -21,6 +21,10 @@ namespace Welrito.Mobile.AppSettings
         public string AppsFlyerDevKey { get; set; }
         public string AppsFlyerBrandedDomain { get; set; }
         public string ServiceBaseUrl { get; set; }
+        /// <summary>
+        /// The Slack incoming webhook that SlackMessageService posts to.
+        /// </summary>
+        public string SlackWebhookUrl { get; set; }
 
         public bool IsProduction { get; set; }
     }

@@ -23,12 +23,28 @@ public class BaseServicesProvider
     private readonly IMainThreadService mainThreadService;
     private readonly IAppCenterFacade appCenterFacade;
 
+    public BaseServicesProvider(INavigationService navigationService, IPageDialogService pageDialogService, IDeviceService deviceService,
+        IBehaviorTracker behaviorTracker, IAuthManager authManager, IMobileStorageFactory mobileStorageFactory, IMainThreadService mainThreadService,
+        IEnvironmentProvider environmentProvider, IAppCenterFacade appCenterFacade)
+    {
+        this.navigationService = navigationService;
+        PageDialogService = pageDialogService;
+        DeviceService = deviceService;
+        this.behaviorTracker = behaviorTracker;
+        this.authManager = authManager;
+        this.mobileStorageFactory = mobileStorageFactory;
+        this.mainThreadService = mainThreadService;
+        EnvironmentProvider = environmentProvider;
+        this.appCenterFacade = appCenterFacade;
+    }
+
     /// <summary>
     /// Navigation, tracking, auth, storage, main thread and App Center are exposed read-only
     /// through their private fields; dialogs and environment are get-only auto-properties.
     /// </summary>
     public INavigationService NavigationService => this.navigationService;
     public IPageDialogService PageDialogService { get; }
+    public IDeviceService DeviceService { get; }
     public IBehaviorTracker BehaviorTracker => this.behaviorTracker;
     public IAuthManager AuthManager => this.authManager;
     public IMobileStorageFactory MobileStorageFactory => this.mobileStorageFactory;

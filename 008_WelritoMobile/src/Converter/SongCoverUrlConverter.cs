@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
-using CommunityToolkit.Maui.Converters;
-using Microsoft.Maui.Controls;
+using Welrito.Mobile.Converters;
+using Xamarin.Forms;
 
 namespace Welrito.Mobile.Converter;
 
@@ -17,7 +17,7 @@ public class SongCoverUrlConverter : IValueConverter
             return "default_song_cover.png";
         }
 
-        return _fileDownloadManagerImageSourceConverter.ConvertFrom(stringValue, culture);
+        return _fileDownloadManagerImageSourceConverter.Convert(stringValue, targetType, parameter, culture);
     }
 
     public object? ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture)

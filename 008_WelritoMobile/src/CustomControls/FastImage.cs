@@ -22,6 +22,23 @@ namespace Welrito.Mobile.CustomControls
             BackgroundColor = ColorLoader.ColorLightGray.FormsColor;
         }
 
+        /// <summary>
+        /// Sizes the image to the width left in the container (less the horizontal margin), keeping
+        /// the source's aspect ratio; the height is capped at maxHeight.
+        /// </summary>
+        public void SetHeightBasedOnWidth(double imageWidth, double imageHeight, VisualElement container,
+                                          double horizontalMargin = 0, double maxHeight = double.PositiveInfinity)
+        {
+            var width = container.Width - horizontalMargin;
+            if (width <= 0 || imageWidth <= 0)
+            {
+                return;
+            }
+
+            WidthRequest = width;
+            HeightRequest = System.Math.Min(width * imageHeight / imageWidth, maxHeight);
+        }
+
         public bool UseLegacyImageProcessing
         {
             set => SetValue(UseLegacyImageProcessingProperty, value);

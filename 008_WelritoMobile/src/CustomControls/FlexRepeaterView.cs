@@ -278,7 +278,7 @@ namespace Welrito.Mobile.CustomControls
             // orientation.
             if (ColumnWidth < 1)
             {
-                return _currentOrientation == PageOrientation.Portrait ? NoOfColumnsPortrait : NoOfColumnsLandscape;
+                return _currentOrientation == PageOrientation.Vertical ? NoOfColumnsPortrait : NoOfColumnsLandscape;
             }
 
             return CalculateNumberOfCols();

@@ -28,7 +28,7 @@ namespace Welrito.Mobile.DynamicLinking
                 string? encodedPersonId = SafeUrlEncoder.SafeDataUrlEncode(App.User?.IdentityIdentifier);
                 // The 0.0 to 999.999 version range lets any installed app version open the link.
                 var uri = await _dynamicLinkManager
-                    .CreateDeepLinkAsync(new DynamicLinkPayload("invite", new()
+                    .CreateDeepLinkAsync(new DynamicLinkPayload("invite", new Dictionary<string, string>
                         {
                             {"navigation-path", "ProfilePage?ImagePathNavigationParamKey="+encodedProfileImagePath+"&UsernameNavigationParamKey="+encodedUsername+"&IdNavigationParamKey="+encodedId+"&IdentityIdentifierNavigationParamKey="+encodedPersonId},
                             {"min-app-version", "0.0"},

@@ -14,6 +14,16 @@ namespace Welrito.Mobile.Extensions
         }
 
         /// <summary>
+        /// True when the page has a real size that differs from the previous one by at least the
+        /// tolerance in width or height.
+        /// </summary>
+        public static bool IsSizeAllocated(this VisualElement page, double previousWidth, double previousHeight, double tolerance)
+        {
+            return page.Width > 0 && page.Height > 0
+                   && (Math.Abs(page.Width - previousWidth) >= tolerance || Math.Abs(page.Height - previousHeight) >= tolerance);
+        }
+
+        /// <summary>
         /// Sorts by the shorter side: below 360 small phones, below 600 phones, else tablets.
         /// </summary>
         public static DeviceScreenSize GetScreenSize(this VisualElement page)

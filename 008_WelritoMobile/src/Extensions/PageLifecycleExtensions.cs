@@ -1,4 +1,5 @@
 using Prism.AppModel;
+using Welrito.Mobile.Interfaces.UI;
 
 namespace Welrito.Mobile.Extensions
 {
@@ -16,6 +17,21 @@ namespace Welrito.Mobile.Extensions
             else
             {
                 pageLifecycleAware.OnDisappearing();
+            }
+        }
+
+        /// <summary>
+        /// The same for lazily loaded views and their view models.
+        /// </summary>
+        public static void SendOnAppearingOrDisappearing(this ILazyViewLifecycleAware lazyViewLifecycleAware, bool isActive)
+        {
+            if (isActive)
+            {
+                lazyViewLifecycleAware.OnAppearing();
+            }
+            else
+            {
+                lazyViewLifecycleAware.OnDisappearing();
             }
         }
     }

@@ -14,5 +14,13 @@ namespace Welrito.Mobile.Helper
         {
             return AppResources.ResourceManager.GetString(key, AppResources.Culture) ?? key;
         }
+
+        /// <summary>
+        /// The text with its {0}, {1}... placeholders filled in.
+        /// </summary>
+        public static string Localize(string key, params object[] arguments)
+        {
+            return string.Format(AppResources.Culture ?? System.Globalization.CultureInfo.CurrentCulture, Localize(key), arguments);
+        }
     }
 }

@@ -35,7 +35,7 @@ namespace Welrito.Mobile.Model
 
         public ChallengeModel Challenge { get; }
 
-        public ChallengeEntryModel(ChallengeEntry challengeEntryFromWeb,
+        public ChallengeEntryModel(ClientChallengeEntry challengeEntryFromWeb,
             Guid currentInstrumentId,
             ChallengeModel challenge,
             int maxDifficulty,

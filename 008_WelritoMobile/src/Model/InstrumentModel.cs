@@ -18,6 +18,18 @@ namespace Welrito.Mobile.Model
 
         public int Ordinal { get; set; }
 
+        public int Transposition { get; set; }
+
+        public Guid InstrumentGroupId { get; set; }
+
+        /// <summary>
+        /// The pitch range the tuner listens in for this instrument (the server does not send one,
+        /// so the play screen's default range applies).
+        /// </summary>
+        public float MinDetectFrequency { get; set; } = 100f;
+
+        public float MaxDetectFrequency { get; set; } = 4000f;
+
         /// <summary>
         /// The value of the instrument as an onboarding choice.
         /// </summary>
@@ -34,6 +46,8 @@ namespace Welrito.Mobile.Model
             Name = instrument.LocalizedName ?? instrument.Name;
             InstrumentGroupInternalName = instrument.InstrumentGroup?.InternalName;
             Ordinal = instrument.Ordinal;
+            Transposition = instrument.Transposition;
+            InstrumentGroupId = instrument.InstrumentGroup?.Id ?? Guid.Empty;
         }
     }
 }

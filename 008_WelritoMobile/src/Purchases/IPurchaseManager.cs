@@ -7,7 +7,7 @@ namespace Welrito.Mobile.Purchases
         /// <summary>
         /// isFromOnboarding tells the purchase flow whether onboarding started this purchase.
         /// </summary>
-        Task PurchaseAsync(IPurchasableProduct product, bool isFromOnboarding, CancellationToken cancellationToken);
+        Task PurchaseAsync(IPurchasableProduct product, bool isFromOnboarding, CancellationToken cancellationToken = default);
 
         /// <summary>
         /// Unlike most members here, restore and preload cannot be cancelled.

@@ -40,6 +40,7 @@ namespace Welrito.Mobile.Resources
         public static ColorHolder ColorVioletLighter => GetColorHolder();
         public static ColorHolder ColorCorn => GetColorHolder();
         public static ColorHolder ColorViolentViolet => GetColorHolder();
+        public static ColorHolder ColorElectricViolet => GetColorHolder();
         public static ColorHolder ColorMartinique => GetColorHolder();
         public static ColorHolder ColorSlateGray => GetColorHolder();
         public static ColorHolder ColorWhisper  => GetColorHolder();

@@ -29,6 +29,9 @@ namespace Welrito.Mobile.SkiaFormsIntegration
         public SKColor ColorLightGray => ColorLoader.ColorLightGray.SKColor;
         public SKColor ColorPigeonPostGray => ColorLoader.ColorPigeonPostGray.SKColor;
         public SKColor ColorMartinique => ColorLoader.ColorMartinique.SKColor;
+        public SKColor ColorElectricViolet => ColorLoader.ColorElectricViolet.SKColor;
+        public SKColor White => Color.White.ToSKColor();
+        public SKColor Black => Color.Black.ToSKColor();
         /// <summary>
         /// The campaign path colours reuse the shared palette entries, so changing a palette colour
         /// also changes the path drawing.

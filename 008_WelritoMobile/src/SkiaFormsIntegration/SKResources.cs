@@ -34,6 +34,8 @@ namespace Welrito.Mobile.SkiaFormsIntegration
 
         public IFontIcons FontIcons { get; } = new FontIcons();
 
+        public ICampaignPathProperties CampaignPathProperties { get; } = new CampaignPathProperties();
+
         private IAudioPlayerProvider _audioPlayerProvider;
         public IAudioPlayerProvider AudioPlayerProvider =>
             _audioPlayerProvider ?? (_audioPlayerProvider = Resolve<IAudioPlayerProvider>());

@@ -1,7 +1,6 @@
 using SkiaSharp.Views.Forms;
 using Welrito.Mobile.CanvasComponents;
 using Welrito.Mobile.Common;
-using Welrito.Mobile.Mappings;
 using Welrito.Mobile.Helper;
 
 namespace Welrito.Mobile.SkiaFormsIntegration

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using NLog;
 using Plugin.StoreReview;
 using Welrito.Common.GracefulExecution;
+using Welrito.Common.Loggers;
 using Welrito.Common.NowProvider;
 using Welrito.Mobile.AppSettings;
 using Welrito.Mobile.MobileStorage;
@@ -114,15 +115,15 @@ namespace Welrito.Mobile.StoreReviews
                 // opened in the browser as well.
                 MainThread.InvokeOnMainThreadAsync(async () =>
                 {
-                    _gracefulExecutor.Execute(() =>
+                    _gracefulExecutor.ExecuteGracefully(() =>
                     {
                         CrossStoreReview.Current.OpenStoreReviewPage(_appId);
-                    }, exception =>
+                    }, (exception, _, __) =>
                     {
                         // This rethrow happens inside the async lambda, so it faults the ignored
                         // task instead of reaching the caller.
                         throw new Exception("Could not open android google play beta app review page", exception);
-                    });
+                    }, "opening the in-app review page");
 
                     await Launcher.OpenAsync($"https://play.google.com/store/apps/details?id={_appId}");
                 });

@@ -15,6 +15,7 @@ namespace Welrito.Mobile.Tuner
     using System.Linq;
     using System.Threading;
     using System.Threading.Tasks;
+    using ITimer = Welrito.LiveFeedback.Lib.Api.ITimer;
 
     /// <summary>
     /// Wraps a PitchProcessor and turns its raw pitch records into smoothed note, cent, Hz and
@@ -114,7 +115,7 @@ namespace Welrito.Mobile.Tuner
 
             // Subscribed once here, so every Start/Stop cycle delivers records to the same
             // handler.
-            _pitchProcessor = new PitchProcessor(microphoneInterface, ProvideTunerSessionInfo(welritoSessionInfo));
+            _pitchProcessor = new PitchProcessor(microphoneInterface, ProvideTunerSessionInfo(welritoSessionInfo), false);
             _pitchProcessor.ResultReceived += PitchResultReceived;
 
             _instrumentTransposition = welritoSessionInfo.InstrumentTransposition;
@@ -151,7 +152,7 @@ namespace Welrito.Mobile.Tuner
             Tuning = initialTuning;
 
             var sessionInfo = ProvideTunerSessionInfo(instrument);
-            _pitchProcessor = new PitchProcessor(microphoneInterface, ProvideTunerSessionInfo(sessionInfo));
+            _pitchProcessor = new PitchProcessor(microphoneInterface, ProvideTunerSessionInfo(sessionInfo), false);
             _pitchProcessor.ResultReceived += PitchResultReceived;
 
             _instrumentTransposition = instrument.Transposition;
@@ -260,11 +261,11 @@ namespace Welrito.Mobile.Tuner
             float minDetectFrequency = welritoSessionInfo.MinDetectFrequency;
             float maxDetectFrequency = welritoSessionInfo.MaxDetectFrequency;
             return WelritoSessionInfo.CreateTunerSessionInfo(
-                ref bpm,
-                ref pitchRecordsPerBeat,
-                ref sampleRate,
-                ref minDetectFrequency,
-                ref maxDetectFrequency);
+                in bpm,
+                in pitchRecordsPerBeat,
+                in sampleRate,
+                in minDetectFrequency,
+                in maxDetectFrequency);
         }
 
         /// <summary>
@@ -278,11 +279,11 @@ namespace Welrito.Mobile.Tuner
             float minDetectFrequency = instrument.MinDetectFrequency;
             float maxDetectFrequency = instrument.MaxDetectFrequency;
             return WelritoSessionInfo.CreateTunerSessionInfo(
-                ref bpm,
-                ref pitchRecordsPerBeat,
-                ref sampleRate,
-                ref minDetectFrequency,
-                ref maxDetectFrequency);
+                in bpm,
+                in pitchRecordsPerBeat,
+                in sampleRate,
+                in minDetectFrequency,
+                in maxDetectFrequency);
         }
 
         /// <summary>

@@ -479,16 +479,27 @@ namespace Android.Content.PM
 
     public class PackageManager : Java.Lang.Object
     {
-        /// <summary>Version of this app: from the entry assembly.</summary>
+        /// <summary>Version of this app: android:versionName/versionCode of the AndroidManifest.xml
+        /// beside the program, else the entry assembly's.</summary>
         public PackageInfo GetPackageInfo(string packageName, int flags)
         {
             var version = System.Reflection.Assembly.GetEntryAssembly()?.GetName().Version ?? new Version(1, 0, 0, 0);
-            return new PackageInfo
+            var info = new PackageInfo
             {
                 PackageName = packageName,
                 VersionName = $"{version.Major}.{version.Minor}.{Math.Max(0, version.Build)}",
                 VersionCode = Math.Max(1, version.Major * 10000 + version.Minor * 100 + Math.Max(0, version.Build)),
             };
+            var manifest = System.IO.Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml");
+            if (System.IO.File.Exists(manifest))
+            {
+                System.Xml.Linq.XNamespace android = "http://schemas.android.com/apk/res/android";
+                var root = System.Xml.Linq.XDocument.Load(manifest).Root;
+                info.VersionName = (string)root?.Attribute(android + "versionName") ?? info.VersionName;
+                info.VersionCode = int.TryParse((string)root?.Attribute(android + "versionCode"), out var code) ? code : info.VersionCode;
+            }
+
+            return info;
         }
 
         /// <summary>Every permission is granted on this stand-in device.</summary>

@@ -223,7 +223,8 @@ namespace Prism.DryIoc
                 }
             }
 
-            throw new InvalidOperationException($"Unable to resolve {type}: no public constructor has only resolvable parameters.");
+            var missing = constructors.FirstOrDefault()?.GetParameters().Where(p => !HasOverride(p, parameters) && !CanResolveParameter(p.ParameterType) && !p.HasDefaultValue).Select(p => p.ParameterType.Name);
+            throw new InvalidOperationException($"Unable to resolve {type}: no public constructor has only resolvable parameters (missing: {string.Join(", ", missing ?? Enumerable.Empty<string>())}).");
         }
 
         private static bool HasOverride(ParameterInfo parameter, (Type Type, object Instance)[] parameters)

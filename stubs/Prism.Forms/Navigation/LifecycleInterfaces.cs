@@ -30,7 +30,8 @@ namespace Prism.Navigation
         void OnNavigatedTo(INavigationParameters parameters);
     }
 
-    public interface INavigationAware : INavigatedAware, INavigatingAware
+    /// <summary>Navigated-to and navigated-from; the callers' view models implement no OnNavigatingTo (IInitialize stands for it).</summary>
+    public interface INavigationAware : INavigatedAware
     {
     }
 

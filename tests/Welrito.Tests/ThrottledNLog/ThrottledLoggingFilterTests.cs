@@ -18,10 +18,11 @@ namespace Welrito.Tests.ThrottledNLog
             var rule = new LoggingRule("*", LogLevel.Trace, memory) { FilterDefaultAction = NLog.Filters.FilterResult.Log };
             rule.Filters.Add(ThrottledLogManager.CreateThrottledLoggingFilter(logThrottlingTimeoutInSeconds: 1));
             config.LoggingRules.Add(rule);
-            LogManager.Configuration = config;
+            // A factory of its own, so that the app started by other tests can't reconfigure it.
+            var factory = new LogFactory { Configuration = config };
 
-            var throttled = ThrottledLogManager.GetThrottledLogger(typeof(ThrottledLoggingFilterTests));
-            var plain = LogManager.GetLogger("Plain");
+            var throttled = factory.GetLogger(ThrottledLogManager.GetThrottledLogger(typeof(ThrottledLoggingFilterTests)).Name);
+            var plain = factory.GetLogger("Plain");
             for (var i = 0; i < 3; i++)
             {
                 throttled.Info("tick");
@@ -34,7 +35,6 @@ namespace Welrito.Tests.ThrottledNLog
             Thread.Sleep(1100);
             throttled.Info("tick");
             Assert.Equal(2, memory.Logs.Count(l => l.StartsWith("Throttled-")));
-            LogManager.Configuration = null;
         }
     }
 }

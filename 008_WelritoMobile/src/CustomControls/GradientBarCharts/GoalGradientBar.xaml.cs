@@ -71,7 +71,7 @@ public partial class GoalGradientBar : Grid, IHasSkia
             var withAnimation = parameter.WithAnimation;
             
             // Only one fill animation may drive GradientBar.Percentage at a time.
-            AbortAnimation(AnimationName);
+            this.AbortAnimation(AnimationName);
 
             if (parameter.WithAudio)
             {
@@ -150,7 +150,7 @@ public partial class GoalGradientBar : Grid, IHasSkia
     /// </summary>
     public void StopAnimation()
     {
-        AbortAnimation(AnimationName);
+        this.AbortAnimation(AnimationName);
         _appSoundPlayer.Stop("checkmark_badge");
     }
 }

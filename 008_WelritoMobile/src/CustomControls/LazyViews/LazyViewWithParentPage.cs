@@ -7,7 +7,6 @@ using Prism.AppModel;
 using Prism.Mvvm;
 using Prism.Navigation;
 using Welrito.Common;
-using Welrito.Mobile.Common.Extensions;
 using Welrito.Mobile.Extensions;
 using Welrito.Mobile.Interfaces.UI;
 using Welrito.Mobile.Interfaces.UI.Platform;

@@ -1,7 +1,6 @@
 using System.Globalization;
 using Welrito.Mobile.AppSettings;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
-using Welrito.Mobile.Resx;
 using Xamarin.Essentials;
 
 namespace Welrito.Mobile.Helper.AppInfoService

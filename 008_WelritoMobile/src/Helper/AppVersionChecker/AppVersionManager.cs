@@ -51,8 +51,8 @@ namespace Welrito.Mobile.Helper.AppVersionChecker
             {
                 // Display an alert
                 await MainThread
-                    .InvokeOnMainThreadAsync(() => _pageDialogService.DisplayAlertAsync(ResxHelper.Localize("InitialViewModelNewMandatoryVersionAvailableMessage"),
-                        ResxHelper.Localize("InitialViewModelNewMandatoryVersionAvailableTitle"),
+                    .InvokeOnMainThreadAsync(() => _pageDialogService.DisplayAlertAsync(ResxHelper.Localize("InitialViewModelNewMandatoryVersionAvailableTitle"),
+                        ResxHelper.Localize("InitialViewModelNewMandatoryVersionAvailableMessage"),
                         ResxHelper.Localize("InitialViewModelNewMandatoryVersionAvailableUpdateButtonTitle")))
                     .ConfigureAwait(false);
                 await MainThread.InvokeOnMainThreadAsync(async () => await OpenInBrowserAsync(appVersionInfo.NewVersionUrl).ConfigureAwait(false)).ConfigureAwait(false);
@@ -63,8 +63,8 @@ namespace Welrito.Mobile.Helper.AppVersionChecker
             if (appVersionInfo.NewerVersionAvailable.HasValue && appVersionInfo.NewerVersionAvailable.Value)
             {
                 // Display an alert and redirect in case of user wants to update
-                var openBrowser = await MainThread.InvokeOnMainThreadAsync(() => _pageDialogService.DisplayAlertAsync(ResxHelper.Localize("InitialViewModelNewVersionAvailableMessage"),
-                    ResxHelper.Localize("InitialViewModelNewVersionAvailableTitle"),
+                var openBrowser = await MainThread.InvokeOnMainThreadAsync(() => _pageDialogService.DisplayAlertAsync(ResxHelper.Localize("InitialViewModelNewVersionAvailableTitle"),
+                    ResxHelper.Localize("InitialViewModelNewVersionAvailableMessage"),
                     ResxHelper.Localize("InitialViewModelNewVersionAvailableUpdateButtonTitle"),
                     ResxHelper.Localize("InitialViewModelNewVersionAvailableCancleButtonTitle"))).ConfigureAwait(false);
 

@@ -2,7 +2,8 @@ namespace Welrito.Mobile.Interfaces.InitializeRequiredServices
 {
     /// <summary>
     /// Base of the services that are initialized once before use: Initialize runs
-    /// InternalInitialize the first time only, and EnsureInitialized throws until it has.
+    /// InternalInitialize the first time only, and EnsureInitialized throws until it has (except
+    /// inside InternalInitialize).
     /// </summary>
     public abstract class InitializeRequiredServices : IHasInitialize
     {
@@ -26,7 +27,8 @@ namespace Welrito.Mobile.Interfaces.InitializeRequiredServices
 
         public void EnsureInitialized()
         {
-            if (!IsInitialized)
+            // InternalInitialize itself may use the service: the thread running it holds the lock.
+            if (!IsInitialized && !System.Threading.Monitor.IsEntered(_initLock))
             {
                 throw new InvalidOperationException($"{GetType().Name} is used before Initialize");
             }

@@ -21,9 +21,9 @@ namespace Welrito.Mobile.Model.Onboarding
             set => SetProperty(ref _isSelected, value);
         }
 
-        public OnboardingChoiceModel(string name, string value, int ordinal)
+        public OnboardingChoiceModel(string text, string value, int ordinal)
         {
-            Name = name;
+            Name = text;
             Value = value;
             Ordinal = ordinal;
         }

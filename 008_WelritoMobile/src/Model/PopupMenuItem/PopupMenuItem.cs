@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Xamarin.Forms;
 
 namespace Welrito.Mobile.Model.PopupMenuItem
 {
@@ -8,6 +9,20 @@ namespace Welrito.Mobile.Model.PopupMenuItem
     public class PopupMenuItem
     {
         public IReadOnlyList<PopupSubMenuItem> SubMenuItems { get; }
+
+        /// <summary>
+        /// The entry's text and icon in the popup menu.
+        /// </summary>
+        public string Title { get; set; }
+
+        public ImageSource ImageSource { get; set; }
+
+        /// <summary>
+        /// A plain entry, with no sub menu.
+        /// </summary>
+        public PopupMenuItem()
+        {
+        }
 
         public PopupMenuItem(IReadOnlyList<PopupSubMenuItem> subMenuItems)
         {

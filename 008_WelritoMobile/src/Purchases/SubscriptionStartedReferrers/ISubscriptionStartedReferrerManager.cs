@@ -32,5 +32,17 @@ namespace Welrito.Mobile.Purchases.SubscriptionStartedReferrers
         /// to Amplitude.
         /// </summary>
         Unknown = 15,
+        OfferPage = 16,
+        SubscriptionPageOnboarding = 17,
+        SeeAll = 18,
+        OptInFreeTrialNewSubscriptionPageReopenedFromCancel = 19,
+        OptInFreeTrialNewSubscriptionPage = 20,
+        OnboardingSubscriptionPage = 21,
+        OnboardingSpecialOffer_ReopenAreYouSureDialog = 22,
+        OnboardingSpecialOfferPage = 23,
+        OnboardingAreYouSure = 24,
+        FreeTrialSubscriptionFromAreYouSureDialog = 25,
+        FreeTrialSubscription = 26,
+        AreYouSureTryAgainOnboarding = 27,
     }
 }

@@ -20,7 +20,7 @@ namespace Welrito.Mobile.ViewModels.Base
     /// Base of the page view models: services, busy state, request cancellation, navigation,
     /// alerts and error handling on the main thread, and event tracking.
     /// </summary>
-    public abstract class PrismViewModelBase : BindableBase, IHasUiHandlers, IDestructible
+    public abstract class PrismViewModelBase : BindableBase, IHasUiHandlers, Welrito.Mobile.Interfaces.IIsBusinessAware, IDestructible
     {
         protected readonly INavigationService NavigationService;
         protected readonly IPageDialogService PageDialogService;
@@ -35,6 +35,7 @@ namespace Welrito.Mobile.ViewModels.Base
         private CancellationTokenSource _uncachedRequestsCancellationSource = new CancellationTokenSource();
         private string _title;
         private bool _isBusy;
+        private bool _showBusyIndicator;
         private ICommand _hardwareBackButtonPressedCommand;
 
         protected PrismViewModelBase(INavigationService navigationService, IPageDialogService pageDialogService, IDeviceService deviceService,
@@ -52,6 +53,13 @@ namespace Welrito.Mobile.ViewModels.Base
             EnvironmentProvider = environmentProvider;
         }
 
+        protected PrismViewModelBase(Welrito.Mobile.BaseServices.BaseServicesProvider baseServicesProvider, Logger logger)
+            : this(baseServicesProvider.NavigationService, baseServicesProvider.PageDialogService, baseServicesProvider.DeviceService,
+                baseServicesProvider.BehaviorTracker, baseServicesProvider.AuthManager, baseServicesProvider.MobileStorageFactory,
+                baseServicesProvider.MainThreadService, logger, baseServicesProvider.EnvironmentProvider)
+        {
+        }
+
         public IBehaviorTracker BehaviorTracker { get; }
 
         public string Title
@@ -66,6 +74,27 @@ namespace Welrito.Mobile.ViewModels.Base
             set => SetProperty(ref _isBusy, value);
         }
 
+        /// <summary>
+        /// True while a busy phase started with the activity indicator runs.
+        /// </summary>
+        public bool ShowBusyIndicator
+        {
+            get => _showBusyIndicator;
+            private set => SetProperty(ref _showBusyIndicator, value);
+        }
+
+        public void NotifyBusyStart(bool showActivityIndicator = true)
+        {
+            IsBusy = true;
+            ShowBusyIndicator = showActivityIndicator;
+        }
+
+        public void NotifyBusyEnd()
+        {
+            IsBusy = false;
+            ShowBusyIndicator = false;
+        }
+
         public CancellationToken RequestsCancellationToken => _requestsCancellationSource.Token;
 
         public CancellationToken UncachedRequestsCancellationToken => _uncachedRequestsCancellationSource.Token;
@@ -75,17 +104,42 @@ namespace Welrito.Mobile.ViewModels.Base
         /// </summary>
         public ICommand HardwareBackButtonPressedCommand => _hardwareBackButtonPressedCommand ??= new DelegateCommand(() => DefaultGoBackAsync());
 
+        private ICommand _goBackCommand;
         /// <summary>
-        /// Names a command for tracking, e.g. "InitialPageViewModel.LoginCommand".
+        /// The back arrow of the page headers; goes back as the hardware back button does.
         /// </summary>
-        protected string GetCommandName(string commandName) => $"{GetType().Name}.{commandName}";
+        public ICommand GoBackCommand => _goBackCommand ??= new DelegateCommand(() => DefaultGoBackAsync());
 
-        public async Task NavigateAsync(string path, INavigationParameters parameters = null)
+        /// <summary>
+        /// Names a command for tracking, e.g. "LoginCommand": the tracker takes event types of
+        /// letters, digits and '_' only, at most 40 long.
+        /// </summary>
+        protected string GetCommandName([CallerMemberName] string commandName = "") => commandName;
+
+        public async Task NavigateAsync(string path, INavigationParameters parameters = null, bool? useModalNavigation = null, bool animated = true)
         {
-            var result = await MainThreadService.InvokeOnMainThreadAsync(() => NavigationService.NavigateAsync(path, parameters ?? new NavigationParameters())).ConfigureAwait(false);
+            var result = await MainThreadService.InvokeOnMainThreadAsync(() => NavigationService.NavigateAsync(path, parameters ?? new NavigationParameters(), useModalNavigation, animated)).ConfigureAwait(false);
             if (result?.Exception != null)
             {
                 Logger.Error(result.Exception, "navigation to {0} failed", path);
+            }
+        }
+
+        public virtual Task GoBackAsync()
+        {
+            return GoBackAsync(null);
+        }
+
+        /// <summary>
+        /// Goes back one page (or closes the modal or popup on top); the parameters reach the page
+        /// that shows again.
+        /// </summary>
+        public async Task GoBackAsync(INavigationParameters parameters, bool? useModalNavigation = null)
+        {
+            var result = await MainThreadService.InvokeOnMainThreadAsync(() => NavigationService.GoBackAsync(parameters ?? new NavigationParameters(), useModalNavigation)).ConfigureAwait(false);
+            if (result?.Exception != null)
+            {
+                Logger.Error(result.Exception, "going back from {0} failed", GetType().Name);
             }
         }
 
@@ -105,16 +159,42 @@ namespace Welrito.Mobile.ViewModels.Base
             uncachedRequests.QuietCancelAndDispose();
         }
 
-        public void HandleError(string messageForUi, string messageForDev, Exception ex, Action callback = null)
+        public void HandleError(string userMessage, string handlerMessage, Exception ex, Action callback = null)
+        {
+            HandleError(userMessage, handlerMessage, ex, callback, false);
+        }
+
+        /// <summary>
+        /// Logs and shows the error; with cancelButtonVisible the alert also offers cancel, and the
+        /// callback runs only when the user confirms.
+        /// </summary>
+        public virtual void HandleError(string messageForUi, string messageForDev, Exception ex, Action callback, bool cancelButtonVisible = false)
         {
             Logger.Error(ex, messageForDev);
-            ShowErrorAsync(messageForUi, callback);
+            ShowErrorAsync(messageForUi, callback, cancelButtonVisible);
         }
 
         public void HandleError(string messageForUi, string messageForDev, Action callback = null)
         {
+            HandleError(messageForUi, messageForDev, callback, false);
+        }
+
+        /// <summary>
+        /// With cancelButtonVisible the alert also offers cancel, and the callback (e.g. a retry)
+        /// runs only when the user confirms.
+        /// </summary>
+        public void HandleError(string messageForUi, string messageForDev, Action callback, bool cancelButtonVisible)
+        {
             Logger.Error(messageForDev);
-            ShowErrorAsync(messageForUi, callback);
+            ShowErrorAsync(messageForUi, callback, cancelButtonVisible);
+        }
+
+        /// <summary>
+        /// Shows an error message with a confirm button, on the main thread.
+        /// </summary>
+        protected void ShowErrorDialog(string messageForUi)
+        {
+            ShowErrorAsync(messageForUi, null);
         }
 
         public async Task LogoutAsync(CancellationToken cancellationToken = default)
@@ -138,12 +218,17 @@ namespace Welrito.Mobile.ViewModels.Base
             return MainThreadService.InvokeOnMainThreadAsync(() => Browser.OpenAsync(uri, BrowserLaunchMode.SystemPreferred));
         }
 
+        protected void Track([CallerMemberName] string eventName = "")
+        {
+            BehaviorTracker.LogEvent(GetType().Name, eventName);
+        }
+
         protected void Track(IDictionary<string, object> eventProperties, [CallerMemberName] string eventName = "")
         {
             BehaviorTracker.LogEvent(GetType().Name, eventName, eventProperties);
         }
 
-        public async void Destroy()
+        public virtual async void Destroy()
         {
             CancelPendingRequests();
             try
@@ -161,18 +246,29 @@ namespace Welrito.Mobile.ViewModels.Base
             return Task.CompletedTask;
         }
 
-        private async void ShowErrorAsync(string messageForUi, Action callback)
+        private async void ShowErrorAsync(string messageForUi, Action callback, bool cancelButtonVisible = false)
         {
+            var confirmed = true;
             try
             {
-                await DisplayAlertAsync(null, messageForUi, ResxHelper.Localize("ApplicationDialogConfirmMessage")).ConfigureAwait(false);
+                if (cancelButtonVisible)
+                {
+                    confirmed = await DisplayAlertAsync(null, messageForUi, ResxHelper.Localize("ApplicationDialogConfirmMessage"), ResxHelper.Localize("ApplicationDialogCancelMessage")).ConfigureAwait(false);
+                }
+                else
+                {
+                    await DisplayAlertAsync(null, messageForUi, ResxHelper.Localize("ApplicationDialogConfirmMessage")).ConfigureAwait(false);
+                }
             }
             catch (Exception e)
             {
                 Logger.Error(e, "showing the error message failed");
             }
 
-            callback?.Invoke();
+            if (confirmed)
+            {
+                callback?.Invoke();
+            }
         }
     }
 }

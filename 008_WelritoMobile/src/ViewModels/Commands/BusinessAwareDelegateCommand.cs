@@ -5,15 +5,15 @@ using Welrito.Mobile.Interfaces.UI;
 namespace Welrito.Mobile.ViewModels.Commands
 {
     /// <summary>
-    /// Runs its action with the view model marked busy, never twice at once and never while the
-    /// view model is busy otherwise; each run is tracked under the command name, and a failure is
-    /// shown as the general error.
+    /// Runs its action with the view model marked busy, never twice at once; each run is tracked
+    /// under the command name, and a failure is shown as the general error.
     /// </summary>
     public class BusinessAwareDelegateCommand : ICommand
     {
         private readonly IHasUiHandlers _handlers;
         private readonly string _commandName;
         private readonly Func<Task> _executeAsync;
+        private readonly Func<bool> _canExecute;
         private bool _isExecuting;
 
         public event EventHandler CanExecuteChanged;
@@ -25,6 +25,15 @@ namespace Welrito.Mobile.ViewModels.Commands
             _executeAsync = executeAsync;
         }
 
+        /// <summary>
+        /// Also runs only while canExecute answers true.
+        /// </summary>
+        public BusinessAwareDelegateCommand(IHasUiHandlers handlers, string commandName, Func<Task> executeAsync, Func<bool> canExecute)
+            : this(handlers, commandName, executeAsync)
+        {
+            _canExecute = canExecute;
+        }
+
         public BusinessAwareDelegateCommand(IHasUiHandlers handlers, string commandName, Action execute)
             : this(handlers, commandName, () =>
             {
@@ -34,7 +43,17 @@ namespace Welrito.Mobile.ViewModels.Commands
         {
         }
 
-        public bool CanExecute(object parameter) => !_isExecuting && !_handlers.IsBusy;
+        public BusinessAwareDelegateCommand(IHasUiHandlers handlers, string commandName, Action execute, Func<bool> canExecute)
+            : this(handlers, commandName, execute)
+        {
+            _canExecute = canExecute;
+        }
+
+        /// <summary>
+        /// Not while this command runs; the view model's busy state does not block it, since a
+        /// command may run another from its action (Next finishing an explanation runs Finished).
+        /// </summary>
+        public bool CanExecute(object parameter) => !_isExecuting && (_canExecute?.Invoke() ?? true);
 
         public async void Execute(object parameter)
         {
@@ -108,6 +127,15 @@ namespace Welrito.Mobile.ViewModels.Commands
         {
             _parameter = parameter is T value ? value : default;
             _command.Execute(parameter);
+        }
+
+        /// <summary>
+        /// Runs the command with the parameter and completes when the run has finished.
+        /// </summary>
+        public Task ExecuteAsync(T parameter)
+        {
+            _parameter = parameter;
+            return _command.ExecuteAsync();
         }
     }
 }

@@ -9,6 +9,7 @@ using Prism.Navigation;
 using Prism.Services;
 using Welrito.Common;
 using Welrito.Mobile.Auth;
+using Welrito.Mobile.Helper;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
 using Welrito.Mobile.Model;
 using Welrito.Mobile.MobileStorage;

@@ -13,6 +13,7 @@ using Welrito.Mobile.CanvasComponents;
 using Welrito.Mobile.ConfigAndUser;
 using Welrito.Mobile.Helper;
 using Welrito.Mobile.MobileStorage;
+using Welrito.Mobile.Model;
 using Welrito.Mobile.Model.Chat;
 using Welrito.Mobile.RestClient.Proxy.Models;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
@@ -259,9 +260,7 @@ namespace Welrito.Mobile.ViewModels.ContactTeacher {
             .FetchAndGetOrRethrowAsync(this).ConfigureAwait(false);
           // Queued keeps polling. Completed returns the run. Every other status leaves the switch
           // and hits the break below, ending with null and no reply shown.
-          switch (checkResponse.Status) {
-            case TeacherChatAssistantStatus.Created:
-              break;
+          switch ((TeacherChatAssistantStatus)checkResponse.Status) {
             case TeacherChatAssistantStatus.Queued:
               continue;
             case TeacherChatAssistantStatus.InProgress:

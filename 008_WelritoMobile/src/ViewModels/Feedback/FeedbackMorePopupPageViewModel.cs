@@ -63,8 +63,8 @@ namespace Welrito.Mobile.ViewModels.Feedback
             // The text is picked before navigating back, and the toast is shown afterwards so it
             // appears over the underlying page.
             var messageToast = fromBotResult
-                                     ? ResxHelper.Localize(nameof(LocalizedString.ReviewFeedbackPageMessageSend))
-                                     : ResxHelper.Localize(nameof(LocalizedString.ReviewFeedbackPageMessageError));
+                                     ? ResxHelper.Localize(nameof(Resources.AppResources.ReviewFeedbackPageMessageSend))
+                                     : ResxHelper.Localize(nameof(Resources.AppResources.ReviewFeedbackPageMessageError));
 
 
 
@@ -92,13 +92,13 @@ namespace Welrito.Mobile.ViewModels.Feedback
 
         public void Initialize(INavigationParameters parameters)
         {
-            var lessonIdSuccessfull = parameters.TryGetValue(LessonIdParamKey, out Guid lessonId);
+            var lessonIdSuccessfull = parameters.TryGetValue(LearnPath.AllLessonEntriesCompletedPageViewModel.LessonIdParamKey, out Guid lessonId);
             var lessonInternalName = parameters.TryGetValue("LessonInternalNameParamKey", out string? lessonInternalNameOut);
 
             // A missing lesson id is only logged. The popup stays usable and _lessonId keeps its
             // default value.
             if (lessonIdSuccessfull) { _lessonId = lessonId; }
-            else { Logger.Fatal($"{LessonIdParamKey} is not passed properly"); }
+            else { Logger.Fatal($"{LearnPath.AllLessonEntriesCompletedPageViewModel.LessonIdParamKey} is not passed properly"); }
             if (lessonInternalName) { _lessonInternalName = lessonInternalNameOut; }
         }
     }

@@ -9,7 +9,6 @@ using Welrito.Mobile.Auth;
 using Welrito.Mobile.CanvasComponents;
 using Welrito.Mobile.Enums;
 using Welrito.Mobile.Helper;
-using Welrito.Mobile.Helper.NavigationParameters;
 using Welrito.Mobile.Model;
 using Welrito.Mobile.Model.Feedback;
 using Welrito.Mobile.MobileStorage;
@@ -41,7 +40,7 @@ namespace Welrito.Mobile.ViewModels.Feedback
             // 1–4 maps to Sad, 5–6 to Normal, and 7–8 to Happy.
             FeedbackState = selectedScore.Value switch { < 5 => FeedbackState.Sad, < 7 => FeedbackState.Normal, _ => FeedbackState.Happy };
         });
-        public bool CanContinue => FeedbackState != FeedbackState.Nothing;
+        public bool CanContinue => FeedbackState != FeedbackState.Unanswered;
         public ICommand ContinueCommand => _continueCommand ??= new TrackableDelegateCommand(this, GetCommandName(), () =>
         {
             // Sends -1 if no score is selected.

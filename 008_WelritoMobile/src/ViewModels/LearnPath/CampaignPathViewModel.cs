@@ -4,7 +4,6 @@ using Welrito.Mobile.Helper.CurrentInstrumentHelper;
 using Welrito.Mobile.Interfaces.UI.Platform;
 using Welrito.Mobile.Model;
 using Welrito.Mobile.Model.LearnPath;
-using Welrito.Mobile.Model.LearnPath.Lessons;
 using Welrito.Mobile.ViewModels.Base;
 using Welrito.Mobile.ViewModels.Commands;
 using Welrito.Mobile.WebRequestManagement.Api;
@@ -280,13 +279,14 @@ namespace Welrito.Mobile.ViewModels.LearnPath
             _maxDifficulty = await _maxDifficultyFetcher.GetMaxDifficultyAsync(this);
         }
 
-        private Task<IList<IList<LearnPathNode>>> GetRootCampaignEntryCachedAsync(string campaignPathMarker)
+        private async Task<IList<IList<LearnPathNode>>> GetRootCampaignEntryCachedAsync(string campaignPathMarker)
         {
             // The result is cached per marker, and the current UI language is part of the request.
-            return _webRequestManager
-                .FetchCached(this, (client, cancellationToken) => client.GetMyLearnPathNodesWithHttpMessagesAsync(CultureInfo.CurrentCulture.TwoLetterISOLanguageName, campaignPathMarker, cancellationToken: cancellationToken), $"{nameof(CampaignPathViewModel)}", nameof(GetRootCampaignEntryCachedAsync), campaignPathMarker)
+            var pathGrid = await _webRequestManager
+                .FetchCached(this, (client, cancellationToken) => client.GetMyLearnPathNodesAsync(CultureInfo.CurrentCulture.TwoLetterISOLanguageName, campaignPathMarker, cancellationToken), $"{nameof(CampaignPathViewModel)}", nameof(GetRootCampaignEntryCachedAsync), campaignPathMarker)
                 .WithDefaultFailureHandlers(this, errorMessageResxKey: "ApplicationAnUnexpectedErrorOccuredMessage", errorMessageInternal: "Something went wrong getting campaign path")
                 .FetchAndGetAsync();
+            return pathGrid?.ToList();
         }
     }
 }

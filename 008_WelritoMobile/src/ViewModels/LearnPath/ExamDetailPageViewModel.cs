@@ -1,10 +1,17 @@
 using System.Collections.ObjectModel;
 using System.Linq;
 using Prism.Events;
+using Welrito.Common;
+using Welrito.Mobile.CanvasComponents;
+using Welrito.Mobile.Helper.CurrentInstrumentHelper;
+using Welrito.Mobile.PubSubEventManagement;
+using Welrito.Mobile.ViewModels.LearnPath.LearnPathDataLoader;
+using Welrito.Mobile.ViewModels._Helper.ActivitiesEntry;
+using Welrito.Mobile.ViewModels._Helper.FreeTrialCancellation;
 using Prism.Navigation;
 using Prism.Services;
 using Welrito.Mobile.Auth;
-using Welrito.Mobile.Model.LearnPath.Exercices;
+using Welrito.Mobile.Model.LearnPath.Exercises;
 using Welrito.Mobile.Model.TabbedPage.Activities;
 using Welrito.Mobile.ViewModels._Helper.SongNavigator;
 using Welrito.Mobile.ViewModels._Helper.SubscriptionsStateFetcher;
@@ -33,9 +40,12 @@ namespace Welrito.Mobile.ViewModels.LearnPath
         }
 
         public ExamDetailPageViewModel(INavigationService navigationService, IPageDialogService pageDialogService, IDeviceService deviceService,
-            IBehaviorTracker behaviorTracker, IAuthManager authManager, ILearnPathProgressFetcher learnPathProgressFetcher, ISubscriptionsStateManager subscriptionsStateManager,
-            ISongNavigator songNavigator, IMobileStorageFactory mobileStorageFactory, IWebRequestManager webRequestManager, IEventAggregator eventAggregator) : base(navigationService,
-            pageDialogService, deviceService, behaviorTracker, authManager, learnPathProgressFetcher, subscriptionsStateManager, songNavigator, mobileStorageFactory, webRequestManager, eventAggregator)
+            IBehaviorTracker behaviorTracker, IAuthManager authManager, ILearnPathProgressFetcher learnPathProgressFetcher, IMobileStorageFactory mobileStorageFactory,
+            ILearnPathDataLoader learnPathDataLoader, ICurrentInstrumentHelper currentInstrumentHelper, IMainThreadService mainThreadService,
+            ISubscriptionsStateManager subscriptionsStateManager, IPubSubEventManager pubSubEventManager, IFreeTrialCancellationOfferManager freeTrialCancellationOfferManager,
+            IEntryNavigator entryNavigator, IEnvironmentProvider environmentProvider) : base(navigationService,
+            pageDialogService, deviceService, behaviorTracker, authManager, learnPathProgressFetcher, mobileStorageFactory, learnPathDataLoader, currentInstrumentHelper,
+            mainThreadService, subscriptionsStateManager, pubSubEventManager, freeTrialCancellationOfferManager, entryNavigator, environmentProvider)
         {
             // Songs is built again every time LessonEntries is replaced. Entries that aren't
             // exercises are skipped, and a null LessonEntries gives an empty list.

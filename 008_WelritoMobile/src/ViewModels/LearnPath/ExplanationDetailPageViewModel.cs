@@ -18,7 +18,6 @@ using Welrito.Mobile.ViewModels.Base;
 using Welrito.Mobile.ViewModels.Commands;
 using Welrito.Mobile.ViewModels._Helper.FreeTrialCancellation;
 using Welrito.Mobile.WebRequestManagement.Api;
-using Welrito.Mobile.WebRequestManagement.Extensions;
 using Welrito.Mobile.WebRequestManagement.Impl;
 using Welrito.Common;
 using Welrito.Mobile.Helper;
@@ -106,7 +105,7 @@ namespace Welrito.Mobile.ViewModels.LearnPath
         {"ExplanationId", explanationId}, 
         {"LessonId", lessonId}
       });
-      return (await _webRequestManager.FetchUncachedWithoutCancellation(
+      return (await _webRequestManager.FetchUncachedWithoutCancellation<BoolHolder>(
         async (client) =>
         {
           // A fresh guid is sent with every call, so each finish creates a new result.

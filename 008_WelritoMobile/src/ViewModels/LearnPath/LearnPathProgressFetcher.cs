@@ -8,7 +8,6 @@ using Welrito.Mobile.RestClient;
 using Welrito.Mobile.RestClient.Proxy.Models;
 using Welrito.Mobile.ViewModels._Helper.CourseSelectionManager;
 using Welrito.Mobile.WebRequestManagement.Api;
-using Welrito.Mobile.WebRequestManagement.Extensions;
 using Welrito.Mobile.WebRequestManagement.Impl;
 using Welrito.Common;
 

@@ -364,7 +364,7 @@ namespace Welrito.Mobile.ViewModels.LearnPath
                 }
                 // A trailing footer entry carrying the hint. It is chained to the last lesson, but
                 // it is never completed, so it never becomes current through a completed parent.
-                navigationItems.Add(new LearnPathEntryViewModel(new LearnPathNode(false, false, false, Guid.Empty, 0, false, string.Empty), currentLessonId, parentLearnPathEntryViewModel,
+                navigationItems.Add(new LearnPathEntryViewModel(new LearnPathNode(false, false, false, false, Guid.Empty, 0, false, false, string.Empty), currentLessonId, parentLearnPathEntryViewModel,
                                                                 _isUserPremium, false, true)
                 {
                     IsFooter = true,

@@ -13,7 +13,6 @@ using Welrito.Mobile.Auth;
 using Welrito.Mobile.CanvasComponents;
 using Welrito.Mobile.Helper;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
-using Welrito.Mobile.Helper.PageNavigation;
 using Welrito.Mobile.MobileStorage;
 using Welrito.Mobile.Model.LearnPath;
 using Welrito.Mobile.Model.LearnPath.Exercises;
@@ -29,6 +28,7 @@ using Welrito.Mobile.ViewModels._Helper.SubscriptionsStateFetcher;
 using Welrito.Mobile.ViewModels.Base;
 using Welrito.Mobile.ViewModels.Commands;
 using Welrito.Mobile.ViewModels.LearnPath.LearnPathDataLoader;
+using Welrito.Mobile.Views.Contacts;
 using Welrito.Mobile.Views.LearnPath;
 using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.CommunityToolkit.ObjectModel;
@@ -279,7 +279,7 @@ namespace Welrito.Mobile.ViewModels.LearnPath
             _lessonInternalName = lesson.InternalName;
             Title = lesson.LocalizedName;
 
-            var lessonEntryModels = _learnPathDataLoader.GetLessonEntryModels(lesson, _currentInstrumentId);
+            var lessonEntryModels = _learnPathDataLoader.GetLessonEntryModels(lesson, _currentInstrumentId, IsCurrentUserPremium);
             await SetOrUpdateLessonEntriesResultsAsync(lessonEntryModels, lesson.Id).ConfigureAwait(false);
 
             // Each load builds new view models and replaces the whole collection, so earlier item

@@ -22,7 +22,7 @@ namespace Welrito.Mobile.ViewModels.LearnPath
     public class LessonEntryViewModel : PrismViewModelBase
     {
         private readonly IEntryNavigator _entryNavigator;
-        private ICommand _onItemTappedCommand;
+        private BusinessAwareDelegateCommand<LessonEntryModel> _onItemTappedCommand;
         private AsyncCommand<LessonEntryAnimationCommandParameter> _completedLessonEntryAnimationCommand;
         private AsyncCommand _currentLessonEntryAnimationCommand;
 
@@ -32,7 +32,7 @@ namespace Welrito.Mobile.ViewModels.LearnPath
         /// Created lazily on first read and then reused, so bindings always see the same command
         /// instance.
         /// </summary>
-        public ICommand OnItemTappedCommand =>
+        public BusinessAwareDelegateCommand<LessonEntryModel> OnItemTappedCommand =>
             _onItemTappedCommand ?? (_onItemTappedCommand =
                 new BusinessAwareDelegateCommand<LessonEntryModel>(
                     this,

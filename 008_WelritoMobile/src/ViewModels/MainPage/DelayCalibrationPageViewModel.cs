@@ -176,7 +176,7 @@ namespace Welrito.Mobile.ViewModels.MainPage
 
             CalibrationStarted = false;
             CalibrationResultAvailable = true;
-            CalibrationSuccessful = calibrationStatus == CalibrationStatus.Success;
+            CalibrationSuccessful = calibrationStatus == CalibrationStatus.Successful;
             if (CalibrationSuccessful)
             {
                 Logger.Info("Calibration successful (calibration page). Updating delay to: {0} ms and writing value to local storage.", delayInMilliseconds);

@@ -15,7 +15,6 @@ using Welrito.Mobile.Api.DeviceOrientationService;
 using Welrito.Mobile.ViewModels.Base.PopupMenu;
 using Welrito.Mobile.Settings;
 using Welrito.Mobile.Model;
-using Welrito.Mobile.Model.MainPageSettings;
 using Welrito.Mobile.Model.PopupMenuItem;
 using Welrito.Mobile.Favorites;
 using Welrito.Mobile.Helper;
@@ -27,19 +26,15 @@ using Welrito.Mobile.RestClient.Proxy;
 using Welrito.Mobile.RestClient.Proxy.Models;
 using Welrito.Mobile.WebRequestManagement.Api;
 using Welrito.Mobile.Model.TabbedPage.Activities;
-using Welrito.Mobile.Model.TabbedPage.Activities.Challenge;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.Tracking;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
 using Welrito.Mobile.Tracking.FunnelTracking;
 using Welrito.Mobile.MobileStorage;
-using Welrito.Mobile.LogFileManagement;
 using Welrito.Mobile.Tracking.FunnelTracking.Facebook;
 using Welrito.Mobile.ViewModels.Commands;
-using Welrito.Mobile.Model.MainPageSettings.SessionControlCommands;
 using Welrito.Mobile.CanvasComponents;
 using Welrito.Mobile.ViewModels.LearnPath;
-using Welrito.Mobile.WebRequestManagement.Exceptions;
 using Welrito.Mobile.ViewModels._Helper.LeaderboardFetcher;
 using Welrito.Mobile.ViewModels._Helper.FreeTrialCancellation;
 using Welrito.Mobile.ViewModels._Helper.UserStatsFetcher;
@@ -51,7 +46,6 @@ using Welrito.LiveFeedback.Lib;
 using Welrito.LiveFeedback.Lib.Api;
 using Welrito.LiveFeedback.Lib.Learn;
 using Welrito.Mobile.Audio.SoundPlayer;
-using Welrito.Mobile.Exceptions.ScoreSheetManagement;
 using Welrito.Mobile.CalibrationValueManagement;
 using Xamarin.Essentials;
 
@@ -223,7 +217,7 @@ namespace Welrito.Mobile.ViewModels.MainPage
             get => _openPopupMenuCommand ?? (_openPopupMenuCommand = new BusinessAwareDelegateCommand(this,
                 GetCommandName(nameof(OpenPopupMenuCommand)), () =>
                 {
-                    var popupPageName = nameof(Presentation.Views.MainPage.MainPagePopupMenu);
+                    var popupPageName = "MainPagePopupMenu";
                     var popupMenuParameters = new NavigationParameters
                     {
                         {"SettingsModel", SettingsModel},
@@ -370,7 +364,7 @@ namespace Welrito.Mobile.ViewModels.MainPage
                                        paramName, paramId
                                    }
                                };
-                               await NavigateAsync(nameof(Presentation.Views.MainPage.LeaderboardPage), leaderboardNavParameters)
+                               await NavigateAsync("LeaderboardPage", leaderboardNavParameters)
                                    .ConfigureAwait(false);
                            }));
         }
@@ -385,7 +379,7 @@ namespace Welrito.Mobile.ViewModels.MainPage
                            // model.
                            if (_currentInstrumentHelper.GetInstrumentGroupInternalName() == "Violin")
                            {
-                               return NavigateAsync(nameof(Presentation.Views.MainPage.ViolinTunerPage));
+                               return NavigateAsync("ViolinTunerPage");
                            }
 
                            var navParameters = new NavigationParameters
@@ -395,7 +389,7 @@ namespace Welrito.Mobile.ViewModels.MainPage
                                }
                            };
 
-                           return NavigateAsync(nameof(Presentation.Views.MainPage.TuneCalibrationPage), navParameters);
+                           return NavigateAsync("TuneCalibrationPage", navParameters);
                        }));
         }
 
@@ -407,7 +401,7 @@ namespace Welrito.Mobile.ViewModels.MainPage
                        {
                            var navParameters = new NavigationParameters { { "SettingsModel", SettingsModel } };
 
-                           return NavigateAsync(nameof(Presentation.Views.MainPage.TempoSelectionPopupPage), navParameters);
+                           return NavigateAsync("TempoSelectionPopupPage", navParameters);
                        }));
         }
 
@@ -419,7 +413,7 @@ namespace Welrito.Mobile.ViewModels.MainPage
                        {
                            var navParameters = new NavigationParameters { { "SettingsModel", SettingsModel } };
 
-                           return NavigateAsync(nameof(Presentation.Views.MainPage.DelayCalibrationPage), navParameters);
+                           return NavigateAsync("DelayCalibrationPage", navParameters);
                        }));
         }
 
@@ -430,7 +424,7 @@ namespace Welrito.Mobile.ViewModels.MainPage
                        () =>
                        {
                            var navParameters = new NavigationParameters { { "SettingsModel", SettingsModel }, { "UserSettingsModel", _userSettingsModel } };
-                           return NavigateAsync(nameof(Presentation.Views.MainPage.MainPageSettingsPage), navParameters);
+                           return NavigateAsync("MainPageSettingsPage", navParameters);
                        }));
         }
 
@@ -443,7 +437,7 @@ namespace Welrito.Mobile.ViewModels.MainPage
                            var navParameters = new NavigationParameters
                                { { "SettingsModel", SettingsModel } };
 
-                           return NavigateAsync(nameof(Presentation.Views.MainPage.MainPageVolumeSettingsPopupPage), navParameters);
+                           return NavigateAsync("MainPageVolumeSettingsPopupPage", navParameters);
                        }));
         }
 
@@ -801,7 +795,7 @@ namespace Welrito.Mobile.ViewModels.MainPage
 
             // The running session is stopped before the popup is shown.
             StartStopCommand.Execute(null);
-            var popupPageName = nameof(Presentation.Views.MainPage.MainPageAudioRecognitionIssuePopupPage);
+            var popupPageName = "MainPageAudioRecognitionIssuePopupPage";
             var navigationParameters = new NavigationParameters
             {
                 { "UserSettingsModel", _userSettingsModel }
@@ -884,7 +878,7 @@ namespace Welrito.Mobile.ViewModels.MainPage
                                     .FetchUncachedWithoutCancellation(client => client.CreateExerciseResultAsync(request))
                                     .WithDefaultFailureHandlers(this, "ApplicationAnUnexpectedErrorOccuredMessage", "Something went wrong creating level entry result")
                                     .OnNewDataAsync(response =>
-                                        CreateResultModelAsync(response, liveFeedback, learnPathExerciseEntry.LessonId, learnPathExerciseEntry.LessonId,
+                                        CreateResultModelAsync(response.Result, liveFeedback, learnPathExerciseEntry.LessonId, learnPathExerciseEntry.LessonId,
                                             finishedSong)).RemoveDefaultBusyHandling().FetchAsync().ConfigureAwait(false);
 
                                 entryType = "LearnPathExerciseEntry";
@@ -1027,7 +1021,7 @@ namespace Welrito.Mobile.ViewModels.MainPage
                 }
             };
 
-            await NavigateAsync(nameof(Presentation.Views.MainPage.ResultsPage), resultsPageNavParameters).ConfigureAwait(false);
+            await NavigateAsync("ResultsPage", resultsPageNavParameters).ConfigureAwait(false);
         }
 
         private void TrackResultForFunnel(ILiveFeedback liveFeedback, string entryType)
@@ -1289,7 +1283,7 @@ namespace Welrito.Mobile.ViewModels.MainPage
             double delayBasedOnFunction;
             try
             {
-                if (Device.RuntimePlatform == Device.iOS)
+                if (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.iOS)
                 {
                     // The delay model is intercept minus coefficient times ln(MinDetectFrequency).
                     // For example, on iOS at 100 Hz, 275.08 - 20.66 * 4.605 is about 179.9. A

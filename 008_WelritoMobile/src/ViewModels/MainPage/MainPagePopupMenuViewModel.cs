@@ -17,7 +17,6 @@ using Welrito.Mobile.Resources;
 using Welrito.Mobile.Theming;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
 using Welrito.Mobile.ViewModels.Base.PopupMenu;
-using Welrito.Mobile.ViewModels.Holders;
 using Xamarin.Forms;
 
 namespace Welrito.Mobile.ViewModels.MainPage

@@ -8,9 +8,7 @@ using Prism.Navigation;
 using Prism.Services;
 using Welrito.Common;
 using Welrito.Common.GuidGenerator;
-using Welrito.Common.Models;
 using Welrito.Common.SharedDomain;
-using Welrito.Common.SharedDomain.Accomplishment;
 using Welrito.LiveFeedback.Lib;
 using Welrito.LiveFeedback.Lib.Api;
 using Welrito.Mobile.Api;
@@ -18,13 +16,9 @@ using Welrito.Mobile.Api.DeviceOrientationService;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.CalibrationValueManagement;
 using Welrito.Mobile.CanvasComponents;
-using Welrito.Mobile.Events.Accomplishment;
-using Welrito.Mobile.Events.FileDownload;
 using Welrito.Mobile.Favorites;
 using Welrito.Mobile.Helper;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
-using Welrito.Mobile.Helper.DebugHelper;
-using Welrito.Mobile.Helper.Extensions;
 using Welrito.Mobile.Helper.Permission.MicrophonePermissionManager;
 using Welrito.Mobile.Helper.SendEmailHelper;
 using Welrito.Mobile.Interfaces.UI.Platform;
@@ -32,14 +26,12 @@ using Welrito.Mobile.MobileStorage;
 using Welrito.Mobile.Model;
 using Welrito.Mobile.Model.PopupMenuItem;
 using Welrito.Mobile.Model.TabbedPage.Activities;
-using Welrito.Mobile.Model.TabbedPage.Activities.Challenge;
 using Welrito.Mobile.RestClient.Proxy;
 using Welrito.Mobile.RestClient.Proxy.Models;
 using Welrito.Mobile.Settings;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
 using Welrito.Mobile.Tracking.FunnelTracking;
 using Welrito.Mobile.Tracking.FunnelTracking.Facebook;
-using Welrito.Mobile.UI.v2.Base.Toast.Messenger;
 using Welrito.Mobile.ViewModels._Helper.FreeTrialCancellation;
 using Welrito.Mobile.ViewModels._Helper.LeaderboardFetcher;
 using Welrito.Mobile.ViewModels._Helper.UserStatsFetcher;
@@ -47,7 +39,6 @@ using Welrito.Mobile.ViewModels.Base;
 using Welrito.Mobile.ViewModels.Base.PopupMenu;
 using Welrito.Mobile.ViewModels.Commands;
 using Welrito.Mobile.ViewModels.LearnPath;
-using Welrito.Mobile.ViewModels.Settings;
 using Welrito.Mobile.WebRequestManagement.Api;
 using System;
 using System.Collections.Generic;
@@ -684,11 +675,11 @@ namespace Welrito.Mobile.ViewModels.MainPage
                         {
                             case GeneralTrackEntryModel _:
                                 var request = new GeneralTrackResultCreationRequest(
-                                    id: id,
-                                    bpm: assessedBpm,
-                                    practice: false,
+                                    generalTrackId: id,
+                                    assessedBpm: assessedBpm,
+                                    isPracticeMode: false,
                                     overallScore: overallScore,
-                                    playTimeIntSeconds: playTimeIntSeconds,
+                                    playedSeconds: playTimeIntSeconds,
                                     finishedSong: finishedSong)
                                 {
                                     IntonationScore = intonationScore,
@@ -995,7 +986,7 @@ namespace Welrito.Mobile.ViewModels.MainPage
             double audioDelay;
             try
             {
-                if (Device.RuntimePlatform == Device.iOS)
+                if (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.iOS)
                 {
                     // Audio delay falls with the log of the lowest detected frequency. For
                     // example, at 100 Hz on iOS: 275.08 - 20.66 * ln(100) ≈ 275.08 - 95.14 =

@@ -10,7 +10,7 @@ using Welrito.Mobile.Interfaces.AudioEngine;
 using Welrito.Mobile.Interfaces.UI.Platform;
 using Welrito.Mobile.Model;
 using Welrito.Mobile.MobileStorage;
-using Welrito.Mobile.Model.LearnPath.Exercices;
+using Welrito.Mobile.Model.LearnPath.Exercises;
 using Welrito.Mobile.ViewModels.Base;
 using Welrito.Mobile.ViewModels.Commands;
 using Welrito.Mobile.ViewModels.Helper;

@@ -6,25 +6,19 @@ using Prism.Navigation;
 using Prism.Services;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.CanvasComponents;
-using Welrito.Mobile.Exceptions.HandledExceptions;
 using Welrito.Mobile.Helper;
-using Welrito.Mobile.Helper.Permission.Base;
 using Welrito.Mobile.Model;
 using Welrito.Mobile.MobileStorage;
 using Welrito.Mobile.ViewModels.Base;
 using Welrito.Mobile.ViewModels.Commands;
-using Welrito.Mobile.ViewModels.PopupView.PracticeSuccessPopup;
-using Welrito.Mobile.ViewModels.PopupView.TutorialListPopup;
 using Welrito.LiveFeedback.Lib;
 using Welrito.LiveFeedback.Lib.Api;
-using Welrito.Mobile.Helper.LearnPathEntries;
 using Welrito.Mobile.Helper.Permission.MicrophonePermissionManager;
 using Welrito.Mobile.RestClient.Proxy.Models;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
 using Welrito.Mobile.Tuner;
 using Xamarin.Essentials;
 using Xamarin.Forms.Internals;
-using Welrito.Mobile.ViewModels.PopupView;
 using Welrito.Common;
 
 namespace Welrito.Mobile.ViewModels.MainPage

@@ -6,22 +6,18 @@ using Prism.Navigation;
 using Prism.Services;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.CanvasComponents;
-using Welrito.Mobile.Exceptions.HandledExceptions;
 using Welrito.Mobile.Helper;
-using Welrito.Mobile.Helper.Permission.Base;
 using Welrito.Mobile.Model;
 using Welrito.Mobile.MobileStorage;
 using Welrito.Mobile.ViewModels.Base;
 using Welrito.Mobile.ViewModels.Commands;
-using Welrito.Mobile.ViewModels.PopupView.PracticeSuccessPopup;
-using Welrito.Mobile.ViewModels.PopupView.TutorialListPopup;
 using Welrito.LiveFeedback.Lib;
 using Welrito.LiveFeedback.Lib.Api;
-using Welrito.Mobile.Helper.LearnPathEntries;
 using Welrito.Mobile.Helper.Permission.MicrophonePermissionManager;
 using Welrito.Mobile.RestClient.Proxy.Models;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
 using Welrito.Mobile.Tuner;
+using ChromaticTuner = Welrito.Mobile.Tuner.ChromaticTuner;
 using Xamarin.Essentials;
 using Welrito.Common;
 
@@ -217,7 +213,7 @@ namespace Welrito.Mobile.ViewModels.MainPage
 
         private void ActivateTuner(WelritoSessionInfo welritoSessionInfo)
         {
-            _tuner = new ChromaticTuner(_microphoneInterface, PitchValue, welritoSessionInfo);
+            _tuner = new ChromaticTuner(_microphoneInterface, PitchValue, welritoSessionInfo, null, false, false);
             // The event is wired before Start so no early result is missed.
             _tuner.ResultReceived += PitchResultReceived;
 

@@ -339,7 +339,7 @@ namespace Welrito.Mobile.ViewModels.Onboarding
                         {
                             // On Android the app waits 100 ms before showing the dialog, giving
                             // the store UI time to close first.
-                            await _taskDelayer.DelayAsync(100)
+                            await _taskDelayer.DelayAsync(100, CancellationToken.None)
                                 .ConfigureAwait(true);
                         }
                         BehaviorTracker.LogEvent("PurchaseHelper", "FT_CANCEL_AREYOUSURE_SHOWN");

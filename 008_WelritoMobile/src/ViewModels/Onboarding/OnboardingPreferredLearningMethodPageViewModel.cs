@@ -48,12 +48,12 @@ namespace Welrito.Mobile.ViewModels.Onboarding
                    {
                        new OnboardingChoiceModel(
                            text: ResxHelper.Localize("OnboardingPreferredLearningMethodSelfStudyTitle"),
-                           subtext: ResxHelper.Localize("OnboardingPreferredLearningMethodSelfStudySubtitle"),
+                           value: ResxHelper.Localize("OnboardingPreferredLearningMethodSelfStudySubtitle"),
                            ordinal: 1),
 
                        new OnboardingChoiceModel(
                            text: ResxHelper.Localize("OnboardingPreferredLearningMethodOnlineLessonsTitle"),
-                           subtext: ResxHelper.Localize("OnboardingPreferredLearningMethodOnlineLessonsSubtitle"),
+                           value: ResxHelper.Localize("OnboardingPreferredLearningMethodOnlineLessonsSubtitle"),
                            ordinal: 2)
                    };
         }

@@ -19,7 +19,6 @@ using Welrito.Mobile.Model.Onboarding;
 using Welrito.Mobile.Model.TabbedPage.Activities;
 using Welrito.Mobile.MobileStorage;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
-using Welrito.Mobile.RestClient.Constants;
 using Welrito.Mobile.ViewModels._Helper.OnBoardingSongsFetcher;
 using Welrito.Mobile.ViewModels.Commands;
 
@@ -133,7 +132,7 @@ namespace Welrito.Mobile.ViewModels.Onboarding
 
                     // Act: Play audio
                     await _audioPlaybackLivecycleManager.PlayAsync(
-                            soloUrl: generalTrack.SoloTrackUrl,
+                            soloTrackUrl: generalTrack.SoloTrackUrl,
                             backingTrackUrl: generalTrack.BackingTrackUrl,
                             () =>
                             {
@@ -147,7 +146,7 @@ namespace Welrito.Mobile.ViewModels.Onboarding
                 {
                     // Cancellation is swallowed above. Any other failure is shown to the learner
                     // and logged with the song id.
-                    HandleError(ResxHelper.Localize(nameof(Tags.ApplicationAnUnexpectedErrorOccuredMessage)), $"Failed to select current song {selectedSong.Id}", e);
+                    HandleError(ResxHelper.Localize(nameof(Resources.AppResources.ApplicationAnUnexpectedErrorOccuredMessage)), $"Failed to select current song {selectedSong.Id}", e);
                 }
                 finally
                 {
@@ -159,7 +158,7 @@ namespace Welrito.Mobile.ViewModels.Onboarding
             }
             // The mutex runs plays one at a time. The token lets a play still waiting for the lock
             // give up when a newer tap cancels it.
-            return _selectedSongMutex.LockAsync(PlayAudioAsync, doNotContinueOnCapturedContext: false, cancellationToken: _cancellationTokenSource.Token);
+            return _selectedSongMutex.LockAsync(PlayAudioAsync, stayOnSameThread: true, cancellationToken: _cancellationTokenSource.Token);
         }
 
         private Task GoToNextPageAsync(OnboardingSongModel selectedItem)

@@ -178,7 +178,7 @@ namespace Welrito.Mobile.ViewModels.PWLess
                 
 
                 var loginResponseResult = await _webRequestManager
-                    .PublicFetchUncached<PasswordlessAuthResult>(this, (client, ct) => client.LoginPasswordlessAsync(Email, code, ct))
+                    .PublicFetchUncached<PasswordlessAuthResult>(this, (client, ct) => client.LoginPasswordlessAsync(Email, code.ToString(), ct))
                     .WithDefaultFailureHandlers(this, ResxHelper.Localize("ApplicationAnUnexpectedErrorOccuredMessage"), ResxHelper.Localize("ApplicationAnUnexpectedErrorOccuredMessage"))
                     .FetchAsync();
 

@@ -123,7 +123,7 @@ namespace Welrito.Mobile.ViewModels.Reference
                     ?? (_navigateToOnlineTutorInfoPage = new BusinessAwareDelegateCommand(this, GetCommandName(nameof(NavigateToOnlineTutorInfoPage)),
                     () =>
                     {
-                        return NavigateAsync(nameof(Views.Settings.OnlineTutorInfoPage));
+                        return NavigateAsync(nameof(Views.Contacts.OnlineTutorInfoPage));
                     }));
             }
         }
@@ -175,7 +175,7 @@ namespace Welrito.Mobile.ViewModels.Reference
                     ?? (_navigateToFreeTrialCancellationReason = new BusinessAwareDelegateCommand(this, GetCommandName(nameof(NavigateToFreeTrialCancellationReason)),
                     () =>
                     {
-                        return NavigateAsync(nameof(Views.Settings.FreeTrialCancellationReasonPage));
+                        return NavigateAsync(nameof(Views.Subscription.FreeTrialCancellationReasonPage));
                     }));
             }
         }
@@ -236,7 +236,7 @@ namespace Welrito.Mobile.ViewModels.Reference
                         // subscription page starts; if the order is swapped, a purchase could
                         // begin without a source.
                         _subscriptionStartedReferrerManager.AddReferrer(SubscriptionStartedReferrer.DevReferencePage);
-                        return NavigateAsync(nameof(Views.Reference.SimpleSubscriptionPage));
+                        return NavigateAsync(nameof(Views.Subscription.SimpleSubscriptionPage));
                     }));
             }
         }
@@ -255,7 +255,7 @@ namespace Welrito.Mobile.ViewModels.Reference
                     {
                         // Same order as the other offer pages: record the referrer, then navigate.
                         _subscriptionStartedReferrerManager.AddReferrer(SubscriptionStartedReferrer.DevReferencePage);
-                        return NavigateAsync(nameof(Views.Reference.OfferSubscriptionPopupPage));
+                        return NavigateAsync(nameof(Views.Subscription.OfferSubscriptionPopupPage));
                     }));
             }
         }
@@ -274,7 +274,7 @@ namespace Welrito.Mobile.ViewModels.Reference
                     {
                         // The teacher-assist offer is also credited to this screen.
                         _subscriptionStartedReferrerManager.AddReferrer(SubscriptionStartedReferrer.DevReferencePage);
-                        return NavigateAsync(nameof(Views.Reference.TeacherAssistSubscriptionPage));
+                        return NavigateAsync(nameof(Views.Subscription.TeacherAssistSubscriptionPage));
                     }));
             }
         }
@@ -291,7 +291,7 @@ namespace Welrito.Mobile.ViewModels.Reference
                     ?? (_navigateToReferenceSkottiePage = new BusinessAwareDelegateCommand(this, GetCommandName(nameof(NavigateToReferenceSkottiePage)),
                     () =>
                     {
-                        return NavigateAsync(nameof(Views.Skottie.ReferenceSkottiePage));
+                        return NavigateAsync(nameof(Views.Reference.ReferenceSkottiePage));
                     }));
             }
         }
@@ -311,7 +311,7 @@ namespace Welrito.Mobile.ViewModels.Reference
                         // The free-trial offers record the same referrer as the paid subscription
                         // pages.
                         _subscriptionStartedReferrerManager.AddReferrer(SubscriptionStartedReferrer.DevReferencePage);
-                        return NavigateAsync(nameof(Views.Reference.OptInFreeTrialSubscriptionPage));
+                        return NavigateAsync(nameof(Views.Onboarding.OptInFreeTrialSubscriptionPage));
                     }));
             }
         }
@@ -329,7 +329,7 @@ namespace Welrito.Mobile.ViewModels.Reference
                     () =>
                     {
                         _subscriptionStartedReferrerManager.AddReferrer(SubscriptionStartedReferrer.DevReferencePage);
-                        return NavigateAsync(nameof(Views.Reference.FreeTrialSubscriptionPage));
+                        return NavigateAsync(nameof(Views.Onboarding.FreeTrialSubscriptionPage));
                     }));
             }
         }
@@ -349,7 +349,7 @@ namespace Welrito.Mobile.ViewModels.Reference
                         // Unlike the feedback popup, this referral popup is opened without modal
                         // navigation, and no referrer is recorded because it is not a subscription
                         // offer.
-                        return NavigateAsync(nameof(Views.Settings.FriendReferralPopupPage));
+                        return NavigateAsync(nameof(Views.Referral.FriendReferralPopupPage));
                     }));
             }
         }

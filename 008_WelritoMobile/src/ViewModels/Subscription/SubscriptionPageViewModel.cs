@@ -1,5 +1,7 @@
 using Prism.Services;
+using Welrito.Common;
 using Welrito.Common.NowProvider;
+using Welrito.Mobile.CanvasComponents;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
 using Welrito.Mobile.MobileStorage;
@@ -26,7 +28,10 @@ namespace Welrito.Mobile.ViewModels.Subscription
             IMobileStorageFactory mobileStorageFactory,
             ISubscriptionsStateManager subscriptionsStateManager,
             IPurchaseManager purchaseManager,
-            ICurrentInstrumentHelper currentInstrumentHelper)
+            ICurrentInstrumentHelper currentInstrumentHelper,
+            IMainThreadService mainThreadService,
+            IEnvironmentProvider environmentProvider,
+            ISpecialOfferFetcher specialOfferFetcher)
             : base(
                   navigationService,
                   pageDialogService,
@@ -37,7 +42,10 @@ namespace Welrito.Mobile.ViewModels.Subscription
                   mobileStorageFactory,
                   subscriptionsStateManager,
                   purchaseManager,
-                  currentInstrumentHelper)
+                  currentInstrumentHelper,
+                  mainThreadService,
+                  environmentProvider,
+                  specialOfferFetcher)
         {
             // Marks this page as standalone, not a child of the tab page, for the base class's
             // behaviour.

@@ -5,7 +5,9 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Prism.Navigation;
 using Prism.Services;
+using Welrito.Common;
 using Welrito.Common.NowProvider;
+using Welrito.Mobile.CanvasComponents;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
 using Welrito.Mobile.Helper;
@@ -29,6 +31,7 @@ namespace Welrito.Mobile.ViewModels.Subscription
         private readonly INowProvider _nowProvider;
         private readonly ISubscriptionsStateManager _subscriptionsStateManager;
         private readonly IPurchaseManager _purchaseManager;
+        private readonly ISpecialOfferFetcher _specialOfferFetcher;
 
         private List<IPurchasableProduct> _purchasableProducts;
         private StoppableTimer _specialOfferTimer;
@@ -86,10 +89,9 @@ namespace Welrito.Mobile.ViewModels.Subscription
             {
                 return _restorePurchasesCommand ?? (_restorePurchasesCommand = new BusinessAwareDelegateCommand(this, GetCommandName(nameof(RestorePurchasesCommand)), async () =>
                 {
-                    var purchasedSubscriptions = await _purchaseManager.RestoreSubscriptionsAsync(RequestsCancellationToken);
-                    // An empty restore result is shown as a failed restore. Exceptions are left to
-                    // the command wrapper.
-                    if (purchasedSubscriptions.Count > 0)
+                    // Restoring nothing is shown as a failed restore. Exceptions are left to the
+                    // command wrapper.
+                    if (await _purchaseManager.RestoreSubscriptionsAsync())
                     {
                         await NavigateAsync(nameof(Views.Subscription.SubscriptionRestoreSuccessPopUpPage));
                     }
@@ -152,11 +154,12 @@ namespace Welrito.Mobile.ViewModels.Subscription
             new ReviewModel("subscription_review_theo.png", "Theo", ResxHelper.Localize("SubscriptionPageReviewTheo")),
         };
 
-        public SubscriptionViewModel(INavigationService navigationService, IPageDialogService pageDialogService, IDeviceService deviceService, IBehaviorTracker behaviorTracker, IAuthManager authManager, INowProvider nowProvider, IMobileStorageFactory mobileStorageFactory, ISubscriptionsStateManager subscriptionsStateManager, IPurchaseManager purchaseManager, ICurrentInstrumentHelper currentInstrumentHelper) : base(navigationService, pageDialogService, deviceService, behaviorTracker, authManager, mobileStorageFactory, currentInstrumentHelper)
+        public SubscriptionViewModel(INavigationService navigationService, IPageDialogService pageDialogService, IDeviceService deviceService, IBehaviorTracker behaviorTracker, IAuthManager authManager, INowProvider nowProvider, IMobileStorageFactory mobileStorageFactory, ISubscriptionsStateManager subscriptionsStateManager, IPurchaseManager purchaseManager, ICurrentInstrumentHelper currentInstrumentHelper, IMainThreadService mainThreadService, IEnvironmentProvider environmentProvider, ISpecialOfferFetcher specialOfferFetcher) : base(navigationService, pageDialogService, deviceService, behaviorTracker, authManager, mobileStorageFactory, currentInstrumentHelper, mainThreadService, NLog.LogManager.GetCurrentClassLogger(), environmentProvider)
         {
             _nowProvider = nowProvider;
             _subscriptionsStateManager = subscriptionsStateManager;
             _purchaseManager = purchaseManager;
+            _specialOfferFetcher = specialOfferFetcher;
         }
 
         public void OnNavigatedFrom(INavigationParameters parameters)
@@ -184,9 +187,8 @@ namespace Welrito.Mobile.ViewModels.Subscription
             }
         }
 
-        protected override async Task InternalInitializeAsync(INavigationParameters parameters)
+        protected override async Task TabInternalInitializeAsync(INavigationParameters parameters)
         {
-            await base.InternalInitializeAsync(parameters);
             // load initial data
             await LoadDataAsync();
         }
@@ -212,7 +214,7 @@ namespace Welrito.Mobile.ViewModels.Subscription
         {
             try
             {
-                NotifyBusyStart(showIndicator: true);
+                NotifyBusyStart(showActivityIndicator: true);
 
                 // Products load only once per view model. _dataLoaded is set before the awaits, so
                 // a second call made while the first is still running returns early instead of
@@ -252,7 +254,7 @@ namespace Welrito.Mobile.ViewModels.Subscription
 
         private async Task<bool> CheckIfUserHasActiveSubscriptionAsync()
         {
-            var hasActiveSubscription = await _subscriptionsStateManager.HasUserActiveSubscriptionAsync(this);
+            var hasActiveSubscription = await _subscriptionsStateManager.HasActiveSubscriptionAsync(this);
             Track(new Dictionary<string, object>() {{"HasActiveSubscription",hasActiveSubscription}});
             return hasActiveSubscription;
         }
@@ -311,16 +313,16 @@ namespace Welrito.Mobile.ViewModels.Subscription
                 // month, so it shows no discount.
                 var monthlyProduct = new SubscriptionProductModel(monthlySubscription.Id, monthlySubscription.PlatformId, monthlySubscription.MicrosPrice, monthlySubscription.CurrencyCode, monthlySubscription.MicrosPrice, 1);
 
-                if (_subscriptionsStateManager.IsAnySpecialOfferActive())
+                var activeOffer = await _specialOfferFetcher.GetActiveOfferSubscriptionProductModelAsync(this);
+                if (activeOffer?.EndOfferDate != null)
                 {
-                    var activeOffer = _subscriptionsStateManager.GetActiveSpecialOffer();
                     // Percent saved by the welcome offer compared with paying the monthly price
                     // for 12 months, rounded down. Example: welcome 36,000,000 micros, monthly
                     // 5,000,000 micros gives 36/12 = 3, 3/5 = 0.6, 1 - 0.6 = 0.4, so 40%. This
                     // divides by the monthly price, so a monthly price of zero makes the result
                     // infinite or NaN rather than throwing.
                     var primaryProductDiscount = Math.Floor((1d - (welcomeSubscription.MicrosPrice / 12d) / (monthlySubscription.MicrosPrice)) * 100);
-                    var specialOfferProduct = new SubscriptionProductModel(welcomeSubscription.Id, welcomeSubscription.PlatformId, welcomeSubscription.MicrosPrice, welcomeSubscription.CurrencyCode, monthlyProduct.MicrosPrice, 12, activeOffer.ValidTo, primaryProductDiscount, $"-{primaryProductDiscount}% {activeOffer.DisplayName}");
+                    var specialOfferProduct = new SubscriptionProductModel(welcomeSubscription.Id, welcomeSubscription.PlatformId, welcomeSubscription.MicrosPrice, welcomeSubscription.CurrencyCode, monthlyProduct.MicrosPrice, 12, activeOffer.EndOfferDate.Value, primaryProductDiscount, $"-{primaryProductDiscount}% {activeOffer.Title}");
                     additionalOffers.Add(specialOfferProduct);
                 }
 
@@ -359,19 +361,9 @@ namespace Welrito.Mobile.ViewModels.Subscription
                     // products were reloaded and the Id is no longer present, and the outer catch
                     // reports that as an error.
                     var purchasableNativeProduct = _purchasableProducts.Single(x => x.Id == purchasableProduct.Id);
-                    var result = await _purchaseManager.PurchaseAsync(purchasableNativeProduct, RequestsCancellationToken);
-
-                    // The purchase is registered with the backend only after the store purchase
-                    // succeeds. If this call fails, the user has paid but sees the generic error,
-                    // and no success popup is shown.
-                    await AuthManager.ExecuteServiceAsync(client => client.CreateSubscriptionWithHttpMessagesAsync(
-                        new SubscriptionCreationRequest(
-                            result.PurchaseId,
-                            result.Product.Id,
-                            result.TransactionDateUtc,
-                            1,
-                            result.PurchaseToken,
-                            result.ExpirationAt)));
+                    // The purchase manager registers a completed purchase with the backend; a
+                    // purchase that does not complete throws and shows no success popup.
+                    await _purchaseManager.PurchaseAsync(purchasableNativeProduct, false, RequestsCancellationToken);
 
                     await NavigateAsync(nameof(Views.Subscription.SubscriptionSuccessPopUpPage));
                 }
@@ -381,10 +373,10 @@ namespace Welrito.Mobile.ViewModels.Subscription
                     // other PurchaseException is rethrown and handled by the outer catch.
                     if (e.ExceptionType == PurchaseExceptionType.UserCancelled)
                     {
-                        BehaviorTracker.LogEvent(nameof(PurchaseHelper), "PURCHASE_CANCELLED",
+                        BehaviorTracker.LogEvent("PurchaseHelper", "PURCHASE_CANCELLED",
                             new Dictionary<string, object>
                             {
-                                ["method"] = nameof(PurchaseHelper.Purchase),
+                                ["method"] = "Purchase",
                             });
 
                         return;

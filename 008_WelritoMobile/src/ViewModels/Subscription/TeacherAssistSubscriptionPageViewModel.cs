@@ -11,7 +11,6 @@ using Welrito.Mobile.Helper;
 using Welrito.Mobile.Helper.OnBoardingHelpers;
 using Welrito.Mobile.Model.TabbedPage.Subscriptions;
 using Welrito.Mobile.MobileStorage;
-using Welrito.Mobile.Pages.Subscriptions;
 using Welrito.Mobile.Purchases;
 using Welrito.Mobile.Purchases.Pricing;
 using Welrito.Mobile.Purchases.SubscriptionStartedReferrers;
@@ -21,6 +20,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Welrito.Common;
 using Welrito.Mobile.ViewModels.Commands;
+using Welrito.Mobile.Views.Subscription;
 using Xamarin.Forms;
 
 namespace Welrito.Mobile.ViewModels.Subscription
@@ -111,7 +111,7 @@ namespace Welrito.Mobile.ViewModels.Subscription
                         break;
                     // A user cancelling is tracked but shows no error message.
                     case PurchaseExceptionType.UserCancelled:
-                        BehaviorTracker.LogEvent(nameof(PurchaseHelper), "PURCHASE_CANCELLED", new Dictionary<string, object> { { "method", "Purchase" } });
+                        BehaviorTracker.LogEvent("PurchaseHelper", "PURCHASE_CANCELLED", new Dictionary<string, object> { { "method", "Purchase" } });
                         break;
                     case PurchaseExceptionType.GooglePlayServicesNotAvailable:
                         // The exception message is used both as the shown text and the logged

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 using NLog;
+using Prism.AppModel;
 using Prism.Events;
 using Prism.Navigation;
 using Prism.Services;
@@ -11,13 +12,11 @@ using Welrito.Common;
 using Welrito.Common.GuidGenerator;
 using Welrito.Common.NowProvider;
 using Welrito.Common.TaskDelayer;
-using Welrito.LiveFeedback.Lib.kos;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.CanvasComponents;
 using Welrito.Mobile.CustomControls.LazyViews;
 using Welrito.Mobile.Helper;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
-using Welrito.Mobile.Helper.LanguageProvider;
 using Welrito.Mobile.MobileStorage;
 using Welrito.Mobile.Model;
 using Welrito.Mobile.Model.LearnPath;
@@ -31,20 +30,18 @@ using Welrito.Mobile.RestClient.Proxy.Models;
 using Welrito.Mobile.ViewModels.Base;
 using Welrito.Mobile.ViewModels._Helper.AccomplishmentFetcher;
 using Welrito.Mobile.ViewModels._Helper.FreeTrialCancellation;
-using Welrito.Mobile.ViewModels._Helper.RelativeSimilarityTest;
 using Welrito.Mobile.ViewModels._Helper.SubscriptionsStateFetcher;
 using Welrito.Mobile.ViewModels._Helper.TabNotificationManager;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
 using Welrito.Mobile.Tracking.FunnelTracking;
 using Welrito.Mobile.Tracking.FunnelTracking.Facebook;
+using Welrito.Mobile.Views.Subscription;
 using Welrito.Mobile.Views.TabbedPage;
 using Welrito.Mobile.WebRequestManagement;
 using Welrito.Mobile.WebRequestManagement.Api;
-using Welrito.Mobile.WebRequestManagement.WebRequestHandlers;
 using Xamarin.Essentials;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
-using AppEnvironment = Welrito.Common.AppEnvironment;
 
 namespace Welrito.Mobile.ViewModels.TabbedPage
 {
@@ -224,8 +221,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage
                     {
                         break;
                     }
-                    // The inner path is URL-encoded before being passed to NavigateAsync.
-                    await NavigateAsync(HttpUtility.UrlEncode(innerUrl)).ConfigureAwait(false);
+                    await NavigateAsync(innerUrl).ConfigureAwait(false);
                     break;
                 case NotificationPayloadType.OpenAppStore:
                     if (!_notificationPayloadManager.ShouldOpenAppStore(payload))

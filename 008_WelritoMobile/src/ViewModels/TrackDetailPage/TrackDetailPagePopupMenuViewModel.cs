@@ -3,7 +3,9 @@ using System.Collections.ObjectModel;
 using Prism.Navigation;
 using Prism.Plugin.Popups;
 using Prism.Services;
+using Welrito.Common;
 using Welrito.Mobile.Auth;
+using Welrito.Mobile.CanvasComponents;
 using Welrito.Mobile.Favorites;
 using Welrito.Mobile.Helper;
 using Welrito.Mobile.Model.PopupMenuItem;
@@ -32,13 +34,18 @@ namespace Welrito.Mobile.ViewModels.TrackDetailPage
             IBehaviorTracker behaviorTracker, 
             IAuthManager authManager,
             IMobileStorageFactory mobileStorageFactory,
-            IFavoritesManager favoritesManager) : base(
+            IFavoritesManager favoritesManager,
+            IMainThreadService mainThreadService,
+            IEnvironmentProvider environmentProvider) : base(
             navigationService, 
             pageDialogService,
             deviceService,
             behaviorTracker,
             authManager,
-            mobileStorageFactory)
+            mobileStorageFactory,
+            mainThreadService,
+            NLog.LogManager.GetCurrentClassLogger(),
+            environmentProvider)
         {
             _favoritesManager = favoritesManager;
         }

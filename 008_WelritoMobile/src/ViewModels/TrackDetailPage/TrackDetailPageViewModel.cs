@@ -10,6 +10,7 @@ using Prism.Navigation;
 using Prism.Services;
 using Welrito.Common;
 using Welrito.Mobile.Auth;
+using Welrito.Mobile.CanvasComponents;
 using Welrito.Mobile.Favorites;
 using Welrito.Mobile.Helper;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
@@ -51,6 +52,7 @@ namespace Welrito.Mobile.ViewModels.TrackDetailPage
         private readonly ILeaderboardFetcher _leaderboardFetcher;
         private readonly ICurrentInstrumentHelper _currentInstrumentHelper;
         private readonly IFavoritesManager _favoritesManager;
+        private readonly IMailSender _mailSender;
         private bool _isChallengeEntry;
         private bool _isGeneralTrack;
         private bool _isLearnPathExercise;
@@ -186,14 +188,18 @@ namespace Welrito.Mobile.ViewModels.TrackDetailPage
             ILeaderboardFetcher leaderboardFetcher,
             ICurrentInstrumentHelper currentInstrumentHelper,
             IMobileStorageFactory mobileStorageFactory,
-            IFavoritesManager favoritesManager)
-            : base(navigationService, pageDialogService, deviceService, behaviorTracker, authManager, mobileStorageFactory)
+            IFavoritesManager favoritesManager,
+            IMainThreadService mainThreadService,
+            IEnvironmentProvider environmentProvider,
+            IMailSender mailSender)
+            : base(navigationService, pageDialogService, deviceService, behaviorTracker, authManager, mobileStorageFactory, mainThreadService, NLog.LogManager.GetCurrentClassLogger(), environmentProvider)
         {
             _webRequestManager = webRequestManager;
             _accomplishmentFetcher = accomplishmentFetcher;
             _leaderboardFetcher = leaderboardFetcher;
             _currentInstrumentHelper = currentInstrumentHelper;
             _favoritesManager = favoritesManager;
+            _mailSender = mailSender;
             // Runs through the setter so LeaderboardUsers starts bound to the empty friends list
             // instead of null.
             ShowGlobalLeaderboard = false;
@@ -308,7 +314,7 @@ namespace Welrito.Mobile.ViewModels.TrackDetailPage
                 // positions at their defaults.
                 if (accomplishments.Count != 3)
                 {
-                    Logger.Error(new MessageOnlyException($"HighscoreBarchart is only compatible with 3 different accomplishments"), $"HighscoreBarchart is only compatible with 3 different accomplishments");
+                    Logger.Error(new InvalidOperationException($"HighscoreBarchart is only compatible with 3 different accomplishments"), $"HighscoreBarchart is only compatible with 3 different accomplishments");
                     return;
                 }
 
@@ -331,7 +337,7 @@ namespace Welrito.Mobile.ViewModels.TrackDetailPage
             {
                 LoadingLeaderboard = true;
 
-                IList<LeaderboardEntry> leaderboardEntries = new List<LeaderboardEntry>();
+                IReadOnlyList<LeaderboardEntry> leaderboardEntries = new List<LeaderboardEntry>();
                 
                 // Friends are fetched alongside the leaderboard request and awaited only once they
                 // are needed.
@@ -487,13 +493,13 @@ namespace Welrito.Mobile.ViewModels.TrackDetailPage
             }
         }
 
-        private Task<IList<User>> GetFriendsAsync()
+        private Task<IReadOnlyList<User>> GetFriendsAsync()
         {
             // Results are cached under these two names; ClearFriendsCache uses the same pair.
             // Failures fall back to an empty list, so the friends leaderboard is built from no
             // friends instead of throwing.
             return _webRequestManager
-                   .FetchCached<IList<User>>(this, (client, cancellationToken) => client.GetMyLeadersWithHttpMessagesAsync(null, null, cancellationToken), nameof(TrackDetailPageViewModel), nameof(GetFriendsAsync))
+                   .FetchCached(this, (client, cancellationToken) => client.GetMyLeadersAsync(null, cancellationToken), nameof(TrackDetailPageViewModel), nameof(GetFriendsAsync))
                    .WithDefaultFailureHandlers(this, "ApplicationAnUnexpectedErrorOccuredMessage", "Something went wrong loading leaders")
                    .RemoveDefaultBusyHandling()
                    .FetchAndGetAsync(new List<User>(), true);
@@ -501,11 +507,10 @@ namespace Welrito.Mobile.ViewModels.TrackDetailPage
 
         private async Task ReportAProblemAsync()
         {
-            await SendEmailHelper.MailSender.ContactSupportWithAppInfoAsync(
+            await _mailSender.ContactSupportWithAppInfoAsync(
                 this,
                 $"Problem with song ({EntryModel.Title}| {EntryModel.Id} )",
-                string.Empty,
-                await _currentInstrumentHelper.GetInstrumentGroupInternalNameAsync());
+                string.Empty);
         }
 
         public override void Destroy()

@@ -324,7 +324,7 @@ namespace Welrito.Mobile.ViewModels.Videos
 
             // Always sends a new guid with the request; the success value comes from the fixed
             // BoolHolder(true) response, so only a thrown request counts as failure.
-            return (await _webRequestManager.FetchUncachedWithoutCancellation(
+            return (await _webRequestManager.FetchUncachedWithoutCancellation<BoolHolder>(
                         async client =>
                         {
                             await client.CreateExplanationResultAsync(explanationEntryId,

@@ -20,12 +20,12 @@ using ViolinTunerConfig = Welrito.Mobile.CustomControls.Tuner.ViolinTunerConfig;
 using ViolinTunerInitializeCommandParameter = Welrito.Mobile.CustomControls.Tuner.ViolinTunerInitializeCommandParameter;
 using Prism.AppModel;
 using Welrito.Common;
-using Welrito.Mobile.Insights;
 using Welrito.Mobile.Interfaces.UI;
 using Welrito.Mobile.MobileStorage;
 using Welrito.Mobile.Model.LearnPath;
 using Welrito.Mobile.RestClient;
 using Welrito.Mobile.Tuner;
+using ChromaticTuner = Welrito.Mobile.Tuner.ChromaticTuner;
 using Welrito.Mobile.ViewModels._Helper.FreeTrialCancellation;
 using Welrito.Mobile.ViewModels.Commands;
 using Welrito.Mobile.ViewModels.LearnPath;
@@ -117,7 +117,7 @@ namespace Welrito.Mobile.ViewModels.Violin
             _taskDelayer = taskDelayer;
 
             // Lets the permission manager drive its request flow through this page's navigation.
-            _microphonePermissionManager.NavigateToRequestPermissionFlowHandler = NavigateAsync;
+            _microphonePermissionManager.NavigateToRequestPermissionFlowHandler = page => NavigateAsync(page);
             Title = ResxHelper.Localize("TuneCalibrationPageTitle");
         }
 
@@ -183,7 +183,7 @@ namespace Welrito.Mobile.ViewModels.Violin
                     await _taskDelayer.DelayAsync(1000, _cancellationTokenSource.Token)
                         .ConfigureAwait(true);
 
-                    await _appSoundPlayer.PlayAsync(config.SoundSource).ConfigureAwait(true);
+                    await _appSoundPlayer.PlayAsync(config.SoundSource, false).ConfigureAwait(true);
 
                     await _taskDelayer
                         .DelayAsync(TunerViolinViewModel.TunerSoundPlaybackDuration, _cancellationTokenSource.Token)
@@ -222,7 +222,7 @@ namespace Welrito.Mobile.ViewModels.Violin
 
                 InitCommand.Execute(CreateViolinTunerCommandParameter(config));
                 // Tuned against a 440 Hz reference and locked to the config's target MIDI note.
-                _tuner = new ChromaticTuner(_microphoneInterface, 440, WelritoSessionInfo.CreateTunerSessionInfo(), config.MidiNote);
+                _tuner = new ChromaticTuner(_microphoneInterface, 440, WelritoSessionInfo.CreateTunerSessionInfo(60, 64, 44100, 98, 1319), config.MidiNote, true, true);
                 _tuner.ResultReceived += PitchResultReceived;
 
                 try
@@ -338,7 +338,7 @@ namespace Welrito.Mobile.ViewModels.Violin
 
                             _cancellationTokenSource = new CancellationTokenSource();
 
-                            await _appSoundPlayer.PlayAsync(config.SoundSource).ConfigureAwait(true);
+                            await _appSoundPlayer.PlayAsync(config.SoundSource, false).ConfigureAwait(true);
 
                             await _taskDelayer
                                 .DelayAsync(TunerViolinViewModel.TunerSoundPlaybackDuration,

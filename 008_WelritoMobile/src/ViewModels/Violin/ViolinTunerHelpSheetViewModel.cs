@@ -16,7 +16,6 @@ using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
 using Welrito.Mobile.ViewModels.Base;
 using Welrito.Mobile.ViewModels.Commands;
 using Welrito.Mobile.WebRequestManagement.Api;
-using Welrito.Mobile.WebRequestManagement.Api.Builder;
 
 namespace Welrito.Mobile.ViewModels.Violin
 {

@@ -15,9 +15,9 @@ using Welrito.Mobile.Extensions;
 using Welrito.Mobile.Helper;
 using Welrito.Mobile.Helper.Permission.MicrophonePermissionManager;
 using Welrito.Mobile.MobileStorage;
-using Welrito.Mobile.RestClient.Helper;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
 using Welrito.Mobile.Tuner;
+using ChromaticTuner = Welrito.Mobile.Tuner.ChromaticTuner;
 using Welrito.Mobile.ViewModels.Base;
 using Welrito.Mobile.ViewModels.Commands;
 using Welrito.Mobile.ViewModels.TabbedPage.Tuner;
@@ -119,7 +119,7 @@ namespace Welrito.Mobile.ViewModels.Violin
             _taskDelayer = taskDelayer;
             // The permission manager navigates through this page's navigation, so its request flow
             // runs on top of this page.
-            _microphonePermissionManager.NavigateToRequestPermissionFlowHandler = NavigateAsync;
+            _microphonePermissionManager.NavigateToRequestPermissionFlowHandler = page => NavigateAsync(page);
 
             Title = ResxHelper.Localize("TuneCalibrationPageTitle");
         }

@@ -1,11 +1,6 @@
-using Mopups.Services;
-using Welrito.Common.Services;
-using Welrito.Mobile.Controls;
-using Welrito.Mobile.Enums;
-using Welrito.Mobile.Exceptions;
 using Welrito.Mobile.Extensions;
-using Welrito.Mobile.ViewModels.Base;
-using Microsoft.Extensions.Logging;
+using Xamarin.Essentials;
+using Xamarin.Forms;
 
 namespace Welrito.Mobile.Views.Base;
 
@@ -30,6 +25,8 @@ public abstract partial class BlankBottomPopupPageBase : PrismPopupPageBase
         }
     }
 
+    public static readonly BindableProperty ViewContentProperty;
+
     public View ViewContent
     {
         get => (View)GetValue(ViewContentProperty);
@@ -42,7 +39,7 @@ public abstract partial class BlankBottomPopupPageBase : PrismPopupPageBase
         ViewContentProperty = BindableProperty.Create(nameof(ViewContent), typeof(View), typeof(BlankBottomPopupPageBase), defaultValue: null, defaultBindingMode: BindingMode.OneTime, validateValue: null, propertyChanged: OnContentChanged);
     }
 
-    protected Border ContainerView => Container;
+    protected Frame ContainerView => Container;
     double _previousWidth = 0, _previousHeight = 0;
     protected override void OnSizeAllocated(double width, double height)
     {
@@ -117,51 +114,6 @@ public abstract partial class BlankBottomPopupPageBase : PrismPopupPageBase
         Container.HeightRequest = containerHeight;
         // The clip is built from the requested size, so it must be rebuilt on every size change or
         // the rounded corners end up in the wrong place.
-        Container.Clip = new Microsoft.Maui.Controls.Shapes.RoundRectangleGeometry(radius, new Microsoft.Maui.Graphics.Rect(0, 0, containerWidth, containerHeight));
-    }
-}
-
-
-
-public abstract partial class BlankBottomAutoHeightPageBase : Base.PrismPopupPageBase
-{
-    public static readonly BindableProperty ContentBackgroundColorProperty =
-        BindableProperty.Create(
-            nameof(ContentBackgroundColor),
-            typeof(Microsoft.Maui.Graphics.Color),
-            typeof(BlankBottomAutoHeightPageBase),
-            null,
-            propertyChanged: OnContentBackgroundColorChanged);
-
-    private static void OnContentBackgroundColorChanged(BindableObject bindable, object oldValue, object newValue)
-    {
-        // A null color is ignored and the container keeps its last background.
-        if (bindable is not BlankBottomAutoHeightPageBase page || newValue is not Microsoft.Maui.Graphics.Color color)
-            return;
-
-        page._container.BackgroundColor = color;
-    }
-
-    public Microsoft.Maui.Graphics.Color ContentBackgroundColor
-    {
-        get => (Microsoft.Maui.Graphics.Color)GetValue(ContentBackgroundColorProperty);
-        set => SetValue(ContentBackgroundColorProperty, value);
-    }
-
-
-    public View ViewContent
-    {
-        get => (View)GetValue(ViewContentProperty);
-        set => SetValue(ViewContentProperty, value);
-    }
-
-    public override void OnSafeAreaInsetsSet(Thickness safeAreaInsets)
-    {
-        Padding = new Thickness(0);
-    }
-
-    protected override void SafeDestroy()
-    {
-        _container.SizeChanged -= ContainerOnSizeChanged;
+        Container.Clip = new Xamarin.Forms.Shapes.RoundRectangleGeometry(radius, new Rect(0, 0, containerWidth, containerHeight));
     }
 }

@@ -19,7 +19,7 @@ namespace Welrito.Mobile.Views.Base
         /// </summary>
         public virtual PopupMenuViewModelBase TypedBindingContext => BindingContext as PopupMenuViewModelBase;
 
-        public PopupMenuPageBase()
+        public PopupMenuPageBase() : base(NLog.LogManager.GetCurrentClassLogger())
         {
             InitializeComponent();
 

@@ -19,12 +19,12 @@ namespace Welrito.Mobile.Views.Base
         /// Null by default, so pages may leave the header unset.
         /// </summary>
         public static readonly BindableProperty HeaderProperty =
-            BindableProperty.Create(nameof(Header), typeof(View), typeof(PrismPageWithNavigationHeaderBase), null,
+            BindableProperty.Create(nameof(Header), typeof(Layout), typeof(PrismPageWithNavigationHeaderBase), null,
                 BindingMode.OneWay);
 
-        public View Header
+        public Layout Header
         {
-            get => (View)GetValue(HeaderProperty);
+            get => (Layout)GetValue(HeaderProperty);
             set => SetValue(HeaderProperty, value);
         }
 

@@ -16,7 +16,7 @@ using PageExtension = Welrito.Mobile.Extensions.PageExtension;
 
 namespace Welrito.Mobile.Views.Base
 {
-    public abstract partial class PrismPopupPageBase : PopupPage, ISafeAreaInsetsAware
+    public abstract partial class PrismPopupPageBase : PopupPage, ISafeAreaInsetsAware, Prism.Navigation.IDestructible
     {
         protected readonly Logger Logger;
         private string _nameOfType;
@@ -260,6 +260,25 @@ namespace Welrito.Mobile.Views.Base
                 _behaviorTracker.Initialize();
             }
             return _behaviorTracker;
+        }
+
+        /// <summary>
+        /// Called when the popup leaves for good; subclasses release their handlers in SafeDestroy.
+        /// </summary>
+        public void Destroy()
+        {
+            try
+            {
+                SafeDestroy();
+            }
+            catch (Exception e)
+            {
+                Logger.Error(e, $"Something went wrong destroying {nameof(PrismPopupPageBase)}");
+            }
+        }
+
+        protected virtual void SafeDestroy()
+        {
         }
     }
 }

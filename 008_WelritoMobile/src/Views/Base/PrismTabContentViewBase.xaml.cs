@@ -14,10 +14,31 @@ namespace Welrito.Mobile.Views.Base
     {
         private IBehaviorTracker _behaviorTracker;
         private string _nameOfType;
+        private bool _isActive;
+
         /// <summary>
-        /// Set from outside. Sleep and resume reach subclasses only while this is true.
+        /// Set from outside. Sleep and resume reach subclasses only while this is true; a change
+        /// calls OnTabViewActivated or OnTabViewDeactivated.
         /// </summary>
-        public bool IsActive { get; set; }
+        public bool IsActive
+        {
+            get => _isActive;
+            set
+            {
+                if (value == _isActive) return;
+                _isActive = value;
+                if (value) OnTabViewActivated();
+                else OnTabViewDeactivated();
+            }
+        }
+
+        protected virtual void OnTabViewActivated()
+        {
+        }
+
+        protected virtual void OnTabViewDeactivated()
+        {
+        }
 
         public PrismTabContentViewBase()
         {

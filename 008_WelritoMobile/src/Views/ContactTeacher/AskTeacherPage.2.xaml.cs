@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Prism.Mvvm;
 using Prism.Navigation;
 using Welrito.Mobile.CustomControls;
@@ -14,10 +15,10 @@ namespace Welrito.Mobile.Views.ContactTeacher
 {
     public partial class AskTeacherPage : PrismPageWithNavigationHeaderBase
     {
-        public AskTeacherPage()
-        {
-            InitializeComponent();
-        }
+        private StackLayout ChooseCategoryContainer;
+        private StackLayout MessageContainer;
+        private StackLayout EmailContainer;
+        private Xamarin.Forms.Editor Editor;
 
         /// <summary>
         /// Builds the page in code. All three step areas share one grid cell, so their visibility
@@ -63,14 +64,7 @@ namespace Welrito.Mobile.Views.ContactTeacher
             choicesLayout.SetBinding(BindableLayout.ItemsSourceProperty, "AskTeacherModels");
             choicesLayout.Style = (Style)FindResource("StandardSelectBindableListStyle");
 
-            var choiceTemplate = new DataTemplate();
-            var choiceTemplateLoader = new QuestionChoiceTemplate
-            {
-                parentValues = new object[] { choiceTemplate, choicesLayout, categoryScrollView, categoryContainer, rootGrid, this },
-                root = this
-            };
-            ((Xamarin.Forms.Internals.IDataTemplate)choiceTemplate).LoadTemplate = choiceTemplateLoader.LoadDataTemplate;
-            BindableLayout.SetItemTemplate(choicesLayout, choiceTemplate);
+            BindableLayout.SetItemTemplate(choicesLayout, CreateCategoryItemTemplate());
 
             categoryScrollView.Content = choicesLayout;
             categoryContainer.Children.Add(categoryScrollView);
@@ -106,7 +100,7 @@ namespace Welrito.Mobile.Views.ContactTeacher
             {
                 Margin = new Thickness(0, 20, 0, 0),
                 Placeholder = Translate("AskTeacherMessagePlaceholder"),
-                Background = (Brush)FindResource("ColorWhisper"),
+                Background = new SolidColorBrush((Color)FindResource("ColorWhisper")),
                 HeightRequest = 200
             };
             messageEditor.SetBinding(Xamarin.Forms.Editor.TextProperty, "Message");
@@ -155,7 +149,7 @@ namespace Welrito.Mobile.Views.ContactTeacher
 
             var emailEntry = new Entry();
             emailEntry.SetBinding(Entry.TextProperty, "EmailAddress");
-            emailEntry.Background = (Brush)FindResource("ColorWhisper");
+            emailEntry.Background = new SolidColorBrush((Color)FindResource("ColorWhisper"));
             emailEntry.Keyboard = Keyboard.Email;
             emailEntry.ReturnType = ReturnType.Done;
             emailInputLayout.InputView = emailEntry;
@@ -229,14 +223,16 @@ namespace Welrito.Mobile.Views.ContactTeacher
 
         private object FindResource(string key)
         {
-            // Page resources take precedence over application resources; a missing key throws from
-            // the application dictionary.
+            // Page resources take precedence over application resources (TryGetValue also searches
+            // their merged dictionaries); a missing key throws.
             if (Resources != null && Resources.TryGetValue(key, out var value))
             {
                 return value;
             }
 
-            return Application.Current.Resources[key];
+            return Application.Current.Resources.TryGetValue(key, out value)
+                ? value
+                : throw new KeyNotFoundException($"The resource '{key}' is not present in the dictionary.");
         }
 
         private static string Translate(string key)

@@ -107,7 +107,7 @@ public partial class TeacherAiPage
 
         // Bound only after both fields are assigned, so a change from the binding always finds
         // them set.
-        SetBinding(IsBusyProperty, nameof(IsBusy));
+        this.SetBinding(IsBusyProperty, nameof(IsBusy));
 
         if (grid.Children[0] is not Grid editorGrid ||
             editorGrid.Children[0] is not ChatEditorView chatEditorView)
@@ -117,7 +117,7 @@ public partial class TeacherAiPage
         ClearTextCommand = new Command(() => chatEditorView.Text = string.Empty);
         
         // OneWayToSource pushes this command out to the view model's ClearTextCommand.
-        SetBinding(ClearTextCommandProperty, nameof(ClearTextCommand));
+        this.SetBinding(ClearTextCommandProperty, nameof(ClearTextCommand));
     }
 
     protected override void SafeDestroy()

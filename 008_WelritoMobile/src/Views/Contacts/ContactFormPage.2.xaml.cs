@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Prism.Navigation;
 using Welrito.Mobile.CustomControls.Buttons.WithConfig;
 using Welrito.Mobile.CustomControls.Buttons.WithConfig.Config;
@@ -12,16 +13,22 @@ namespace Welrito.Mobile.Views.Contacts;
 
 public partial class ContactFormPage : PrismPageBase
 {
-    public ContactFormPage()
-    {
-        InitializeComponent();
-    }
+    private StackLayout RadioButtonContainer;
+    private Label OptionsErrorLabel;
+    private Entry NameEntry;
+    private Entry CountryEntry;
+    private Entry PhoneNumberEntry;
+    private Entry EmailEntry;
 
     /// <summary>
-    /// Throws if the key is missing from the application resources; callers' casts also fail on a
-    /// wrong type.
+    /// Throws if the key is missing from the application resources (merged dictionaries included);
+    /// callers' casts also fail on a wrong type. Platform-dependent strings (fonts) are read as their
+    /// value.
     /// </summary>
-    private static object GetAppResource(string key) => Application.Current.Resources[key];
+    private static object GetAppResource(string key) =>
+        !Application.Current.Resources.TryGetValue(key, out var value)
+            ? throw new KeyNotFoundException($"The resource '{key}' is not present in the dictionary.")
+            : value is OnPlatform<string> onPlatform ? (string)onPlatform : value;
 
     /// <summary>
     /// Text is resolved once here, so these labels keep the current language until the page is
@@ -69,12 +76,7 @@ public partial class ContactFormPage : PrismPageBase
         Resources.Add(entryStyle);
 
         var radioButtonTemplate = new ControlTemplate();
-        var radioButtonTemplateLoader = new RadioButtonTemplateLoader
-        {
-            parentValues = new object[] { radioButtonTemplate, this },
-            root = this
-        };
-        ((Xamarin.Forms.Internals.IDataTemplate)radioButtonTemplate).LoadTemplate = radioButtonTemplateLoader.LoadDataTemplate;
+        ((Xamarin.Forms.Internals.IDataTemplate)radioButtonTemplate).LoadTemplate = LoadDataTemplate;
         Resources.Add("RadioButtonTemplate", radioButtonTemplate);
 
         var radioButtonStyle = new Style(typeof(RadioButton));

@@ -12,6 +12,11 @@ namespace Welrito.Mobile.Views.Contacts
     {
         private readonly IDeviceOrientationService _deviceOrientationService;
 
+        /// <summary>
+        /// The name the page is registered and navigated under.
+        /// </summary>
+        public static string CreateTypeName() => nameof(OnlineTutorInfoPage);
+
         public OnlineTutorInfoPage(IDeviceOrientationService deviceOrientationService) : base(LogManager.GetCurrentClassLogger())
         {
             _deviceOrientationService = deviceOrientationService;

@@ -1,6 +1,7 @@
 using Prism.Navigation;
 using Rg.Plugins.Popup.Pages;
 using Welrito.Mobile.Api.DeviceOrientationService;
+using Welrito.Mobile.Enums;
 using Welrito.Mobile.Extensions;
 using Welrito.Mobile.Views.Base;
 using System;
@@ -52,7 +53,7 @@ namespace Welrito.Mobile.Views.Feedback
         FeedbackEditor.HeightRequest = Math.Max(50, height - 570);
       }
 
-      if (this.GetScreenSize() == ScreenSize.Phone)
+      if (this.GetScreenSize() != DeviceScreenSize.Large)
       {
         // Phones drop the 40 bottom padding set in XAML and get 80 on every side.
         Container.Padding = new Thickness(24, 80);

@@ -5,11 +5,15 @@ using Xamarin.Forms.Xaml;
 
 namespace Welrito.Mobile.Views.LearnPath
 {
-    [XamlFilePath("Views/LearnPath/AllLessonEntriesCompletedPage.xaml")]
     public partial class AllLessonEntriesCompletedPage : PrismPageBase
     {
         private readonly IAppSoundPlayer _appSoundPlayer;
         private bool _isAlreadyPlayAnimation;
+
+        /// <summary>
+        /// The name the page is registered and navigated under.
+        /// </summary>
+        public static string CreateTypeName() => nameof(AllLessonEntriesCompletedPage);
 
         public AllLessonEntriesCompletedPage(IAppSoundPlayer appSoundPlayer)
             : base(NLog.LogManager.GetCurrentClassLogger())

@@ -1,14 +1,9 @@
 using System.Collections.Generic;
-using Welrito.Mobile.Common.RestClients;
 using Welrito.Mobile.CustomControls.Buttons.WithConfig;
 using Welrito.Mobile.CustomControls.Buttons.WithConfig.Config;
-using Welrito.Mobile.CustomControls.RepetitionCounter;
-using Welrito.Mobile.CustomControls.Views;
 using Welrito.Mobile.Effects;
 using Welrito.Mobile.Helper;
 using Welrito.Mobile.Model.LearnPath;
-using Welrito.Mobile.Model.Live;
-using Welrito.Mobile.Model.Navigation;
 using Welrito.Mobile.Resources;
 using Welrito.Mobile.Theming;
 using Welrito.Mobile.Views.Base;
@@ -95,7 +90,7 @@ public class CourseSelectionPage : PrismPageWithNavigationHeaderBase
         } );
     }
 
-    private static View CreateHeader() 
+    private static Layout CreateHeader() 
     {
         var backButton = new CustomButton 
         {

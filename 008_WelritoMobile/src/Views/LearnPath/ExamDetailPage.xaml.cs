@@ -13,7 +13,7 @@ namespace Welrito.Mobile.Views.LearnPath
         /// </summary>
         public new ExamDetailPageViewModel TypedBindingContext => BindingContext as ExamDetailPageViewModel;
 
-        public ExamDetailPage()
+        public ExamDetailPage() : base(NLog.LogManager.GetCurrentClassLogger())
         {
             InitializeComponent();
         }

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml.Diagnostics;
 
 namespace Welrito.Mobile.Views.LearnPath
 {
-	[XamlFilePath("Views/LearnPath/ExamExerciseDataTemplate.xaml")]
 	public partial class ExamExerciseDataTemplate
 	{
 		/// <summary>

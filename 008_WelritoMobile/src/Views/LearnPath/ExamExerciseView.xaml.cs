@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Welrito.Mobile.Views.LearnPath
 {
-	[XamlFilePath("Views/LearnPath/ExamExerciseView.xaml")]
 	public partial class ExamExerciseView
 	{
 		public ExamExerciseView()

@@ -1,9 +1,5 @@
 using Prism.Navigation;
-using Welrito.Mobile.Logic.LearnPath;
 using Welrito.Mobile.Resources;
-using Welrito.Mobile.Services.Common;
-using Welrito.Mobile.Services.LearnPath;
-using Welrito.Mobile.Services.Pitches.Visuals;
 using Welrito.Mobile.ViewModels.LearnPath;
 using Welrito.Mobile.Views.Base;
 using Xamarin.Forms;

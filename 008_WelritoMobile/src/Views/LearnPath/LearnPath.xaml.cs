@@ -69,7 +69,7 @@ namespace Welrito.Mobile.Views.LearnPath
             // The view model receives the command through this OneWayToSource binding: the binding
             // path is the property name, so the command created above is pushed to the
             // BindingContext's BuildViewCommand whenever a context is set.
-            SetBinding(BuildViewCommandProperty, nameof(BuildViewCommand));
+            this.SetBinding(BuildViewCommandProperty, nameof(BuildViewCommand));
         }
 
         public override void OnSafeAreaInsetsSet(Thickness safeAreaInsets)

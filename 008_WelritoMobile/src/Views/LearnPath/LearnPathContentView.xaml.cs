@@ -69,8 +69,8 @@ namespace Welrito.Mobile.Views.LearnPath
             // Binding both commands TwoWay to same-named view-model properties pushes the
             // instances created above into the view model, so it can invoke them or replace them
             // with its own.
-            SetBinding(ScrollToCommandProperty, nameof(ScrollToCommand));
-            SetBinding(LearnPathUpdateVisibilityCommandProperty, nameof(LearnPathUpdateVisibilityCommand));
+            this.SetBinding(ScrollToCommandProperty, nameof(ScrollToCommand));
+            this.SetBinding(LearnPathUpdateVisibilityCommandProperty, nameof(LearnPathUpdateVisibilityCommand));
             ItemTemplate = new LearnPathTemplateSelector(isHorizontal);
             // Zero spacing keeps entries flush so the path reads as one continuous line.
             ItemsLayout = new LinearItemsLayout(isHorizontal ? ItemsLayoutOrientation.Horizontal : ItemsLayoutOrientation.Vertical)

@@ -162,9 +162,9 @@ namespace Welrito.Mobile.Views.LearnPath
             // These bindings are OneWayToSource. They push the commands created above into
             // same-named properties on the BindingContext, so the page view model can trigger this
             // card's animations. They rebind whenever the context changes.
-            SetBinding(CompletedLearnPathAnimationCommandProperty, nameof(CompletedLearnPathAnimationCommand));
-            SetBinding(CurrentLearnPathAnimationCommandProperty, nameof(CurrentLearnPathAnimationCommand));
-            SetBinding(CheckViewStateCommandProperty, nameof(CheckViewStateCommand));
+            this.SetBinding(CompletedLearnPathAnimationCommandProperty, nameof(CompletedLearnPathAnimationCommand));
+            this.SetBinding(CurrentLearnPathAnimationCommandProperty, nameof(CurrentLearnPathAnimationCommand));
+            this.SetBinding(CheckViewStateCommandProperty, nameof(CheckViewStateCommand));
         }
 
 

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Welrito.Mobile.Views.LearnPath
 {
-    [XamlFilePath("Views/LearnPath/LessonDetailContentView.xaml")]
     public partial class LessonDetailContentView : ContentView
     {
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();

@@ -1,5 +1,5 @@
 using Welrito.Mobile.Model.LearnPath.Explanations;
-using Welrito.Mobile.Model.LearnPath.Exercices;
+using Welrito.Mobile.Model.LearnPath.Exercises;
 using Welrito.Mobile.ViewModels.LearnPath;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -14,7 +14,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Welrito.Mobile.Views.LearnPath
 {
-  [ XamlFilePath("Views/LearnPath/LessonEntryView.xaml") ]
   public partial class LessonEntryView : ContentView
   {
     private static readonly Logger Logger = LogManager.GetCurrentClassLogger();

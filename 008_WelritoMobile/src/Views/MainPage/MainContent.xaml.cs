@@ -10,7 +10,6 @@ using Welrito.Mobile.CustomControls.CustomContentView;
 using Welrito.Mobile.Helper;
 using Welrito.Mobile.Interfaces.UI;
 using Welrito.Mobile.Model;
-using Welrito.Mobile.Resources.Extensions.Constants;
 using Welrito.Mobile.ViewModels.MainPage;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
@@ -126,8 +125,9 @@ namespace Welrito.Mobile.Views.MainPage
             // be timed against the surrounding controls appearing or disappearing.
             ScoreSheet.UIAnimationDelay = AnimationDuration;
 
-            SetBinding(SessionStartedProperty, nameof(SessionStarted));
-            SetBinding(SettingsModelProperty, nameof(SettingsModel));
+            this.SetBinding(SessionStartedProperty, nameof(SessionStarted));
+            this.SetBinding(SettingsModelProperty, nameof(SettingsModel));
+            InitializeBindings();
 
             AnimateHeadphones();
             AnimateRepeatHint();

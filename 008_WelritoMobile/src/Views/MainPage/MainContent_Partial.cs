@@ -13,10 +13,6 @@ namespace Welrito.Mobile.Views.MainPage
 {
     public partial class MainContent : ContentView, ISkiaComponentsAware, ILazyViewLifecycleAware, IApplicationLifecycleAware, ISafeAreaInsetsAware, IDestructible
     {
-        public bool SessionStarted { get; set; }
-
-        public Model.MainPageSettingsModel SettingsModel { get; set; }
-
         /// <summary>
         /// Shared by this view's animations so they all decelerate the same way.
         /// </summary>
@@ -58,7 +54,7 @@ namespace Welrito.Mobile.Views.MainPage
         /// </summary>
         private void InitializeBindings()
         {
-            ScoreSheet.SetBinding(XamlCanvasScoreSheet.ScoreProperty, new Binding("ScoreSheet", BindingMode.TwoWay));
+            ScoreSheet.SetBinding(XamlCanvasScoreSheet.ScoreSheetProperty, new Binding("ScoreSheet", BindingMode.TwoWay));
 
             // The tap area's rhythm-update flag and the settings buttons both follow
             // SessionStarted, so they always show the same session state.
@@ -75,14 +71,13 @@ namespace Welrito.Mobile.Views.MainPage
             StartNotePickerButton.SetBinding(CustomButton.IsEnabledProperty, new Binding("SettingsModel.UserSettingsModel.PersistentUserSettings.PositionIndicatorBallVisualized", BindingMode.TwoWay));
             HeadphonesIcon.SetBinding(CustomControls.CheckBox.IsCheckedProperty, new Binding("SettingsModel.UserSettingsModel.PersistentUserSettings.ExpertModeActive", BindingMode.TwoWay));
 
-            ScoreSheet.SetBinding(XamlCanvasScoreSheet.LiveFeedbackSessionInfoProperty, new Binding("SettingsModel.WelritoSessionInfo", BindingMode.TwoWay));
-            ScoreSheet.SetBinding(CanvasScoreSheet<SkCanvasViewOverload>.OnScoreSheetStoppedCommandProperty, new Binding("OnScoreSheetStoppedCommand", BindingMode.OneWay));
+            ScoreSheet.SetBinding(XamlCanvasScoreSheet.SessionInfoProperty, new Binding("SettingsModel.WelritoSessionInfo", BindingMode.TwoWay));
+            ScoreSheet.SetBinding(XamlCanvasScoreSheet.OnScoreSheetStoppedCommandProperty, new Binding("OnScoreSheetStoppedCommand", BindingMode.OneWay));
             // One-way-to-source: the score sheet supplies this command and the view model receives
             // it, the reverse of the neighbouring command bindings.
             ScoreSheet.SetBinding(XamlCanvasScoreSheet.PlayCurrentNotePickerNoteCommandProperty, new Binding("PlayCurrentNotePickerNoteCommand", BindingMode.OneWayToSource));
             // Two-way, so zooming on the sheet is written back to the persistent user setting.
-            ScoreSheet.SetBinding(XamlCanvasScoreSheet.ZoomLevelProperty, new Binding("SettingsModel.UserSettingsModel.PersistentUserSettings.ScoreSheetZoomLevel", BindingMode.TwoWay));
-            ScoreSheet.SetBinding(CanvasScoreSheet<SkCanvasViewOverload>.RecognitionIssueOccuredCommandProperty, new Binding("OnRecognitionIssueOccuredCommand", BindingMode.OneWay));
+            ScoreSheet.SetBinding(XamlCanvasScoreSheet.CustomScaleFactorProperty, new Binding("SettingsModel.UserSettingsModel.PersistentUserSettings.ScoreSheetZoomLevel", BindingMode.TwoWay));
 
             RepeatHintImage.SetBinding(CanvasScoreSheetHint.TappedCommandProperty, new Binding("RepeatHintEnabledCommand", BindingMode.OneWay));
             RepeatHintImage.SetBinding(CanvasScoreSheetHint.CompletionFadeHintCommandProperty, new Binding("RepeatHintDisabledCommand", BindingMode.OneWay));

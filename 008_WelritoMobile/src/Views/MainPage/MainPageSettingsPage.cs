@@ -21,6 +21,10 @@ namespace Welrito.Mobile.Views.MainPage
     {
         #region Layout
 
+        private StackLayout VolumeSettingsStackLayout;
+        private StackLayout PositionIndicatorSettingsStackLayout;
+        private Grid CalibrationGrid;
+
         /// <summary>
         /// Resources is replaced before any control is built so that "SliderLabelStyle" exists by
         /// the time CreateVolumeSlider looks it up through StaticResource.

@@ -34,7 +34,7 @@ public partial class MainPageSettingsPage : PrismPageWithNavigationHeaderBase
         InitializeComponent();
         // Binding to the context's SettingsModel path makes a new or replaced settings object fire
         // SettingsModelPropertyChanged, which reapplies play-type visibility.
-        SetBinding(SettingsModelProperty, nameof(SettingsModel));
+        this.SetBinding(SettingsModelProperty, nameof(SettingsModel));
     }
 
     private void SetPlayTypeControlsVisibility()

@@ -1,4 +1,3 @@
-using Welrito.Mobile.Extensions.Helper;
 using Welrito.Mobile.Helper;
 using Welrito.Mobile.Model;
 using Welrito.Mobile.ViewModels.MainPage;
@@ -10,6 +9,7 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Welrito.Mobile.Settings;
+using VisualElement = Xamarin.Forms.VisualElement;
 
 namespace Welrito.Mobile.Views.MainPage
 {

@@ -3,7 +3,6 @@ using Welrito.Mobile.Api.DeviceOrientationService;
 using Welrito.Mobile.CustomControls;
 using Welrito.Mobile.CustomControls.LazyViews;
 using Welrito.Mobile.Views.Base;
-using Welrito.Mobile.Views.MainPageData.Content;
 using NLog;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -70,8 +70,8 @@ namespace Welrito.Mobile.Views.MainPage
             // Binding each command to the same-named view model property lets the view model
             // receive the page-built command, which it can then execute to start the section
             // animations.
-            SetBinding(DailyGoalAnimationCommandProperty, nameof(DailyGoalAnimationCommand));
-            SetBinding(LeaderboardAnimationCommandProperty, nameof(LeaderboardAnimationCommand));
+            this.SetBinding(DailyGoalAnimationCommandProperty, nameof(DailyGoalAnimationCommand));
+            this.SetBinding(LeaderboardAnimationCommandProperty, nameof(LeaderboardAnimationCommand));
         }
 
         protected override void OnBindingContextChanged()

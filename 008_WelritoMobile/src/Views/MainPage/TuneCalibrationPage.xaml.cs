@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Welrito.Mobile.Views.MainPage
 {
-    [XamlFilePath("Views/MainPage/TuneCalibrationPage.xaml")]
     public partial class TuneCalibrationPage : PrismPageWithNavigationHeaderBase
     {
         /// <summary>

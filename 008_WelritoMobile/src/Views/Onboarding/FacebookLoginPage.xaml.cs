@@ -4,7 +4,6 @@ using NLog;
 using Welrito.Mobile.Effects;
 using Welrito.Mobile.ViewModels.Onboarding;
 using Welrito.Mobile.Views.Base;
-using Welrito.Mobile.Views.Tutorial;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -121,7 +121,7 @@ namespace Welrito.Mobile.Views.Onboarding
 			if (!(bindable is OnboardingChoicePageBase page) || !(newvalue is View view))
 				return;
 
-			page.Footer.Content = view;
+			page.ItemsFooter.Content = view;
 		}
 
 		public View FooterView

@@ -1,10 +1,12 @@
 using NLog;
+using Xamarin.Forms.Xaml;
 using Welrito.Mobile.Api.DeviceOrientationService;
 using Welrito.Mobile.Enums;
 using Welrito.Mobile.Extensions;
 
 namespace Welrito.Mobile.Views.Onboarding
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OnboardingHintPage
     {
         public OnboardingHintPage(IDeviceOrientationService deviceOrientationService)

@@ -5,6 +5,7 @@ using Welrito.Mobile.Views.Base;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Rectangle = Xamarin.Forms.Rectangle;
 using Xamarin.Forms.Shapes;
 
 namespace Welrito.Mobile.Views.Onboarding

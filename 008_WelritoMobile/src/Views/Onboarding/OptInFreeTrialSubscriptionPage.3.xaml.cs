@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Welrito.Mobile.Views.Onboarding
 {
-    [XamlFilePath("Views/Onboarding/OptInFreeTrialSubscriptionPage.xaml")]
     public partial class OptInFreeTrialSubscriptionPage : PrismPageBase
     {
         /// <summary>

@@ -2,7 +2,6 @@ using Prism.Common;
 using Welrito.Mobile.Api.DeviceOrientationService;
 using Welrito.Mobile.Enums;
 using Welrito.Mobile.Extensions;
-using Welrito.Mobile.Localisation;
 using Welrito.Mobile.ViewModels.Onboarding;
 using Welrito.Mobile.Views.Base;
 using Xamarin.Essentials;
@@ -11,6 +10,7 @@ using Xamarin.Forms.Xaml;
 
 namespace Welrito.Mobile.Views.Onboarding
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OptInFreeTrialSubscriptionPage : PrismPageBase
     {
         private readonly IDeviceOrientationService _deviceOrientationService;

@@ -1,5 +1,4 @@
 using Welrito.Mobile.Views.Base;
-using Welrito.Mobile.Views.Controls;
 
 namespace Welrito.Mobile.Views.Reference
 {

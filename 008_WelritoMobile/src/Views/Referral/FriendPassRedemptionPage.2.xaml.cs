@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using Welrito.Mobile.Resources;
+using Welrito.Mobile.Theming;
 using Welrito.Mobile.CustomControls;
 using Welrito.Mobile.CustomControls.Buttons.WithConfig;
 using Welrito.Mobile.CustomControls.Buttons.WithConfig.Config;
@@ -339,9 +341,11 @@ namespace Welrito.Mobile.Views.Referral
 
         private static T GetResource<T>(string key)
         {
-            // Throws KeyNotFoundException when the key is missing from application resources, and
-            // InvalidCastException when the stored type differs from T.
-            return (T)Application.Current.Resources[key];
+            // Throws KeyNotFoundException when the key is missing from application resources (merged
+            // dictionaries included), and InvalidCastException when the stored type differs from T.
+            // A per-platform value (fonts) gives the running platform's one.
+            var value = Application.Current.Resources.GetResource<object>(key) ?? throw new KeyNotFoundException(key);
+            return value is OnPlatform<T> onPlatform ? (T)onPlatform : (T)value;
         }
 
         private static string Translate(string key)

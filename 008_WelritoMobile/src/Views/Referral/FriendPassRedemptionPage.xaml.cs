@@ -5,7 +5,6 @@ using Welrito.Mobile.Views.Base;
 using Welrito.Mobile.Api.DeviceOrientationService;
 using Xamarin.Forms;
 using xEssentials = Xamarin.Essentials;
-using DeviceOrientation = Xamarin.Essentials.DeviceOrientation;
 using DeviceDisplay = Xamarin.Essentials.DeviceDisplay;
 using Welrito.Mobile.CustomControls;
 using Welrito.Mobile.Enums;

@@ -1,3 +1,5 @@
+using Welrito.Mobile.Theming;
+using System.Collections.Generic;
 using Welrito.Mobile.CustomControls;
 using Welrito.Mobile.CustomControls.Buttons.WithConfig;
 using Welrito.Mobile.CustomControls.Buttons.WithConfig.Config;
@@ -11,6 +13,10 @@ namespace Welrito.Mobile.Views.Subscription
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OfferSubscriptionPage : PrismPageBase
     {
+        private StackLayout TitleContainer;
+        private CustomButton CloseButton;
+        private StackLayout BottomContainer;
+
         /// <summary>
         /// Title and close button share row 0, with the close button overlaid top-right; OneTime
         /// bindings ignore later property changes.
@@ -18,6 +24,14 @@ namespace Welrito.Mobile.Views.Subscription
         private void InitializeComponent()
         {
             var resources = Application.Current.Resources;
+
+            // A resource as XAML's StaticResource reads it: merged dictionaries included, and a
+            // per-platform value (fonts) as the running platform's one.
+            object Resource(string key)
+            {
+                var value = resources.GetResource<object>(key) ?? throw new KeyNotFoundException(key);
+                return value is OnPlatform<string> onPlatform ? (string)onPlatform : value;
+            }
 
             string Translate(string key)
             {
@@ -49,7 +63,7 @@ namespace Welrito.Mobile.Views.Subscription
             var titleLabel = new Label
             {
                 HorizontalTextAlignment = TextAlignment.Center,
-                FontFamily = (string)resources["Lato-Black"],
+                FontFamily = (string)Resource("Lato-Black"),
                 MaxLines = 2,
                 FontSize = 30
             };
@@ -59,9 +73,9 @@ namespace Welrito.Mobile.Views.Subscription
             var countdownLabel = new Label
             {
                 HorizontalTextAlignment = TextAlignment.Center,
-                TextColor = (Color)resources["Neutral40Color"],
+                TextColor = (Color)Resource("Neutral40Color"),
                 FontSize = 16,
-                FontFamily = (string)resources["Lato-Black"]
+                FontFamily = (string)Resource("Lato-Black")
             };
             countdownLabel.SetBinding(Label.TextProperty, "CountdownDescription");
             countdownLabel.SetBinding(VisualElement.IsVisibleProperty, "IsCountdownVisible");
@@ -77,9 +91,9 @@ namespace Welrito.Mobile.Views.Subscription
             closeButton.SetBinding(CustomButton.CommandProperty, new Binding("GoBackCommand", BindingMode.OneTime));
             var closeButtonConfig = new ContainedButtonConfiguration
             {
-                BasedOn = (ButtonConfiguration)resources["DefaultSmallTransparentContainedButtonConfigWithoutShadow"],
-                IconFontFamily = (string)resources["FontAwesomeRegular"],
-                IconGlyph = (string)resources["fa-close-x"]
+                BasedOn = (ButtonConfiguration)Resource("DefaultSmallTransparentContainedButtonConfigWithoutShadow"),
+                IconFontFamily = (string)Resource("FontAwesomeRegular"),
+                IconGlyph = (string)Resource("fa-close-x")
             };
             closeButton.ButtonConfig = ProvideConfig(closeButtonConfig);
             grid.Children.Add(closeButton);
@@ -90,7 +104,7 @@ namespace Welrito.Mobile.Views.Subscription
             };
             offerImage.SetValue(FastImage.UseLegacyImageProcessingProperty, false);
             Grid.SetRow(offerImage, 1);
-            offerImage.SetBinding(Image.SourceProperty, new Binding("ImageUrl", converter: (IValueConverter)resources["FileDownloadManagerImageSourceConverter"]));
+            offerImage.SetBinding(Image.SourceProperty, new Binding("ImageUrl", converter: (IValueConverter)Resource("FileDownloadManagerImageSourceConverter")));
             grid.Children.Add(offerImage);
 
             var bottomContainer = new StackLayout
@@ -102,8 +116,8 @@ namespace Welrito.Mobile.Views.Subscription
             var offerLabel = new Label
             {
                 TextColor = Color.White,
-                FontFamily = (string)resources["Lato-Bold"],
-                FontSize = (double)resources["FontSizeSmall"]
+                FontFamily = (string)Resource("Lato-Bold"),
+                FontSize = (double)Resource("FontSizeSmall")
             };
             offerLabel.SetBinding(Label.TextProperty, "OfferDescription");
             var offerFrame = new Frame
@@ -111,7 +125,7 @@ namespace Welrito.Mobile.Views.Subscription
                 Padding = new Thickness(8, 5),
                 CornerRadius = 5,
                 HasShadow = false,
-                BackgroundColor = (Color)resources["Primary60Color"],
+                BackgroundColor = (Color)Resource("Primary60Color"),
                 HorizontalOptions = LayoutOptions.Center,
                 Content = offerLabel
             };
@@ -127,16 +141,16 @@ namespace Welrito.Mobile.Views.Subscription
             {
                 TextDecorations = TextDecorations.Strikethrough,
                 HorizontalTextAlignment = TextAlignment.Center,
-                TextColor = (Color)resources["Neutral40Color"],
-                FontSize = (double)resources["FontSizeLarge"]
+                TextColor = (Color)Resource("Neutral40Color"),
+                FontSize = (double)Resource("FontSizeLarge")
             };
             realPriceLabel.SetBinding(Label.TextProperty, "RealPriceDescription");
             priceContainer.Children.Add(realPriceLabel);
             var discountedPriceLabel = new Label
             {
                 HorizontalTextAlignment = TextAlignment.Center,
-                FontSize = (double)resources["FontSizeLarge"],
-                FontFamily = (string)resources["Lato-Bold"]
+                FontSize = (double)Resource("FontSizeLarge"),
+                FontFamily = (string)Resource("Lato-Bold")
             };
             discountedPriceLabel.SetBinding(Label.TextProperty, "DiscountedPriceDescription");
             priceContainer.Children.Add(discountedPriceLabel);
@@ -154,10 +168,10 @@ namespace Welrito.Mobile.Views.Subscription
             restoreButton.SetBinding(CustomButton.CommandProperty, new Binding("RestorePurchasesCommand", BindingMode.OneTime));
             var restoreButtonConfig = new TextButtonConfiguration
             {
-                BasedOn = (ButtonConfiguration)resources["DefaultSmallTextButtonConfig"],
-                FontSize = (double)resources["FontSizeSmall"],
-                Color = (Color)resources["Neutral60Color"],
-                FontFamily = (string)resources["Lato-Regular"],
+                BasedOn = (ButtonConfiguration)Resource("DefaultSmallTextButtonConfig"),
+                FontSize = (double)Resource("FontSizeSmall"),
+                Color = (Color)Resource("Neutral60Color"),
+                FontFamily = (string)Resource("Lato-Regular"),
                 Text = Translate("SimpleSubscriptionPageRestorePurchase")
             };
             restoreButton.ButtonConfig = ProvideConfig(restoreButtonConfig);
@@ -165,11 +179,11 @@ namespace Welrito.Mobile.Views.Subscription
 
             var separatorLabel = new Label
             {
-                Style = (Style)resources["FontStyleMicroBold"],
+                Style = (Style)Resource("FontStyleMicroBold"),
                 Text = "·",
                 VerticalOptions = LayoutOptions.Center,
                 VerticalTextAlignment = TextAlignment.Center,
-                TextColor = (Color)resources["Neutral60Color"]
+                TextColor = (Color)Resource("Neutral60Color")
             };
             linksContainer.Children.Add(separatorLabel);
 
@@ -177,10 +191,10 @@ namespace Welrito.Mobile.Views.Subscription
             termsButton.SetBinding(CustomButton.CommandProperty, new Binding("TermsAndConditionsCommand", BindingMode.OneTime));
             var termsButtonConfig = new TextButtonConfiguration
             {
-                BasedOn = (ButtonConfiguration)resources["DefaultSmallTextButtonConfig"],
-                FontSize = (double)resources["FontSizeSmall"],
-                Color = (Color)resources["Neutral60Color"],
-                FontFamily = (string)resources["Lato-Regular"],
+                BasedOn = (ButtonConfiguration)Resource("DefaultSmallTextButtonConfig"),
+                FontSize = (double)Resource("FontSizeSmall"),
+                Color = (Color)Resource("Neutral60Color"),
+                FontFamily = (string)Resource("Lato-Regular"),
                 Text = Translate("SimpleSubscriptionPageTermsConditions")
             };
             termsButton.ButtonConfig = ProvideConfig(termsButtonConfig);
@@ -195,7 +209,7 @@ namespace Welrito.Mobile.Views.Subscription
             subscribeButton.SetBinding(CustomButton.CommandProperty, new Binding("SubscribeCommand", BindingMode.OneTime));
             var subscribeButtonConfig = new ContainedButtonConfiguration
             {
-                BasedOn = (ButtonConfiguration)resources["DefaultShadowContainedButtonConfig"],
+                BasedOn = (ButtonConfiguration)Resource("DefaultShadowContainedButtonConfig"),
                 Text = Translate("OfferSubscriptionSubscribeButton")
             };
             subscribeButton.ButtonConfig = ProvideConfig(subscribeButtonConfig);
@@ -212,18 +226,18 @@ namespace Welrito.Mobile.Views.Subscription
                 VerticalOptions = LayoutOptions.Center,
                 Source = new FontImageSource
                 {
-                    Glyph = (string)resources["fa-lock"],
-                    FontFamily = (string)resources["FontAwesomeSolid"],
-                    Size = (double)resources["FontSizeSmall"],
-                    Color = (Color)resources["Primary120Color"]
+                    Glyph = (string)Resource("fa-lock"),
+                    FontFamily = (string)Resource("FontAwesomeSolid"),
+                    Size = (double)Resource("FontSizeSmall"),
+                    Color = (Color)Resource("Primary120Color")
                 }
             };
             footerContainer.Children.Add(lockImage);
             var footerLabel = new Label
             {
                 VerticalTextAlignment = TextAlignment.Center,
-                TextColor = (Color)resources["Primary120Color"],
-                FontSize = (double)resources["FontSizeSmall"]
+                TextColor = (Color)Resource("Primary120Color"),
+                FontSize = (double)Resource("FontSizeSmall")
             };
             footerLabel.SetBinding(Label.TextProperty, new Binding("FooterText", BindingMode.OneTime));
             footerContainer.Children.Add(footerLabel);

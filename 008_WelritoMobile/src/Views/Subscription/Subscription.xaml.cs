@@ -11,17 +11,8 @@ using Label = Xamarin.Forms.Label;
 using Layout = Xamarin.Forms.Layout;
 
 using Welrito.Mobile.Api.DeviceOrientationService;
-using Welrito.Mobile.Api.UserSettingsService;
-using Welrito.Mobile.Business;
 using Welrito.Mobile.CustomControls.Buttons;
-using Welrito.Mobile.Util;
-using Welrito.Mobile.Util.BusyIndicatorHelper;
 using Welrito.Mobile.Views.Base;
-using Welrito.Mobile.Views.IndexView;
-using Welrito.Mobile.Views.RepairTool;
-using Welrito.Mobile.Views.UploadSection;
-using Welrito.Mobile.Views.UploadSection.UploadGrid;
-using Welrito.Mobile.Views.UploadSection.UploadTable;
 
 namespace Welrito.Mobile.Views.Subscription
 {
@@ -40,8 +31,7 @@ namespace Welrito.Mobile.Views.Subscription
         {
             switch (_deviceOrientationService.CurrentOrientation)
             {
-                case DeviceOrientation.Landscape:
-                case DeviceOrientation.LandscapeFlipped:
+                case Xamarin.Essentials.DisplayOrientation.Landscape:
                     // In landscape the side insets are left out and only the top and bottom insets
                     // are applied, while in portrait the top inset is dropped.
                     Padding = new Thickness(0, safeAreaInsets.Top, 0, safeAreaInsets.Bottom);

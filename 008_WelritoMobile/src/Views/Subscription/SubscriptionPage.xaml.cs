@@ -15,7 +15,7 @@ namespace Welrito.Mobile.Views.Subscription
 		/// Sub-views get their view models wired here, after InitializeComponent creates
 		/// SubscriptionView from the XAML. Before that call the field is null.
 		/// </summary>
-		public SubscriptionPage()
+		public SubscriptionPage() : base(NLog.LogManager.GetCurrentClassLogger())
 		{
 			InitializeComponent();
 

@@ -1,3 +1,5 @@
+using Welrito.Mobile.Theming;
+using System.Collections.Generic;
 using LabelHtml.Forms.Plugin.Abstractions;
 using Welrito.Mobile.CustomControls;
 using Welrito.Mobile.CustomControls.Buttons.WithConfig;
@@ -14,6 +16,13 @@ namespace Welrito.Mobile.Views.Subscription
 {
 	public partial class TeacherAssistSubscriptionPage : PrismPageBase
 	{
+		private Grid Root;
+		private SafeAreaAwareScrollView ScrollView;
+		private StackLayout ScrollContainer;
+		private Expander Expander;
+		private Image IndicatorImage;
+		private StackLayout BottomContainer;
+
 		/// <summary>
 		/// Builds the page in code. The scroll view spans the "*" and 50 rows so the overlay in row
 		/// 1 fades content above the buttons; the 50 bottom padding lets the last item scroll clear
@@ -174,12 +183,7 @@ namespace Welrito.Mobile.Views.Subscription
 			bundleList.SetBinding(BindableLayout.ItemsSourceProperty, new Binding(nameof(TeacherAssistSubscriptionPageViewModel.Descriptions), BindingMode.OneTime));
 			bundleList.HorizontalOptions = LayoutOptions.Center;
 			bundleList.Spacing = 8d;
-			var bundleListTemplate = new DataTemplate();
-			var bundleTemplateLoader = new en();
-			bundleTemplateLoader.parentValues = new object[] { bundleListTemplate, bundleList, contentStack, scrollContainer, scrollView, root, this };
-			bundleTemplateLoader.root = this;
-			((IDataTemplate)bundleListTemplate).LoadTemplate = bundleTemplateLoader.LoadDataTemplate;
-			BindableLayout.SetItemTemplate(bundleList, bundleListTemplate);
+			BindableLayout.SetItemTemplate(bundleList, CreateDescriptionItemTemplate());
 			contentStack.Children.Add(bundleList);
 
 			howItWorksExpander.Margin = new Thickness(16, 0);
@@ -264,10 +268,11 @@ namespace Welrito.Mobile.Views.Subscription
 
 		private T FindStaticResource<T>(string key)
 		{
-			// Page resources win over application resources; a key missing from both throws.
-			if (Resources != null && Resources.TryGetValue(key, out var value))
-				return (T)value;
-			return (T)Application.Current.Resources[key];
+			// Page resources win over application resources (merged dictionaries included); a key
+			// missing from both throws. A per-platform value (fonts) gives the running platform's one.
+			if (Resources == null || !Resources.TryGetValue(key, out var value))
+				value = Application.Current.Resources.GetResource<object>(key) ?? throw new KeyNotFoundException(key);
+			return value is OnPlatform<T> onPlatform ? (T)onPlatform : (T)value;
 		}
 
 		private static string Translate(string key)

@@ -1,3 +1,5 @@
+using Welrito.Mobile.Theming;
+using System.Collections.Generic;
 using Prism.Ioc;
 using Welrito.Mobile.CustomControls.Buttons.WithConfig.Config;
 using Welrito.Mobile.Resources;
@@ -59,11 +61,12 @@ namespace Welrito.Mobile.Views.Subscription
         /// </summary>
         private object GetStaticResource(string key)
         {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
+            if (Resources == null || !Resources.TryGetValue(key, out var value))
             {
-                return value;
+                value = Application.Current.Resources.GetResource<object>(key) ?? throw new KeyNotFoundException(key);
             }
-            return Application.Current.Resources[key];
+            // A per-platform value (fonts) gives the running platform's one.
+            return value is OnPlatform<string> onPlatform ? (string)onPlatform : value;
         }
 
         #endregion

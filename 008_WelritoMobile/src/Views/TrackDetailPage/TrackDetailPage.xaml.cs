@@ -1,7 +1,5 @@
 using System.Linq;
 using System.Threading.Tasks;
-using Welrito.Common.Utility;
-using Welrito.Mobile.Common.Services.EventAggregation;
 using Welrito.Mobile.CustomControls.Buttons.WithConfig;
 using Welrito.Mobile.CustomControls.HighScoreBarChart;
 using Welrito.Mobile.Model.Leaderboard;
@@ -16,7 +14,7 @@ namespace Welrito.Mobile.Views.TrackDetailPage
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TrackDetailPage : PrismPageWithNavigationHeaderBase
     {
-        public TrackDetailPage()
+        public TrackDetailPage() : base(NLog.LogManager.GetCurrentClassLogger())
         {
             InitializeComponent();
             

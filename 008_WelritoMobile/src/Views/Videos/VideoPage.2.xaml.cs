@@ -1,16 +1,11 @@
 using System.Windows.Input;
 using Prism.Navigation;
-using Welrito.Mobile.Api.ServiceModels;
-using Welrito.Mobile.Api.VideoDataService;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.Resources;
-using Welrito.Mobile.Shared.NavigationParameters;
 using Welrito.Mobile.TaltatraVideoPlayer;
-using Welrito.Mobile.Util;
 using Welrito.Mobile.ViewModels.Base;
 using Welrito.Mobile.ViewModels.Videos;
 using Welrito.Mobile.Views.Base;
-using Welrito.Mobile.Views.VideoThumbnails;
 using Xamarin.Forms;
 using Welrito.Mobile.CustomControls.Buttons.WithConfig;
 

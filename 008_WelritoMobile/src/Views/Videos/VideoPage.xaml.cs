@@ -82,7 +82,7 @@ namespace Welrito.Mobile.Views.Videos
             // The command is bound from the binding context by name, so the view model can dispose
             // the player through the page's SafeDestroy.
             DisposeVideoViewCommand = new Command(SafeDestroy);
-            SetBinding(DisposeVideoViewCommandProperty, nameof(DisposeVideoViewCommand));
+            this.SetBinding(DisposeVideoViewCommandProperty, nameof(DisposeVideoViewCommand));
 
             // Phones keep the full-screen container; only tablets get the vertical margin and
             // centring.

@@ -55,18 +55,47 @@ namespace Welrito.Mobile.WebRequestManagement.Api
         }
 
         /// <summary>
-        /// Returns the fetched value, or throws the exception the fetch failed with.
+        /// Returns the fetched value, or throws the exception the fetch failed with: every failure
+        /// goes back to the caller, none is retried or shown (a cancelled owner throws
+        /// OperationCanceledException).
         /// </summary>
         public static async Task<TResult> FetchAndGetOrRethrowAsync<TResult>(this IWebRequestHandler<TResult> handler, IHasRequestsCancellationToken hasRequestsCancellationToken)
             where TResult : class
         {
-            var result = await handler.FetchAsync().ConfigureAwait(false);
+            var result = await handler.OnConnectivityErrorAsync(_ => Task.FromResult(false))
+                                      .OnOperationCanceledExceptionAsync(_ => Task.FromResult(false))
+                                      .OnAppVersionOutdatedAsync(_ => Task.FromResult(false))
+                                      .OnExceptionAsync(_ => Task.FromResult(false))
+                                      .FetchAsync().ConfigureAwait(false);
+            hasRequestsCancellationToken.RequestsCancellationToken.ThrowIfCancellationRequested();
             if (result.Exception != null)
             {
                 ExceptionDispatchInfo.Capture(result.Exception).Throw();
             }
 
             return result.Value;
+        }
+
+        /// <summary>
+        /// Returns the fetched value; a failed fetch (already handled by its failure handlers)
+        /// returns null.
+        /// </summary>
+        public static async Task<TResult> FetchAndGetAsync<TResult>(this IWebRequestHandler<TResult> handler)
+            where TResult : class
+        {
+            var result = await handler.FetchAsync().ConfigureAwait(false);
+            return result.Value;
+        }
+
+        /// <summary>
+        /// Returns the fetched value; with useDefaultOnFailure, a failed fetch (already handled by
+        /// its failure handlers) returns defaultValue instead of null.
+        /// </summary>
+        public static async Task<TResult> FetchAndGetAsync<TResult>(this IWebRequestHandler<TResult> handler, TResult defaultValue, bool useDefaultOnFailure)
+            where TResult : class
+        {
+            var result = await handler.FetchAsync().ConfigureAwait(false);
+            return result.Exception != null && useDefaultOnFailure ? defaultValue : result.Value;
         }
 
         public static IWebRequestHandler<TResult> OnConnectivityErrorSynchronous<TResult>(this IWebRequestHandler<TResult> handler, Func<System.Net.Http.HttpRequestException, bool> connectivityError)
@@ -87,9 +116,33 @@ namespace Welrito.Mobile.WebRequestManagement.Api
             return handler.OnExceptionAsync(exception => Task.FromResult(exceptionOccured(exception)));
         }
 
+        public static IWebRequestHandler<TResult> OnNewDataSynchronous<TResult>(this IWebRequestHandler<TResult> handler, Action<TResult> newDataReceived)
+            where TResult : class
+        {
+            return handler.OnNewDataAsync(data =>
+            {
+                newDataReceived(data);
+                return Task.CompletedTask;
+            });
+        }
+
         public static bool IsSuccess(this IWebResult webResult)
         {
             return webResult.Exception == null;
+        }
+
+        /// <summary>
+        /// The value of a successful request; a failed one rethrows its exception.
+        /// </summary>
+        public static T GetOrThrow<T>(this IWebResult<T> webResult)
+            where T : class
+        {
+            if (webResult.Exception != null)
+            {
+                ExceptionDispatchInfo.Capture(webResult.Exception).Throw();
+            }
+
+            return webResult.Value;
         }
     }
 }

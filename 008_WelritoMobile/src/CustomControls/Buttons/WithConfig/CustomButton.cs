@@ -20,6 +20,12 @@ namespace Welrito.Mobile.CustomControls.Buttons.WithConfig
         public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(CustomButton),
                                                                                                     propertyChanged: (bindable, _, newValue) => ((CustomButton)bindable)._button.CommandParameter = newValue);
 
+        /// <summary>
+        /// While active the button pulses (fades out and in) to draw attention to itself.
+        /// </summary>
+        public static readonly BindableProperty IsColorAnimationActiveProperty = BindableProperty.Create(nameof(IsColorAnimationActive), typeof(bool), typeof(CustomButton), false,
+                                                                                                          propertyChanged: (bindable, _, newValue) => ((CustomButton)bindable).AnimateColor((bool)newValue));
+
         private readonly Button _button = new Button { CornerRadius = 24, HeightRequest = 48 };
         private readonly Shadows _shadows = new Shadows();
 
@@ -39,6 +45,12 @@ namespace Welrito.Mobile.CustomControls.Buttons.WithConfig
         {
             get => GetValue(CommandParameterProperty);
             set => SetValue(CommandParameterProperty, value);
+        }
+
+        public bool IsColorAnimationActive
+        {
+            get => (bool)GetValue(IsColorAnimationActiveProperty);
+            set => SetValue(IsColorAnimationActiveProperty, value);
         }
 
         public CustomButton()
@@ -65,6 +77,32 @@ namespace Welrito.Mobile.CustomControls.Buttons.WithConfig
             }
 
             _shadows.Shades = config.GetShades() ?? Enumerable.Empty<Shade>();
+
+            if (config.GetIconGlyph() is string glyph)
+            {
+                _button.ImageSource = new FontImageSource { Glyph = glyph, FontFamily = config.GetIconFontFamily(), Color = _button.TextColor };
+            }
+
+            if (config is OutlinedButtonConfiguration outlined)
+            {
+                _button.BorderColor = outlined.GetBorderColor();
+                _button.BorderWidth = 1;
+                if (outlined.GetSubText() is string subText)
+                {
+                    _button.Text = $"{_button.Text}\n{subText}";
+                }
+            }
+        }
+
+        private void AnimateColor(bool active)
+        {
+            this.AbortAnimation(nameof(IsColorAnimationActive));
+            _button.Opacity = 1.0;
+            if (active)
+            {
+                new Animation(opacity => _button.Opacity = opacity, 1.0, 0.6, Easing.SinInOut)
+                    .Commit(this, nameof(IsColorAnimationActive), length: 1000, repeat: () => IsColorAnimationActive);
+            }
         }
     }
 }

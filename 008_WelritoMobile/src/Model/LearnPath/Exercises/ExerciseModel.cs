@@ -3,8 +3,11 @@ using Welrito.Mobile.RestClient.Proxy.Models;
 using Welrito.Mobile.Model.TabbedPage.Activities;
 using Welrito.Mobile.Helper;
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using NLog;
+using Welrito.Mobile.Theming;
+using Xamarin.Forms;
 
 namespace Welrito.Mobile.Model.LearnPath.Exercises
 {
@@ -13,6 +16,40 @@ namespace Welrito.Mobile.Model.LearnPath.Exercises
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 
         private ActivitiesEntryBaseModel _activitiesEntryBaseModel;
+
+        private static readonly Dictionary<string, string> CurrentRightSideIconReplaceStringMap = new Dictionary<string, string>
+        {
+            { ColorHelper.ToHexWithoutAlpha(Application.Current?.Resources.GetResource<Color>("ColorSlateGray") ?? Color.Default), ColorHelper.ToHexWithoutAlpha(Color.White) }
+        };
+
+        /// <summary>
+        /// A new FontImageSource is built on every read, so its color follows the current
+        /// LeftSideIconColor.
+        /// </summary>
+        public override ImageSource LeftSideIconSource => CreateLeftSideIconSource("taltatra-songexercice");
+
+        /// <summary>
+        /// The medal picture of the entry, the empty one before a result.
+        /// </summary>
+        public override string RightSideIcon => ActivitiesEntryBaseModel == null ? "AccomplishmentEmpty.svg" : ActivitiesEntryBaseModel.AccomplishmentPictureIdentifier;
+
+        /// <summary>
+        /// The slate-gray to white color swap only applies to the current exercise.
+        /// </summary>
+        public override Dictionary<string, string> RightSideIconReplaceStringMap => IsCurrent ? CurrentRightSideIconReplaceStringMap : null;
+
+        protected ImageSource CreateLeftSideIconSource(string glyphKey) => new FontImageSource
+        {
+            FontFamily = Application.Current.Resources.GetResource<string>("taltatraFont"),
+            Glyph = Application.Current.Resources.GetResource<string>(glyphKey),
+            Color = LeftSideIconColor,
+            Size = 24
+        };
+
+        /// <summary>
+        /// Exercises of an exam lesson show as exam songs.
+        /// </summary>
+        public bool IsExam { get; }
 
         public ActivitiesEntryBaseModel ActivitiesEntryBaseModel
         {
@@ -56,6 +93,7 @@ namespace Welrito.Mobile.Model.LearnPath.Exercises
             currentInstrumentGroupId)
         {
             Title = ResxHelper.Localize("LearnPathExerciseName");
+            IsExam = isExam;
 
             // Created once here; the private setter is used nowhere else.
             ActivitiesEntryBaseModel = new LearnPathExerciseEntry(
@@ -78,6 +116,7 @@ namespace Welrito.Mobile.Model.LearnPath.Exercises
             // NumberOfStars is computed, so its change must be raised by hand after the result is
             // stored.
             RaisePropertyChanged(nameof(NumberOfStars));
+            RaisePropertyChanged(nameof(RightSideIcon));
             IsActive =
             IsCompleted = true;
         }

@@ -6,6 +6,11 @@ namespace Welrito.Mobile.Model.LearnPath.Exercises
 {
     public class NotePickerExerciseModel : ExerciseModel
     {
+        /// <summary>
+        /// Same layout as the base icon, but with the note-picker glyph.
+        /// </summary>
+        public override Xamarin.Forms.ImageSource LeftSideIconSource => CreateLeftSideIconSource("taltatra-notepicker");
+
         public NotePickerExerciseModel(ClientExercise exercise, Guid currentInstrumentId, bool isExam, Guid currentInstrumentGroupId, bool isUserPremium) : base(
             exercise,
             currentInstrumentId,

@@ -6,6 +6,11 @@ namespace Welrito.Mobile.Model.LearnPath.Exercises
 {
     public class RhythmGameExerciseModel : ExerciseModel
     {
+        /// <summary>
+        /// Same layout as the base icon, but with the game glyph.
+        /// </summary>
+        public override Xamarin.Forms.ImageSource LeftSideIconSource => CreateLeftSideIconSource("fa-gamepad-alt");
+
         public RhythmGameExerciseModel(ClientExercise exercise, Guid currentInstrumentId, bool isExam, Guid currentInstrumentGroupId, bool isUserPremium) : base(
             exercise,
             currentInstrumentId,

@@ -1,21 +1,17 @@
 using System;
+using Welrito.Common;
+using Welrito.Mobile.CanvasComponents;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Input;
 using Prism.Navigation;
 using Prism.Services;
 using Welrito.Mobile.Auth;
-using Welrito.Mobile.Core.Interfaces;
-using Welrito.Mobile.DI;
-using Welrito.Mobile.Interfaces.AudioEngine;
-using Welrito.Mobile.Interfaces.AudioEngine.Tracks;
-using Welrito.Mobile.Interfaces.AudioPlayer;
 using Welrito.Mobile.Model.TabbedPage.Activities;
 using Welrito.Mobile.MobileStorage;
 using Welrito.Mobile.ViewModels.Commands;
 using Welrito.Mobile.AudioPlayerLifecycle;
 using Welrito.Mobile.Model;
-using Welrito.Mobile.Model.LearnPath.Exercices;
-using Welrito.Mobile.ViewModels._Helper.CurrentActiveSong;
+using Welrito.Mobile.Model.LearnPath.Exercises;
 using Welrito.Mobile.ViewModels._Helper.SongNavigator;
 using Welrito.Mobile.ViewModels._Helper.SubscriptionsStateFetcher;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
@@ -54,8 +50,10 @@ namespace Welrito.Mobile.ViewModels.Helper.Songs
             , ISubscriptionsStateManager subscriptionsStateManager
             , ICurrentInstrumentHelper currentInstrumentHelper
             , IFavoritesManager favoritesManager
+            , IMainThreadService mainThreadService
+            , IEnvironmentProvider environmentProvider
             )
-            : base(navigationService, pageDialogService, deviceService, behaviorTracker, authManager, mobileStorageFactory, songNavigator, audioPlaybackLivecycleManager, webRequestManager, subscriptionsStateManager, currentInstrumentHelper, favoritesManager)
+            : base(navigationService, pageDialogService, deviceService, behaviorTracker, authManager, mobileStorageFactory, songNavigator, audioPlaybackLivecycleManager, webRequestManager, subscriptionsStateManager, currentInstrumentHelper, favoritesManager, mainThreadService, environmentProvider)
         {
             _favoritesManager = favoritesManager;
         }

@@ -6,9 +6,9 @@ using Prism.AppModel;
 using Prism.Navigation;
 using Prism.Services;
 using Welrito.Common;
-using Welrito.Common.Extensions;
 using Welrito.Mobile.AudioPlayerLifecycle;
 using Welrito.Mobile.Auth;
+using Welrito.Mobile.CanvasComponents;
 using Welrito.Mobile.Favorites;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
 using Welrito.Mobile.Interfaces.UI;
@@ -23,7 +23,6 @@ using Welrito.Mobile.ViewModels.Commands;
 using Welrito.Mobile.ViewModels._Helper.SongNavigator;
 using Welrito.Mobile.ViewModels._Helper.SubscriptionsStateFetcher;
 using Welrito.Mobile.WebRequestManagement.Api;
-using Track = Welrito.Mobile.RestClient.Proxy.Models.Track;
 
 namespace Welrito.Mobile.ViewModels.Helper.Songs
 {
@@ -56,8 +55,10 @@ namespace Welrito.Mobile.ViewModels.Helper.Songs
                        IWebRequestManager webRequestManager,
                        ISubscriptionsStateManager subscriptionsStateManager,
                        ICurrentInstrumentHelper currentInstrumentHelper,
-                       IFavoritesManager favoritesManager) :
-            base(navigationService, pageDialogService, deviceService, behaviorTracker, authManager, mobileStorageFactory)
+                       IFavoritesManager favoritesManager,
+                       IMainThreadService mainThreadService,
+                       IEnvironmentProvider environmentProvider) :
+            base(navigationService, pageDialogService, deviceService, behaviorTracker, authManager, mobileStorageFactory, mainThreadService, NLog.LogManager.GetCurrentClassLogger(), environmentProvider)
         {
             _songNavigator = songNavigator;
             _audioPlaybackLivecycleManager = audioPlaybackLivecycleManager;
@@ -173,11 +174,11 @@ namespace Welrito.Mobile.ViewModels.Helper.Songs
             if (generalTrackFromWeb == null)
             {
                 var errorMessage = $"Opening GeneralTrackSearchResult failed. GeneralTrackId: {searchResult.GeneralTrackId}";
-                Logger.Error(new MessageOnlyException(errorMessage), errorMessage);
+                Logger.Error(new InvalidOperationException(errorMessage), errorMessage);
                 return null;
             }
 
-            var currentInstrument = await _currentInstrumentHelper.GetCurrentCachedInstrumentAsync();
+            var currentInstrument = _currentInstrumentHelper.GetCurrentCachedInstrument();
             if (currentInstrument == null)
             {
                 throw new Exception("instrument has to be selected before the use of SongCollection (but was not)");
@@ -189,13 +190,13 @@ namespace Welrito.Mobile.ViewModels.Helper.Songs
             return new GeneralTrackEntryModel(generalTrackFromWeb, currentInstrument.Id, isUserPremium);
         }
 
-        private Task<GeneralTrack?> GetGeneralTrackFromWebByIdAsync(Guid generalTrackId)
+        private Task<ClientGeneralTrack?> GetGeneralTrackFromWebByIdAsync(Guid generalTrackId)
         {
             // The cache key is this class, method and track id, so opening the same result again
             // can reuse the earlier response. Busy handling is removed so the screen does not show
             // a busy overlay.
             var generalTrackWebRequestTask = _webRequestManager
-                                             .FetchCached(this, (client, cancellationToken) => client.GetGeneralTrackByIdWithHttpMessagesAsync(generalTrackId, cancellationToken: cancellationToken), nameof(SongCollectionViewModel), nameof(GetGeneralTrackFromWebByIdAsync), generalTrackId)
+                                             .FetchCached(this, (client, cancellationToken) => client.GetGeneralTrackByIdAsync(generalTrackId, cancellationToken), nameof(SongCollectionViewModel), nameof(GetGeneralTrackFromWebByIdAsync), generalTrackId)
                                              .WithDefaultFailureHandlers(this, "ApplicationAnUnexpectedErrorOccuredMessage", $"Something went wrong getting general track from web by id ({generalTrackId})")
                                              .RemoveDefaultBusyHandling();
 
@@ -216,11 +217,10 @@ namespace Welrito.Mobile.ViewModels.Helper.Songs
                 currentActiveSongInfo.IsSongFavorite = await _favoritesManager.IsSongFavoriteAsync(currentActiveSongInfo.GeneralTrack.Id, this);
 
                 currentActiveSongInfo.IsDownloadingAudio = true;
-                var track = currentActiveSongInfo.GeneralTrack.TrackForInstrumentFromWeb;
                 // The callback switches the entry from downloading to listening once audio starts.
                 // The await appears to last for the whole playback, since the finally block clears
                 // both flags.
-                await _audioPlaybackLivecycleManager.PlayAsync(track, () =>
+                await _audioPlaybackLivecycleManager.PlayAsync(currentActiveSongInfo.GeneralTrack.SoloTrackUrl, currentActiveSongInfo.GeneralTrack.BackingTrackUrl, () =>
                 {
                     currentActiveSongInfo.IsDownloadingAudio = false;
                     currentActiveSongInfo.ListenModeIsActive = true;

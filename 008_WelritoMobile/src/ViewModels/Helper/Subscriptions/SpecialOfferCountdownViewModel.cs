@@ -1,10 +1,8 @@
 using Prism.Events;
 using Prism.Services;
 using Welrito.Common.NowProvider;
-using Welrito.Mobile.ApiClients.MobileFrontend.SpecialOfferApiClient;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.CanvasComponents;
-using Welrito.Mobile.Enums.Subscriptions;
 using Welrito.Mobile.Helper;
 using Welrito.Mobile.Interfaces.UI;
 using Welrito.Mobile.Model;
@@ -12,7 +10,6 @@ using Welrito.Mobile.Model.TabbedPage.Subscriptions;
 using Welrito.Mobile.MobileStorage;
 using Welrito.Mobile.Purchases;
 using Welrito.Mobile.Purchases.SubscriptionStartedReferrers;
-using Welrito.Mobile.Sounds;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
 using Welrito.Mobile.ViewModels._Helper.SubscriptionsStateFetcher;
 using Welrito.Mobile.ViewModels.Base;
@@ -25,11 +22,9 @@ using Prism.Navigation;
 using Xamarin.Essentials;
 using NLog;
 using Welrito.Common;
-using Welrito.Mobile.ApiClients.MobileFrontend.SpecialOfferFriendreferralApiClient;
 using Welrito.Mobile.PubSubEventManagement;
+using Welrito.Mobile.Resources;
 using Welrito.Mobile.ViewModels._Helper;
-using Welrito.Mobile.ViewModels.Helper.SubscriptionCountdown;
-using Welrito.Mobile.ViewModels.Helper.SubscriptionInvitefriendBadge;
 
 namespace Welrito.Mobile.ViewModels.Helper.Subscriptions
 {
@@ -303,7 +298,7 @@ namespace Welrito.Mobile.ViewModels.Helper.Subscriptions
                 // More than 48 hours left shows a static title, and no timer is started.
                 if (_specialOfferTimespan.TotalHours > 48)
                 {
-                    Description = ResxHelper.Localize(nameof(LocalizedString.OfferSubscriptionBadgeTitle));
+                    Description = ResxHelper.Localize(nameof(AppResources.OfferSubscriptionBadgeTitle));
                     return;
                 }
 

@@ -29,7 +29,7 @@ namespace Welrito.Mobile.ViewModels.LearnPath.LearnPathDataLoader
         /// <summary>
         /// Builds the entry models that list a loaded lesson's content for the current instrument.
         /// </summary>
-        IList<LessonEntryModel> GetLessonEntryModels(ClientFlatLesson lesson, Guid currentInstrumentId);
+        IList<LessonEntryModel> GetLessonEntryModels(ClientFlatLesson lesson, Guid currentInstrumentId, bool isUserPremium);
 
         /// <summary>
         /// Warms the path data ahead of the first await.

@@ -70,7 +70,7 @@ namespace Welrito.Mobile.ViewModels.LearnPath.LearnPathDataLoader
 
         public Tuple<string, NavigationParameters> GetNavigationInformationToOpenLesson(LearnPathNode pathNodeData, Guid currentInstrumentId)
         {
-            var pageName = nameof(Pages.LessonDetailPage);
+            var pageName = nameof(Views.LearnPath.LessonDetailPage);
 
             // The key string must match the one the lesson detail page reads. pathNodeData must
             // not be null.
@@ -94,7 +94,7 @@ namespace Welrito.Mobile.ViewModels.LearnPath.LearnPathDataLoader
                           .FetchCached<ClientFlatLesson>(hasUiHandlers,
                               (client, cancellationToken) => client.GetLessonByIdAsync(lessonId, cancellationToken),
                               nameof(LearnPathDataLoader), "lessonbyid", lessonId)
-                          .WithDefaultFailureHandlers(hasUiHandlers, nameof(Resources.SharedResources.ApplicationAnUnexpectedErrorOccuredMessage), $"Something went wrong downloading lesson for id {lessonId}");
+                          .WithDefaultFailureHandlers(hasUiHandlers, nameof(Resources.AppResources.ApplicationAnUnexpectedErrorOccuredMessage), $"Something went wrong downloading lesson for id {lessonId}");
 
             // This is applied after the failure handlers are added, so only busy handling is
             // removed and errors are still handled.
@@ -114,7 +114,7 @@ namespace Welrito.Mobile.ViewModels.LearnPath.LearnPathDataLoader
             return result;
         }
 
-        public IList<LessonEntryModel> GetLessonEntryModels(ClientFlatLesson lesson, Guid currentInstrumentId)
+        public IList<LessonEntryModel> GetLessonEntryModels(ClientFlatLesson lesson, Guid currentInstrumentId, bool isUserPremium)
         {
             // A null lesson gives an empty list instead of an exception.
             if (lesson == null)
@@ -136,7 +136,7 @@ namespace Welrito.Mobile.ViewModels.LearnPath.LearnPathDataLoader
 
             // Entries that convert to null are dropped. OrderBy is stable, so entries with the
             // same Ordinal keep their original order.
-            return entries.Select(l => l.TransferToClientModel(currentInstrumentId, isExam, lesson.InstrumentGroupId))
+            return entries.Select(l => l.TransferToClientModel(currentInstrumentId, isExam, lesson.InstrumentGroupId, isUserPremium))
                           .Where(l => l != null).OrderBy(l => l.Ordinal).ToList();
         }
 
@@ -190,7 +190,7 @@ namespace Welrito.Mobile.ViewModels.LearnPath.LearnPathDataLoader
 
                 // Only view.Id is used below, so the position and the null argument only matter to
                 // the constructor.
-                var view = new LearnPathEntryViewModel(firstPathGrid[1], 1, null, isUserPremium);
+                var view = new LearnPathEntryViewModel(firstPathGrid[1], 1, null, isUserPremium, true, false);
 
                 // Passing true keeps this background preload from showing the busy indicator.
                 var lesson = await GetLessonAsync(hasUiHandlers, view.Id, true).ConfigureAwait(false);
@@ -200,7 +200,7 @@ namespace Welrito.Mobile.ViewModels.LearnPath.LearnPathDataLoader
 
                 var lessonId = lesson.Id;
 
-                var entryModels = GetLessonEntryModels(lesson, currentInstrument.Id).ToList();
+                var entryModels = GetLessonEntryModels(lesson, currentInstrument.Id, isUserPremium).ToList();
 
                 var explanations = entryModels.Where(l => l is ExplanationModel).Cast<ExplanationModel>().ToList();
 
@@ -222,7 +222,7 @@ namespace Welrito.Mobile.ViewModels.LearnPath.LearnPathDataLoader
         private async Task<IReadOnlyList<IList<LearnPathNode>>> GetRootCampaignEntryCachedAsync(string campaignPathMarker, IHasUiHandlers hasUiHandlers, bool removeBusyIndicator = false)
         {
             var handler = GetWebHandlerForRootCampaign(campaignPathMarker, hasUiHandlers)
-                                     .WithDefaultFailureHandlers(hasUiHandlers, nameof(Resources.SharedResources.ApplicationAnUnexpectedErrorOccuredMessage), "Something went wrong getting campaign path");
+                                     .WithDefaultFailureHandlers(hasUiHandlers, nameof(Resources.AppResources.ApplicationAnUnexpectedErrorOccuredMessage), "Something went wrong getting campaign path");
 
             if (removeBusyIndicator)
                 handler.RemoveDefaultBusyHandling();

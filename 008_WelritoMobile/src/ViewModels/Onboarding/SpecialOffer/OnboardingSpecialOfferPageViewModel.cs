@@ -242,7 +242,7 @@ namespace Welrito.Mobile.ViewModels.Onboarding.SpecialOffer
                 else if (e.ExceptionType == PurchaseExceptionType.UserCancelled)
                 {
                     BehaviorTracker.LogEvent(
-                        nameof(PurchaseHelper),
+                        "PurchaseHelper",
                         "PURCHASE_CANCELLED",
                         new Dictionary<string, object> { ["method"] = "Purchase" });
                 }

@@ -8,6 +8,7 @@ using Welrito.Mobile.Helper;
 using Welrito.Mobile.Helper.Permission.PhotosManager;
 using Welrito.Mobile.MobileStorage;
 using Welrito.Mobile.Model.User;
+using Welrito.Mobile.Resources;
 using Welrito.Mobile.RestClient.Proxy.Models;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
 using Welrito.Mobile.ViewModels._Helper.FreeTrialCancellation;
@@ -138,7 +139,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Profile
 
             var acquirePictureUrlsResult = await _webRequestManager
                 .FetchUncached(this, (client, _) => client.PrepareUserPictureUpdateAsync())
-                .WithDefaultFailureHandlers(this, nameof(ResxHelper.ApplicationAnUnexpectedErrorOccuredMessage), "Something went wrong getting instruments")
+                .WithDefaultFailureHandlers(this, nameof(AppResources.ApplicationAnUnexpectedErrorOccuredMessage), "Something went wrong getting instruments")
                 .OnNewDataSynchronous(async pictureUrls =>
                 {
                     bool updatePictureUrlSucceeded = false;
@@ -168,7 +169,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Profile
                         // so it never refers to an empty blob.
                         var updatePictureUrlResult = await _webRequestManager
                             .FetchUncached(this, (client, _) => client.UpdateUserPictureUrlAsync(pictureUrls.PictureReadUri))
-                            .WithDefaultFailureHandlers(this, nameof(ResxHelper.ApplicationAnUnexpectedErrorOccuredMessage), "Something went wrong updating profile picture")
+                            .WithDefaultFailureHandlers(this, nameof(AppResources.ApplicationAnUnexpectedErrorOccuredMessage), "Something went wrong updating profile picture")
                             .OnNewDataAsync(async u => await App.SetUserAsync(u).ConfigureAwait(false))
                             .FetchAsync()
                             .ConfigureAwait(false);
@@ -176,7 +177,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Profile
                     }
                     catch (Exception e)
                     {
-                        HandleError(ResxHelper.Localize(nameof(ResxHelper.ApplicationAnUnexpectedErrorOccuredMessage)), "uploading profile picture url to blob storage failed", e);
+                        HandleError(ResxHelper.Localize(nameof(AppResources.ApplicationAnUnexpectedErrorOccuredMessage)), "uploading profile picture url to blob storage failed", e);
                     }
                     finally
                     {
@@ -249,12 +250,12 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Profile
         {
             if (Nickname.Length > 50)
             {
-                ErrorText = ResxHelper.Localize(nameof(ResxHelper.NicknameDialogMaximumChars), 50);
+                ErrorText = ResxHelper.Localize(nameof(AppResources.NicknameDialogMaximumChars), 50);
                 return false;
             }
             else if (Nickname.Length < 5)
             {
-                ErrorText = ResxHelper.Localize(nameof(ResxHelper.NicknameDialogMinimumChars), 5);
+                ErrorText = ResxHelper.Localize(nameof(AppResources.NicknameDialogMinimumChars), 5);
                 return false;
             }
 
@@ -273,21 +274,21 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Profile
 
             var queryIsUserNicknamePresent = await _webRequestManager
                 .FetchUncached<BoolHolder>(this, (client, cancellationToken) => client.IsUserNicknamePresentAsync(Nickname, cancellationToken))
-                .WithDefaultFailureHandlers(this, ResxHelper.Localize(nameof(ResxHelper.NicknameDialogUpdateFailed)), $"Something went wrong when checking if the nickname \"{Nickname}\" is already present")
+                .WithDefaultFailureHandlers(this, ResxHelper.Localize(nameof(AppResources.NicknameDialogUpdateFailed)), $"Something went wrong when checking if the nickname \"{Nickname}\" is already present")
                 .OnNewDataAsync(async present =>
                 {
                     // A taken nickname sets a visible error and reports failure without attempting
                     // the update.
                     if (present.Value)
                     {
-                        ErrorText = ResxHelper.Localize(nameof(ResxHelper.NicknameDialogNicknameInUse), Nickname);
+                        ErrorText = ResxHelper.Localize(nameof(AppResources.NicknameDialogNicknameInUse), Nickname);
                         savedNicknameTcs.TrySetResult(false);
                         return;
                     }
 
                     var updateNicknameResult = await _webRequestManager
                         .FetchUncached(this, (client, _) => client.UpdateUserNicknameAsync(_currentUserModel.Id, new StringHolder(Nickname)))
-                        .WithDefaultFailureHandlers(this, ResxHelper.Localize(nameof(ResxHelper.NicknameDialogUpdateFailed)), $"Something went wrong when persisting the new nickname \"{Nickname}\"")
+                        .WithDefaultFailureHandlers(this, ResxHelper.Localize(nameof(AppResources.NicknameDialogUpdateFailed)), $"Something went wrong when persisting the new nickname \"{Nickname}\"")
                         .OnNewDataAsync(async u => await App.SetUserAsync(u).ConfigureAwait(false))
                         .FetchAsync()
                         .ConfigureAwait(false);

@@ -1,4 +1,8 @@
-using Prism.Events;
+using Welrito.Common;
+using Welrito.Common.NowProvider;
+using Welrito.Mobile.CanvasComponents;
+using Welrito.Mobile.PubSubEventManagement;
+using Welrito.Mobile.ViewModels._Helper.UserStatsFetcher;
 using Prism.Navigation;
 using Prism.Services;
 using Welrito.Mobile.Auth;
@@ -25,8 +29,12 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Profile
             IWebRequestManager webRequestManager,
             ICurrentInstrumentHelper currentInstrumentHelper,
             IMobileStorageFactory mobileStorageFactory,
+            IPubSubEventManager pubSubEventManager,
+            INowProvider nowProvider,
             ISubscriptionsStateManager subscriptionsStateManager,
-            IEventAggregator eventAggregator) : base(navigationService, pageDialogService, deviceService, behaviorTracker, authManager, webRequestManager, currentInstrumentHelper, mobileStorageFactory, subscriptionsStateManager, eventAggregator)
+            IUserStatsFetcher userStatsFetcher,
+            IMainThreadService mainThreadService,
+            IEnvironmentProvider environmentProvider) : base(navigationService, pageDialogService, deviceService, behaviorTracker, authManager, webRequestManager, currentInstrumentHelper, mobileStorageFactory, pubSubEventManager, nowProvider, subscriptionsStateManager, userStatsFetcher, mainThreadService, environmentProvider)
         {
             // Marks this screen as opened outside the tab page; the shared base class uses this
             // flag.

@@ -27,7 +27,6 @@ using Welrito.Mobile.RestClient.Proxy.Models;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
 using Welrito.Mobile.ViewModels._Helper.SubscriptionsStateFetcher;
 using Welrito.Mobile.ViewModels._Helper.UserStatsFetcher;
-using Welrito.Mobile.ViewModels._Mediator;
 using Welrito.Mobile.ViewModels.Base;
 using Welrito.Mobile.ViewModels.Commands;
 using Welrito.Mobile.WebRequestManagement;

@@ -8,9 +8,7 @@ using Welrito.Common;
 using Welrito.LiveFeedback.Lib.Api;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.CanvasComponents;
-using Welrito.Mobile.Configuration;
 using Welrito.Mobile.Constants;
-using Welrito.Mobile.Exceptions.Exceptions.Audio.SoundPlayer;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
 using Welrito.Mobile.Helper.Permission.MicrophonePermissionManager;
 using Welrito.Mobile.Helper;
@@ -99,7 +97,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
                                                                {
                                                                    if (!await _microphonePermissionManager.CheckPermissionStatusAsync().ConfigureAwait(false))
                                                                    {
-                                                                       await _microphonePermissionManager.StartRequestPermissionFlowAsync().ConfigureAwait(false);
+                                                                       await _microphonePermissionManager.StartRequestPermissionFlowAsync(false).ConfigureAwait(false);
                                                                        // Finishing the request flow does not mean access
                                                                        // was granted, so the status is checked again.
                                                                        if (!await _microphonePermissionManager.CheckPermissionStatusAsync().ConfigureAwait(false))
@@ -125,7 +123,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
             _microphoneInterface = microphoneInterface;
             _microphonePermissionManager = microphonePermissionManager;
             // The permission flow navigates through this view model's NavigateAsync.
-            _microphonePermissionManager.NavigateToRequestPermissionFlowHandler = NavigateAsync;
+            _microphonePermissionManager.NavigateToRequestPermissionFlowHandler = page => NavigateAsync(page);
             _currentInstrumentHelper = currentInstrumentHelper;
             _pubSubEventManager = pubSubEventManager;
 
@@ -269,7 +267,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
 
                 // PitchValue and the instrument are fixed for this tuner's lifetime; picking up
                 // new values needs a stop and a fresh activation.
-                _tuner = new ChromaticTuner(_microphoneInterface, PitchValue, instrument);
+                _tuner = new ChromaticTuner(_microphoneInterface, PitchValue, instrument, null, false, false);
                 _tuner.ResultReceived += PitchResultReceived;
 
                 try

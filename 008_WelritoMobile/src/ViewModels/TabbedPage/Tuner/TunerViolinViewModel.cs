@@ -11,9 +11,7 @@ using Welrito.LiveFeedback.Lib.Api;
 using Welrito.Mobile.Audio.SoundPlayer;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.CanvasComponents;
-using Welrito.Mobile.Configuration;
 using Welrito.Mobile.CustomControls.Tuner;
-using Welrito.Mobile.Exceptions.Exceptions.Audio.SoundPlayer;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
 using Welrito.Mobile.Helper.Permission.MicrophonePermissionManager;
 using Welrito.Mobile.Helper;
@@ -130,7 +128,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
             {
                 if (!await _microphonePermissionManager.CheckPermissionStatusAsync().ConfigureAwait(false))
                 {
-                    await _microphonePermissionManager.StartRequestPermissionFlowAsync().ConfigureAwait(false);
+                    await _microphonePermissionManager.StartRequestPermissionFlowAsync(false).ConfigureAwait(false);
                     if (!await _microphonePermissionManager.CheckPermissionStatusAsync().ConfigureAwait(false))
                     {
                         IsPermissionHintVisible = true;
@@ -152,7 +150,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
             _appSoundPlayer = appSoundPlayer;
             _taskDelayer = taskDelayer;
             _pubSubEventManager = pubSubEventManager;
-            _microphonePermissionManager.NavigateToRequestPermissionFlowHandler = NavigateAsync;
+            _microphonePermissionManager.NavigateToRequestPermissionFlowHandler = page => NavigateAsync(page);
 
             Title = ResxHelper.Localize("TuneCalibrationPageTitle");
 

@@ -11,10 +11,7 @@ using Welrito.Mobile.Model.LearnPath.Exercises;
 using Welrito.Mobile.Model.LearnPath.Explanations;
 using Welrito.Mobile.Model.LearnPath.Tuner;
 using Welrito.Mobile.Model.TabbedPage.Activities;
-using Welrito.Mobile.ViewModels.Violin;
 using Prism.Navigation;
-using Welrito.Mobile.ViewModels.Parameters;
-using Welrito.Mobile.ViewModels.SheetMusicLibrary;
 
 namespace Welrito.Mobile.ViewModels._Helper.ActivitiesEntry
 {

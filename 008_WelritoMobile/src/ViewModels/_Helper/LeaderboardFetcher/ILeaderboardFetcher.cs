@@ -21,6 +21,12 @@ namespace Welrito.Mobile.ViewModels._Helper.LeaderboardFetcher
         /// <summary>
         /// Drops the cached leaderboard for the track so the next read fetches again.
         /// </summary>
+        Task<IReadOnlyList<LeaderboardEntry>> GetExerciseEntryLeaderboardAsync(IHasUiHandlers hasUiHandlers, Guid exerciseId,
+                                                                               bool suppressActivityIndicator);
+
+        Task<IReadOnlyList<LeaderboardEntry>> GetLevelEntryLeaderboardAsync(IHasUiHandlers hasUiHandlers, Guid levelEntryId,
+                                                                            bool suppressActivityIndicator);
+
         Task NukeGeneralTrackLeaderboardAsync(Guid generalTrackId);
 
         Task NukeChallengeEntryLeaderboardCacheAsync(Guid entryId);

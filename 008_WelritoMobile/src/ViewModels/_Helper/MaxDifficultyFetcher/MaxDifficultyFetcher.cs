@@ -78,7 +78,7 @@ namespace Welrito.Mobile.ViewModels._Helper.MaxDifficultyFetcher
         private async Task<int> InternalGetMaxDifficultyAsync(IHasUiHandlers hasUiHandlers)
         {
             var maxDifficultyResponse = await _webRequestManager
-                                               .FetchCached(hasUiHandlers, (client,cToken) => client.GetMaxLevelOfDifficultyCategoriesWithHttpMessagesAsync(cancellationToken:cToken), nameof(MaxDifficultyFetcher), nameof(InternalGetMaxDifficultyAsync))
+                                               .FetchCached(hasUiHandlers, (client,cToken) => client.GetMaxLevelOfDifficultyCategoriesAsync(cToken), nameof(MaxDifficultyFetcher), nameof(InternalGetMaxDifficultyAsync))
                                                .WithDefaultFailureHandlers(hasUiHandlers, "ApplicationAnUnexpectedErrorOccuredMessage", "Something went wrong getting max difficulty")
                                                .RemoveDefaultBusyHandling()
                                                .FetchAndGetAsync();

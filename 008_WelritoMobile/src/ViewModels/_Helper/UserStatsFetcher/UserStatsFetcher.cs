@@ -79,7 +79,7 @@ namespace Welrito.Mobile.ViewModels._Helper.UserStatsFetcher
                     // many values.
                     var days = daysThisWeek + TotalDaysFor6Weeks;
                     IReadOnlyList<PlaytimeModel> playtimeModels = (await _webRequestManager
-                            .FetchCached(handlers,
+                            .FetchCached<IReadOnlyList<PlaytimeModel>>(handlers,
                                 async (client, cancellationToken) =>
                                 {
                                     var response = await client.GetPlayedSecondsOfLastDaysAsync(days, TimeZoneInfo.Local.Id, cancellationToken).ConfigureAwait(false);

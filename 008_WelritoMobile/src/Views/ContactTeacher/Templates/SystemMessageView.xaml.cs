@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Welrito.Mobile.Views.ContactTeacher.Templates
 {
-    [XamlFilePath("Views/ContactTeacher/Templates/SystemMessageView.xaml")]
     public partial class SystemMessageView : Frame
     {
         public SystemMessageView()

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Welrito.Mobile.Views.Onboarding.SpecialOffer
 {
-    [XamlFilePath("Views/Onboarding/SpecialOffer/ConfirmationSkipSpecialOfferPopupPage.xaml")]
     public partial class ConfirmationSkipSpecialOfferPopupPage : PrismPopupPageBase
     {
         public ConfirmationSkipSpecialOfferPopupPage() : base(LogManager.GetCurrentClassLogger())

@@ -1,5 +1,6 @@
 using Welrito.Mobile.CustomControls;
 using Welrito.Mobile.CustomControls.GradientBarCharts;
+using Welrito.Mobile.Helper;
 using Welrito.Mobile.Interfaces.UI;
 using Welrito.Mobile.ViewModels.TabbedPage.Profile;
 using Welrito.Mobile.Views.Base;
@@ -12,6 +13,10 @@ namespace Welrito.Mobile.Views.TabbedPage.Profile
     public partial class Profile : PrismTabContentViewWithNavigationHeaderBase, IPartialViewsAware, ISkiaComponentsAware
     {
         #region Fields
+        private GoalGradientBar DailyGoalBarChart;
+        private GoalGradientBar WeeklyGoalBarChart;
+        private SpecialOfferCountdown SpecialOfferCountdown;
+        private SafeAreaAwareScrollView ContentScrollView;
         #endregion // Fields
 
 
@@ -119,21 +124,21 @@ namespace Welrito.Mobile.Views.TabbedPage.Profile
             };
 
             // Create account hint
-            var loginButton = new Button();
+            var loginButton = new Button { Text = ResxHelper.Localize("ProfilePageLoginButton") };
             loginButton.SetBinding(Button.CommandProperty, nameof(ProfileViewModel.LoginCommand));
 
-            var createAccountButton = new Button();
+            var createAccountButton = new Button { Text = ResxHelper.Localize("ProfilePageSignUpButton") };
             createAccountButton.SetBinding(Button.CommandProperty, nameof(ProfileViewModel.CreateAccountCommand));
 
             var createAccountHint = new StackLayout { Children = { loginButton, createAccountButton } };
             createAccountHint.SetBinding(IsVisibleProperty, nameof(ProfileViewModel.ShowCreateAccountHint));
 
             // Follow / unfollow
-            var followButton = new Button();
+            var followButton = new Button { Text = ResxHelper.Localize("ProfileRootFollowButtonText") };
             followButton.SetBinding(IsVisibleProperty, nameof(ProfileViewModel.ShowFollowButton));
             followButton.SetBinding(Button.CommandProperty, nameof(ProfileViewModel.FollowCommand));
 
-            var unfollowButton = new Button();
+            var unfollowButton = new Button { Text = ResxHelper.Localize("ProfileRootUnfollowButtonText") };
             unfollowButton.SetBinding(IsVisibleProperty, nameof(ProfileViewModel.ShowUnfollowButton));
             unfollowButton.SetBinding(Button.CommandProperty, nameof(ProfileViewModel.UnFollowCommand));
 
@@ -173,7 +178,7 @@ namespace Welrito.Mobile.Views.TabbedPage.Profile
             dailyGoalLabel.SetBinding(Label.TextProperty, nameof(ProfileViewModel.DailyGoalDescription));
 
             DailyGoalBarChart = new GoalGradientBar();
-            DailyGoalBarChart.SetBinding(GoalGradientBar.AnimationCommandProperty, nameof(ProfileViewModel.DailyGoalAnimationCommand), BindingMode.OneWayToSource);
+            DailyGoalBarChart.SetBinding(GoalGradientBar.DoAnimationCommandProperty, nameof(ProfileViewModel.DailyGoalAnimationCommand), BindingMode.OneWayToSource);
 
             var weeklyGoalLabel = new Label
             {
@@ -186,7 +191,7 @@ namespace Welrito.Mobile.Views.TabbedPage.Profile
             weeklyGoalLabel.SetBinding(Label.TextProperty, nameof(ProfileViewModel.WeeklyGoalDescription));
 
             WeeklyGoalBarChart = new GoalGradientBar();
-            WeeklyGoalBarChart.SetBinding(GoalGradientBar.AnimationCommandProperty, nameof(ProfileViewModel.WeeklyGoalAnimationCommand), BindingMode.OneWayToSource);
+            WeeklyGoalBarChart.SetBinding(GoalGradientBar.DoAnimationCommandProperty, nameof(ProfileViewModel.WeeklyGoalAnimationCommand), BindingMode.OneWayToSource);
 
             var goalsGrid = new Grid
             {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Welrito.Mobile.Views.Base;
@@ -146,7 +147,14 @@ namespace Welrito.Mobile.Views.TabbedPage.Profile
         {
             // Throws KeyNotFoundException if the key is missing from application resources, and
             // InvalidCastException if the stored type differs from T.
-            return (T)Application.Current.Resources[key];
+            // TryGetValue also searches the merged dictionaries of merged dictionaries (Theming v2);
+            // platform-dependent resources (fonts) are stored as OnPlatform and read as their value.
+            if (!Application.Current.Resources.TryGetValue(key, out var value))
+            {
+                throw new KeyNotFoundException($"The resource '{key}' is not present in the dictionary.");
+            }
+
+            return value is OnPlatform<T> onPlatform ? (T)onPlatform : (T)value;
         }
 
         private static CustomGestureRecognizer CreateGestureRecognizer(string commandPath, BindingMode mode)

@@ -1,4 +1,3 @@
-using Welrito.Mobile.Common.Settings;
 using Welrito.Mobile.Views.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

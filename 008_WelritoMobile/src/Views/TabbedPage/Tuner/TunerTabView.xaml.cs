@@ -1,6 +1,5 @@
 using Welrito.Mobile.CustomControls.CustomTabs;
 using Welrito.Mobile.CustomControls.Buttons.WithConfig;
-using Welrito.Mobile.CustomControls.TabbedPage;
 using Xamarin.Forms;
 using Welrito.Mobile.Resources;
 using Welrito.Mobile.CustomControls.LazyViews;

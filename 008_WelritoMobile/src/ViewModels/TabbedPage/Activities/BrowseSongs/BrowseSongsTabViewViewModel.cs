@@ -12,7 +12,6 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.BrowseSongs
     using Welrito.Mobile.PubSubEventManagement;
     using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
     using Welrito.Mobile.ViewModels.Base;
-    using Welrito.Mobile.ViewModels._Helper.DialogService;
     using Welrito.Mobile.ViewModels._Helper.TabNotificationManager;
     using System.Threading.Tasks;
 

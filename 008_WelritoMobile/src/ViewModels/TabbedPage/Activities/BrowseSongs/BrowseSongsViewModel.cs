@@ -11,7 +11,6 @@ using Welrito.Mobile.Common;
 using Welrito.Mobile.Helper;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
 using Welrito.Mobile.Helper.Navigation;
-using Welrito.Mobile.Helper.StringForms;
 using Welrito.Mobile.Model;
 using Welrito.Mobile.MobileStorage;
 using Welrito.Mobile.Model.TabbedPage.Activities.BrowseSongs;
@@ -162,7 +161,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.BrowseSongs
                 // Invalid groups are dropped first, then playlists left with no groups, so no
                 // empty playlist row is shown.
                 var groups = (await GetPlaylistGeneralTracks().ConfigureAwait(false)).
-                    Select(p => new { p.Playlist, Groups = p.Groups?.Where(GeneralTrackModel.IsGeneralTrackGroupFromWebValid).ToList() }).
+                    Select(p => new { Playlist = p, Groups = p.Groups?.Where(GeneralTrackModel.IsGeneralTrackGroupFromWebValid).ToList() }).
                     Where(x => x.Groups != null && x.Groups.Count > 0).
                     ToList();
 

@@ -133,7 +133,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.BrowseSongs
                     {
                         var navigationParameters = new NavigationParameters
                         {
-                            {SongDetailPageViewModel.SelectedSongNavigationParam, value}
+                            {SongDetailSheetViewModel.SelectedSongNavigationParam, value}
                         };
                         return NavigateAsync("SongDetailSheet", navigationParameters);
                     }));

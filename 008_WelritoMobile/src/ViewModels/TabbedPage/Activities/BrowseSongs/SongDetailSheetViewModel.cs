@@ -18,6 +18,7 @@ using Welrito.Mobile.Model;
 using Welrito.Mobile.Model.TabbedPage.Activities;
 using Welrito.Mobile.Model.TabbedPage.Activities.BrowseSongs;
 using Welrito.Mobile.MobileStorage;
+using Welrito.Mobile.Resources;
 using Welrito.Mobile.RestClient.Proxy;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
 using Welrito.Mobile.ViewModels.Base;
@@ -273,10 +274,9 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.BrowseSongs
             // Busy handling is removed so this background refresh does not block the sheet;
             // failures go to the default handlers.
             var result = await _webRequestManager.FetchUncached(this, (client, cancellationToken)
-                    => client.GetGeneralTrackIdsWithAccomplishmentsAsync(ids, cancellationToken),
-                this, nameof(Labels.ApplicationAnUnexpectedErrorOccuredMessage),
+                    => client.GetGeneralTrackIdsWithAccomplishmentsAsync(ids, cancellationToken))
+                .WithDefaultFailureHandlers(this, nameof(AppResources.ApplicationAnUnexpectedErrorOccuredMessage),
                 $"Something went wrong getting accomplishments for general track from ids {String.Join(',', ids)}")
-                .WithDefaultFailureHandlers()
                 .RemoveDefaultBusyHandling()
                 .FetchAsync().ConfigureAwait(false);
 

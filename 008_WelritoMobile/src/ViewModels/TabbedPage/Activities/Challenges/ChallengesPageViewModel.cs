@@ -6,8 +6,10 @@ using Welrito.Mobile.DynamicLinking;
 using Welrito.Mobile.MobileStorage;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
 using Welrito.Mobile.ViewModels._Helper.LeaderboardFetcher;
-using Welrito.Mobile.ViewModels._Helper.MaxDifficultyFetcher;
-using Welrito.Mobile.ViewModels._Helper.SongNavigator;
+using Welrito.Mobile.AudioPlayerLifecycle;
+using Welrito.Mobile.CanvasComponents;
+using Welrito.Common;
+using Welrito.Mobile.ViewModels._Helper.ActivitiesEntry;
 using Welrito.Mobile.ViewModels._Helper.SubscriptionsStateFetcher;
 using Welrito.Mobile.WebRequestManagement.Api;
 
@@ -19,7 +21,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.Challenges
     /// </summary>
     public class ChallengesPageViewModel : ChallengesViewModel
     {
-        public ChallengesPageViewModel( 
+        public ChallengesPageViewModel(
             INavigationService navigationService,
             IPageDialogService pageDialogService,
             IDeviceService deviceService,
@@ -28,11 +30,13 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.Challenges
             CurrentInstrumentHelper currentInstrumentHelper,
             IWebRequestManager webRequestManager,
             IDynamicLinkShareManager dynamicLinkShareManager,
-            IMaxDifficultyFetcher maxDifficultyFetcher,
             ILeaderboardFetcher leaderboardFetcher,
             ISubscriptionsStateManager subscriptionsStateManager,
-            ISongNavigator songNavigator,
-            IMobileStorageFactory mobileStorageFactory) : base(navigationService, pageDialogService, deviceService, behaviorTracker, authManager, currentInstrumentHelper, webRequestManager, dynamicLinkShareManager, maxDifficultyFetcher, leaderboardFetcher, subscriptionsStateManager, songNavigator, mobileStorageFactory)
+            IMobileStorageFactory mobileStorageFactory,
+            IAudioPlaybackLivecycleManager audioPlaybackLivecycleManager,
+            IMainThreadService mainThreadService,
+            IEntryNavigator entryNavigator,
+            IEnvironmentProvider environmentProvider) : base(navigationService, pageDialogService, deviceService, behaviorTracker, authManager, currentInstrumentHelper, webRequestManager, dynamicLinkShareManager, leaderboardFetcher, subscriptionsStateManager, mobileStorageFactory, audioPlaybackLivecycleManager, mainThreadService, entryNavigator, environmentProvider)
         {
             // Marks this screen as opened outside the tab page; the shared base class uses this
             // flag.

@@ -11,7 +11,6 @@ using Welrito.Mobile.AudioPlayerLifecycle;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.CanvasComponents;
 using Welrito.Mobile.Constants;
-using Welrito.Mobile.Constants.Azure.Storage;
 using Welrito.Mobile.DynamicLinking;
 using Welrito.Mobile.Helper;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
@@ -20,7 +19,7 @@ using Welrito.Mobile.Model.TabbedPage.Activities.BrowseSongs;
 using Welrito.Mobile.Model.TabbedPage.Activities.Challenge;
 using Welrito.Mobile.Model.User;
 using Welrito.Mobile.MobileStorage;
-using Welrito.Mobile.NavigationParams;
+using Welrito.Mobile.Model;
 using Welrito.Mobile.RestClient.Proxy;
 using Welrito.Mobile.RestClient.Proxy.Models;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
@@ -423,7 +422,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.Challenges
             try
             {
                 var leaderboardEntries = await _leaderboardFetcher
-                                               .GetChallengeLeaderboardAsync(this, Challenge.Id, includePictures: true)
+                                               .GetChallengeLeaderboardAsync(this, Challenge.Id, suppressActivityIndicator: true)
                                                .ConfigureAwait(false);
 
                 // A null list, as opposed to an empty one, is treated as a failed fetch. An empty
@@ -499,8 +498,8 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.Challenges
                 .FetchCached(
                     this,
                     (client, cancellationToken) => client.FindChallengeByIdAsync(challengeId, cancellationToken),
-                    cacheKey: nameof(ChallengesViewModel),
-                    cacheObjKey: nameof(LoadChallengeForAsync),
+                    baseKey: nameof(ChallengesViewModel),
+                    specificKey: nameof(LoadChallengeForAsync),
                     challengeId)
                 .WithDefaultFailureHandlers(this, "ApplicationAnUnexpectedErrorOccuredMessage",
                     $"Something went wrong getting most recent challenge")
@@ -571,8 +570,8 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.Challenges
                     .FetchCached(
                         this,
                         (client, cancellationToken) => client.FindMostRecentActiveChallengeByInstrumentGroupAsync(cancellationToken),
-                        cacheKey: nameof(ChallengesViewModel),
-                        cacheObjKey: nameof(LoadMostRecentChallengeAsync))
+                        baseKey: nameof(ChallengesViewModel),
+                        specificKey: nameof(LoadMostRecentChallengeAsync))
                     .WithDefaultFailureHandlers(this, "ApplicationAnUnexpectedErrorOccuredMessage",
                         $"Something went wrong getting most recent challenge")
                     .OnExceptionAsync(async ex =>

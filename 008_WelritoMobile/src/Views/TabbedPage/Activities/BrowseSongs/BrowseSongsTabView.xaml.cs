@@ -1,6 +1,5 @@
 using Welrito.Mobile.CustomControls.CustomTabs;
 using Welrito.Mobile.CustomControls.LazyViews;
-using Welrito.Mobile.Services.Extensions;
 using Welrito.Mobile.ViewModels.TabbedPage;
 using Welrito.Mobile.ViewModels.TabbedPage.Activities.BrowseSongs;
 using Xamarin.Forms;

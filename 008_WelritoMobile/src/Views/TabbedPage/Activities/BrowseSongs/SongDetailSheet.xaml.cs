@@ -1,6 +1,5 @@
 using NLog;
 using Welrito.Mobile.Extensions;
-using Welrito.Mobile.ViewModels.Activities.BrowseSongs;
 using Welrito.Mobile.Views.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Shapes;
@@ -9,12 +8,26 @@ namespace Welrito.Mobile.Views.TabbedPage.Activities.BrowseSongs
 {
     public partial class SongDetailSheet : PrismPopupPageBase
     {
+        // Assigned by InitializeComponent (SongDetailSheet.xaml.g.cs).
+        private Grid ContainerView;
         private double _previousWidth;
         private double _previousHeight;
 
         public SongDetailSheet() : base(LogManager.GetCurrentClassLogger())
         {
             this.InitializeComponent();
+        }
+
+        /// <summary>
+        /// The template loader that InitializeComponent (SongDetailSheet.xaml.g.cs) gives the
+        /// difficulty list: one SongDifficultyItemView per level.
+        /// </summary>
+        private sealed class ed
+        {
+            internal object[] parentValues;
+            internal SongDetailSheet root;
+
+            internal object LoadDataTemplate() => new SongDifficultyItemView();
         }
 
         public override void OnSafeAreaInsetsSet(Thickness safeAreaInsets)

@@ -237,7 +237,10 @@ namespace Welrito.Mobile.Views.TabbedPage.Activities.BrowseSongs {
         }
 
         private static T GetResource<T>(string key) {
-            return (T)Application.Current.Resources[key];
+            // A platform-dependent resource (OnPlatform, e.g. the font family names) gives this
+            // platform's value, as the XAML compiler does.
+            var value = Application.Current.Resources[key];
+            return value is OnPlatform<T> onPlatform ? (T)onPlatform : (T)value;
         }
     }
 }

@@ -41,13 +41,15 @@ namespace Welrito.Mobile.Views.TabbedPage.Activities.Challenges
             set => SetValue(AnimateCurrentUserRankProperty, value);
         }
 
+        private ViewModels.TabbedPage.Activities.Challenges.ChallengesViewModel ViewModel => BindingContext as ViewModels.TabbedPage.Activities.Challenges.ChallengesViewModel;
+
         public Challenges()
         {
             InitializeComponent();
 
             // Binds to the binding context, so the animation follows the view model's rank flag
             // without code in the view model.
-            SetBinding(AnimateCurrentUserRankProperty, nameof(ViewModel.AnimateCurrentUserChallengeRank));
+            this.SetBinding(AnimateCurrentUserRankProperty, nameof(ViewModel.AnimateCurrentUserChallengeRank));
         }
         public override void OnSafeAreaInsetsSet(Thickness safeAreaInsets)
         {

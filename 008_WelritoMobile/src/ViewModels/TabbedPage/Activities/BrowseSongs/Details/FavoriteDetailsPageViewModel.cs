@@ -1,4 +1,5 @@
 using System;
+using Welrito.Mobile.Resources;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -6,7 +7,6 @@ using Prism.Navigation;
 using Prism.Services;
 using NLog;
 using Welrito.Common;
-using Welrito.Mobile.ApplicationServices;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.CanvasComponents;
 using Welrito.Mobile.Favorites;
@@ -44,7 +44,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.BrowseSongs.Details
 
         protected override Task<IReadOnlyList<SongGroupModel>> SafeInitializeAsync(INavigationParameters navigationParameters)
         {
-            Title = ResxHelper.Localize(nameof(Labels.SongCollectionFavoritesTitle));
+            Title = ResxHelper.Localize(nameof(AppResources.SongCollectionFavoritesTitle));
             return RefreshFavoritesTrackAsync();
         }
 
@@ -78,7 +78,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.BrowseSongs.Details
             // Each favorite is wrapped for the cached current instrument and sorted by its
             // localized name.
             return result
-                .Select(t => new SongGroupModel(isFavorite: false, isHighscore: false, t, _currentInstrumentId, _favoritesId))
+                .Select(t => new SongGroupModel(needLeftMargin: false, isSeeAll: false, t, _currentInstrumentId, _favoritesId))
                 .OrderBy(t => t.LocalizedName).ToList();
         }
     }

@@ -13,7 +13,6 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.Challenges.ChallengeHi
     using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
     using Welrito.Mobile.ViewModels.Base;
     using Welrito.Mobile.ViewModels.Commands;
-    using Welrito.Mobile.ViewModels._Helper.DialogService;
     using Welrito.Mobile.ViewModels._Helper.SubscriptionsStateFetcher;
     using Welrito.Mobile.WebRequestManagement.Api;
     using System.Collections.ObjectModel;
@@ -55,7 +54,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.Challenges.ChallengeHi
                 const string pageName = "ChallengesPage";
                 var navigationParams = new NavigationParameters
                 {
-                    { ChallengePage.Activities.ChallengePageViewModel.ChallengeNavigationParamKey, challengeModel}
+                    { ChallengesViewModel.ChallengeNavigationParamKey, challengeModel}
                 };
 
                 // Wait for page transition to be finished

@@ -13,7 +13,6 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.Challenges.Leaderboard
     using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
     using Welrito.Mobile.ViewModels.Base;
     using Welrito.Mobile.ViewModels.Commands;
-    using Welrito.Mobile.ViewModels._Helper.DialogService;
     using Welrito.Mobile.ViewModels._Helper.FreeTrialCancellation;
     using Welrito.Mobile.ViewModels._Helper.LeaderboardFetcher;
     using System;
@@ -123,10 +122,10 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.Challenges.Leaderboard
             GetCommandName(),
             rankedUserModel =>
             {
-                const string pageName = nameof(ProfilePage.Activities.ProfilePage);
+                const string pageName = "ProfilePage";
                 var navigationParams = new NavigationParameters
                 {
-                    { ProfilePage.Activities.ProfilePageViewModel.UserModelNavigationParamName, rankedUserModel }
+                    { Profile.ProfilePageViewModel.UserModelNavigationParamName, rankedUserModel }
                 };
 
                 return this.NavigateAsync(pageName, navigationParams);

@@ -48,7 +48,7 @@ namespace Welrito.Mobile.Views.TabbedPage.Activities.BrowseSongs.Details
 			ResetSongsCommand = new Command(() => CalculateSongs(true));
 			// OneWayToSource pushes the command created here into the view model's
 			// ResetSongsCommand.
-			SetBinding(ResetSongsCommandProperty, nameof(ResetSongsCommand));
+			this.SetBinding(ResetSongsCommandProperty, nameof(ResetSongsCommand));
 		}
 
 		public override void OnSafeAreaInsetsSet(Thickness safeAreaInsets)

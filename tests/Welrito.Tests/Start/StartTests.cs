@@ -1,0 +1,199 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Welrito.Tests.RestClient;
+using Xunit;
+
+namespace Welrito.Tests.Start
+{
+    /// <summary>
+    /// J1 and J2 through the program's own start: the host process (MainApplication, MainActivity, the
+    /// screen on standard input and output) against the server stand-in, each test on a fresh install.
+    /// </summary>
+    public class StartTests : IClassFixture<BackendFixture>, IDisposable
+    {
+        private readonly BackendFixture _backend;
+        private readonly string _install = Path.Combine(Path.GetTempPath(), "welrito-start-" + Guid.NewGuid().ToString("N"));
+
+        public StartTests(BackendFixture backend) => _backend = backend;
+
+        [Fact]
+        public void NewUserStartsOnInitialPage()
+        {
+            using var app = new HostRun(_install);
+            var screen = app.WaitFor("== InitialPage");
+            Assert.Contains("[continue]", screen);
+            Assert.Contains("Already a Member? Log In", screen);
+        }
+
+        [Fact]
+        public void ContinueAsGuestCreatesTheUserAndShowsTheNextOnboardingScreen()
+        {
+            using var app = new HostRun(_install);
+            app.WaitFor("== InitialPage");
+            app.Send("tap continue");
+            app.WaitFor(screen => screen.StartsWith("== Onboarding"));
+            Assert.Contains("anonymous|", File.ReadAllText(Path.Combine(_install, "data", "secure_storage.json")));
+        }
+
+        [Fact]
+        public void OfflineStartShowsRetryAndGoesOnWhenTheServerIsBack()
+        {
+            var port = FreePort();
+            // The app's assets with the server setting pointing at a port where nothing answers yet.
+            var assets = Path.Combine(_install, "assets");
+            foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Assets"), "*", SearchOption.AllDirectories))
+            {
+                var copy = Path.Combine(assets, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "Assets"), file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+
+            var settings = Path.Combine(assets, "AppSettings.json");
+            File.WriteAllText(settings, File.ReadAllText(settings).Replace(_backend.BaseUri.Authority, $"127.0.0.1:{port}"));
+
+            using var app = new HostRun(_install, assets);
+            app.WaitFor("!! No Internet", 120_000);
+
+            // The server comes back: the port now leads to the server stand-in.
+            var back = new TcpListener(IPAddress.Loopback, port);
+            back.Start();
+            new Thread(() => Forward(back, _backend.BaseUri.Port)) { IsBackground = true }.Start();
+            try
+            {
+                Thread.Sleep(10_000);
+                app.Send("tap Retry");
+                app.WaitFor("== InitialPage", 120_000);
+            }
+            finally
+            {
+                back.Stop();
+            }
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Directory.Delete(_install, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        private static void Forward(TcpListener listener, int port)
+        {
+            try
+            {
+                while (true)
+                {
+                    var client = listener.AcceptTcpClient();
+                    var server = new TcpClient("127.0.0.1", port);
+                    _ = client.GetStream().CopyToAsync(server.GetStream());
+                    _ = server.GetStream().CopyToAsync(client.GetStream());
+                }
+            }
+            catch (SocketException)
+            {
+                // stopped
+            }
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>The host started as the README starts it, its install kept in one folder.</summary>
+        internal sealed class HostRun : IDisposable
+        {
+            private readonly Process _process;
+            private readonly StringBuilder _output = new StringBuilder();
+
+            public HostRun(string install, string assets = null)
+            {
+                var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Welrito.Host.dll"))
+                {
+                    RedirectStandardInput = true,
+                    RedirectStandardOutput = true,
+                    Environment =
+                    {
+                        ["WELRITO_ANDROID_DATA"] = Path.Combine(install, "data"),
+                        ["XDG_DATA_HOME"] = Path.Combine(install, "local"),
+                        ["WELRITO_SCREEN_DIR"] = Path.Combine(install, "screen"),
+                    },
+                };
+                if (assets != null)
+                {
+                    start.Environment["WELRITO_ANDROID_ASSETS"] = assets;
+                }
+
+                _process = Process.Start(start);
+                _process.OutputDataReceived += (sender, e) =>
+                {
+                    lock (_output)
+                    {
+                        _output.AppendLine(e.Data);
+                    }
+                };
+                _process.BeginOutputReadLine();
+            }
+
+            public void Send(string command) => _process.StandardInput.WriteLine(command);
+
+            public string WaitFor(string text, int maxMs = 60_000) => WaitFor(screen => screen.Contains(text), maxMs);
+
+            /// <summary>Waits until the last screen printed matches, and returns it.</summary>
+            public string WaitFor(Func<string, bool> shown, int maxMs = 60_000)
+            {
+                var watch = Stopwatch.StartNew();
+                string screen;
+                do
+                {
+                    // Asks for the screen again now and then (each command prints it).
+                    if (watch.ElapsedMilliseconds % 2000 < 500)
+                    {
+                        Send("wait 100");
+                    }
+
+                    Thread.Sleep(500);
+                    lock (_output)
+                    {
+                        var all = _output.ToString();
+                        var last = all.LastIndexOf("== ", StringComparison.Ordinal);
+                        screen = last < 0 ? all : all.Substring(last);
+                    }
+                }
+                while (!shown(screen) && watch.ElapsedMilliseconds < maxMs && !_process.HasExited);
+
+                Assert.True(shown(screen), $"not shown; the last screen:\n{screen}");
+                return screen;
+            }
+
+            public void Dispose()
+            {
+                if (!_process.HasExited)
+                {
+                    Send("quit");
+                    if (!_process.WaitForExit(10_000))
+                    {
+                        _process.Kill();
+                    }
+                }
+
+                _process.Dispose();
+            }
+        }
+    }
+}
