@@ -18,22 +18,20 @@ namespace Welrito.Tests.PlaySettings
     [Collection("In-process app")]
     public class TunerAndCalibrationTests
     {
-        private static readonly Lazy<AppScreen> App = new Lazy<AppScreen>(Start);
-
-        [Fact]
+                [Fact]
         public void ViolinTunerShowsTheAStringInTuneAt440HzAndTooHighAt452Hz()
         {
             Microphone(440);
-            Open("ViolinTunerPage", "== ViolinTunerPage");
+            InProcessApp.Open("/NavigationPage/ViolinTunerPage", "== ViolinTunerPage");
             TapNote("A");
-            WaitFor("In tune", 30_000);
-            App.Value.Back();
+            InProcessApp.WaitFor("In tune", 30_000);
+            InProcessApp.Screen.Back();
 
             Microphone(452);
-            Open("ViolinTunerPage", "== ViolinTunerPage");
+            InProcessApp.Open("/NavigationPage/ViolinTunerPage", "== ViolinTunerPage");
             TapNote("A");
-            WaitFor("too high", 30_000);
-            App.Value.Back();
+            InProcessApp.WaitFor("too high", 30_000);
+            InProcessApp.Screen.Back();
         }
 
         /// <summary>
@@ -83,43 +81,6 @@ namespace Welrito.Tests.PlaySettings
             }
 
             Environment.SetEnvironmentVariable("WELRITO_MICROPHONE_WAV", path);
-        }
-
-        private static AppScreen Start()
-        {
-            var install = Path.Combine(Path.GetTempPath(), "welrito-tuner-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("WELRITO_ANDROID_DATA", Path.Combine(install, "data"));
-            var screen = new AppScreen(Path.Combine(install, "screen"));
-            screen.Start();
-            WaitFor(screen, "== InitialPage");
-            return screen;
-        }
-
-        private static void Open(string page, string expected, INavigationParameters parameters = null)
-        {
-            _ = App.Value;
-            System.Threading.Tasks.Task<INavigationResult> navigation = null;
-            MainThreadDispatcher.Invoke(() => navigation = new PageNavigationService(Mobile.App.ResolvePrismService<IContainerExtension>())
-                .NavigateAsync(page, parameters ?? new NavigationParameters()));
-            var result = navigation.GetAwaiter().GetResult();
-            Assert.True(result.Success, result.Exception?.ToString());
-            WaitFor(expected);
-        }
-
-        private static string WaitFor(string text, int timeoutMs = 60_000) => WaitFor(App.Value, text, timeoutMs);
-
-        private static string WaitFor(AppScreen screen, string text, int timeoutMs = 60_000, bool shownOrGone = true)
-        {
-            var shown = string.Empty;
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (clock.ElapsedMilliseconds < timeoutMs && (shown.Length == 0 || shown.Contains(text, StringComparison.OrdinalIgnoreCase) != shownOrGone))
-            {
-                Thread.Sleep(200);
-                shown = screen.Settle(500);
-            }
-
-            Assert.True(shown.Contains(text, StringComparison.OrdinalIgnoreCase) == shownOrGone, shown);
-            return shown;
         }
     }
 }

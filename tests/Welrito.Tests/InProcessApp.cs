@@ -1,0 +1,75 @@
+using System;
+using System.IO;
+using System.Threading;
+using Prism.Ioc;
+using Prism.Navigation;
+using Welrito.Host;
+using Welrito.Mobile.Helper.CurrentInstrumentHelper;
+using Welrito.Mobile.Model;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace Welrito.Tests
+{
+    /// <summary>
+    /// The one app of this test process, started as the host starts it (a fresh install, signed in as
+    /// a guest with the violin chosen), for the job tests of the "In-process app" collection; they
+    /// open their pages by the names the app's callers navigate to.
+    /// </summary>
+    public static class InProcessApp
+    {
+        private static readonly Lazy<AppScreen> App = new Lazy<AppScreen>(Start);
+
+        public static AppScreen Screen => App.Value;
+
+        public static string Open(string page, string expected, INavigationParameters parameters = null)
+        {
+            _ = App.Value;
+            // Each test opens its page afresh, over no popup an earlier test left.
+            MainThreadDispatcher.Invoke(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync(false));
+            System.Threading.Tasks.Task<INavigationResult> navigation = null;
+            MainThreadDispatcher.Invoke(() => navigation = new PageNavigationService(Mobile.App.ResolvePrismService<IContainerExtension>())
+                .NavigateAsync(page, parameters ?? new NavigationParameters()));
+            var result = navigation.GetAwaiter().GetResult();
+            Assert.True(result.Success, result.Exception?.ToString());
+            return WaitFor(expected);
+        }
+
+        public static string WaitFor(string text, int timeoutMs = 60_000, bool shownOrGone = true) => WaitFor(App.Value, text, timeoutMs, shownOrGone);
+
+        private static string WaitFor(AppScreen screen, string text, int timeoutMs = 60_000, bool shownOrGone = true)
+        {
+            var shown = string.Empty;
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (clock.ElapsedMilliseconds < timeoutMs && (shown.Length == 0 || shown.Contains(text, StringComparison.OrdinalIgnoreCase) != shownOrGone))
+            {
+                Thread.Sleep(200);
+                shown = screen.Settle(500);
+            }
+
+            Assert.True(shown.Contains(text, StringComparison.OrdinalIgnoreCase) == shownOrGone, shown);
+            return shown;
+        }
+
+        private static AppScreen Start()
+        {
+            var install = Path.Combine(Path.GetTempPath(), "welrito-app-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("WELRITO_ANDROID_DATA", Path.Combine(install, "data"));
+            var screen = new AppScreen(Path.Combine(install, "screen"));
+            screen.Start();
+            WaitFor(screen, "== InitialPage");
+            screen.Tap("continue");
+            // Signed in once the guest identity is stored, whichever onboarding page follows.
+            var identity = Path.Combine(install, "data", "secure_storage.json");
+            for (var clock = System.Diagnostics.Stopwatch.StartNew(); !(File.Exists(identity) && File.ReadAllText(identity).Contains("anonymous|")); Thread.Sleep(200))
+            {
+                Assert.True(clock.ElapsedMilliseconds < 60_000, "no guest sign-in");
+            }
+
+            MainThreadDispatcher.Invoke(() => Mobile.App.ResolvePrismService<ICurrentInstrumentHelper>()
+                .PersistAsync(new InstrumentModel { Id = Guid.NewGuid(), InternalName = "violin", Name = "Violin", InstrumentGroupInternalName = "Violin" })
+                .GetAwaiter().GetResult());
+            return screen;
+        }
+    }
+}

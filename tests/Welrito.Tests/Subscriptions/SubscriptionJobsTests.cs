@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Prism.Ioc;
+using Prism.Navigation;
+using Welrito.Host;
+using Welrito.Mobile.Helper.CurrentInstrumentHelper;
+using Welrito.Mobile.Model;
+using Welrito.Tests.RestClient;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xamarin.RevenueCat.Android.Extensions;
+using Xunit;
+
+namespace Welrito.Tests.Subscriptions
+{
+    /// <summary>
+    /// J32/J33 through the program's own start (in this process, as the host runs it), signed in as a
+    /// guest; the paywall is opened by name as the app's callers open it. Billing is the stand-in: unpaid
+    /// unless the test's own call completes the next purchase.
+    /// </summary>
+    [Collection("In-process app")]
+    public class SubscriptionJobsTests : IClassFixture<BackendFixture>
+    {
+                public SubscriptionJobsTests(BackendFixture backend)
+        {
+        }
+
+        [Fact]
+        public void PaywallShowsTheStoreProductsAndOnlyACompletedPurchaseSucceeds()
+        {
+            RevenueCatTestStore.Reset();
+            var screen = InProcessApp.Open("SimpleSubscriptionPage", "== SimpleSubscriptionPage");
+            Assert.Contains("ANNUALLY", screen);
+            Assert.Contains("59.99 / year", screen);
+            Assert.Contains("9.99 / month", screen);
+
+            InProcessApp.Screen.Tap("Try Now");
+            Assert.StartsWith("== SimpleSubscriptionPage", InProcessApp.Screen.Settle(8000));
+
+            RevenueCatTestStore.CompleteNextPurchase();
+            InProcessApp.Screen.Tap("Try Now");
+            InProcessApp.WaitFor("== SubscriptionSuccessPopUpPage");
+        }
+
+        [Fact]
+        public void RestoreWithNothingOwnedShowsRestoreFailed()
+        {
+            RevenueCatTestStore.Reset();
+            InProcessApp.Open("SimpleSubscriptionPage", "== SimpleSubscriptionPage");
+            InProcessApp.Screen.Tap("Restore Purchases");
+            InProcessApp.WaitFor("== SubscriptionRestoreFailedPopUpPage");
+        }
+    }
+}
