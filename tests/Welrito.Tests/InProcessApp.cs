@@ -39,14 +39,7 @@ namespace Welrito.Tests
 
         private static string WaitFor(AppScreen screen, string text, int timeoutMs = 60_000, bool shownOrGone = true)
         {
-            var shown = string.Empty;
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (clock.ElapsedMilliseconds < timeoutMs && (shown.Length == 0 || shown.Contains(text, StringComparison.OrdinalIgnoreCase) != shownOrGone))
-            {
-                Thread.Sleep(200);
-                shown = screen.Settle(500);
-            }
-
+            var shown = screen.WaitFor(s => s.Length > 0 && s.Contains(text, StringComparison.OrdinalIgnoreCase) == shownOrGone, timeoutMs);
             Assert.True(shown.Contains(text, StringComparison.OrdinalIgnoreCase) == shownOrGone, shown);
             return shown;
         }
