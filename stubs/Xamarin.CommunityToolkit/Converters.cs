@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.CommunityToolkit.Converters (not served): InvertedBoolConverter.
+// Stand-in for Xamarin.CommunityToolkit.Converters (not served): InvertedBoolConverter, AllTrueMultiConverter.
 using System;
 using System.Globalization;
 using Xamarin.Forms;
@@ -10,5 +10,12 @@ namespace Xamarin.CommunityToolkit.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => !(value is bool b) || !b;
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => !(value is bool b) || !b;
+    }
+
+    public class AllTrueMultiConverter : IMultiValueConverter
+    {
+        public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture) => values != null && Array.TrueForAll(values, v => v is bool b && b);
+
+        public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture) => throw new NotSupportedException();
     }
 }
