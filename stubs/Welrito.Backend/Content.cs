@@ -40,10 +40,12 @@ namespace Welrito.Backend
 
     public sealed record AccomplishmentData(Guid Id, string InternalName, string LocalizedName, string IconIdentifier, double ScoreThreshold);
     public sealed record ChallengeEntryData(Guid Id, Guid Track);
-    public sealed record ChallengeData(Guid Id, string LocalizedName, string InstrumentGroup, string Image, List<ChallengeEntryData> Entries);
+    public sealed record ChallengeData(Guid Id, string LocalizedName, string InstrumentGroup, string Image, List<ChallengeEntryData> Entries,
+        DateTimeOffset? ValidFrom = null, DateTimeOffset? ValidTo = null);
     public sealed record AppStoreData(Guid Id, string Platform, string AppName, string InstrumentGroup, string AppStoreUrl, string ReviewUrl);
     public sealed record OfferData(string InternalName, string LocalizedName, string Image, string SmallImage);
-    public sealed record AppFile(JsonObject Configuration, List<AccomplishmentData> Accomplishments, ChallengeData WeeklyChallenge, List<AppStoreData> AppStoreInstances,
+    public sealed record AppFile(JsonObject Configuration, List<AccomplishmentData> Accomplishments, ChallengeData WeeklyChallenge, List<ChallengeData> PastChallenges,
+        List<AppStoreData> AppStoreInstances,
         OfferData SpecialOffer, List<string> PremiumProducts, bool TeacherAiChatEnabled, bool PreferredLearningMethodQuestionShown, string ForteCollaborationUrl,
         string FriendReferralUrl, int MaxEnergy);
 
@@ -280,10 +282,14 @@ namespace Welrito.Backend
             return (from, from.AddDays(7));
         }
 
-        public object Challenge(DateTimeOffset now)
+        /// <summary>The weekly challenge, then the past ones (fixed dates), newest first.</summary>
+        public IEnumerable<ChallengeData> Challenges => new[] { App.WeeklyChallenge }.Concat((App.PastChallenges ?? new List<ChallengeData>()).OrderByDescending(c => c.ValidTo));
+
+        public object Challenge(DateTimeOffset now) => Challenge(App.WeeklyChallenge, now);
+
+        public object Challenge(ChallengeData c, DateTimeOffset now)
         {
-            var c = App.WeeklyChallenge;
-            var (from, to) = ChallengeWeek(now);
+            var (from, to) = c.ValidFrom is DateTimeOffset validFrom ? (validFrom, c.ValidTo.Value) : ChallengeWeek(now);
             return new
             {
                 id = c.Id, localizedName = c.LocalizedName, instrumentGroupInternalName = c.InstrumentGroup, validFrom = from, validTo = to,

@@ -455,7 +455,7 @@ namespace Welrito.Backend
             ["CreateChallengeEntryResult"] = U(c =>
             {
                 var id = Api.ReqGuid(c.Body, "challengeEntryId");
-                var entry = c.C.App.WeeklyChallenge.Entries.FirstOrDefault(e => e.Id == id) ?? throw new ApiException(404, "unknown challenge entry");
+                var entry = c.C.Challenges.SelectMany(x => x.Entries).FirstOrDefault(e => e.Id == id) ?? throw new ApiException(404, "unknown challenge entry");
                 return c.S.AddResult(c.Me, "challengeEntry", "challengeEntryId", id, entry.Track, c.Body);
             }),
             ["CreateLevelEntryResult"] = U(c =>
@@ -511,12 +511,12 @@ namespace Welrito.Backend
             ["FindMostRecentActiveChallengeByInstrumentGroup"] = U(c =>
                 Content.InGroup(c.C.App.WeeklyChallenge.InstrumentGroup, c.Group) ? new { challenge = c.C.Challenge(Store.Now), serverNow = Store.Now } : null),
             ["FindChallengeById"] = U(c =>
-                c.C.App.WeeklyChallenge.Id == c.QGuid("challengeId") ? new { challenge = c.C.Challenge(Store.Now), serverNow = Store.Now } : null),
+                c.C.Challenges.FirstOrDefault(x => x.Id == c.QGuid("challengeId")) is ChallengeData found ? new { challenge = c.C.Challenge(found, Store.Now), serverNow = Store.Now } : null),
             ["GetAllChallengesWithRankInfo"] = U(c =>
             {
                 var user = c.S.Resolve(c.ReqQ("userIdentifier"), c.Me) ?? throw new ApiException(404, "unknown user");
                 var group = c.Q("instrumentGroupInternalName");
-                return (Content.InGroup(c.C.App.WeeklyChallenge.InstrumentGroup, group) ? new[] { c.S.ChallengeWithRank(user) } : new object[0])
+                return c.C.Challenges.Where(x => Content.InGroup(x.InstrumentGroup, group)).Select(x => c.S.ChallengeWithRank(user, x))
                     .Take(c.QInt("limit") ?? int.MaxValue).ToList();
             }),
             ["GetChallengeEntryRanks"] = U(c => Challenge(c).Entries.Select(e => c.S.EntryRank(c.Me, e.Id)).ToList()),
@@ -524,13 +524,13 @@ namespace Welrito.Backend
             ["GetLeaderboardForChallenge"] = U(c =>
             {
                 var challenge = Challenge(c);
-                return c.S.ChallengeScores().Select(x => new
+                return c.S.ChallengeScores(challenge).Select(x => new
                 {
                     userId = x.User.Id, userIdentityIdentifier = x.User.IdentityIdentifier, userNickname = x.User.Nickname, userPictureUrl = x.User.Picture,
                     challengeId = challenge.Id, challengeScore = x.Score,
                 }).ToList();
             }),
-            ["GetLeaderboardForChallengeEntry"] = U(c => Leaderboard(c, "challengeEntry", "challengeEntryId", id => c.C.App.WeeklyChallenge.Entries.Any(e => e.Id == id))),
+            ["GetLeaderboardForChallengeEntry"] = U(c => Leaderboard(c, "challengeEntry", "challengeEntryId", id => c.C.Challenges.Any(x => x.Entries.Any(e => e.Id == id)))),
             ["GetLeaderboardForExercise"] = U(c => Leaderboard(c, "exercise", "exerciseId", id => c.C.Entries.TryGetValue(id, out var e) && e.Entry.Kind == "exercise")),
             ["GetLeaderboardForGeneralTrack"] = U(c => Leaderboard(c, "generalTrack", "generalTrackId", id => c.C.Tracks.ContainsKey(id))),
             ["GetLeaderboardForLevelEntry"] = U(c => Leaderboard(c, "levelEntry", "levelEntryId", id => c.C.Songs.LevelEntries.Any(l => l.Id == id))),
@@ -836,7 +836,7 @@ namespace Welrito.Backend
         private static LessonData Lesson(Call c, Guid id) => c.C.Lessons.GetValueOrDefault(id) ?? throw new ApiException(404, $"unknown lesson {id}");
 
         private static ChallengeData Challenge(Call c) =>
-            c.C.App.WeeklyChallenge.Id == c.QGuid("challengeId") ? c.C.App.WeeklyChallenge : throw new ApiException(404, "unknown challenge");
+            c.C.Challenges.FirstOrDefault(x => x.Id == c.QGuid("challengeId")) ?? throw new ApiException(404, "unknown challenge");
 
         private static List<object> Leaderboard(Call c, string kind, string idName, Func<Guid, bool> exists)
         {

@@ -330,9 +330,9 @@ namespace Welrito.Backend
                 }).ToList();
 
         /// <summary>Each participant's challenge score: the sum of their best scores over the challenge's entries.</summary>
-        public List<(UserRec User, double Score)> ChallengeScores()
+        public List<(UserRec User, double Score)> ChallengeScores(ChallengeData challenge)
         {
-            var entries = Content.App.WeeklyChallenge.Entries.Select(e => e.Id).ToHashSet();
+            var entries = challenge.Entries.Select(e => e.Id).ToHashSet();
             return Results.Where(r => r.Kind == "challengeEntry" && entries.Contains(r.EntityId) && !r.IsPracticeMode && Users.ContainsKey(r.UserId))
                 .GroupBy(r => r.UserId)
                 .Select(g => (Users[g.Key], g.GroupBy(r => r.EntityId).Sum(e => e.Max(r => r.OverallScore))))
@@ -345,12 +345,12 @@ namespace Welrito.Backend
             return ordered.Any(isUser) ? 1 + ordered.Count(x => score(x) > score(mine)) : null;
         }
 
-        public object ChallengeWithRank(UserRec user)
+        public object ChallengeWithRank(UserRec user, ChallengeData challenge)
         {
-            var scores = ChallengeScores();
+            var scores = ChallengeScores(challenge);
             return new
             {
-                challengeWithNow = new { challenge = Content.Challenge(Now), serverNow = Now },
+                challengeWithNow = new { challenge = Content.Challenge(challenge, Now), serverNow = Now },
                 rank = Rank(scores, x => x.Score, x => x.User == user),
             };
         }

@@ -1,0 +1,67 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Welrito.Mobile;
+using Welrito.Mobile.Auth;
+using Welrito.Mobile.RestClient.Proxy;
+using Welrito.Mobile.RestClient.Proxy.Models;
+using Welrito.Tests.RestClient;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace Welrito.Tests.Social
+{
+    /// <summary>
+    /// J25-J31 through the program's own start (in this process, as the host runs it), signed in as a
+    /// guest with the violin; the tab page is opened as the preload page opens it, other pages by the
+    /// names the app's callers navigate to. Other users are made on the server stand-in by the test.
+    /// </summary>
+    [Collection("In-process app")]
+    public class ChallengesAndSocialTests : IClassFixture<BackendFixture>
+    {
+        private static readonly Guid WeeklyEntry = new Guid("81000000-0000-0000-0000-000000000001");
+        private readonly BackendFixture _backend;
+
+        public ChallengesAndSocialTests(BackendFixture backend) => _backend = backend;
+
+        /// <summary>Another user with a unique nickname (and a challenge result, if a score is given).</summary>
+        private async Task<(TaltatraClient Client, User User)> OtherUserAsync(string nickname, double? score = null, Guid? entry = null)
+        {
+            var (client, auth) = await _backend.SignInAnonymouslyAsync("Violin");
+            var user = (await client.UpdateUserNicknameAsync(auth.ConfigurationAndUser.User.Id, new StringHolder(nickname))).Value;
+            if (score != null)
+            {
+                await client.CreateChallengeEntryResultAsync(new ChallengeEntryResultCreationRequest(entry ?? WeeklyEntry, 90, false, score.Value, 60, true));
+            }
+
+            return (client, user);
+        }
+
+        /// <summary>The tab page as the onboarding navigator opens it, with the challenges and profile tabs.</summary>
+        private const string Tabs = "/NavigationPage/RootTabPage?createTab=ChallengesTabView&createTab=ProfileTabView";
+
+        private static string Unique(string prefix) => prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        [Fact]
+        public async Task ChallengesTabShowsTheChallengeAndOwnResultChangesTheRank()
+        {
+            await OtherUserAsync(Unique("Rival"), 0.5);
+            var screen = InProcessApp.Open(Tabs, "Twinkle, Twinkle, Little Star");
+            Assert.Contains("Weekly Challenge", screen);
+            Assert.Contains("Ode to Joy", screen);
+            Assert.Contains("Rank\n-\n", screen);
+
+            // The app's own client posts the signed-in user's result, as the play page does; the tab
+            // shows the new rank when it appears again.
+            IAuthManager auth = null;
+            MainThreadDispatcher.Invoke(() => auth = App.ResolvePrismService<IAuthManager>());
+            await auth.ExecuteServiceAsync(client => client.CreateChallengeEntryResultAsync(new ChallengeEntryResultCreationRequest(WeeklyEntry, 90, false, 1e6, 60, true)));
+            InProcessApp.Screen.Tap("Profile");
+            InProcessApp.Screen.Tap("Challenges");
+            InProcessApp.WaitFor("Rank\n1\n");
+
+            InProcessApp.Screen.Tap("Twinkle, Twinkle, Little Star");
+            InProcessApp.WaitFor("== MainPage");
+        }
+    }
+}
