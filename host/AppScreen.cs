@@ -56,6 +56,12 @@ namespace Welrito.Host
             var page = TopPage();
             if (page != null)
             {
+                // The phone's screen gives the page on top its size, as Android's layout pass does.
+                if (page.Width <= 0)
+                {
+                    page.Layout(new Rectangle(0, 0, 360, 640));
+                }
+
                 text.AppendLine($"== {page.GetType().Name}: {page.Title}");
                 var entries = 0;
                 foreach (var (view, line) in Shown())

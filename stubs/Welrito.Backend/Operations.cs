@@ -281,9 +281,9 @@ namespace Welrito.Backend
             {
                 Self(c, c.QGuid("userId"));
                 var nickname = Api.ReqString(c.Body, "value").Trim();
-                if (nickname.Length < 2 || nickname.Length > 30)
+                if (nickname.Length < 5 || nickname.Length > 50)
                 {
-                    throw new ApiException(400, "a nickname has 2 to 30 characters");
+                    throw new ApiException(400, "a nickname has 5 to 50 characters (the app's own rule)");
                 }
                 if (c.S.NicknameTaken(nickname, c.Me))
                 {

@@ -1,12 +1,19 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Welrito.Mobile;
+using Prism.Navigation;
 using Welrito.Mobile.Auth;
+using Welrito.Mobile.Model.User;
+using Welrito.Mobile.ViewModels.TabbedPage.Profile;
+using SkiaSharp;
 using Welrito.Mobile.RestClient.Proxy;
 using Welrito.Mobile.RestClient.Proxy.Models;
 using Welrito.Tests.RestClient;
+using Xamarin.Facebook.Login;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -41,6 +48,22 @@ namespace Welrito.Tests.Social
 
         /// <summary>The tab page as the onboarding navigator opens it, with the challenges and profile tabs.</summary>
         private const string Tabs = "/NavigationPage/RootTabPage?createTab=ChallengesTabView&createTab=ProfileTabView";
+
+        /// <summary>The signed-in user's result, posted by the app's own client as the play page posts it.</summary>
+        private static Task PostOwnResultAsync(Guid entry, double score) =>
+            AsAppUserAsync(client => client.CreateChallengeEntryResultAsync(new ChallengeEntryResultCreationRequest(entry, 90, false, score, 60, true)));
+
+        /// <summary>A call through the app's own client, as the signed-in user.</summary>
+        private static Task AsAppUserAsync(Func<TaltatraClient, Task> call)
+        {
+            _ = InProcessApp.Screen;
+            IAuthManager auth = null;
+            MainThreadDispatcher.Invoke(() => auth = App.ResolvePrismService<IAuthManager>());
+            return auth.ExecuteServiceAsync(call);
+        }
+
+        /// <summary>The view model of the page on top.</summary>
+        private static T TopViewModel<T>() => (T)OnTop<Page>().BindingContext;
 
         /// <summary>A score above every score stored so far on this server (it keeps results while it runs).</summary>
         private static double TopScore() => DateTime.UtcNow.Ticks / 1e6;
@@ -80,15 +103,19 @@ namespace Welrito.Tests.Social
 
             // The app's own client posts the signed-in user's result, as the play page does; the tab
             // shows the new rank when it appears again.
-            IAuthManager auth = null;
-            MainThreadDispatcher.Invoke(() => auth = App.ResolvePrismService<IAuthManager>());
-            await auth.ExecuteServiceAsync(client => client.CreateChallengeEntryResultAsync(new ChallengeEntryResultCreationRequest(WeeklyEntry, 90, false, score + 1, 60, true)));
+            await PostOwnResultAsync(WeeklyEntry, score + 1);
             InProcessApp.Screen.Tap("Profile");
             InProcessApp.Screen.Tap("Challenges");
             InProcessApp.WaitFor("Rank\n1\n");
 
             InProcessApp.Screen.Tap("Twinkle, Twinkle, Little Star");
             InProcessApp.WaitFor("== MainPage");
+
+            // Playing is the play page's job: leave it, closing what it shows meanwhile.
+            for (var screenShown = InProcessApp.Screen.Settle(5000); screenShown.StartsWith("== MainPage"); screenShown = InProcessApp.Screen.Settle())
+            {
+                InProcessApp.Screen.Back();
+            }
         }
     
 
@@ -111,6 +138,139 @@ namespace Welrito.Tests.Social
 
             InProcessApp.Screen.Tap(first.Nickname);
             Assert.Contains(first.Nickname, InProcessApp.WaitFor("== ProfilePage"));
+        }
+    
+
+        [Fact]
+        public async Task HistoryListsPastChallengesWithTheUsersRankAndOpensOne()
+        {
+            var pastEntry = new Guid("81000000-0000-0000-0000-000000000011");
+            var score = TopScore();
+            await OtherUserAsync(Unique("Past"), score, pastEntry);
+            await PostOwnResultAsync(pastEntry, score - 1);
+
+            InProcessApp.Open(Tabs, "Twinkle, Twinkle, Little Star");
+            InProcessApp.Screen.Tap("View past Challenges");
+            var screen = InProcessApp.WaitFor("Autumn Challenge");
+            Assert.DoesNotContain("Weekly Challenge", screen);
+            Assert.Contains("weeks ago\n2\n", screen);
+
+            InProcessApp.Screen.Tap("Autumn Challenge");
+            screen = InProcessApp.WaitFor("== ChallengesPage");
+            Assert.Contains("Open Strings", InProcessApp.WaitFor("Open Strings"));
+        }
+    
+
+        [Fact]
+        public async Task ProfileShowsStatsAndFollowersAndAnotherUsersProfileFollowsAndUnfollows()
+        {
+            await PostOwnResultAsync(WeeklyEntry, 1);
+            var me = App.User;
+            var (fan, _) = await OtherUserAsync(Unique("Fan"));
+            await fan.FollowUsersAsync("search", new[] { me.Id });
+            var info = (await fan.GetFollowersAndLeadersInfoAsync(me.IdentityIdentifier)).Value;
+            var played = TimeSpan.FromSeconds((await fan.GetUserStatsAsync(me.Id)).Value.PlayedSeconds);
+
+            var screen = InProcessApp.Open(Tabs + "&selectedTab=ProfileTabView", "p/w");
+            Assert.Contains($"{me.Nickname}\n{info.NumberOfFollowers}\n{info.NumberOfLeaders}\n[Already a Member? Log In.]\n[Sign Up]\n{(int)played.TotalHours}\n{played.Minutes}\n", screen);
+            Assert.Contains("15 min", screen);
+
+            var (_, other) = await OtherUserAsync(Unique("Other"));
+            InProcessApp.Open("ProfilePage", "[Follow]", new NavigationParameters
+            {
+                { "UserModelNavigationParamName", new UserModel(other.Picture, other.Nickname, other.Id, other.IdentityIdentifier) },
+            });
+            InProcessApp.Screen.Tap("Follow");
+            InProcessApp.WaitFor("[Following]");
+            Assert.Equal(1, (await fan.GetFollowersAndLeadersInfoAsync(other.IdentityIdentifier)).Value.NumberOfFollowers);
+            InProcessApp.Screen.Tap("Following");
+            InProcessApp.WaitFor("[Follow]");
+            Assert.Equal(0, (await fan.GetFollowersAndLeadersInfoAsync(other.IdentityIdentifier)).Value.NumberOfFollowers);
+        }
+    
+
+        [Fact]
+        public async Task FriendsListsFollowersFollowingAndFacebookSuggestionsAndFollowsFromThere()
+        {
+            var (fan, fanUser) = await OtherUserAsync(Unique("Fan"));
+            var me = App.User;
+            await fan.FollowUsersAsync("search", new[] { me.Id });
+            var (_, leader) = await OtherUserAsync(Unique("Leader"));
+            await AsAppUserAsync(client => client.FollowUsersAsync("search", new[] { leader.Id }));
+            var (friendClient, friend) = await OtherUserAsync(Unique("Friend"));
+            await friendClient.UpdateFacebookIdForAuth0UserAsync(friend.Id, $"fb|{friend.Id:N}|{friend.Nickname}");
+
+            var screen = InProcessApp.Open("FriendsPage", fanUser.Nickname, new NavigationParameters { { "SelectedIndex", 0 } });
+            Assert.Contains(leader.Nickname, screen);
+            Assert.DoesNotContain(friend.Nickname, screen);
+
+            // Connecting with Facebook (the stand-in's sign-in, as a Facebook user of this test's own)
+            // brings the suggestions.
+            LoginManager.TestUserId = DateTime.UtcNow.Ticks.ToString();
+            InProcessApp.Screen.Tap("Invite");
+            InProcessApp.WaitFor(friend.Nickname);
+            MainThreadDispatcher.Invoke(() => TopViewModel<FriendsPageViewModel>().FriendSuggestions
+                .Single(s => s.FriendModel.Username == friend.Nickname).FollowUnfollowCommand.Execute(null));
+            for (var tries = 0; (await friendClient.GetMyFollowersAsync()).Value.All(u => u.Id != me.Id); tries++)
+            {
+                Assert.True(tries < 100, "not followed");
+                await Task.Delay(100);
+            }
+        }
+
+        [Fact]
+        public async Task SearchFindsUsersByPartOfTheirNicknameAndOpensAProfile()
+        {
+            var (_, found) = await OtherUserAsync(Unique("Cellist"));
+            InProcessApp.Open("SearchUserPage", "Find other Musicians");
+            InProcessApp.Screen.Type(1, found.Nickname.Substring(2, 10).ToUpperInvariant());
+            InProcessApp.Screen.Tap("Search");
+            InProcessApp.WaitFor(found.Nickname);
+            InProcessApp.Screen.Tap(found.Nickname);
+            Assert.Contains(found.Nickname, InProcessApp.WaitFor("== ProfilePage"));
+
+            InProcessApp.Open("SearchUserPage", "Find other Musicians");
+            InProcessApp.Screen.Type(1, Guid.NewGuid().ToString("N"));
+            InProcessApp.Screen.Tap("Search");
+            InProcessApp.WaitFor("Nothing found");
+        }
+
+        [Fact]
+        public async Task EditProfileChecksTheNicknameSavesItAndUploadsThePickedPicture()
+        {
+            var (other, taken) = await OtherUserAsync(Unique("Taken"));
+            InProcessApp.Open("EditProfilePage", "== EditProfilePage");
+            void Save(string nickname)
+            {
+                InProcessApp.Screen.Type(1, nickname);
+                MainThreadDispatcher.Invoke(() => TopViewModel<EditProfilePageViewModel>().SaveCommand.Execute(null));
+            }
+
+            Save("abcd");
+            InProcessApp.WaitFor("at least 5 characters");
+            Save(taken.Nickname);
+            InProcessApp.WaitFor($"the nickname {taken.Nickname} is already used");
+
+            var photo = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
+            using (var bitmap = new SKBitmap(40, 30))
+            using (var file = File.Create(photo))
+            {
+                bitmap.Erase(SKColors.Teal);
+                bitmap.Encode(file, SKEncodedImageFormat.Png, 100);
+            }
+
+            Environment.SetEnvironmentVariable("WELRITO_PICK_PHOTO", photo);
+            MainThreadDispatcher.Invoke(() => TopViewModel<EditProfilePageViewModel>().ChangeProfilePictureCommand.Execute(null));
+            var nickname = Unique("Renamed");
+            Save(nickname);
+            InProcessApp.WaitFor("== EditProfilePage", shownOrGone: false);
+
+            var saved = (await other.SearchUsersAsync(nickname)).Value.Single();
+            Assert.Equal(nickname, saved.Nickname);
+            Assert.Equal(saved.Picture, App.User.Picture);
+            using var http = new HttpClient();
+            using var picture = SKBitmap.Decode(await http.GetByteArrayAsync(saved.Picture));
+            Assert.Equal(SKColors.Teal, picture.GetPixel(20, 15));
         }
     }
 }
