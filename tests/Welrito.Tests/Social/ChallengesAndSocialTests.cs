@@ -65,6 +65,13 @@ namespace Welrito.Tests.Social
         /// <summary>The view model of the page on top.</summary>
         private static T TopViewModel<T>() => (T)OnTop<Page>().BindingContext;
 
+        /// <summary>Types the nickname on the edit profile page and saves (the page's check button).</summary>
+        private static void Save(string nickname)
+        {
+            InProcessApp.Screen.Type(1, nickname);
+            MainThreadDispatcher.Invoke(() => TopViewModel<EditProfilePageViewModel>().SaveCommand.Execute(null));
+        }
+
         /// <summary>A score above every score stored so far on this server (it keeps results while it runs).</summary>
         private static double TopScore() => DateTime.UtcNow.Ticks / 1e6;
 
@@ -192,25 +199,36 @@ namespace Welrito.Tests.Social
         [Fact]
         public async Task FriendsListsFollowersFollowingAndFacebookSuggestionsAndFollowsFromThere()
         {
-            var (fan, fanUser) = await OtherUserAsync(Unique("Fan"));
+            _ = InProcessApp.Screen;
             var me = App.User;
+            async Task<(TaltatraClient Client, User User)> FacebookUserAsync(string nickname)
+            {
+                var (client, user) = await OtherUserAsync(Unique(nickname));
+                await client.UpdateFacebookIdForAuth0UserAsync(user.Id, $"fb|{user.Id:N}|{user.Nickname}");
+                return (client, user);
+            }
+
+            // A fan who follows the user and is followed back, a user the user follows, and two
+            // Facebook friends, one of them already followed.
+            var (fan, fanUser) = await OtherUserAsync(Unique("Fan"));
             await fan.FollowUsersAsync("search", new[] { me.Id });
             var (_, leader) = await OtherUserAsync(Unique("Leader"));
-            await AsAppUserAsync(client => client.FollowUsersAsync("search", new[] { leader.Id }));
-            var (friendClient, friend) = await OtherUserAsync(Unique("Friend"));
-            await friendClient.UpdateFacebookIdForAuth0UserAsync(friend.Id, $"fb|{friend.Id:N}|{friend.Nickname}");
+            var (_, followedFriend) = await FacebookUserAsync("Known");
+            await AsAppUserAsync(client => client.FollowUsersAsync("search", new[] { fanUser.Id, leader.Id, followedFriend.Id }));
+            var (friendClient, friend) = await FacebookUserAsync("Friend");
 
             var screen = InProcessApp.Open("FriendsPage", fanUser.Nickname, new NavigationParameters { { "SelectedIndex", 0 } });
-            Assert.Contains(leader.Nickname, screen);
-            Assert.DoesNotContain(friend.Nickname, screen);
+            Assert.Contains($"{fanUser.Nickname}\n[Following]", screen);
+            Assert.Contains($"{leader.Nickname}\n[Following]", screen);
 
             // Connecting with Facebook (the stand-in's sign-in, as a Facebook user of this test's own)
-            // brings the suggestions.
+            // brings the suggestions: the friends not yet followed.
             LoginManager.TestUserId = DateTime.UtcNow.Ticks.ToString();
             InProcessApp.Screen.Tap("Invite");
-            InProcessApp.WaitFor(friend.Nickname);
-            MainThreadDispatcher.Invoke(() => TopViewModel<FriendsPageViewModel>().FriendSuggestions
-                .Single(s => s.FriendModel.Username == friend.Nickname).FollowUnfollowCommand.Execute(null));
+            InProcessApp.WaitFor($"{friend.Nickname}\n[Follow]");
+            var suggestions = TopViewModel<FriendsPageViewModel>().FriendSuggestions;
+            Assert.DoesNotContain(suggestions, s => s.FriendModel.Id == followedFriend.Id);
+            MainThreadDispatcher.Invoke(() => suggestions.Single(s => s.FriendModel.Id == friend.Id).FollowUnfollowCommand.Execute(null));
             for (var tries = 0; (await friendClient.GetMyFollowersAsync()).Value.All(u => u.Id != me.Id); tries++)
             {
                 Assert.True(tries < 100, "not followed");
@@ -240,12 +258,6 @@ namespace Welrito.Tests.Social
         {
             var (other, taken) = await OtherUserAsync(Unique("Taken"));
             InProcessApp.Open("EditProfilePage", "== EditProfilePage");
-            void Save(string nickname)
-            {
-                InProcessApp.Screen.Type(1, nickname);
-                MainThreadDispatcher.Invoke(() => TopViewModel<EditProfilePageViewModel>().SaveCommand.Execute(null));
-            }
-
             Save("abcd");
             InProcessApp.WaitFor("at least 5 characters");
             Save(taken.Nickname);
@@ -271,6 +283,21 @@ namespace Welrito.Tests.Social
             using var http = new HttpClient();
             using var picture = SKBitmap.Decode(await http.GetByteArrayAsync(saved.Picture));
             Assert.Equal(SKColors.Teal, picture.GetPixel(20, 15));
+        }
+    
+
+        [Fact]
+        public async Task NicknamesUpTo50CharactersAreSavedAndLongerOnesRefused()
+        {
+            var fifty = Unique("Long").PadRight(50, 'g');
+            InProcessApp.Open("EditProfilePage", "== EditProfilePage");
+            Save(fifty + "g");
+            InProcessApp.WaitFor("too long (max 50)");
+            Save(fifty);
+            InProcessApp.WaitFor("== EditProfilePage", shownOrGone: false);
+            Assert.Equal(fifty, App.User.Nickname);
+            var (other, _) = await OtherUserAsync(Unique("Reader"));
+            Assert.Equal(App.User.Id, (await other.SearchUsersAsync(fifty)).Value.Single().Id);
         }
     }
 }
