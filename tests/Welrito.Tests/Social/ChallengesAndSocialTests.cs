@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Welrito.Mobile;
 using Prism.Navigation;
@@ -178,9 +179,11 @@ namespace Welrito.Tests.Social
             var info = (await fan.GetFollowersAndLeadersInfoAsync(me.IdentityIdentifier)).Value;
             var played = TimeSpan.FromSeconds((await fan.GetUserStatsAsync(me.Id)).Value.PlayedSeconds);
 
-            var screen = InProcessApp.Open(Tabs + "&selectedTab=ProfileTabView", "p/w");
-            Assert.Contains($"{me.Nickname}\n{info.NumberOfFollowers}\n{info.NumberOfLeaders}\n[Already a Member? Log In.]\n[Sign Up]\n{(int)played.TotalHours}\n{played.Minutes}\n", screen);
-            Assert.Contains("15 min", screen);
+            InProcessApp.Open(Tabs + "&selectedTab=ProfileTabView",
+                $"{me.Nickname}\n{info.NumberOfFollowers}\n{info.NumberOfLeaders}\n[Already a Member? Log In.]\n[Sign Up]\n{(int)played.TotalHours}\n{played.Minutes}\n15 min\n");
+            // The week's span is set once the playtime of the last days has come.
+            const string week = @"\n\d\d \w{3} - \d\d \w{3}\n";
+            Assert.Matches(week, InProcessApp.Screen.WaitFor(screen => Regex.IsMatch(screen, week)));
 
             var (_, other) = await OtherUserAsync(Unique("Other"));
             InProcessApp.Open("ProfilePage", "[Follow]", new NavigationParameters
