@@ -115,6 +115,7 @@ namespace Welrito.Tests.Social
             InProcessApp.Screen.Tap("Profile");
             InProcessApp.Screen.Tap("Challenges");
             InProcessApp.WaitFor("Rank\n1\n");
+            InProcessApp.WaitFor($"Twinkle, Twinkle, Little Star\nTraditional\nBeginner\n{score + 1:F1}\n");
 
             InProcessApp.Screen.Tap("Twinkle, Twinkle, Little Star");
             InProcessApp.WaitFor("== MainPage");
