@@ -5,14 +5,14 @@ using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using Welrito.Mobile;
 using Prism.Navigation;
+using SkiaSharp;
+using Welrito.Mobile;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.Model.User;
-using Welrito.Mobile.ViewModels.TabbedPage.Profile;
-using SkiaSharp;
 using Welrito.Mobile.RestClient.Proxy;
 using Welrito.Mobile.RestClient.Proxy.Models;
+using Welrito.Mobile.ViewModels.TabbedPage.Profile;
 using Welrito.Tests.RestClient;
 using Xamarin.Facebook.Login;
 using Xamarin.Forms;
@@ -126,7 +126,6 @@ namespace Welrito.Tests.Social
                 InProcessApp.Screen.Back();
             }
         }
-    
 
         [Fact]
         public async Task LeaderboardRanksUsersRefreshesOnPullAndOpensAProfile()
@@ -148,7 +147,6 @@ namespace Welrito.Tests.Social
             InProcessApp.Screen.Tap(first.Nickname);
             Assert.Contains(first.Nickname, InProcessApp.WaitFor("== ProfilePage"));
         }
-    
 
         [Fact]
         public async Task HistoryListsPastChallengesWithTheUsersRankAndOpensOne()
@@ -165,10 +163,9 @@ namespace Welrito.Tests.Social
             Assert.Contains("weeks ago\n2\n", screen);
 
             InProcessApp.Screen.Tap("Autumn Challenge");
-            screen = InProcessApp.WaitFor("== ChallengesPage");
-            Assert.Contains("Open Strings", InProcessApp.WaitFor("Open Strings"));
+            InProcessApp.WaitFor("== ChallengesPage");
+            InProcessApp.WaitFor("Open Strings");
         }
-    
 
         [Fact]
         public async Task ProfileShowsStatsAndFollowersAndAnotherUsersProfileFollowsAndUnfollows()
@@ -198,7 +195,6 @@ namespace Welrito.Tests.Social
             InProcessApp.WaitFor("[Follow]");
             Assert.Equal(0, (await fan.GetFollowersAndLeadersInfoAsync(other.IdentityIdentifier)).Value.NumberOfFollowers);
         }
-    
 
         [Fact]
         public async Task FriendsListsFollowersFollowingAndFacebookSuggestionsAndFollowsFromThere()
@@ -276,7 +272,14 @@ namespace Welrito.Tests.Social
             }
 
             Environment.SetEnvironmentVariable("WELRITO_PICK_PHOTO", photo);
-            MainThreadDispatcher.Invoke(() => TopViewModel<EditProfilePageViewModel>().ChangeProfilePictureCommand.Execute(null));
+            var page = TopViewModel<EditProfilePageViewModel>();
+            MainThreadDispatcher.Invoke(() => page.ChangeProfilePictureCommand.Execute(null));
+            for (var tries = 0; page.ProfilePictureImageSource is not StreamImageSource; tries++)
+            {
+                Assert.True(tries < 100, "no picture picked");
+                await Task.Delay(100);
+            }
+
             var nickname = Unique("Renamed");
             Save(nickname);
             InProcessApp.WaitFor("== EditProfilePage", shownOrGone: false);
@@ -288,7 +291,6 @@ namespace Welrito.Tests.Social
             using var picture = SKBitmap.Decode(await http.GetByteArrayAsync(saved.Picture));
             Assert.Equal(SKColors.Teal, picture.GetPixel(20, 15));
         }
-    
 
         [Fact]
         public async Task NicknamesUpTo50CharactersAreSavedAndLongerOnesRefused()
