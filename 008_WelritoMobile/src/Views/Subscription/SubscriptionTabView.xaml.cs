@@ -9,7 +9,6 @@ namespace Welrito.Mobile.Views.Subscription
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    [XamlFilePath("Views/Subscription/SubscriptionTabView.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SubscriptionTabView : CustomTabView
     {
