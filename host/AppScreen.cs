@@ -92,6 +92,15 @@ namespace Welrito.Host
                 var found = Shown();
                 var match = found.FirstOrDefault(e => string.Equals(e.Item2.Replace("tab ", "").Trim('[', ']', '*', ' '), text, StringComparison.OrdinalIgnoreCase));
                 match = match.Item1 != null ? match : found.FirstOrDefault(e => e.Item2.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
+                // A tappable span of a label showing the text (a link inside a sentence).
+                var spanTaps = (match.Item1 as Label)?.FormattedText?.Spans.Where(s => s.Text?.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)
+                    .SelectMany(s => s.GestureRecognizers.OfType<TapGestureRecognizer>()).ToList();
+                if (spanTaps?.Count > 0)
+                {
+                    spanTaps.ForEach(tap => tap.SendTapped((Label)match.Item1));
+                    return true;
+                }
+
                 for (var element = match.Item1; element != null; element = element.Parent)
                 {
                     if (Activate(element))
@@ -248,6 +257,8 @@ namespace Welrito.Host
             Switch toggle => $"switch {(toggle.IsToggled ? "on" : "off")}",
             CheckBox box => $"checkbox {(box.IsChecked ? "on" : "off")}",
             SKCanvasView _ => "canvas",
+            // An icon button shows the name of its icon's resource (e.g. [fa-cog]).
+            ImageButton image when image.Source is FontImageSource icon => $"[{Application.Current.Resources.FirstOrDefault(r => Equals(r.Value, icon.Glyph)).Key ?? icon.Glyph}]",
             _ => null,
         } is string text && text.Length > 0 ? text : null;
 

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Welrito.Tests.RestClient;
 using Welrito.Tests.Start;
@@ -35,7 +38,18 @@ namespace Welrito.Tests.SignIn
 
             TypeCode(app, code == "1111" ? "2222" : "1111");
             app.WaitFor("Your verification is either invalid or has expired.");
-            TypeCode(app, code);
+
+            // "Resend" sends a new code, which replaces the first.
+            app.Send("tap Resend");
+            var again = code;
+            for (var i = 0; i < 50 && again == code; i++)
+            {
+                await Task.Delay(200);
+                again = await _backend.PasswordlessCodeAsync(email);
+            }
+
+            Assert.NotEqual(code, again);
+            TypeCode(app, again);
             app.WaitFor(screen => screen.StartsWith("== Onboarding"));
             Assert.Contains("pwless|", File.ReadAllText(Path.Combine(_install, "data", "secure_storage.json")));
         }
@@ -60,6 +74,79 @@ namespace Welrito.Tests.SignIn
             second.Send("tap Login via Facebook");
             second.WaitFor(screen => screen.StartsWith("== Onboarding"));
             Assert.Contains("facebook|", File.ReadAllText(Path.Combine(_install + "-again", "data", "secure_storage.json")));
+        }
+
+        [Fact]
+        public async Task SettingsLogsOutAndDeletesTheAccountAndAnExpiredTokenIsRenewedOnStart()
+        {
+            var email = $"j40-{Guid.NewGuid():N}@example.com";
+            using (var first = OpenLogin(_install))
+            {
+                await SignInAsync(first, email);
+                first.WaitFor(screen => screen.StartsWith("== Onboarding"));
+            }
+
+            // The next start of an onboarded user whose server token has expired.
+            StartTests.MarkOnboarded(_install, _backend);
+            var storage = Path.Combine(_install, "data", "secure_storage.json");
+            var stored = JsonNode.Parse(File.ReadAllText(storage));
+            var key = stored.AsObject().Single(entry => entry.Key.EndsWith("-IdentityInfo")).Key;
+            var identity = JsonNode.Parse((string)stored[key]);
+            var jwt = (string)identity["PasswordlessAuthToken"]["Jwt"];
+            identity["PasswordlessAuthToken"]["JwtExpiration"] = "2000-01-01T00:00:00Z";
+            stored[key] = identity.ToJsonString();
+            File.WriteAllText(storage, stored.ToJsonString());
+
+            using var app = new StartTests.HostRun(_install);
+            var userId = Regex.Match(OpenSettings(app), "UserId \\S+").Value;
+            Assert.DoesNotContain(jwt, File.ReadAllText(storage));
+
+            app.Send("tap Logout");
+            app.WaitFor("== InitialPage");
+            Assert.Contains("RemoveCurrentUserFromDevice -> 204", BackendLog());
+            app.Send("tap Log In");
+            await SignInAsync(app, email);
+            // From the second tab page on, the special offer pops up over it.
+            app.WaitFor("== OfferSubscriptionPopupPage");
+            app.Send("back");
+            Assert.Contains(userId, OpenSettings(app));
+
+            app.Send("tap Sorry To See You Go");
+            app.WaitFor("!! How Can We Do Better?");
+            app.Send("tap Delete My Account");
+            app.WaitFor("!! Final Step");
+            app.Send("tap Delete My Account");
+            app.WaitFor("== InitialPage");
+            Assert.Contains("user deleted: pwless|", BackendLog());
+            // The address now signs up a new user.
+            var client = _backend.Client();
+            await client.SendNewPasswordlessCodeAsync(email);
+            var user = (await client.LoginPasswordlessAsync(email, await _backend.PasswordlessCodeAsync(email))).Value.ConfigurationAndUser.User;
+            Assert.DoesNotContain(user.Id.ToString(), userId);
+        }
+
+        private string BackendLog()
+        {
+            using var reader = new StreamReader(new FileStream(Path.Combine(_backend.BackendDir, ".run", "backend.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+            return reader.ReadToEnd();
+        }
+
+        private async Task SignInAsync(StartTests.HostRun app, string email)
+        {
+            app.WaitFor("== PWLessLoginPage");
+            app.Send($"type 1 {email}");
+            app.Send("tap Continue");
+            app.WaitFor("== CheckYourEmailPage");
+            TypeCode(app, await _backend.PasswordlessCodeAsync(email));
+        }
+
+        private static string OpenSettings(StartTests.HostRun app)
+        {
+            app.WaitFor("== RootTabPage");
+            app.Send("tap Profile");
+            app.WaitFor("[fa-cog]");
+            app.Send("tap fa-cog");
+            return app.WaitFor("== SettingsPage");
         }
 
         private static StartTests.HostRun OpenLogin(string install)

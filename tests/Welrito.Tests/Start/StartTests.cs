@@ -52,14 +52,7 @@ namespace Welrito.Tests.Start
                 first.WaitFor(screen => screen.StartsWith("== Onboarding"));
             }
 
-            // The install of a user who went through onboarding: an instrument chosen, the last
-            // onboarding page seen (keys under the install's prefix).
-            var preferences = Path.Combine(_install, "data", "preferences.json");
-            var text = File.ReadAllText(preferences);
-            var prefix = Regex.Match(text, "\"([0-9a-f-]{36})-FirstTimeAppOpenedKey\"").Groups[1].Value;
-            var instrument = Regex.Match(File.ReadAllText(Path.Combine(_backend.BackendDir, "data", "instruments.json")), "\"instruments\"[^{]*\\{[^}]*\"name\": *\"([^\"]+)\"").Groups[1].Value;
-            File.WriteAllText(preferences, text.TrimEnd().TrimEnd('}') + $",\"{prefix}-CurrentInstrumentInternalNameKey\":\"{instrument}\",\"{prefix}-hasPreloadLearnPathPageAlreadySeen\":\"True\"}}");
-
+            MarkOnboarded(_install, _backend);
             using var second = new HostRun(_install);
             var shown = second.WaitFor(screen => screen.StartsWith("== ") && !screen.StartsWith("== LoadingPage"));
             Assert.StartsWith("== RootTabPage", shown);
@@ -98,6 +91,17 @@ namespace Welrito.Tests.Start
             {
                 back.Stop();
             }
+        }
+
+        /// <summary>Makes the install that of a user who went through onboarding: an instrument chosen, the
+        /// last onboarding page seen (keys under the install's prefix).</summary>
+        internal static void MarkOnboarded(string install, BackendFixture backend)
+        {
+            var preferences = Path.Combine(install, "data", "preferences.json");
+            var text = File.ReadAllText(preferences);
+            var prefix = Regex.Match(text, "\"([0-9a-f-]{36})-FirstTimeAppOpenedKey\"").Groups[1].Value;
+            var instrument = Regex.Match(File.ReadAllText(Path.Combine(backend.BackendDir, "data", "instruments.json")), "\"instruments\"[^{]*\\{[^}]*\"name\": *\"([^\"]+)\"").Groups[1].Value;
+            File.WriteAllText(preferences, text.TrimEnd().TrimEnd('}') + $",\"{prefix}-CurrentInstrumentInternalNameKey\":\"{instrument}\",\"{prefix}-hasPreloadLearnPathPageAlreadySeen\":\"True\"}}");
         }
 
         public void Dispose()

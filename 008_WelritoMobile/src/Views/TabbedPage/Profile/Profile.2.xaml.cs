@@ -2,6 +2,8 @@ using Welrito.Mobile.CustomControls;
 using Welrito.Mobile.CustomControls.GradientBarCharts;
 using Welrito.Mobile.Helper;
 using Welrito.Mobile.Interfaces.UI;
+using Welrito.Mobile.Resources;
+using Welrito.Mobile.Theming;
 using Welrito.Mobile.ViewModels.TabbedPage.Profile;
 using Welrito.Mobile.Views.Base;
 using Welrito.Mobile.Views.Helper.Subscriptions;
@@ -38,7 +40,11 @@ namespace Welrito.Mobile.Views.TabbedPage.Profile
             goBackButton.SetBinding(IsVisibleProperty, nameof(ProfileViewModel.IsChildOfTabPage), converter: invertedBoolConverter);
             goBackButton.SetBinding(ImageButton.CommandProperty, nameof(ProfileViewModel.GoBackCommand));
 
-            var settingsButton = new ImageButton { HorizontalOptions = LayoutOptions.End };
+            var settingsButton = new ImageButton
+            {
+                HorizontalOptions = LayoutOptions.End,
+                Source = new FontImageSource { Glyph = Application.Current.Resources.GetResource<string>("fa-cog"), FontFamily = Application.Current.Resources.GetPlatformFontName("FontAwesomeRegular"), Color = Color.Black }
+            };
             settingsButton.SetBinding(IsVisibleProperty, nameof(ProfileViewModel.IsChildOfTabPage));
             settingsButton.SetBinding(IsEnabledProperty, nameof(ProfileViewModel.IsChildOfTabPage));
             settingsButton.SetBinding(ImageButton.CommandProperty, nameof(ProfileViewModel.NavigateToSettingsPageCommand));
