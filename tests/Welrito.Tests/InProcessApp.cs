@@ -59,6 +59,9 @@ namespace Welrito.Tests
                 Assert.True(clock.ElapsedMilliseconds < 60_000, "no guest sign-in");
             }
 
+            // The first onboarding page is on screen, so no navigation of the start lands over a test's page.
+            WaitFor(screen, "== Onboarding");
+
             MainThreadDispatcher.Invoke(() => Mobile.App.ResolvePrismService<ICurrentInstrumentHelper>()
                 .PersistAsync(new InstrumentModel { Id = Guid.NewGuid(), InternalName = "violin", Name = "Violin", InstrumentGroupInternalName = "Violin" })
                 .GetAwaiter().GetResult());

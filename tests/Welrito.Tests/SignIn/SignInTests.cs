@@ -101,9 +101,10 @@ namespace Welrito.Tests.SignIn
             var userId = Regex.Match(OpenSettings(app), "UserId \\S+").Value;
             Assert.DoesNotContain(jwt, File.ReadAllText(storage));
 
+            var logged = BackendLog().Length;
             app.Send("tap Logout");
             app.WaitFor("== InitialPage");
-            Assert.Contains("RemoveCurrentUserFromDevice -> 204", BackendLog());
+            Assert.Contains("RemoveCurrentUserFromDevice -> 204", BackendLog().Substring(logged));
             app.Send("tap Log In");
             await SignInAsync(app, email);
             // From the second tab page on, the special offer pops up over it.
@@ -111,13 +112,18 @@ namespace Welrito.Tests.SignIn
             app.Send("back");
             Assert.Contains(userId, OpenSettings(app));
 
-            app.Send("tap Sorry To See You Go");
-            app.WaitFor("!! How Can We Do Better?");
-            app.Send("tap Delete My Account");
-            app.WaitFor("!! Final Step");
-            app.Send("tap Delete My Account");
+            // "I'll Stay" at the second question keeps the account (and the page); "Delete My Account" at both deletes it.
+            foreach (var answer in new[] { "I'll Stay", "Delete My Account" })
+            {
+                app.WaitFor(screen => screen.StartsWith("== SettingsPage") && !screen.Contains("!! "));
+                app.Send("tap Sorry To See You Go");
+                app.WaitFor("!! How Can We Do Better?");
+                app.Send("tap Delete My Account");
+                app.WaitFor("!! Final Step");
+                app.Send("tap " + answer);
+            }
+
             app.WaitFor("== InitialPage");
-            Assert.Contains("user deleted: pwless|", BackendLog());
             // The address now signs up a new user.
             var client = _backend.Client();
             await client.SendNewPasswordlessCodeAsync(email);
