@@ -59,7 +59,7 @@ namespace Welrito.Tests
                 Assert.True(clock.ElapsedMilliseconds < 60_000, "no guest sign-in");
             }
 
-            // The onboarding page that follows is on top before a test opens its page over it.
+            // The first onboarding page is on screen, so no navigation of the start lands over a test's page.
             WaitFor(screen, "== Onboarding");
 
             MainThreadDispatcher.Invoke(() => Mobile.App.ResolvePrismService<ICurrentInstrumentHelper>()
