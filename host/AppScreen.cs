@@ -46,7 +46,17 @@ namespace Welrito.Host
                 _activity.PerformCreate(null);
                 _activity.PerformStart();
                 _activity.PerformResume();
+                // The phone's screen gives each page its size when it appears, as Android's layout pass does.
+                Application.Current.PageAppearing += (_, page) => LayOut(page);
             });
+        }
+
+        private static void LayOut(Page page)
+        {
+            if (page.Width <= 0)
+            {
+                page.Layout(new Rectangle(0, 0, 360, 640));
+            }
         }
 
         /// <summary>The page on top (with its popups and open dialogs) as text.</summary>
@@ -56,12 +66,7 @@ namespace Welrito.Host
             var page = TopPage();
             if (page != null)
             {
-                // The phone's screen gives the page on top its size, as Android's layout pass does.
-                if (page.Width <= 0)
-                {
-                    page.Layout(new Rectangle(0, 0, 360, 640));
-                }
-
+                LayOut(page);
                 text.AppendLine($"== {page.GetType().Name}: {page.Title}");
                 var entries = 0;
                 foreach (var (view, line) in Shown())
@@ -256,6 +261,8 @@ namespace Welrito.Host
 
         private static string Describe(Element element) => element switch
         {
+            // A button showing only an icon is named like an icon button (below).
+            Button button when string.IsNullOrEmpty(button.Text) && button.ImageSource is FontImageSource icon => $"[{Application.Current.Resources.FirstOrDefault(r => Equals(r.Value, icon.Glyph)).Key ?? icon.Glyph}]",
             Button button => $"[{button.Text}]",
             Label label => string.IsNullOrEmpty(label.Text) ? label.FormattedText?.ToString() : label.Text,
             Entry entry => $"{entry.Placeholder} = \"{entry.Text}\"",

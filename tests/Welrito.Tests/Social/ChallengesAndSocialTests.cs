@@ -66,11 +66,11 @@ namespace Welrito.Tests.Social
         /// <summary>The view model of the page on top.</summary>
         private static T TopViewModel<T>() => (T)OnTop<Page>().BindingContext;
 
-        /// <summary>Types the nickname on the edit profile page and saves (the page's check button).</summary>
+        /// <summary>Types the nickname on the edit profile page and taps its check button.</summary>
         private static void Save(string nickname)
         {
             InProcessApp.Screen.Type(1, nickname);
-            MainThreadDispatcher.Invoke(() => TopViewModel<EditProfilePageViewModel>().SaveCommand.Execute(null));
+            InProcessApp.Screen.Tap("fa-check");
         }
 
         /// <summary>A score above every score stored so far on this server (it keeps results while it runs).</summary>
