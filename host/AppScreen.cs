@@ -242,6 +242,7 @@ namespace Welrito.Host
         private static string Describe(Element element) => element switch
         {
             Button button => $"[{button.Text}]",
+            ImageButton image => $"[image {(image.Source as FileImageSource)?.File}]".Replace(" ]", "]"),
             Label label => string.IsNullOrEmpty(label.Text) ? label.FormattedText?.ToString() : label.Text,
             Entry entry => $"{entry.Placeholder} = \"{entry.Text}\"",
             Editor editor => $"{editor.Placeholder} = \"{editor.Text}\"",
