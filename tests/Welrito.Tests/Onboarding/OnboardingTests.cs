@@ -19,9 +19,9 @@ namespace Welrito.Tests.Onboarding
 
         private readonly string _install = Path.Combine(Path.GetTempPath(), "welrito-onboarding-" + Guid.NewGuid().ToString("N"));
 
-        public OnboardingTests(BackendFixture backend)
-        {
-        }
+        private readonly BackendFixture _backend;
+
+        public OnboardingTests(BackendFixture backend) => _backend = backend;
 
         [Fact]
         public void AnAppForAllGroupsAsksTheGroupThenTheTypeAndKeepsTheInstrument()
@@ -49,7 +49,8 @@ namespace Welrito.Tests.Onboarding
         public void TheQuestionnaireLeadsToThePaywall()
         {
             using var app = StartAsGuest();
-            Assert.Contains("[Enable Free Trial]", ToThePaywall(app));
+            ToThePlan(app);
+            Assert.Contains("[Enable Free Trial]", Step(app, "tap Continue", "== FreeTrialSubscriptionPage"));
             // The chosen sample song's audio came from the server (kept in the download cache).
             Assert.Contains("/files/audio/", string.Concat(Directory.GetFiles(Path.Combine(_install, "local"), "blobs.db*", SearchOption.AllDirectories).Select(File.ReadAllText)));
         }
@@ -61,8 +62,8 @@ namespace Welrito.Tests.Onboarding
             // in its branch with the offer.
             Seed(("InitialInstallAppVersion", "5.43.0"), ("splittest-PromotionOfferSplitTest-2", "0"));
             using var app = StartAsGuest();
-            ToThePaywall(app);
-            app.Send("tap Enable Free Trial");
+            ToThePlan(app);
+            Walk(app, "tap Continue", "== FreeTrialSubscriptionPage", "tap Enable Free Trial");
             app.WaitFor("!! Access Downgrade");
             app.Send("tap Cancel My Trial");
             app.WaitFor(screen => screen.StartsWith("== FreeTrialSubscriptionPage") && !screen.Contains("!!"));
@@ -71,6 +72,25 @@ namespace Welrito.Tests.Onboarding
             Assert.Contains("save 30%", Step(app, "tap Continue", "== OnboardingSpecialOfferPage"));
             Step(app, "tap []", "== ConfirmationSkipSpecialOfferPopupPage");
             Assert.Contains("Holding the Violin", Step(app, "tap Dismiss", "== RootTabPage"));
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task ASubscriberGoesFromThePlanPastThePaywall()
+        {
+            using (var first = StartAsGuest())
+            {
+                first.WaitFor("== OnboardingInstrumentAvailabilityPage");
+            }
+
+            // The guest subscribed elsewhere (the server knows it; the store on this device does not).
+            var identity = JsonDocument.Parse(File.ReadAllText(Path.Combine(_install, "data", "secure_storage.json"))).RootElement
+                .EnumerateObject().First(p => p.Name.EndsWith("-IdentityInfo")).Value.GetString();
+            var jwt = JsonDocument.Parse(identity).RootElement.GetProperty("AnonymousAuthToken").GetProperty("Jwt").GetString();
+            await _backend.Client(jwt).CreateSubscriptionAsync(new Mobile.RestClient.Proxy.Models.SubscriptionCreationRequest("gpa.test-8", "welrito_premium_yearly", DateTimeOffset.UtcNow, 1));
+
+            using var app = StartAsGuest();
+            ToThePlan(app);
+            Step(app, "tap Continue", "== RootTabPage");
         }
 
         [Fact]
@@ -115,15 +135,14 @@ namespace Welrito.Tests.Onboarding
             return app;
         }
 
-        /// <summary>The violin questionnaire from the availability page to the paywall.</summary>
-        private static string ToThePaywall(StartTests.HostRun app)
+        /// <summary>The violin questionnaire from the availability page to the plan.</summary>
+        private static void ToThePlan(StartTests.HostRun app)
         {
             Walk(app, "== OnboardingInstrumentAvailabilityPage", "tap I have", "== OnboardingHintPage", "tap Continue", "== OnboardingPreferredLearningMethodPage",
                 "tap Self-Study", "tap Continue", "== OnboardingAgePage", "tap Youth (15-30)", "tap Continue", "Have you played the Violin?",
                 "tap I've played in the past or started recently, but stopped.", "tap Continue", "Books & Videos", "tap Books & Videos", "tap Continue",
                 "Ode to Joy", "tap Ode to Joy", "tap Continue", "== OnboardingGreatChoicePage", "tap Continue", "== OnboardingNotificationPage",
                 "tap Continue", "== OnboardingPlanPage");
-            return Step(app, "tap Continue", "== FreeTrialSubscriptionPage");
         }
 
         /// <summary>Sends each command and waits for each other line to show.</summary>
