@@ -264,14 +264,15 @@ namespace Welrito.Host
             // A button showing only an icon is named like an icon button (below).
             Button button when string.IsNullOrEmpty(button.Text) && button.ImageSource is FontImageSource icon => $"[{Application.Current.Resources.FirstOrDefault(r => Equals(r.Value, icon.Glyph)).Key ?? icon.Glyph}]",
             Button button => $"[{button.Text}]",
+            // An icon button shows the name of its icon's resource (e.g. [fa-cog]).
+            ImageButton image when image.Source is FontImageSource icon => $"[{Application.Current.Resources.FirstOrDefault(r => Equals(r.Value, icon.Glyph)).Key ?? icon.Glyph}]",
+            ImageButton image => $"[image {(image.Source as FileImageSource)?.File}]".Replace(" ]", "]"),
             Label label => string.IsNullOrEmpty(label.Text) ? label.FormattedText?.ToString() : label.Text,
             Entry entry => $"{entry.Placeholder} = \"{entry.Text}\"",
             Editor editor => $"{editor.Placeholder} = \"{editor.Text}\"",
             Switch toggle => $"switch {(toggle.IsToggled ? "on" : "off")}",
             CheckBox box => $"checkbox {(box.IsChecked ? "on" : "off")}",
             SKCanvasView _ => "canvas",
-            // An icon button shows the name of its icon's resource (e.g. [fa-cog]).
-            ImageButton image when image.Source is FontImageSource icon => $"[{Application.Current.Resources.FirstOrDefault(r => Equals(r.Value, icon.Glyph)).Key ?? icon.Glyph}]",
             _ => null,
         } is string text && text.Length > 0 ? text : null;
 
