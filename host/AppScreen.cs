@@ -54,6 +54,12 @@ namespace Welrito.Host
         {
             var text = new StringBuilder();
             var page = TopPage();
+            if (page != null && page.Bounds.Width <= 0)
+            {
+                // As a phone's window does: the page on top gets the screen's size once, and lays itself out again as it changes.
+                page.Layout(new Rectangle(0, 0, 400, 800));
+            }
+
             if (page != null)
             {
                 text.AppendLine($"== {page.GetType().Name}: {page.Title}");
@@ -90,13 +96,17 @@ namespace Welrito.Host
             return OnMain(() =>
             {
                 var found = Shown();
-                var match = found.FirstOrDefault(e => string.Equals(e.Item2.Replace("tab ", "").Trim('[', ']', '*', ' '), text, StringComparison.OrdinalIgnoreCase));
-                match = match.Item1 != null ? match : found.FirstOrDefault(e => e.Item2.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
-                for (var element = match.Item1; element != null; element = element.Parent)
+                var matches = found.Where(e => string.Equals(e.Item2.Replace("tab ", "").Trim('[', ']', '*', ' '), text, StringComparison.OrdinalIgnoreCase)).ToList();
+                matches = matches.Count > 0 ? matches : found.Where(e => e.Item2.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0).ToList();
+                // The first that answers a tap: a disabled copy drawn under a button (a pulse background) doesn't.
+                foreach (var match in matches)
                 {
-                    if (Activate(element))
+                    for (var element = match.Item1; element != null; element = element.Parent)
                     {
-                        return true;
+                        if (Activate(element))
+                        {
+                            return true;
+                        }
                     }
                 }
 
@@ -241,7 +251,7 @@ namespace Welrito.Host
 
         private static string Describe(Element element) => element switch
         {
-            Button button => $"[{button.Text}]",
+            Button button => $"[{(string.IsNullOrEmpty(button.Text) && button.ImageSource is FontImageSource icon ? IconName(icon.Glyph) : button.Text)}]",
             Label label => string.IsNullOrEmpty(label.Text) ? label.FormattedText?.ToString() : label.Text,
             Entry entry => $"{entry.Placeholder} = \"{entry.Text}\"",
             Editor editor => $"{editor.Placeholder} = \"{editor.Text}\"",
@@ -250,6 +260,14 @@ namespace Welrito.Host
             SKCanvasView _ => "canvas",
             _ => null,
         } is string text && text.Length > 0 ? text : null;
+
+        /// <summary>What an icon-only button shows: its letter (the violin tuner's strings), else the name
+        /// of the app's resource that holds the glyph (fa-question, ...).</summary>
+        private static string IconName(string glyph) => glyph == null || glyph.All(char.IsLetterOrDigit) ? glyph
+            : Resources(Application.Current.Resources).FirstOrDefault(r => glyph.Equals(r.Value)).Key;
+
+        private static IEnumerable<KeyValuePair<string, object>> Resources(ResourceDictionary resources) =>
+            resources.Concat(resources.MergedDictionaries.SelectMany(Resources));
 
         private static IEnumerable<Element> Children(Element element)
         {
@@ -283,9 +301,13 @@ namespace Welrito.Host
 
         private static bool Activate(Element element)
         {
-            if (element is VisualElement visual && !visual.IsEnabled)
+            // A disabled view takes no tap, nor does anything inside it.
+            for (var outer = element; outer != null; outer = outer.Parent)
             {
-                return false;
+                if (outer is VisualElement visual && !visual.IsEnabled)
+                {
+                    return false;
+                }
             }
 
             if (element is IButtonController button)

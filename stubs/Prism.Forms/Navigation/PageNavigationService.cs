@@ -3,7 +3,8 @@
 // - "/A/B" builds a new stack: A becomes the main page (a NavigationPage gets B as its root), the
 //   old pages, modal pages and popups are removed and destroyed.
 // - "A/B" pushes from the service's page: on its NavigationPage, modally when it has none or when
-//   useModalNavigation is true, and on the popup stack when the page is a PopupPage.
+//   useModalNavigation is true, and on the popup stack when the page is a PopupPage; a page pushed from a
+//   popup closes the popups.
 // - "../" removes the service's page ("../A" replaces it with A; "../" alone goes back).
 // - "A?x=1&x=2" gives A those parameters besides the ones passed.
 // A new page is built by the container from its registered name, gets its view model, then
@@ -212,7 +213,7 @@ namespace Prism.Navigation
         {
             var created = new List<(Page Page, INavigationParameters Parameters)>();
 
-            // A page opened from a popup goes on the stack under the popups.
+            // A page opened from a popup goes on the stack of the page under the popups.
             var container = from is PopupPage
                 ? PageUtilities.GetCurrentPage(Application.Current.MainPage)?.Parent as NavigationPage
                 : from?.Parent as NavigationPage;
@@ -254,6 +255,15 @@ namespace Prism.Navigation
             foreach (var (page, segmentParameters) in created)
             {
                 PageUtilities.OnNavigatedTo(page, segmentParameters);
+            }
+
+            // A page opened from a popup closes the popups, which would else stay over it.
+            if (from is PopupPage && !(created[created.Count - 1].Page is PopupPage))
+            {
+                foreach (var oldPopup in PopupNavigation.Instance.PopupStack.Reverse().ToList())
+                {
+                    await PopupPageNavigation.RemoveAsync(oldPopup, null, false, false);
+                }
             }
         }
 

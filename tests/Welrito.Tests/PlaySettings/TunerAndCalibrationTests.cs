@@ -1,86 +1,76 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Threading;
-using Prism.Ioc;
-using Prism.Navigation;
 using Welrito.Host;
-using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Welrito.Tests.PlaySettings
 {
     /// <summary>
-    /// J17 through the program's own start (in this process, as the host runs it) against the
+    /// J15-J17 through the program's own start (in this process, as the host runs it) against the
     /// server stand-in, the microphone fed from generated WAV files.
     /// </summary>
     [Collection("In-process app")]
     public class TunerAndCalibrationTests
     {
-                [Fact]
-        public void ViolinTunerShowsTheAStringInTuneAt440HzAndTooHighAt452Hz()
+        private static AppScreen Screen => InProcessApp.Screen;
+
+        [Fact]
+        public void ViolinTunerTabTunesTheAStringWithItsToneAndOpensTheHelpVideoAndContactPage()
         {
             Microphone(440);
-            InProcessApp.Open("/NavigationPage/ViolinTunerPage", "== ViolinTunerPage");
-            TapNote("A");
+            InProcessApp.Open("/NavigationPage/RootTabPage?createTab=TunerViolinTabView", "[G]");
+            var soundErrors = new NLog.Targets.MemoryTarget { Layout = "${message}" };
+            NLog.LogManager.Configuration ??= new NLog.Config.LoggingConfiguration();
+            NLog.LogManager.Configuration.AddRule(NLog.LogLevel.Error, NLog.LogLevel.Fatal, soundErrors);
+            NLog.LogManager.ReconfigExistingLoggers();
+            Screen.Tap("A");
             InProcessApp.WaitFor("In tune", 30_000);
-            InProcessApp.Screen.Back();
+            Assert.DoesNotContain(soundErrors.Logs, log => log.Contains("violin_tuner"));
 
             Microphone(452);
-            InProcessApp.Open("/NavigationPage/ViolinTunerPage", "== ViolinTunerPage");
-            TapNote("A");
-            InProcessApp.WaitFor("too high", 30_000);
-            InProcessApp.Screen.Back();
+            Screen.Tap("A");
+            InProcessApp.WaitFor("Little bit too high", 30_000);
+
+            Screen.Tap("fa-question");
+            InProcessApp.WaitFor("How to tune a string");
+            Screen.Tap("fa-play");
+            InProcessApp.WaitFor("== VideoPage");
+            Screen.Back();
+            InProcessApp.WaitFor("[fa-question]");
+            Screen.Tap("fa-question");
+            InProcessApp.WaitFor("Changing a broken string");
+            Screen.Tap("Report a problem");
+            InProcessApp.WaitFor("== ContactUsPage");
         }
 
-        /// <summary>
-        /// The violin tuner's string buttons show their note as an icon glyph, so the button is
-        /// found by its note and pressed as a tap would.
-        /// </summary>
-        private static void TapNote(string note)
+        [Fact]
+        public void ChromaticTunerTabNamesTheNotePlayed()
         {
-            MainThreadDispatcher.Invoke(() =>
-            {
-                var main = Xamarin.Forms.Application.Current.MainPage;
-                var page = main.Navigation.ModalStack.LastOrDefault() ?? main.Navigation.NavigationStack.LastOrDefault() ?? main;
-                // The host does not lay pages out; the tuner draws only once it has a size, as on a phone screen.
-                page.Layout(new Xamarin.Forms.Rectangle(0, 0, 400, 800));
-                var button = Descendants(page).OfType<Mobile.CustomControls.Buttons.WithConfig.CustomButton>()
-                    .First(b => (b.CommandParameter as Mobile.CustomControls.Tuner.ViolinTunerConfig)?.NoteName == note && b.IsEnabled);
-                button.Command.Execute(button.CommandParameter);
-            });
+            Microphone(440);
+            InProcessApp.Open("/NavigationPage/RootTabPage?createTab=TunerTabView", "== RootTabPage");
+            InProcessApp.WaitFor("440.0 Hz", 30_000);
         }
 
-        private static IEnumerable<Xamarin.Forms.Element> Descendants(Xamarin.Forms.Element element)
+        /// <summary>A WAV of a sine tone (hz 0: silence) as the microphone's input; returns its path.</summary>
+        internal static string Microphone(double hz, int seconds = 20, Func<int, double> tone = null)
         {
-            yield return element;
-            foreach (var child in ((Xamarin.Forms.IElementController) element).LogicalChildren)
-            {
-                foreach (var descendant in Descendants(child))
-                {
-                    yield return descendant;
-                }
-            }
-        }
-
-        private static void Microphone(double hz)
-        {
-            var path = Path.Combine(Path.GetTempPath(), $"welrito-tone-{hz}.wav");
+            var path = Path.Combine(Path.GetTempPath(), $"welrito-tone-{hz}-{Guid.NewGuid():N}.wav");
             const int rate = 44100;
+            tone ??= i => hz > 0 ? Math.Sin(2 * Math.PI * hz * i / rate) : 0;
             using (var writer = new BinaryWriter(File.Create(path)))
             {
-                var samples = rate * 20;
+                var samples = rate * seconds;
                 writer.Write("RIFF"u8.ToArray()); writer.Write(36 + samples * 2); writer.Write("WAVEfmt "u8.ToArray());
                 writer.Write(16); writer.Write((short) 1); writer.Write((short) 1); writer.Write(rate); writer.Write(rate * 2);
                 writer.Write((short) 2); writer.Write((short) 16); writer.Write("data"u8.ToArray()); writer.Write(samples * 2);
                 for (var i = 0; i < samples; i++)
                 {
-                    writer.Write((short) (hz > 0 ? 12000 * Math.Sin(2 * Math.PI * hz * i / rate) : 0));
+                    writer.Write((short) (12000 * tone(i)));
                 }
             }
 
             Environment.SetEnvironmentVariable("WELRITO_MICROPHONE_WAV", path);
+            return path;
         }
     }
 }

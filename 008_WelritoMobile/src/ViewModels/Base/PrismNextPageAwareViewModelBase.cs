@@ -1,4 +1,5 @@
 using NLog;
+using System.Threading.Tasks;
 using Prism.Navigation;
 using Prism.Services;
 using Welrito.Common;
@@ -34,10 +35,16 @@ namespace Welrito.Mobile.ViewModels.Base
         public async void OnNavigatedTo(INavigationParameters parameters)
         {
             SafeOnNavigatedTo(parameters);
+            await OpenNextPageAsync(this, parameters).ConfigureAwait(false);
+        }
+
+        /// <summary>Opens the page the parameters name under NextPageParamKey, if any.</summary>
+        internal static async Task OpenNextPageAsync(PrismViewModelBase viewModel, INavigationParameters parameters)
+        {
             if (parameters != null && parameters.TryGetValue(NextPageParamKey, out string nextPage) && !string.IsNullOrWhiteSpace(nextPage))
             {
                 parameters.TryGetValue(NextPageNavParamKey, out INavigationParameters nextPageNavParams);
-                await NavigateAsync(nextPage, nextPageNavParams).ConfigureAwait(false);
+                await viewModel.NavigateAsync(nextPage, nextPageNavParams).ConfigureAwait(false);
             }
         }
 

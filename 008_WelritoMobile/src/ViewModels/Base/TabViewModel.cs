@@ -127,9 +127,14 @@ namespace Welrito.Mobile.ViewModels.Base
         /// Navigation to and from the page holding the tab (e.g. coming back from a lesson) reaches
         /// the tab's view model through SafeOnNavigatedTo/From.
         /// </summary>
-        public void OnNavigatedTo(INavigationParameters parameters)
+        public async void OnNavigatedTo(INavigationParameters parameters)
         {
             SafeOnNavigatedTo(parameters);
+            // A sheet the shown tab opened (the violin tuner's help) goes back naming the page to open next.
+            if (IsActive)
+            {
+                await PrismNextPageAwareViewModelBase.OpenNextPageAsync(this, parameters).ConfigureAwait(false);
+            }
         }
 
         public void OnNavigatedFrom(INavigationParameters parameters)
