@@ -1,6 +1,13 @@
 using System;
 using System.IO;
+using Prism.Navigation;
 using Welrito.Host;
+using Welrito.Mobile.CalibrationValueManagement;
+using Welrito.Mobile.Helper.CurrentInstrumentHelper;
+using Welrito.Mobile.Model;
+using Welrito.Mobile.Model.TabbedPage.Activities;
+using Welrito.Mobile.Settings;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Welrito.Tests.PlaySettings
@@ -49,6 +56,42 @@ namespace Welrito.Tests.PlaySettings
             Microphone(440);
             InProcessApp.Open("/NavigationPage/RootTabPage?createTab=TunerTabView", "== RootTabPage");
             InProcessApp.WaitFor("440.0 Hz", 30_000);
+        }
+
+        [Fact]
+        public void DelayCalibrationHearsItsTonesAtTheirDelayAndStoresItAndFailsOnSilenceWithRetryAndSkip()
+        {
+            var session = Session();
+            // The calibration's 440 Hz beeps at its 90 bpm (a beat each 666.7 ms), heard 150 ms late, 200 ms long.
+            Microphone(440, 20, i => (i / 44.1 + 666.7 - 150) % 666.7 < 200 && i > 150 * 44.1 ? Math.Sin(2 * Math.PI * 440 * i / 44100) : 0);
+            InProcessApp.Open("DelayCalibrationPage", "[Start]", new NavigationParameters { { "SettingsModel", session } });
+            Screen.Tap("Start");
+            InProcessApp.WaitFor("Tones recognized: 1 of 5", 30_000);
+            InProcessApp.WaitFor("Let's go!", 30_000);
+            var delay = Mobile.App.ResolvePrismService<ICalibrationValueStorage>().GetCalibrationValue(session.WelritoSessionInfo);
+            Assert.InRange(delay.Value, 140, 300);
+
+            Microphone(0);
+            InProcessApp.Open("DelayCalibrationPage", "[Start]", new NavigationParameters { { "SettingsModel", session } });
+            Screen.Tap("Start");
+            Assert.Contains("[Skip]", InProcessApp.WaitFor("Calibration failed", 30_000));
+            Screen.Tap("Retry");
+            InProcessApp.WaitFor("[Start]");
+            Assert.Equal(delay, Mobile.App.ResolvePrismService<ICalibrationValueStorage>().GetCalibrationValue(session.WelritoSessionInfo));
+        }
+
+        /// <summary>The settings of a play session of the current instrument, as the play page hands them on.</summary>
+        private static MainPageSettingsModel Session()
+        {
+            MainPageSettingsModel session = null;
+            _ = Screen;
+            MainThreadDispatcher.Invoke(() =>
+            {
+                var instrument = Mobile.App.ResolvePrismService<ICurrentInstrumentHelper>().GetCurrentCachedInstrument();
+                session = new MainPageSettingsModel(new LearnPathExerciseEntry(instrument.Id, null, Guid.NewGuid(), Guid.Empty, Guid.Empty, false, false, "Open strings"),
+                    instrument, null, null, Mobile.App.ResolvePrismService<IUserSettingsManager>().CreateModel());
+            });
+            return session;
         }
 
         /// <summary>A WAV of a sine tone (hz 0: silence) as the microphone's input; returns its path.</summary>
