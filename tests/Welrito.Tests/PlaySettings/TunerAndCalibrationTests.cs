@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using Prism.Navigation;
 using Welrito.Host;
@@ -59,26 +61,65 @@ namespace Welrito.Tests.PlaySettings
         }
 
         [Fact]
+        public void PlaySettingsSetTheSessionsTempoAndTuningAndKeepVolumesAndTheRecognitionTipsChoice()
+        {
+            var session = Session();
+            var storage = Mobile.App.ResolvePrismService<Mobile.MobileStorage.IMobileStorageFactory>().LocalStorage;
+            InProcessApp.Open("/NavigationPage/MainPageSettingsPage", "Metronome", new NavigationParameters { { "SettingsModel", session }, { "UserSettingsModel", session.UserSettingsModel } });
+            // The metronome's slider (below the backing track's, hidden without one) dragged to 35 %.
+            MainThreadDispatcher.Invoke(() => Tree(Xamarin.Forms.Application.Current.MainPage).OfType<Mobile.CustomControls.Slider.TaltatraUiKitSlider>().Last().Value = 35);
+            InProcessApp.WaitFor("35%");
+            Assert.True(storage.TryGetFloat("settings-MetronomeVolume", out var volume) && volume == 35);
+
+            InProcessApp.Open("TempoSelectionPopupPage", "100%", new NavigationParameters { { "SettingsModel", session } });
+            Screen.Tap("60%");
+            Assert.Equal(36, session.WelritoSessionInfo.Bpm); // 60 % of the song's 60 bpm
+
+            Microphone(442);
+            InProcessApp.Open("TuneCalibrationPage", "A = 440 Hz", new NavigationParameters { { "SettingsModel", session } });
+            InProcessApp.WaitFor("442.0 Hz", 30_000);
+            Screen.Tap("+");
+            Screen.Tap("+");
+            Screen.Tap("fa-check");
+            InProcessApp.WaitFor("== MainPageSettingsPage");
+            Assert.Equal(442, session.WelritoSessionInfo.InstrumentPitch);
+
+            InProcessApp.Open("MainPageAudioRecognitionIssuePopupPage", "Don't show this again", new NavigationParameters { { "UserSettingsModel", session.UserSettingsModel } });
+            Screen.Tap("Don't show this again");
+            InProcessApp.WaitFor("Audio Recognition Issue", shownOrGone: false);
+            Assert.True(storage.GetBool("dontShowRecognitionIssuePopupStorageKey"));
+        }
+
+        [Fact]
         public void DelayCalibrationHearsItsTonesAtTheirDelayAndStoresItAndFailsOnSilenceWithRetryAndSkip()
         {
             var session = Session();
             // The calibration's 440 Hz beeps at its 90 bpm (a beat each 666.7 ms), heard 150 ms late, 200 ms long.
             Microphone(440, 20, i => (i / 44.1 + 666.7 - 150) % 666.7 < 200 && i > 150 * 44.1 ? Math.Sin(2 * Math.PI * 440 * i / 44100) : 0);
-            InProcessApp.Open("DelayCalibrationPage", "[Start]", new NavigationParameters { { "SettingsModel", session } });
+            InProcessApp.Open("/NavigationPage/MainPageSettingsPage", "Calibration", new NavigationParameters { { "SettingsModel", session } });
+            Screen.Tap("Calibration");
+            InProcessApp.WaitFor("[Start]");
             Screen.Tap("Start");
             InProcessApp.WaitFor("Tones recognized: 1 of 5", 30_000);
             InProcessApp.WaitFor("Let's go!", 30_000);
             var delay = Mobile.App.ResolvePrismService<ICalibrationValueStorage>().GetCalibrationValue(session.WelritoSessionInfo);
             Assert.InRange(delay.Value, 140, 300);
 
+            Screen.Tap("Continue");
+            InProcessApp.WaitFor("== MainPageSettingsPage");
+
             Microphone(0);
-            InProcessApp.Open("DelayCalibrationPage", "[Start]", new NavigationParameters { { "SettingsModel", session } });
+            Screen.Tap("Calibration");
+            InProcessApp.WaitFor("[Start]");
             Screen.Tap("Start");
             Assert.Contains("[Skip]", InProcessApp.WaitFor("Calibration failed", 30_000));
             Screen.Tap("Retry");
             InProcessApp.WaitFor("[Start]");
             Assert.Equal(delay, Mobile.App.ResolvePrismService<ICalibrationValueStorage>().GetCalibrationValue(session.WelritoSessionInfo));
         }
+
+        private static IEnumerable<Xamarin.Forms.Element> Tree(Xamarin.Forms.Element element) =>
+            new[] { element }.Concat(((Xamarin.Forms.IElementController) element).LogicalChildren.SelectMany(Tree));
 
         /// <summary>The settings of a play session of the current instrument, as the play page hands them on.</summary>
         private static MainPageSettingsModel Session()

@@ -7,7 +7,8 @@ namespace Welrito.Mobile.CustomControls.Tuner
     /// The chromatic tuner's display: the played note name, the played frequency and a needle on a
     /// scale from MinRange to MaxRange Hz. The scale is labelled at MinValue and MaxValue; the
     /// centre mark is the reference pitch (Value). The needle turns green while the played
-    /// frequency is within InTuneToleranceInCents of the reference.
+    /// frequency is within InTuneToleranceInCents of the reference. The user sets the reference
+    /// (two-way) a hertz at a time between MinValue and MaxValue.
     /// </summary>
     public class Tuner : ContentView
     {
@@ -21,7 +22,7 @@ namespace Welrito.Mobile.CustomControls.Tuner
             nameof(PlayedHz), typeof(double), typeof(Tuner), 0d, propertyChanged: OnDisplayChanged);
 
         public static readonly BindableProperty ValueProperty = BindableProperty.Create(
-            nameof(Value), typeof(double), typeof(Tuner), 440d, propertyChanged: OnDisplayChanged);
+            nameof(Value), typeof(double), typeof(Tuner), 440d, BindingMode.TwoWay, propertyChanged: OnDisplayChanged);
 
         public static readonly BindableProperty MinRangeProperty = BindableProperty.Create(
             nameof(MinRange), typeof(double), typeof(Tuner), 426d, propertyChanged: OnDisplayChanged);
@@ -39,6 +40,7 @@ namespace Welrito.Mobile.CustomControls.Tuner
         private readonly Label _hzLabel;
         private readonly Label _minValueLabel;
         private readonly Label _maxValueLabel;
+        private readonly Label _valueLabel;
         private readonly AbsoluteLayout _scale;
         private readonly BoxView _centerMark;
         private readonly BoxView _needle;
@@ -77,7 +79,13 @@ namespace Welrito.Mobile.CustomControls.Tuner
             _scale.SizeChanged += (sender, args) => UpdateDisplay();
 
             var scaleLabels = new StackLayout { Orientation = StackOrientation.Horizontal, Margin = new Thickness(20, 0) };
+            _valueLabel = new Label { TextColor = Color.White, VerticalOptions = LayoutOptions.Center };
+            var lower = new Button { Text = "-", TextColor = Color.White, BackgroundColor = Color.Transparent };
+            lower.Clicked += (sender, args) => Value = Math.Max(MinValue, Value - 1);
+            var higher = new Button { Text = "+", TextColor = Color.White, BackgroundColor = Color.Transparent };
+            higher.Clicked += (sender, args) => Value = Math.Min(MaxValue, Value + 1);
             scaleLabels.Children.Add(_minValueLabel);
+            scaleLabels.Children.Add(new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.CenterAndExpand, Children = { lower, _valueLabel, higher } });
             scaleLabels.Children.Add(_maxValueLabel);
 
             var content = new StackLayout { VerticalOptions = LayoutOptions.Center, Spacing = 12 };
@@ -106,6 +114,7 @@ namespace Welrito.Mobile.CustomControls.Tuner
             _hzLabel.Text = hasTone ? $"{PlayedHz:0.0} Hz" : string.Empty;
             _minValueLabel.Text = $"{MinValue:0}";
             _maxValueLabel.Text = $"{MaxValue:0}";
+            _valueLabel.Text = $"A = {Value:0} Hz";
 
             var span = MaxRange - MinRange;
             var width = _scale.Width;
