@@ -84,6 +84,12 @@ namespace Welrito.Tests.PlaySettings
             InProcessApp.WaitFor("== MainPageSettingsPage");
             Assert.Equal(442, session.WelritoSessionInfo.InstrumentPitch);
 
+            // For the violin the play menu's tuning entry is the violin tuner page.
+            Microphone(440);
+            InProcessApp.Open("ViolinTunerPage", "[G]", new NavigationParameters { { "SettingsModel", session } });
+            Screen.Tap("A");
+            InProcessApp.WaitFor("In tune", 30_000);
+
             InProcessApp.Open("MainPageAudioRecognitionIssuePopupPage", "Don't show this again", new NavigationParameters { { "UserSettingsModel", session.UserSettingsModel } });
             Screen.Tap("Don't show this again");
             InProcessApp.WaitFor("Audio Recognition Issue", shownOrGone: false);
