@@ -142,7 +142,7 @@ namespace Welrito.Tests.PlaySettings
         }
 
         /// <summary>A WAV of a sine tone (hz 0: silence) as the microphone's input; returns its path.</summary>
-        internal static string Microphone(double hz, int seconds = 20, Func<int, double> tone = null)
+        private static string Microphone(double hz, int seconds = 20, Func<int, double> tone = null)
         {
             var path = Path.Combine(Path.GetTempPath(), $"welrito-tone-{hz}-{Guid.NewGuid():N}.wav");
             const int rate = 44100;
@@ -160,6 +160,7 @@ namespace Welrito.Tests.PlaySettings
             }
 
             Environment.SetEnvironmentVariable("WELRITO_MICROPHONE_WAV", path);
+            AppDomain.CurrentDomain.ProcessExit += (_, _) => File.Delete(path);
             return path;
         }
     }
