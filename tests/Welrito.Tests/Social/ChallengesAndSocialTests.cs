@@ -177,8 +177,9 @@ namespace Welrito.Tests.Social
             var info = (await fan.GetFollowersAndLeadersInfoAsync(me.IdentityIdentifier)).Value;
             var played = TimeSpan.FromSeconds((await fan.GetUserStatsAsync(me.Id)).Value.PlayedSeconds);
 
-            InProcessApp.Open(Tabs + "&selectedTab=ProfileTabView",
-                $"{me.Nickname}\n{info.NumberOfFollowers}\n{info.NumberOfLeaders}\n[Already a Member? Log In.]\n[Sign Up]\n{(int)played.TotalHours}\n{played.Minutes}\n15 min\n");
+            var screen = InProcessApp.Open(Tabs + "&selectedTab=ProfileTabView",
+                $"\n{info.NumberOfFollowers}\n{info.NumberOfLeaders}\n[Already a Member? Log In.]\n[Sign Up]\n{(int)played.TotalHours}\n{played.Minutes}\n15 min\n");
+            Assert.Contains(me.Nickname, screen);
             // The week's span is set once the playtime of the last days has come.
             const string week = @"\n\d\d \w{3} - \d\d \w{3}\n";
             Assert.Matches(week, InProcessApp.Screen.WaitFor(screen => Regex.IsMatch(screen, week)));
