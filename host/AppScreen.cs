@@ -35,7 +35,9 @@ namespace Welrito.Host
             _canvasDir = canvasDir ?? Path.Combine(Path.GetTempPath(), "welrito-screen");
         }
 
-        public void Start()
+        /// <param name="launchIntent">the intent that starts the activity (a link, a tapped notification,
+        /// a shortcut); the launcher's plain one when null</param>
+        public void Start(Android.Content.Intent launchIntent = null)
         {
             Forms.AlertHandler = (_, args) => AddDialog(args);
             Forms.ActionSheetHandler = (_, args) => AddDialog(args);
@@ -43,6 +45,7 @@ namespace Welrito.Host
             {
                 new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer).OnCreate();
                 _activity = new MainActivity();
+                _activity.Intent = launchIntent ?? _activity.Intent;
                 _activity.PerformCreate(null);
                 _activity.PerformStart();
                 _activity.PerformResume();
@@ -136,6 +139,33 @@ namespace Welrito.Host
 
             OnMain(() => { _activity.OnBackPressed(); return true; });
         }
+
+        /// <summary>The home button (the activity paused and stopped), or back to the app (started and resumed).</summary>
+        public void Background(bool leave) => OnMain(() =>
+        {
+            if (leave)
+            {
+                _activity.PerformPause();
+                _activity.PerformStop();
+            }
+            else
+            {
+                _activity.PerformStart();
+                _activity.PerformResume();
+            }
+
+            return true;
+        });
+
+        /// <summary>An intent for the running single-task activity, as Android hands it: paused, the new
+        /// intent, resumed.</summary>
+        public void NewIntent(Android.Content.Intent intent) => OnMain(() =>
+        {
+            _activity.PerformPause();
+            _activity.PerformNewIntent(intent);
+            _activity.PerformResume();
+            return true;
+        });
 
         /// <summary>Waits until the screen stops changing (checked every 100 ms, at most maxMs).</summary>
         public string Settle(int maxMs = 5000)

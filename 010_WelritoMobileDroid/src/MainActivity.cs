@@ -46,6 +46,8 @@ namespace Welrito.Mobile.Droid
         Categories = new[] {Android.Content.Intent.CategoryDefault, Android.Content.Intent.CategoryBrowsable},
         DataSchemes = new[] {"http", "https"}, DataHosts = new[] {"app-links.example", "app-links.example"},
         AutoVerify = true)]
+    [IntentFilter(new[] {Xamarin.Essentials.Platform.Intent.ActionAppAction},
+        Categories = new[] {Android.Content.Intent.CategoryDefault})]
     public class MainActivity : FormsAppCompatActivity, IHasDisposedMarker
     {
         static readonly Logger Logger = LogManager.GetCurrentClassLogger();
@@ -191,6 +193,7 @@ namespace Welrito.Mobile.Droid
         protected override void OnNewIntent(Intent intent)
         {
             base.OnNewIntent(intent);
+            Xamarin.Essentials.Platform.OnNewIntent(intent);
             PushNotificationManagerDroid.HandleNotificationIntent(this, intent);
         }
 
@@ -211,6 +214,7 @@ namespace Welrito.Mobile.Droid
         protected override void OnResume()
         {
             base.OnResume();
+            Xamarin.Essentials.Platform.OnResume(this);
             IsApplicationVisible = true;
         }
 

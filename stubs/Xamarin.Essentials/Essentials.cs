@@ -619,7 +619,8 @@ namespace Xamarin.Essentials
         public AppAction AppAction { get; }
     }
 
-    /// <summary>Home-screen shortcuts: kept; Invoke stands in for the user choosing one.</summary>
+    /// <summary>Home-screen shortcuts: kept; a shortcut's intent (Platform.Intent) handed to Platform.OnNewIntent
+    /// or OnResume raises OnAppAction.</summary>
     public static class AppActions
     {
         private static IReadOnlyList<AppAction> _actions = new AppAction[0];
@@ -636,10 +637,21 @@ namespace Xamarin.Essentials
 
         public static Task SetAsync(IEnumerable<AppAction> actions) => SetAsync(actions.ToArray());
 
-        public static void Invoke(string id)
+        /// <summary>A shortcut's intent reached the activity: the action it names is raised once.</summary>
+        internal static void OnIntent(global::Android.Content.Intent intent)
         {
-            var action = _actions.FirstOrDefault(a => a.Id == id) ?? throw new ArgumentException("no app action " + id, nameof(id));
-            OnAppAction?.Invoke(null, new AppActionEventArgs(action));
+            if (intent?.Action != Platform.Intent.ActionAppAction)
+            {
+                return;
+            }
+
+            intent.Action = null;
+            var id = intent.GetStringExtra(Platform.Intent.ExtraAppActionId);
+            var action = _actions.FirstOrDefault(a => a.Id == id);
+            if (action != null)
+            {
+                OnAppAction?.Invoke(null, new AppActionEventArgs(action));
+            }
         }
     }
 
@@ -649,6 +661,17 @@ namespace Xamarin.Essentials
         public static global::Android.App.Activity CurrentActivity { get; private set; }
 
         public static void Init(global::Android.App.Activity activity, global::Android.OS.Bundle bundle) => CurrentActivity = activity;
+
+        public static void OnResume(global::Android.App.Activity activity = null) => AppActions.OnIntent(activity?.Intent);
+
+        public static void OnNewIntent(global::Android.Content.Intent intent) => AppActions.OnIntent(intent);
+
+        /// <summary>The intent a home-screen shortcut starts the activity with.</summary>
+        public static class Intent
+        {
+            public const string ActionAppAction = "XE_APP_ACTION";
+            public const string ExtraAppActionId = "app_action_id";
+        }
 
         public static void OnRequestPermissionsResult(int requestCode, string[] permissions, global::Android.Content.PM.Permission[] grantResults)
         {

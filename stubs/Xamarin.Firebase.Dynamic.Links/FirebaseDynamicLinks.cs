@@ -1,5 +1,6 @@
 // Stand-in for the Firebase dynamic links binding: the pending link of an intent is the "link"
-// query parameter of the intent's data (a dynamic link), else there is none (a null result).
+// query parameter of the intent's data (a long dynamic link), else the data itself (an app link on
+// the links domain is its own deep link); an intent without data has none (a null result).
 using System;
 using System.Linq;
 using Android.Content;
@@ -32,7 +33,7 @@ namespace Firebase.DynamicLinks
                     .Select(p => p.Split(new[] { '=' }, 2))
                     .Where(p => p.Length == 2 && p[0] == "link")
                     .Select(p => System.Uri.UnescapeDataString(p[1]))
-                    .FirstOrDefault();
+                    .FirstOrDefault() ?? data;
             }
 
             return global::Android.Gms.Tasks.Task.FromResult(link == null ? null : new PendingDynamicLinkData(Android.Net.Uri.Parse(link)));

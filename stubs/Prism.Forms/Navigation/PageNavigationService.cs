@@ -3,7 +3,8 @@
 // - "/A/B" builds a new stack: A becomes the main page (a NavigationPage gets B as its root), the
 //   old pages, modal pages and popups are removed and destroyed.
 // - "A/B" pushes from the service's page: on its NavigationPage, modally when it has none or when
-//   useModalNavigation is true, and on the popup stack when the page is a PopupPage.
+//   useModalNavigation is true, and on the popup stack when the page is a PopupPage; pushing a page
+//   closes the popups open before (as Prism.Plugin.Popups does).
 // - "../" removes the service's page ("../A" replaces it with A; "../" alone goes back).
 // - "A?x=1&x=2" gives A those parameters besides the ones passed.
 // A new page is built by the container from its registered name, gets its view model, then
@@ -251,6 +252,15 @@ namespace Prism.Navigation
             }
 
             PageUtilities.OnNavigatedFrom(from, created[0].Parameters);
+            // Once a page (no popup) is pushed, the popups that covered the old one are closed.
+            if (created.Any(c => !(c.Page is PopupPage)))
+            {
+                foreach (var popup in PopupNavigation.Instance.PopupStack.Except(created.Select(c => c.Page)).OfType<PopupPage>().Reverse().ToList())
+                {
+                    await PopupPageNavigation.RemoveAsync(popup, null, false, false);
+                }
+            }
+
             foreach (var (page, segmentParameters) in created)
             {
                 PageUtilities.OnNavigatedTo(page, segmentParameters);

@@ -45,21 +45,7 @@ namespace Welrito.Tests.Start
         [Fact]
         public void SecondStartOfASignedInUserGoesPastSignIn()
         {
-            using (var first = new HostRun(_install))
-            {
-                first.WaitFor("== InitialPage");
-                first.Send("tap continue");
-                first.WaitFor(screen => screen.StartsWith("== Onboarding"));
-            }
-
-            // The install of a user who went through onboarding: an instrument chosen, the last
-            // onboarding page seen (keys under the install's prefix).
-            var preferences = Path.Combine(_install, "data", "preferences.json");
-            var text = File.ReadAllText(preferences);
-            var prefix = Regex.Match(text, "\"([0-9a-f-]{36})-FirstTimeAppOpenedKey\"").Groups[1].Value;
-            var instrument = Regex.Match(File.ReadAllText(Path.Combine(_backend.BackendDir, "data", "instruments.json")), "\"instruments\"[^{]*\\{[^}]*\"name\": *\"([^\"]+)\"").Groups[1].Value;
-            File.WriteAllText(preferences, text.TrimEnd().TrimEnd('}') + $",\"{prefix}-CurrentInstrumentInternalNameKey\":\"{instrument}\",\"{prefix}-hasPreloadLearnPathPageAlreadySeen\":\"True\"}}");
-
+            SignedInInstall(_install, _backend);
             using var second = new HostRun(_install);
             var shown = second.WaitFor(screen => screen.StartsWith("== ") && !screen.StartsWith("== LoadingPage"));
             Assert.StartsWith("== RootTabPage", shown);
@@ -98,6 +84,25 @@ namespace Welrito.Tests.Start
             {
                 back.Stop();
             }
+        }
+
+        /// <summary>A guest's install through onboarding: the next start opens the tab page.</summary>
+        internal static void SignedInInstall(string install, BackendFixture backend)
+        {
+            using (var first = new HostRun(install))
+            {
+                first.WaitFor("== InitialPage");
+                first.Send("tap continue");
+                first.WaitFor(screen => screen.StartsWith("== Onboarding"));
+            }
+
+            // The install of a user who went through onboarding: an instrument chosen, the last
+            // onboarding page seen (keys under the install's prefix).
+            var preferences = Path.Combine(install, "data", "preferences.json");
+            var text = File.ReadAllText(preferences);
+            var prefix = Regex.Match(text, "\"([0-9a-f-]{36})-FirstTimeAppOpenedKey\"").Groups[1].Value;
+            var instrument = Regex.Match(File.ReadAllText(Path.Combine(backend.BackendDir, "data", "instruments.json")), "\"instruments\"[^{]*\\{[^}]*\"name\": *\"([^\"]+)\"").Groups[1].Value;
+            File.WriteAllText(preferences, text.TrimEnd().TrimEnd('}') + $",\"{prefix}-CurrentInstrumentInternalNameKey\":\"{instrument}\",\"{prefix}-hasPreloadLearnPathPageAlreadySeen\":\"True\"}}");
         }
 
         public void Dispose()
@@ -144,9 +149,10 @@ namespace Welrito.Tests.Start
             private readonly Process _process;
             private readonly StringBuilder _output = new StringBuilder();
 
-            public HostRun(string install, string assets = null)
+            /// <param name="launch">the launch intent, as the host's arguments (link, notification, shortcut)</param>
+            public HostRun(string install, string assets = null, string launch = null)
             {
-                var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Welrito.Host.dll"))
+                var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Welrito.Host.dll") + (launch == null ? "" : " " + launch))
                 {
                     RedirectStandardInput = true,
                     RedirectStandardOutput = true,

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
+using Welrito.Mobile.Droid.DynamicLinking;
+using Welrito.Mobile.DynamicLinking;
+using Welrito.Mobile.Notifications;
+using Welrito.Tests.RestClient;
+using Xunit;
+using static Welrito.Tests.Start.StartTests;
+
+namespace Welrito.Tests.Platform
+{
+    /// <summary>
+    /// J34, J43 and J44 through the host process, as Android hands the app its intents (the launch
+    /// intent as the host's arguments, later ones as commands), on a guest's install through onboarding.
+    /// </summary>
+    public class PlatformJobsTests : IClassFixture<BackendFixture>, IDisposable
+    {
+        private readonly string _install = Path.Combine(Path.GetTempPath(), "welrito-platform-" + Guid.NewGuid().ToString("N"));
+
+        public PlatformJobsTests(BackendFixture backend) => SignedInInstall(_install, backend);
+
+        [Fact]
+        public void TappedNotificationOpensItsPageAndAPushMessageOpensTheStore()
+        {
+            using var app = new HostRun(_install, launch: "notification navigation-path=SettingsPage");
+            app.WaitFor("== SettingsPage");
+            app.Send("token test-push-token");
+            app.Send("message open-app-store=true");
+            app.WaitFor("-> Browser.OpenAsync market://details/?id=");
+            Assert.Contains("\"test-push-token\"", File.ReadAllText(Path.Combine(_install, "data", "secure_storage.json")));
+        }
+
+        [Fact]
+        public void AppLinkOpensItsPageAndTheAnyProblemShortcutTheContactPage()
+        {
+            using var app = new HostRun(_install, launch: "link https://app-links.example/invite?navigation-path=SettingsPage");
+            app.WaitFor("== SettingsPage");
+            app.Send("shortcut any_problem");
+            app.WaitFor("== ContactUsPage");
+        }
+
+        [Fact]
+        public void SpecialOfferPopupComesAfterTheFirstVisitAndOpensTheOfferPageWithItsCountdown()
+        {
+            using var app = new HostRun(_install);
+            app.WaitFor("== RootTabPage");
+            // The first visit ever only marks it; the offer comes with a later check.
+            System.Threading.Thread.Sleep(6000);
+            Assert.StartsWith("== RootTabPage", app.WaitFor("== "));
+            app.Send("home");
+            app.Send("resume");
+            app.WaitFor("== OfferSubscriptionPopupPage");
+            app.Send("tap Open Offer");
+            Assert.Matches(new Regex(@"\d\d : \d\d : \d\d"), app.WaitFor("== OfferSubscriptionPage:"));
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Directory.Delete(_install, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+
+    public class NotificationPayloadTests
+    {
+        [Fact]
+        public void LinkQueryBecomesThePayloadAndNavigationWinsOverTheStore()
+        {
+            var link = new DynamicLinkManagerDroid().CreateDeepLinkAsync(
+                new DynamicLinkPayload("invite", new Dictionary<string, string> { { "navigation-path", "ProfilePage?Id=a&b=c d" }, { "open-app-store", "true" } }),
+                null).Result;
+            DynamicLinkManagerBase.SetDataLink(link.ToString(), NotificationConfidence.Sure);
+            var payload = new NotificationPayloadManager(null, null).TryToTakePayload();
+            Assert.Equal(NotificationPayloadType.Navigation, payload.NotificationPayloadType);
+            Assert.Equal("ProfilePage?Id=a&b=c d", payload.NotificationProperties["navigation-path"]);
+            Assert.Equal(NotificationPayloadType.OpenAppStore, new NotificationPayload(NotificationSource.Push, new Dictionary<string, string> { { "open-app-store", "True" } }, false, NotificationConfidence.Sure).NotificationPayloadType);
+            Assert.Equal(NotificationPayloadType.Unknown, new NotificationPayload(NotificationSource.Push, new Dictionary<string, string> { { "open-app-store", "false" } }, false, NotificationConfidence.Sure).NotificationPayloadType);
+        }
+    }
+}
