@@ -52,5 +52,17 @@ namespace Welrito.Tests.Subscriptions
             InProcessApp.Screen.Tap("Restore Purchases");
             InProcessApp.WaitFor("== SubscriptionRestoreFailedPopUpPage");
         }
+
+        [Theory]
+        [InlineData("FriendPassRedemptionPage", "Share this passes", "/pages/invite?code=")]
+        [InlineData("SettingsPage", "Invite Friends", "https://app-links.example/invite?navigation-path=ProfilePage")]
+        public void FriendPassAndInviteShareTheirLinks(string page, string button, string link)
+        {
+            InProcessApp.Open(page, "== " + page);
+            var shared = Xamarin.Essentials.Recorded.All.Count;
+            InProcessApp.Screen.Tap(button);
+            InProcessApp.Screen.WaitFor(_ => Xamarin.Essentials.Recorded.All.Skip(shared).Any(c => c.StartsWith("Share.RequestAsync") && c.Contains(link)), 15_000);
+            Assert.Contains(Xamarin.Essentials.Recorded.All.Skip(shared), c => c.StartsWith("Share.RequestAsync") && c.Contains(link));
+        }
     }
 }
