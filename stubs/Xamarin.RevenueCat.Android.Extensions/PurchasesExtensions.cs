@@ -2,7 +2,8 @@
 // Java library and Google Play are not here). Offerings list RevenueCatTestStore.Catalog; a
 // purchase is cancelled by the user (nothing is bought) unless a test's own call to
 // RevenueCatTestStore.CompleteNextPurchase or Grant says otherwise; restoring finds only what
-// such calls bought or granted.
+// such calls bought or granted; the customer's entitlements are what they bought or granted, and a
+// free trial cancelled by a test's own call (CancelFreeTrial).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,6 +43,7 @@ namespace Xamarin.RevenueCat.Android.Extensions
         private static readonly object Gate = new object();
         private static readonly Dictionary<string, DateTime> Expirations = new Dictionary<string, DateTime>();
         private static readonly Dictionary<string, DateTime> PurchaseDates = new Dictionary<string, DateTime>();
+        private static readonly Dictionary<string, DateTime> CancelledTrials = new Dictionary<string, DateTime>();
         private static bool _completeNextPurchase;
         private static int _orders;
 
@@ -85,6 +87,16 @@ namespace Xamarin.RevenueCat.Android.Extensions
             }
         }
 
+        /// <summary>Test hook: the user's free trial of sku runs until the given time, and was cancelled now.</summary>
+        public static void CancelFreeTrial(string sku, DateTime expiresUtc)
+        {
+            lock (Gate)
+            {
+                Grant(sku, expiresUtc);
+                CancelledTrials[sku] = DateTime.UtcNow;
+            }
+        }
+
         /// <summary>Test hook: forgets every purchase and grant.</summary>
         public static void Reset()
         {
@@ -92,6 +104,7 @@ namespace Xamarin.RevenueCat.Android.Extensions
             {
                 Expirations.Clear();
                 PurchaseDates.Clear();
+                CancelledTrials.Clear();
                 _completeNextPurchase = false;
             }
         }
@@ -111,14 +124,26 @@ namespace Xamarin.RevenueCat.Android.Extensions
         internal static CustomerInfo CustomerInfo()
         {
             Dictionary<string, Java.Util.Date> expirations, purchases;
+            var entitlements = new Dictionary<string, EntitlementInfo>();
             lock (Gate)
             {
                 expirations = Expirations.ToDictionary(p => p.Key, p => ToDate(p.Value));
                 purchases = PurchaseDates.ToDictionary(p => p.Key, p => ToDate(p.Value));
+                foreach (var owned in Expirations)
+                {
+                    var entitlement = JniHandleTable.NewObject("com/revenuecat/purchases/EntitlementInfo");
+                    JniHandleTable.SetField(entitlement, "identifier", owned.Key);
+                    JniHandleTable.SetField(entitlement, "active", owned.Value > DateTime.UtcNow);
+                    JniHandleTable.SetField(entitlement, "periodType", CancelledTrials.ContainsKey(owned.Key) ? PeriodType.Trial : PeriodType.Normal);
+                    JniHandleTable.SetField(entitlement, "unsubscribeDetectedAt", CancelledTrials.TryGetValue(owned.Key, out var at) ? ToDate(at) : null);
+                    entitlements[owned.Key] = Java.Lang.Object.GetObject<EntitlementInfo>(entitlement, JniHandleOwnership.DoNotTransfer);
+                }
             }
 
+            var infos = JniHandleTable.NewObject("com/revenuecat/purchases/EntitlementInfos");
+            JniHandleTable.SetField(infos, "all", JniHandleTable.NewObject("java/util/HashMap", entitlements));
             var now = ToDate(DateTime.UtcNow);
-            return new CustomerInfo(null, expirations, purchases, now, 3, now, "$RCAnonymousID:standin", null, null, null);
+            return new CustomerInfo(Java.Lang.Object.GetObject<EntitlementInfos>(infos, JniHandleOwnership.DoNotTransfer), expirations, purchases, now, 3, now, "$RCAnonymousID:standin", null, null, null);
         }
 
         internal static Java.Util.Date ToDate(DateTime utc) => new Java.Util.Date((long)(utc - DateTime.UnixEpoch).TotalMilliseconds);
@@ -198,6 +223,12 @@ namespace Xamarin.RevenueCat.Android.Extensions
             return new PurchaseSuccessInfo(
                 Java.Lang.Object.GetObject<StoreTransaction>(transaction, JniHandleOwnership.DoNotTransfer),
                 RevenueCatTestStore.CustomerInfo());
+        }
+
+        public static Task<CustomerInfo> GetCustomerInfoAsync(this Purchases purchases, CancellationToken cancellationToken = default)
+        {
+            cancellationToken.ThrowIfCancellationRequested();
+            return Task.FromResult(RevenueCatTestStore.CustomerInfo());
         }
 
         public static Task<CustomerInfo> RestorePurchasesAsync(this Purchases purchases, CancellationToken cancellationToken = default)

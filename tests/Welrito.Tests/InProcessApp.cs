@@ -59,6 +59,9 @@ namespace Welrito.Tests
                 Assert.True(clock.ElapsedMilliseconds < 60_000, "no guest sign-in");
             }
 
+            // The onboarding page that follows is shown before a test opens its own page over it.
+            WaitFor(screen, "== Onboarding");
+
             MainThreadDispatcher.Invoke(() => Mobile.App.ResolvePrismService<ICurrentInstrumentHelper>()
                 .PersistAsync(new InstrumentModel { Id = Guid.NewGuid(), InternalName = "violin", Name = "Violin", InstrumentGroupInternalName = "Violin" })
                 .GetAwaiter().GetResult());

@@ -51,12 +51,19 @@ namespace Welrito.Mobile.Droid.Impl
         public override bool AreFamilyPurchasesSupported => false;
 
         /// <summary>
-        /// The RevenueCat binding (016) and its extensions give no uncached customer-info call here,
-        /// so no entitlements are known; the base reads an empty list as "could not be fetched".
+        /// Every entitlement of the customer, active or not, as RevenueCat reports it now.
         /// </summary>
-        protected override Task<List<RevenueCatEntitlement>> GetAllEntitlementsWithoutRevenueCatCacheAsync(CancellationToken cancellationToken)
+        protected override async Task<List<RevenueCatEntitlement>> GetAllEntitlementsWithoutRevenueCatCacheAsync(CancellationToken cancellationToken)
         {
-            return Task.FromResult(new List<RevenueCatEntitlement>());
+            var customerInfo = await RevenueCatInstance.GetCustomerInfoAsync(cancellationToken).ConfigureAwait(false);
+            return customerInfo.Entitlements.All.Values
+                .Select(entitlement => new RevenueCatEntitlement(
+                    entitlement.PeriodType == PeriodType.Trial ? RevenueCatPeriodType.Trial
+                        : entitlement.PeriodType == PeriodType.Intro ? RevenueCatPeriodType.Intro
+                        : entitlement.PeriodType == PeriodType.Normal ? RevenueCatPeriodType.Normal : RevenueCatPeriodType.Unknown,
+                    entitlement.IsActive,
+                    entitlement.UnsubscribeDetectedAt?.ToDateTime()))
+                .ToList();
         }
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace Welrito.Tests.Platform
             app.WaitFor("== SettingsPage");
             app.Send("token test-push-token");
             app.Send("message open-app-store=true");
-            app.WaitFor("-> Browser.OpenAsync market://details/?id=");
+            app.WaitFor(_ => app.Printed("-> Browser.OpenAsync market://details/?id="));
             Assert.Contains("\"test-push-token\"", File.ReadAllText(Path.Combine(_install, "data", "secure_storage.json")));
         }
 

@@ -181,6 +181,15 @@ namespace Welrito.Tests.Start
 
             public void Send(string command) => _process.StandardInput.WriteLine(command);
 
+            /// <summary>Whether the program printed the text at any time (e.g. a "-> " line of what the app asked of the phone).</summary>
+            public bool Printed(string text)
+            {
+                lock (_output)
+                {
+                    return _output.ToString().Contains(text);
+                }
+            }
+
             public string WaitFor(string text, int maxMs = 60_000) => WaitFor(screen => screen.Contains(text), maxMs);
 
             /// <summary>Waits until the last screen printed matches, and returns it.</summary>

@@ -53,6 +53,21 @@ namespace Welrito.Tests.Subscriptions
             InProcessApp.WaitFor("== SubscriptionRestoreFailedPopUpPage");
         }
 
+        [Fact]
+        public void CancelledFreeTrialLeadsOnResumeToTheReasonPageThenTheOfferPopup()
+        {
+            RevenueCatTestStore.Reset();
+            RevenueCatTestStore.CancelFreeTrial("ft7_p8_1ypremium", DateTime.UtcNow.AddDays(5));
+            InProcessApp.Open("SettingsPage", "== SettingsPage");
+            InProcessApp.Screen.Background(true);
+            InProcessApp.Screen.Background(false);
+            InProcessApp.WaitFor("== FreeTrialCancellationReasonPage", 90_000);
+            InProcessApp.Screen.Tap("The price is too expensive");
+            InProcessApp.Screen.Tap("Send");
+            InProcessApp.WaitFor("== OfferSubscriptionPopupPage");
+            RevenueCatTestStore.Reset();
+        }
+
         [Theory]
         [InlineData("FriendPassRedemptionPage", "Share this passes", "/pages/invite?code=")]
         [InlineData("SettingsPage", "Invite Friends", "https://app-links.example/invite?navigation-path=ProfilePage")]
