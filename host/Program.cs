@@ -9,7 +9,7 @@ namespace Welrito.Host
     /// <summary>
     /// Starts the app as Android would and reads touches from standard input:
     /// tap &lt;text&gt;, type &lt;n&gt; &lt;text&gt;, back, wait &lt;ms&gt;, quit. The screen is printed after each.
-    /// Android's other part: home, resume, push token and message, and the intents a tapped notification,
+    /// Android's other part: home, resume, push token and message, the install referrer, and the intents a tapped notification,
     /// a link or a shortcut hands the activity (also as the program's arguments: the launch intent).
     /// </summary>
     public static class Program
@@ -60,6 +60,11 @@ namespace Welrito.Host
                         new TaltatraFirebaseMessagingService().DeliverMessage(Pairs(rest).ToDictionary(p => p.Key, p => p.Value));
                         Console.WriteLine("> push message");
                         break;
+                    case "referrer":
+                        new InstallReferrerBroadcastReceiver().OnReceive(Android.App.Application.Context,
+                            new Intent("com.android.vending.INSTALL_REFERRER").PutExtra("referrer", rest));
+                        Console.WriteLine("> install referrer");
+                        break;
                     case "notification":
                     case "link":
                     case "shortcut":
@@ -72,7 +77,7 @@ namespace Welrito.Host
                     case "":
                         continue;
                     default:
-                        Console.WriteLine("> commands: tap <text>, type <n> <text>, back, wait <ms>, home, resume, token <t>, message <k=v ...>, notification <k=v ...>, link <url>, shortcut <id>, quit");
+                        Console.WriteLine("> commands: tap <text>, type <n> <text>, back, wait <ms>, home, resume, token <t>, message <k=v ...>, referrer <r>, notification <k=v ...>, link <url>, shortcut <id>, quit");
                         continue;
                 }
 

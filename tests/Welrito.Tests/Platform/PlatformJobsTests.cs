@@ -18,8 +18,13 @@ namespace Welrito.Tests.Platform
     public class PlatformJobsTests : IClassFixture<BackendFixture>, IDisposable
     {
         private readonly string _install = Path.Combine(Path.GetTempPath(), "welrito-platform-" + Guid.NewGuid().ToString("N"));
+        private readonly BackendFixture _backend;
 
-        public PlatformJobsTests(BackendFixture backend) => SignedInInstall(_install, backend);
+        public PlatformJobsTests(BackendFixture backend)
+        {
+            _backend = backend;
+            SignedInInstall(_install, backend);
+        }
 
         [Fact]
         public void TappedNotificationOpensItsPageAndAPushMessageOpensTheStore()
@@ -39,6 +44,28 @@ namespace Welrito.Tests.Platform
             app.WaitFor("== SettingsPage");
             app.Send("shortcut any_problem");
             app.WaitFor("== ContactUsPage");
+        }
+
+        [Fact]
+        public void InstallReferrerReachesTheServerWithTheNextConfigurationCall()
+        {
+            using (var app = new HostRun(_install))
+            {
+                app.WaitFor("== RootTabPage");
+                app.Send("referrer utm_source=j46-test");
+                app.WaitFor(_ => File.ReadAllText(Path.Combine(_install, "data", "preferences.json")).Contains("utm_source=j46-test"));
+            }
+
+            using (var again = new HostRun(_install))
+            {
+                again.WaitFor("== RootTabPage");
+            }
+
+            var jwt = Regex.Match(File.ReadAllText(Path.Combine(_install, "data", "secure_storage.json")), @"Jwt\\u0022:\\u0022([^\\]+)").Groups[1].Value;
+            using var http = new System.Net.Http.HttpClient();
+            http.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", jwt);
+            var answer = http.PostAsync(new Uri(_backend.BaseUri, "v3.0/GetConfigurationAndUser"), new System.Net.Http.StringContent("{}", System.Text.Encoding.UTF8, "application/json")).Result;
+            Assert.Contains("\"referrer\":\"utm_source=j46-test\"", answer.Content.ReadAsStringAsync().Result);
         }
 
         [Fact]
