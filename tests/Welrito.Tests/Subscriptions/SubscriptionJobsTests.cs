@@ -42,6 +42,16 @@ namespace Welrito.Tests.Subscriptions
             RevenueCatTestStore.CompleteNextPurchase();
             InProcessApp.Screen.Tap("Try Now");
             InProcessApp.WaitFor("== SubscriptionSuccessPopUpPage");
+
+            // The server knows the subscription: settings offer to manage it (the store's page, J33),
+            // and restoring finds it.
+            InProcessApp.Open("SettingsPage", "Manage subscription");
+            InProcessApp.Screen.Tap("Manage subscription");
+            InProcessApp.Screen.WaitFor(_ => Xamarin.Essentials.Recorded.All.Contains("Launcher.OpenAsync https://play.google.com/store/account/subscriptions"), 15_000);
+            Assert.Contains("Launcher.OpenAsync https://play.google.com/store/account/subscriptions", Xamarin.Essentials.Recorded.All);
+            InProcessApp.Open("SimpleSubscriptionPage", "== SimpleSubscriptionPage");
+            InProcessApp.Screen.Tap("Restore Purchases");
+            InProcessApp.WaitFor("== SubscriptionRestoreSuccessPopUpPage");
         }
 
         [Fact]
