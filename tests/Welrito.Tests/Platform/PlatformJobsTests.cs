@@ -69,6 +69,16 @@ namespace Welrito.Tests.Platform
         }
 
         [Fact]
+        public void ExpiredGuestTokenIsRefreshedAtTheStart()
+        {
+            var secure = Path.Combine(_install, "data", "secure_storage.json");
+            File.WriteAllText(secure, Regex.Replace(File.ReadAllText(secure), @"(JwtExpiration\\u0022:\\u0022)[^\\]+", "${1}2020-01-01T00:00:00Z"));
+            using var app = new HostRun(_install);
+            app.WaitFor("== RootTabPage");
+            Assert.DoesNotContain("2020-01-01", File.ReadAllText(secure));
+        }
+
+        [Fact]
         public void SpecialOfferPopupComesAfterTheFirstVisitAndOpensTheOfferPageWithItsCountdown()
         {
             using var app = new HostRun(_install);
