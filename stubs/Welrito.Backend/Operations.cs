@@ -343,6 +343,10 @@ namespace Welrito.Backend
             ["GetActiveSpecialOffer"] = P(c =>
             {
                 var offer = c.C.App.SpecialOffer;
+                if (!c.S.Settings.SpecialOfferActive)
+                {
+                    return null;
+                }
                 var (from, to) = c.C.ChallengeWeek(Store.Now);
                 return new
                 {

@@ -21,6 +21,7 @@ namespace Welrito.Backend
         public string LatestAppVersion { get; set; } = "0.0";
         public string MinimumAppVersion { get; set; } = "0.0";
         public string AppDownloadPath { get; set; } = "pages/download";
+        public bool SpecialOfferActive { get; set; } = true;
         public int PasswordlessCodeLifetimeSeconds { get; set; } = 600;
         public bool PasswordlessSignUp { get; set; } = true;
         public int MaxPictureBytes { get; set; } = 5 * 1024 * 1024;
