@@ -252,6 +252,15 @@ namespace Prism.Navigation
             }
 
             PageUtilities.OnNavigatedFrom(from, created[0].Parameters);
+            // Once a page (no popup) is pushed, the popups that covered the old one are closed.
+            if (created.Any(c => !(c.Page is PopupPage)))
+            {
+                foreach (var popup in PopupNavigation.Instance.PopupStack.Except(created.Select(c => c.Page)).OfType<PopupPage>().Reverse().ToList())
+                {
+                    await PopupPageNavigation.RemoveAsync(popup, null, false, false);
+                }
+            }
+
             foreach (var (page, segmentParameters) in created)
             {
                 PageUtilities.OnNavigatedTo(page, segmentParameters);

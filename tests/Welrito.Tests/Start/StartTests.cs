@@ -45,14 +45,7 @@ namespace Welrito.Tests.Start
         [Fact]
         public void SecondStartOfASignedInUserGoesPastSignIn()
         {
-            using (var first = new HostRun(_install))
-            {
-                first.WaitFor("== InitialPage");
-                first.Send("tap continue");
-                first.WaitFor(screen => screen.StartsWith("== Onboarding"));
-            }
-
-            MarkOnboarded(_install, _backend);
+            SignedInInstall(_install, _backend);
             using var second = new HostRun(_install);
             var shown = second.WaitFor(screen => screen.StartsWith("== ") && !screen.StartsWith("== LoadingPage"));
             Assert.StartsWith("== RootTabPage", shown);
@@ -91,6 +84,19 @@ namespace Welrito.Tests.Start
             {
                 back.Stop();
             }
+        }
+
+        /// <summary>A guest's install through onboarding: the next start opens the tab page.</summary>
+        internal static void SignedInInstall(string install, BackendFixture backend)
+        {
+            using (var first = new HostRun(install))
+            {
+                first.WaitFor("== InitialPage");
+                first.Send("tap continue");
+                first.WaitFor(screen => screen.StartsWith("== Onboarding"));
+            }
+
+            MarkOnboarded(install, backend);
         }
 
         /// <summary>Makes the install that of a user who went through onboarding: an instrument chosen, the
@@ -148,9 +154,10 @@ namespace Welrito.Tests.Start
             private readonly Process _process;
             private readonly StringBuilder _output = new StringBuilder();
 
-            public HostRun(string install, string assets = null)
+            /// <param name="launch">the launch intent, as the host's arguments (link, notification, shortcut)</param>
+            public HostRun(string install, string assets = null, string launch = null)
             {
-                var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Welrito.Host.dll"))
+                var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Welrito.Host.dll") + (launch == null ? "" : " " + launch))
                 {
                     RedirectStandardInput = true,
                     RedirectStandardOutput = true,
@@ -178,6 +185,15 @@ namespace Welrito.Tests.Start
             }
 
             public void Send(string command) => _process.StandardInput.WriteLine(command);
+
+            /// <summary>Whether the program printed the text at any time (e.g. a "-> " line of what the app asked of the phone).</summary>
+            public bool Printed(string text)
+            {
+                lock (_output)
+                {
+                    return _output.ToString().Contains(text);
+                }
+            }
 
             public string WaitFor(string text, int maxMs = 60_000) => WaitFor(screen => screen.Contains(text), maxMs);
 

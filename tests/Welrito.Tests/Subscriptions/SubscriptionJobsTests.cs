@@ -42,6 +42,16 @@ namespace Welrito.Tests.Subscriptions
             RevenueCatTestStore.CompleteNextPurchase();
             InProcessApp.Screen.Tap("Try Now");
             InProcessApp.WaitFor("== SubscriptionSuccessPopUpPage");
+
+            // The server knows the subscription: settings offer to manage it (the store's page, J33),
+            // and restoring finds it.
+            InProcessApp.Open("SettingsPage", "Manage subscription");
+            InProcessApp.Screen.Tap("Manage subscription");
+            InProcessApp.Screen.WaitFor(_ => Xamarin.Essentials.Recorded.All.Contains("Launcher.OpenAsync https://play.google.com/store/account/subscriptions"), 15_000);
+            Assert.Contains("Launcher.OpenAsync https://play.google.com/store/account/subscriptions", Xamarin.Essentials.Recorded.All);
+            InProcessApp.Open("SimpleSubscriptionPage", "== SimpleSubscriptionPage");
+            InProcessApp.Screen.Tap("Restore Purchases");
+            InProcessApp.WaitFor("== SubscriptionRestoreSuccessPopUpPage");
         }
 
         [Fact]
@@ -51,6 +61,33 @@ namespace Welrito.Tests.Subscriptions
             InProcessApp.Open("SimpleSubscriptionPage", "== SimpleSubscriptionPage");
             InProcessApp.Screen.Tap("Restore Purchases");
             InProcessApp.WaitFor("== SubscriptionRestoreFailedPopUpPage");
+        }
+
+        [Fact]
+        public void CancelledFreeTrialLeadsOnResumeToTheReasonPageThenTheOfferPopup()
+        {
+            RevenueCatTestStore.Reset();
+            RevenueCatTestStore.CancelFreeTrial("ft7_p8_1ypremium", DateTime.UtcNow.AddDays(5));
+            InProcessApp.Open("SettingsPage", "== SettingsPage");
+            InProcessApp.Screen.Background(true);
+            InProcessApp.Screen.Background(false);
+            InProcessApp.WaitFor("== FreeTrialCancellationReasonPage", 90_000);
+            InProcessApp.Screen.Tap("The price is too expensive");
+            InProcessApp.Screen.Tap("Send");
+            InProcessApp.WaitFor("== OfferSubscriptionPopupPage");
+            RevenueCatTestStore.Reset();
+        }
+
+        [Theory]
+        [InlineData("FriendPassRedemptionPage", "Share this passes", "/pages/invite?code=")]
+        [InlineData("SettingsPage", "Invite Friends", "https://app-links.example/invite?navigation-path=ProfilePage")]
+        public void FriendPassAndInviteShareTheirLinks(string page, string button, string link)
+        {
+            InProcessApp.Open(page, "== " + page);
+            var shared = Xamarin.Essentials.Recorded.All.Count;
+            InProcessApp.Screen.Tap(button);
+            InProcessApp.Screen.WaitFor(_ => Xamarin.Essentials.Recorded.All.Skip(shared).Any(c => c.StartsWith("Share.RequestAsync") && c.Contains(link)), 15_000);
+            Assert.Contains(Xamarin.Essentials.Recorded.All.Skip(shared), c => c.StartsWith("Share.RequestAsync") && c.Contains(link));
         }
     }
 }
