@@ -241,15 +241,23 @@ namespace Welrito.Host
 
         private static string Describe(Element element) => element switch
         {
-            Button button => $"[{button.Text}]",
+            Button button => $"[{(string.IsNullOrEmpty(button.Text) ? IconName(button.ImageSource) : button.Text)}]",
             Label label => string.IsNullOrEmpty(label.Text) ? label.FormattedText?.ToString() : label.Text,
             Entry entry => $"{entry.Placeholder} = \"{entry.Text}\"",
             Editor editor => $"{editor.Placeholder} = \"{editor.Text}\"",
             Switch toggle => $"switch {(toggle.IsToggled ? "on" : "off")}",
             CheckBox box => $"checkbox {(box.IsChecked ? "on" : "off")}",
             SKCanvasView _ => "canvas",
+            // An icon that is tapped (its parent has the tap), by its glyph's resource name.
+            Image { Parent: View { GestureRecognizers.Count: > 0 } } icon when IconName(icon.Source) is string name => $"({name})",
             _ => null,
         } is string text && text.Length > 0 ? text : null;
+
+        /// <summary>An icon button's glyph by its resource name (e.g. fa-heart), so it can be tapped.</summary>
+        private static string IconName(ImageSource source) => source is FontImageSource font
+            ? new[] { Application.Current.Resources }.Concat(Application.Current.Resources.MergedDictionaries).SelectMany(d => d)
+                .FirstOrDefault(r => r.Value is string glyph && glyph == font.Glyph && r.Key.StartsWith("fa-")).Key
+            : null;
 
         private static IEnumerable<Element> Children(Element element)
         {

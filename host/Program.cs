@@ -12,6 +12,7 @@ namespace Welrito.Host
         public static void Main(string[] args)
         {
             var screen = new AppScreen(Environment.GetEnvironmentVariable("WELRITO_SCREEN_DIR"));
+            Android.Widget.Toast.ShowHandler = text => Console.WriteLine($"~~ toast: {text}");
             screen.Start();
             // The loading page stays until the start has routed (or asks something).
             screen.WaitFor(shown => !shown.StartsWith("== LoadingPage") || shown.Contains("\n!! "), 60000);

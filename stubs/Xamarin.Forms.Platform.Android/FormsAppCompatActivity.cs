@@ -1,7 +1,7 @@
 // Stand-in for Xamarin.Forms' FormsAppCompatActivity: the activity that hosts the Forms
 // application. LoadApplication makes it Application.Current and starts it; the lifecycle calls
 // pass on to the application (start, sleep, resume), and the page that comes on screen gets
-// Appearing (the one it covers Disappearing), as the renderers give them on a device.
+// Appearing (the one it covers Disappearing) and the screen's size, as the renderers give them on a device.
 using System;
 using Android.Runtime;
 
@@ -81,6 +81,9 @@ namespace Xamarin.Forms.Platform.Android
             ((IPageController)_shownPage)?.SendDisappearing();
             _shownPage = top;
             chain.ForEach(shown => ((IPageController)shown).SendAppearing());
+            // The renderers size what is on screen to the phone's screen (dp), as the layout passes do.
+            var screen = Device.Info.ScaledScreenSize;
+            chain[0].Layout(new Rectangle(0, 0, screen.Width, screen.Height));
         }
 
         private void WatchNavigation(Element element)

@@ -59,6 +59,8 @@ namespace Welrito.Tests
                 Assert.True(clock.ElapsedMilliseconds < 60_000, "no guest sign-in");
             }
 
+            // The onboarding page that follows comes after the sign-in; a page opened before it would be covered.
+            WaitFor(screen, "== Onboarding");
             MainThreadDispatcher.Invoke(() => Mobile.App.ResolvePrismService<ICurrentInstrumentHelper>()
                 .PersistAsync(new InstrumentModel { Id = Guid.NewGuid(), InternalName = "violin", Name = "Violin", InstrumentGroupInternalName = "Violin" })
                 .GetAwaiter().GetResult());

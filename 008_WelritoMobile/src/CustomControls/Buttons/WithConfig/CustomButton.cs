@@ -81,6 +81,10 @@ namespace Welrito.Mobile.CustomControls.Buttons.WithConfig
             if (config.GetIconGlyph() is string glyph)
             {
                 _button.ImageSource = new FontImageSource { Glyph = glyph, FontFamily = config.GetIconFontFamily(), Color = _button.TextColor };
+                if (config is TextButtonConfiguration { TextButtonOrder: TextButtonOrder.TextFirst })
+                {
+                    _button.ContentLayout = new Button.ButtonContentLayout(Button.ButtonContentLayout.ImagePosition.Right, _button.ContentLayout.Spacing);
+                }
             }
 
             if (config is OutlinedButtonConfiguration outlined)

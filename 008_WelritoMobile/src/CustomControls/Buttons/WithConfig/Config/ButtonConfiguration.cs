@@ -28,6 +28,8 @@ namespace Welrito.Mobile.CustomControls.Buttons.WithConfig.Config
 
         public string IconFontFamily { get; set; }
 
+        public Thickness Padding { get; set; }
+
         public string GetText() => Text ?? BasedOn?.GetText();
 
         public Brush GetButtonBackground() => ButtonBackground ?? BasedOn?.GetButtonBackground();
@@ -78,7 +80,7 @@ namespace Welrito.Mobile.CustomControls.Buttons.WithConfig.Config
     /// </summary>
     public class TextButtonConfiguration : ButtonConfiguration
     {
-        public Thickness Padding { get; set; }
+        public TextButtonOrder TextButtonOrder { get; set; }
     }
 
     /// <summary>
