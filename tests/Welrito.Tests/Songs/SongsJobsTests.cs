@@ -3,7 +3,11 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading;
 using Rg.Plugins.Popup.Services;
+using Welrito.Common.NowProvider;
 using Welrito.Mobile.AppSettings;
+using Welrito.Mobile.MobileStorage;
+using Welrito.Mobile.PubSubEventManagement;
+using Welrito.Mobile.ViewModels._Helper.TabNotificationManager;
 using Welrito.Mobile.ViewModels.TabbedPage.Activities.BrowseSongs;
 using Welrito.Tests.RestClient;
 using Xamarin.RevenueCat.Android.Extensions;
@@ -76,6 +80,32 @@ namespace Welrito.Tests.Songs
             using var http = new HttpClient();
             var webhook = Mobile.App.ResolvePrismService<IAppSettingsProvider>().GetAppSettings().SlackWebhookUrl;
             Assert.Contains(wish, http.GetStringAsync(webhook).GetAwaiter().GetResult());
+        }
+
+        [Fact]
+        public void TheNewSongsBadgeComesBackOnceAFridayHasPassedSinceTheTabWasSeen()
+        {
+            _ = InProcessApp.Screen;
+            var clock = new Clock { Today = new DateTime(2026, 12, 10) }; // a Thursday
+            var badge = new NewSongsNotificationFetcher(Mobile.App.ResolvePrismService<IMobileStorageFactory>(), clock, Mobile.App.ResolvePrismService<IPubSubEventManager>());
+            badge.HideNotifications();
+            Assert.False(badge.IsNewSongsExist());
+            clock.Today = clock.Today.AddDays(1);
+            Assert.True(badge.IsNewSongsExist());
+            badge.HideNotifications();
+            clock.Today = clock.Today.AddDays(6);
+            Assert.False(badge.IsNewSongsExist());
+            clock.Today = clock.Today.AddDays(1);
+            Assert.True(badge.IsNewSongsExist());
+        }
+
+        private sealed class Clock : INowProvider
+        {
+            public DateTime Today { get; set; }
+
+            public DateTime Now() => Today;
+
+            public DateTimeOffset NowAsOffset() => Today;
         }
     }
 }
