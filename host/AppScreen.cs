@@ -300,6 +300,8 @@ namespace Welrito.Host
             Switch toggle => $"switch {(toggle.IsToggled ? "on" : "off")}",
             CheckBox box => $"checkbox {(box.IsChecked ? "on" : "off")}",
             SKCanvasView _ => "canvas",
+            // An icon that is tapped (its parent has the tap), by its glyph's resource name.
+            Image { Parent: View { GestureRecognizers.Count: > 0 }, Source: FontImageSource font } when IconName(font.Glyph) is string name => $"({name})",
             _ => null,
         } is string text && text.Length > 0 ? text : null;
 
