@@ -18,6 +18,9 @@ namespace Welrito.Tests
     /// </summary>
     public static class InProcessApp
     {
+        // The server stand-in's violin and its group (stubs/Welrito.Backend/data/instruments.json).
+        private static readonly Guid Violin = new Guid("20000000-0000-0000-0000-000000000001"), ViolinGroup = new Guid("10000000-0000-0000-0000-000000000001");
+
         private static readonly Lazy<AppScreen> App = new Lazy<AppScreen>(Start);
 
         public static AppScreen Screen => App.Value;
@@ -60,7 +63,7 @@ namespace Welrito.Tests
             }
 
             MainThreadDispatcher.Invoke(() => Mobile.App.ResolvePrismService<ICurrentInstrumentHelper>()
-                .PersistAsync(new InstrumentModel { Id = Guid.NewGuid(), InternalName = "violin", Name = "Violin", InstrumentGroupInternalName = "Violin" })
+                .PersistAsync(new InstrumentModel { Id = Violin, InternalName = "violin", Name = "Violin", InstrumentGroupInternalName = "Violin", InstrumentGroupId = ViolinGroup })
                 .GetAwaiter().GetResult());
             return screen;
         }
