@@ -637,9 +637,14 @@ namespace Welrito.Backend
                 {
                     throw new ApiException(404, "unknown run");
                 }
-                if (run.Status == Store.StatusQueued)
+                // A run is picked up at the first check and answered at the next, as the assistant takes a while.
+                if (run.Status == Store.StatusInProgress)
                 {
                     c.S.CompleteRun(run);
+                }
+                else if (run.Status == Store.StatusQueued)
+                {
+                    run.Status = Store.StatusInProgress;
                 }
                 return new { id = run.Id, status = run.Status };
             }),

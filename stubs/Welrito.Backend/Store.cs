@@ -87,7 +87,7 @@ namespace Welrito.Backend
 
     public sealed class Store
     {
-        public const int StatusQueued = 0, StatusCompleted = 6;
+        public const int StatusQueued = 0, StatusInProgress = 1, StatusCompleted = 6;
 
         public readonly Settings Settings;
         public readonly Content Content;

@@ -62,6 +62,9 @@ namespace Welrito.Tests
                 Assert.True(clock.ElapsedMilliseconds < 60_000, "no guest sign-in");
             }
 
+            // The next onboarding page is pushed after that; the tests' pages go on top of it.
+            WaitFor(screen, "== Onboarding");
+
             MainThreadDispatcher.Invoke(() => Mobile.App.ResolvePrismService<ICurrentInstrumentHelper>()
                 .PersistAsync(new InstrumentModel { Id = Violin, InternalName = "violin", Name = "Violin", InstrumentGroupInternalName = "Violin", InstrumentGroupId = ViolinGroup })
                 .GetAwaiter().GetResult());

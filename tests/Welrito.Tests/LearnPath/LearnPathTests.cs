@@ -75,8 +75,17 @@ namespace Welrito.Tests.LearnPath
             Assert.Contains("The bow hold was hard to follow", slack);
         }
 
-        // The tab page as the onboarding navigator opens it, with its learn path tab.
-        private static string OpenPath() =>
+        // The tab page as the onboarding navigator opens it, with its learn path tab; an unpaid user
+        // gets the special offer over it after 3 s, closed before the test goes on.
+        private static string OpenPath()
+        {
             InProcessApp.Open("/NavigationPage/RootTabPage", "Holding the Violin", new NavigationParameters { { "createTab", "LearnPathTabView" } });
+            if (InProcessApp.Screen.WaitFor(s => s.Contains("== OfferSubscriptionPopupPage"), 10_000).Contains("== OfferSubscriptionPopupPage"))
+            {
+                InProcessApp.Screen.Back();
+            }
+
+            return InProcessApp.WaitFor("== RootTabPage");
+        }
     }
 }

@@ -125,7 +125,7 @@ namespace Welrito.Tests.RestClient
             var sent = (await client.SendTeacherChatMessageAsync(new TeacherChatMessageRequest("How should I practise Ode to Joy?"))).Value;
             var run = (await client.RunAssistantAsync()).Value;
             var status = run.Status;
-            for (var poll = 0; status == (int)TeacherChatAssistantStatus.Queued && poll < 50; poll++)
+            for (var poll = 0; status <= (int)TeacherChatAssistantStatus.InProgress && poll < 50; poll++)
             {
                 await Task.Delay(100);
                 status = (await client.CheckAssistantStatusAsync(run.Id)).Value.Status;

@@ -258,13 +258,13 @@ namespace Welrito.Mobile.ViewModels.ContactTeacher {
             .FetchUncached(this, (client, cancellationToken) =>
               client.CheckAssistantStatusAsync(assistantResponse.Id, cancellationToken))
             .FetchAndGetOrRethrowAsync(this).ConfigureAwait(false);
-          // Queued keeps polling. Completed returns the run. Every other status leaves the switch
-          // and hits the break below, ending with null and no reply shown.
+          // Queued and InProgress keep polling. Completed returns the run. Every other status leaves
+          // the switch and hits the break below, ending with null and no reply shown.
           switch ((TeacherChatAssistantStatus)checkResponse.Status) {
             case TeacherChatAssistantStatus.Queued:
               continue;
             case TeacherChatAssistantStatus.InProgress:
-              break;
+              continue;
             case TeacherChatAssistantStatus.RequiresAction:
               break;
             case TeacherChatAssistantStatus.Cancelling:
