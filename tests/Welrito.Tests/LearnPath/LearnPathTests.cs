@@ -75,6 +75,30 @@ namespace Welrito.Tests.LearnPath
             Assert.Contains("The bow hold was hard to follow", slack);
         }
 
+        [Fact]
+        public void AnUnpaidUserGetsThePaywallForAPremiumExamAndForContactingTheTeacher()
+        {
+            OpenPath();
+            InProcessApp.Screen.Tap("Unlock with Taltatra Premium");
+            InProcessApp.WaitFor("== SimpleSubscriptionPage");
+            InProcessApp.Screen.Back();
+            InProcessApp.WaitFor("== RootTabPage");
+            InProcessApp.Screen.Tap("Holding the Violin");
+            InProcessApp.WaitFor("== LessonDetailPage");
+            InProcessApp.Screen.Tap("Contact Teacher");
+            InProcessApp.WaitFor("== SimpleSubscriptionPage");
+        }
+
+        [Fact]
+        public void AnExplanationWithAVideoOpensTheVideoPage()
+        {
+            OpenPath();
+            InProcessApp.Screen.Tap("First Melodies");
+            InProcessApp.WaitFor("== LessonDetailPage");
+            InProcessApp.Screen.Tap("The first finger pattern");
+            InProcessApp.WaitFor("== VideoPage");
+        }
+
         // The tab page as the onboarding navigator opens it, with its learn path tab; an unpaid user
         // gets the special offer over it after 3 s, closed before the test goes on.
         private static string OpenPath()
