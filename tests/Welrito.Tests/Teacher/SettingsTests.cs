@@ -14,7 +14,7 @@ namespace Welrito.Tests.Teacher
     public class SettingsTests
     {
         [Fact]
-        public void SettingsCopyTheUserInfoOpenLegalHelpAndReviewOfferPremiumAndClearTheCache()
+        public void SettingsCopyTheUserInfoOpenLegalHelpAndReviewAndClearTheCache()
         {
             InProcessApp.Open("SettingsPage", "== SettingsPage");
             InProcessApp.Screen.Tap("UserId");
@@ -31,10 +31,6 @@ namespace Welrito.Tests.Teacher
             Assert.Contains("help.taltatra.com", opened);
             Assert.NotEmpty(CrossStoreReview.Requests);
 
-            InProcessApp.Screen.Tap("Discover Premium");
-            InProcessApp.WaitFor("== SimpleSubscriptionPage");
-            InProcessApp.Screen.Back();
-            InProcessApp.WaitFor("== SettingsPage");
             InProcessApp.Screen.Tap("Clear Cache");
             InProcessApp.WaitFor("== SettingsPage", 20_000, false);
             Assert.Contains("Cache", string.Join("|", Android.Widget.Toast.Shown));
