@@ -73,6 +73,8 @@ namespace Welrito.Tests.LearnPath
 
             var slack = new HttpClient().GetStringAsync(App.ResolvePrismService<IAppSettingsProvider>().GetAppSettings().SlackWebhookUrl).GetAwaiter().GetResult();
             Assert.Contains("The bow hold was hard to follow", slack);
+            InProcessApp.Screen.Tap("Continue");
+            InProcessApp.WaitFor("== RootTabPage");
         }
 
         [Fact]
@@ -90,11 +92,14 @@ namespace Welrito.Tests.LearnPath
         }
 
         [Fact]
-        public void AnExplanationWithAVideoOpensTheVideoPage()
+        public void AnExerciseNotYetReachedStaysClosedAndAnExplanationWithAVideoOpensTheVideoPage()
         {
             OpenPath();
             InProcessApp.Screen.Tap("First Melodies");
             InProcessApp.WaitFor("== LessonDetailPage");
+            Thread.Sleep(2000);
+            InProcessApp.Screen.Tap("Twinkle, Twinkle");
+            Assert.StartsWith("== LessonDetailPage", InProcessApp.Screen.Settle(3000));
             InProcessApp.Screen.Tap("The first finger pattern");
             InProcessApp.WaitFor("== VideoPage");
         }
