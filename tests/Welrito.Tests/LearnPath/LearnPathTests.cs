@@ -1,14 +1,15 @@
 using System;
 using System.Net.Http;
 using System.Threading;
+using Plugin.StoreReview;
+using Prism.Navigation;
 using Welrito.Mobile;
 using Welrito.Mobile.AppSettings;
 using Welrito.Mobile.Interfaces.UI;
-using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 using Welrito.Mobile.RestClient.Proxy.Models;
 using Welrito.Mobile.WebRequestManagement.Api;
-using Prism.Navigation;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Welrito.Tests.LearnPath
@@ -46,9 +47,8 @@ namespace Welrito.Tests.LearnPath
         }
 
         [Fact]
-        public void FinishingALessonsLastEntryStoresItShowsLessonCompleteAndSendsUnhappyFeedbackToSlack()
+        public void FinishingALessonsLastEntryStoresItShowsLessonCompleteThenFeedbackGoesToSlackOrToTheStoreReview()
         {
-            // The lesson's exercise done as the play page posts it (J10's playing is the play issue's).
             OpenPath();
             // The lesson's exercise done as the play page posts it (playing is the play issue's).
             var request = new ExerciseResultCreationRequest(new Guid("61000000-0000-0000-0000-000000000002"), 70, false, 95, 30, true);
@@ -73,6 +73,17 @@ namespace Welrito.Tests.LearnPath
 
             var slack = new HttpClient().GetStringAsync(App.ResolvePrismService<IAppSettingsProvider>().GetAppSettings().SlackWebhookUrl).GetAwaiter().GetResult();
             Assert.Contains("The bow hold was hard to follow", slack);
+
+            // Asked again, a happy score leads to the store review.
+            InProcessApp.Open("FeedbackPopupPage", "== FeedbackPopupPage");
+            InProcessApp.Screen.Tap("8");
+            InProcessApp.Screen.Tap("Send");
+            InProcessApp.WaitFor("== FeedbackReviewPopupPage");
+            var reviews = CrossStoreReview.Requests.Count;
+            InProcessApp.Screen.Tap("Give Review");
+            InProcessApp.WaitFor("== AllLessonEntriesCompletedPage");
+            InProcessApp.Screen.WaitFor(_ => CrossStoreReview.Requests.Count > reviews, 5000);
+            Assert.True(CrossStoreReview.Requests.Count > reviews);
             InProcessApp.Screen.Tap("Continue");
             InProcessApp.WaitFor("== RootTabPage");
         }
