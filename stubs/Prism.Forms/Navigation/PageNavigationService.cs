@@ -3,7 +3,8 @@
 // - "/A/B" builds a new stack: A becomes the main page (a NavigationPage gets B as its root), the
 //   old pages, modal pages and popups are removed and destroyed.
 // - "A/B" pushes from the service's page: on its NavigationPage, modally when it has none or when
-//   useModalNavigation is true, and on the popup stack when the page is a PopupPage.
+//   useModalNavigation is true, and on the popup stack when the page is a PopupPage; a page that
+//   is no popup closes the open popups first (a page opened from a popup takes its place).
 // - "../" removes the service's page ("../A" replaces it with A; "../" alone goes back).
 // - "A?x=1&x=2" gives A those parameters besides the ones passed.
 // A new page is built by the container from its registered name, gets its view model, then
@@ -212,10 +213,11 @@ namespace Prism.Navigation
         {
             var created = new List<(Page Page, INavigationParameters Parameters)>();
 
-            // A page opened from a popup goes on the stack under the popups.
+            // A page opened from a popup goes on the stack the popups were over.
             var container = from is PopupPage
                 ? PageUtilities.GetCurrentPage(Application.Current.MainPage)?.Parent as NavigationPage
                 : from?.Parent as NavigationPage;
+            var openPopups = PopupNavigation.Instance.PopupStack.ToList();
             var modal = useModalNavigation == true;
             NavigationPage emptyNavigationPage = null;
             var pending = new Queue<string>(segments);
@@ -227,17 +229,26 @@ namespace Prism.Navigation
                 {
                     await PopupPageNavigation.PushAsync(popup, animated);
                 }
-                else if (emptyNavigationPage != null)
-                {
-                    await emptyNavigationPage.PushAsync(page, false);
-                }
-                else if (modal || container == null)
-                {
-                    await AppNavigation.PushModalAsync(page, animated);
-                }
                 else
                 {
-                    await container.PushAsync(page, animated);
+                    foreach (var openPopup in openPopups.AsEnumerable().Reverse())
+                    {
+                        await PopupPageNavigation.RemoveAsync(openPopup, null, false, false);
+                    }
+
+                    openPopups.Clear();
+                    if (emptyNavigationPage != null)
+                    {
+                        await emptyNavigationPage.PushAsync(page, false);
+                    }
+                    else if (modal || container == null)
+                    {
+                        await AppNavigation.PushModalAsync(page, animated);
+                    }
+                    else
+                    {
+                        await container.PushAsync(page, animated);
+                    }
                 }
 
                 if (!(page is PopupPage))

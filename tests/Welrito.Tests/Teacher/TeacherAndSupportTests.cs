@@ -50,14 +50,19 @@ namespace Welrito.Tests.Teacher
         [Fact]
         public void ContactUsSubmitsOnlyAMessageWithAValidOrNoAddress()
         {
-            InProcessApp.Open("ContactUsPage", "== ContactUsPage");
+            InProcessApp.Open("ViolinTunerHelpSheet", "Report a problem");
+            InProcessApp.Screen.Tap("Report a problem");
+            InProcessApp.WaitFor("== ContactUsPage");
             InProcessApp.Screen.Tap("Submit");
             InProcessApp.Screen.Type(1, "not-an-address");
             InProcessApp.Screen.Type(2, "The tuner does not react");
             InProcessApp.Screen.Tap("Submit");
             Assert.StartsWith("== ContactUsPage", InProcessApp.Screen.Settle(2000));
-            InProcessApp.Screen.Back();
+            InProcessApp.Screen.Type(1, "");
+            InProcessApp.Screen.Tap("Submit");
             InProcessApp.WaitFor("== ContactUsPage", 10_000, false);
+            var slack = new System.Net.Http.HttpClient().GetStringAsync(Mobile.App.ResolvePrismService<Mobile.AppSettings.IAppSettingsProvider>().GetAppSettings().SlackWebhookUrl);
+            Assert.Contains("The tuner does not react", slack.GetAwaiter().GetResult());
         }
 
         [Fact]
