@@ -56,6 +56,14 @@ namespace Welrito.Host
             var page = TopPage();
             if (page != null)
             {
+                // The page fills the stand-in phone's screen, as Android lays it out.
+                var display = Xamarin.Essentials.DeviceDisplay.MainDisplayInfo;
+                var size = new Size(display.Width / display.Density, display.Height / display.Density);
+                if (page.Bounds.Size != size)
+                {
+                    page.Layout(new Rectangle(Point.Zero, size));
+                }
+
                 text.AppendLine($"== {page.GetType().Name}: {page.Title}");
                 var entries = 0;
                 foreach (var (view, line) in Shown())

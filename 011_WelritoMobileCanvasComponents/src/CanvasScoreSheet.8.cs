@@ -123,7 +123,7 @@ namespace Welrito.Mobile.CanvasComponents
             {
                 // The result is kept before the flag is cleared, because clearing it runs the stop
                 // logic through the property change handler.
-                args = args;
+                this.args = args;
                 IsPlaying = false;
             }
             else

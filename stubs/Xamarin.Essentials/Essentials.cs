@@ -398,8 +398,20 @@ namespace Xamarin.Essentials
             public override bool ShouldShowRationale() => false;
         }
 
+        /// <summary>RECORD_AUDIO, a runtime permission: not granted on a fresh install until
+        /// requested; the stand-in user allows the request, and the grant is kept with the install.</summary>
         public class Microphone : BasePlatformPermission
         {
+            private const string Key = "android.permission.RECORD_AUDIO";
+
+            public override Task<PermissionStatus> CheckStatusAsync() =>
+                Task.FromResult(new FileStore("permissions.json").Get(Key) == null ? PermissionStatus.Denied : PermissionStatus.Granted);
+
+            public override Task<PermissionStatus> RequestAsync()
+            {
+                new FileStore("permissions.json").Set(Key, "granted");
+                return Task.FromResult(PermissionStatus.Granted);
+            }
         }
 
         public class StorageRead : BasePlatformPermission

@@ -46,6 +46,8 @@ namespace Xamarin.Forms.Platform.Android
                 if (e.PropertyName == nameof(Xamarin.Forms.Application.MainPage))
                 {
                     EnablePlatform(application.MainPage);
+                    // The main page itself is no descendant event: its pushes are watched from here.
+                    WatchNavigation(application.MainPage);
                     ShowTopPage();
                 }
             };

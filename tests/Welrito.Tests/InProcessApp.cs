@@ -62,6 +62,8 @@ namespace Welrito.Tests
             MainThreadDispatcher.Invoke(() => Mobile.App.ResolvePrismService<ICurrentInstrumentHelper>()
                 .PersistAsync(new InstrumentModel { Id = Guid.NewGuid(), InternalName = "violin", Name = "Violin", InstrumentGroupInternalName = "Violin" })
                 .GetAwaiter().GetResult());
+            // The user has allowed the microphone (the first-play prompt, J18, is tested on a fresh install).
+            Xamarin.Essentials.Permissions.RequestAsync<Xamarin.Essentials.Permissions.Microphone>().GetAwaiter().GetResult();
             return screen;
         }
     }
