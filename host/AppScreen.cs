@@ -287,6 +287,7 @@ namespace Welrito.Host
             }
         }
 
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<SKCanvasView, string> CanvasFiles = new System.Runtime.CompilerServices.ConditionalWeakTable<SKCanvasView, string>();
         private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<View, object> ListItems = new System.Runtime.CompilerServices.ConditionalWeakTable<View, object>();
 
         private static bool Activate(Element element)
@@ -341,7 +342,9 @@ namespace Welrito.Host
         private string Draw(SKCanvasView canvas)
         {
             Directory.CreateDirectory(_canvasDir);
-            var file = Path.Combine(_canvasDir, $"canvas-{Interlocked.Increment(ref _canvasCount)}.png");
+            // One file per canvas, drawn again on each look, so an unchanged screen reads the same.
+            var file = CanvasFiles.GetValue(canvas, _ => Path.Combine(_canvasDir, $"canvas-{Interlocked.Increment(ref _canvasCount)}.png"));
+            File.Delete(file);
             void Save(object sender, SKPaintSurfaceEventArgs e)
             {
                 using var image = e.Surface.Snapshot();

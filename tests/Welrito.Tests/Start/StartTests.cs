@@ -144,7 +144,7 @@ namespace Welrito.Tests.Start
             private readonly Process _process;
             private readonly StringBuilder _output = new StringBuilder();
 
-            public HostRun(string install, string assets = null)
+            public HostRun(string install, string assets = null, string microphoneWav = null)
             {
                 var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Welrito.Host.dll"))
                 {
@@ -160,6 +160,11 @@ namespace Welrito.Tests.Start
                 if (assets != null)
                 {
                     start.Environment["WELRITO_ANDROID_ASSETS"] = assets;
+                }
+
+                if (microphoneWav != null)
+                {
+                    start.Environment["WELRITO_MICROPHONE_WAV"] = microphoneWav;
                 }
 
                 _process = Process.Start(start);

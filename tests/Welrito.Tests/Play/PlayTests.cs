@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using System.Linq;
+using SkiaSharp;
+using Welrito.Tests.LiveFeedback;
+using Welrito.Tests.RestClient;
+using Xunit;
+using HostRun = Welrito.Tests.Start.StartTests.HostRun;
+
+namespace Welrito.Tests.Play
+{
+    /// <summary>
+    /// J18, J12 and J14 through the program's start (the host on a fresh install) against the server
+    /// stand-in: the learn path's first exercise (Open Strings, half notes at 70 bpm), the microphone
+    /// fed from WAV files made from its score.
+    /// </summary>
+    public class PlayTests : IClassFixture<BackendFixture>, IDisposable
+    {
+        // Open Strings: G3 D4 A4 E5 E5 A4 D4 G3.
+        private static readonly double[] Score = { 196, 293.66, 440, 659.26, 659.26, 440, 293.66, 196 };
+
+        private readonly string _install = Path.Combine(Path.GetTempPath(), "welrito-play-" + Guid.NewGuid().ToString("N"));
+
+        [Fact]
+        public void FirstPlayAsksForTheMicrophoneThenJudgesTheScoreAndShowsTheResults()
+        {
+            Directory.CreateDirectory(_install);
+            var microphone = Path.Combine(_install, "microphone.wav");
+            Wav(microphone, Score);
+            using var app = new HostRun(_install, microphoneWav: microphone);
+            app.WaitFor("== InitialPage");
+            // The onboarding: each answer, then the page it leads to.
+            foreach (var (tap, next) in new[] { ("continue", "InstrumentAvailability"), ("I have one", "Hint"), ("Continue", "PreferredLearningMethod"),
+                         ("Self-Study", "PreferredLearningMethod"), ("Continue", "Age"), ("Adult (31-50)", "Age"), ("Continue", "Experience"),
+                         ("I've never played or can read music.", "Experience"), ("Continue", "NoExperience"), ("Continue", "Song"),
+                         ("Ode to Joy", "Song"), ("Continue", "GreatChoice"), ("Continue", "Notification"), ("Continue", "Plan") })
+            {
+                app.Send("tap " + tap);
+                app.WaitFor($"== Onboarding{next}Page");
+            }
+
+            app.Send("tap Continue");
+            app.WaitFor("== FreeTrialSubscriptionPage");
+            app.Send("back");
+            app.WaitFor("Start Lesson 1");
+            app.Send("tap Start");
+            app.WaitFor("== LessonDetailPage");
+            app.Send("tap The bow hold");
+            app.WaitFor("== ExplanationDetailPage");
+            app.Send("tap Skip");
+
+            // J18: before the first play the permission popup; granted, the play starts.
+            app.WaitFor("== MicrophonePermissionPopUpPage");
+            app.Send("tap Continue");
+            var play = app.WaitFor("== MainPage");
+            Assert.Contains("granted", File.ReadAllText(Path.Combine(_install, "data", "permissions.json")));
+
+            // J12: the score sheet draws the score (staff lines and notes: dark pixels).
+            var canvas = play.Split('\n').Select(l => l.Trim()).First(l => l.StartsWith("(canvas: ")).Split(' ')[1].TrimEnd(')');
+            using (var bitmap = SKBitmap.Decode(canvas))
+            {
+                Assert.True(bitmap.Pixels.Count(p => p.Red < 100) > 1000);
+            }
+
+            // J12, J14: the notes played in time are judged right: three stars, continue offered.
+            var results = app.WaitFor(s => s.StartsWith("== ResultsPage") && s.Contains("[Continue]"), 90_000);
+            Assert.Contains("Exceptional", results);
+
+            // Wrong notes (F#4 throughout) on try again: judged wrong, no star, no continue.
+            Wav(microphone, Score.Select(_ => 370.0).ToArray());
+            app.Send("tap Try Again");
+            app.WaitFor("== MainPage");
+            results = app.WaitFor(s => s.StartsWith("== ResultsPage"), 90_000);
+            Assert.Contains("Keep practicing!", results);
+            Assert.DoesNotContain("[Continue]", results);
+        }
+
+        /// <summary>Half notes at 70 bpm after the 0.74 s the play takes to start (with the calibrated
+        /// delay), each sounding for nine tenths of its length.</summary>
+        private static void Wav(string path, double[] notes)
+        {
+            var pcm = LiveFeedbackTestAudio.Tones(new[] { (0.0, 740.0) }
+                .Concat(notes.SelectMany(hz => new[] { (hz, 1543.0), (0.0, 171.0) })).Append((0.0, 2000.0)).ToArray());
+            using var writer = new BinaryWriter(File.Create(path));
+            writer.Write("RIFF"u8.ToArray()); writer.Write(36 + pcm.Length); writer.Write("WAVEfmt "u8.ToArray());
+            writer.Write(16); writer.Write((short)1); writer.Write((short)1); writer.Write(LiveFeedbackTestAudio.SampleRate);
+            writer.Write(LiveFeedbackTestAudio.SampleRate * 2); writer.Write((short)2); writer.Write((short)16);
+            writer.Write("data"u8.ToArray()); writer.Write(pcm.Length); writer.Write(pcm);
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Directory.Delete(_install, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+}
