@@ -26,7 +26,7 @@ namespace Welrito.Tests.Play
         {
             Directory.CreateDirectory(_install);
             var microphone = Path.Combine(_install, "microphone.wav");
-            Wav(microphone, Score);
+            Wav(microphone, Score, 1714);
             using var app = new HostRun(_install, microphoneWav: microphone);
             app.WaitFor("== InitialPage");
             // The onboarding: each answer, then the page it leads to.
@@ -67,7 +67,7 @@ namespace Welrito.Tests.Play
             Assert.Contains("Exceptional", results);
 
             // Wrong notes (F#4 throughout) on try again: judged wrong, no star, no continue.
-            Wav(microphone, Score.Select(_ => 370.0).ToArray());
+            Wav(microphone, Score.Select(_ => 370.0).ToArray(), 1714);
             app.Send("tap Try Again");
             app.WaitFor("== MainPage");
             results = app.WaitFor(s => s.StartsWith("== ResultsPage"), 90_000);
@@ -75,12 +75,12 @@ namespace Welrito.Tests.Play
             Assert.DoesNotContain("[Continue]", results);
         }
 
-        /// <summary>Half notes at 70 bpm after the 0.74 s the play takes to start (with the calibrated
-        /// delay), each sounding for nine tenths of its length.</summary>
-        private static void Wav(string path, double[] notes)
+        /// <summary>The notes (each noteMs long, sounding for nine tenths of it) after the 0.74 s the play
+        /// takes to start with the calibrated delay.</summary>
+        internal static void Wav(string path, double[] notes, double noteMs)
         {
             var pcm = LiveFeedbackTestAudio.Tones(new[] { (0.0, 740.0) }
-                .Concat(notes.SelectMany(hz => new[] { (hz, 1543.0), (0.0, 171.0) })).Append((0.0, 2000.0)).ToArray());
+                .Concat(notes.SelectMany(hz => new[] { (hz, noteMs * 0.9), (0.0, noteMs * 0.1) })).Append((0.0, 2000.0)).ToArray());
             using var writer = new BinaryWriter(File.Create(path));
             writer.Write("RIFF"u8.ToArray()); writer.Write(36 + pcm.Length); writer.Write("WAVEfmt "u8.ToArray());
             writer.Write(16); writer.Write((short)1); writer.Write((short)1); writer.Write(LiveFeedbackTestAudio.SampleRate);
