@@ -65,6 +65,14 @@ namespace Welrito.Host
 
             if (page != null)
             {
+                // The page fills the stand-in phone's screen, as Android lays it out.
+                var display = Xamarin.Essentials.DeviceDisplay.MainDisplayInfo;
+                var size = new Size(display.Width / display.Density, display.Height / display.Density);
+                if (page.Bounds.Size != size)
+                {
+                    page.Layout(new Rectangle(Point.Zero, size));
+                }
+
                 text.AppendLine($"== {page.GetType().Name}: {page.Title}");
                 var entries = 0;
                 foreach (var (view, line) in Shown())
@@ -341,6 +349,7 @@ namespace Welrito.Host
             }
         }
 
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<SKCanvasView, string> CanvasFiles = new System.Runtime.CompilerServices.ConditionalWeakTable<SKCanvasView, string>();
         private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<View, object> ListItems = new System.Runtime.CompilerServices.ConditionalWeakTable<View, object>();
 
         private static bool Activate(Element element)
@@ -399,7 +408,9 @@ namespace Welrito.Host
         private string Draw(SKCanvasView canvas)
         {
             Directory.CreateDirectory(_canvasDir);
-            var file = Path.Combine(_canvasDir, $"canvas-{Interlocked.Increment(ref _canvasCount)}.png");
+            // One file per canvas, drawn again on each look, so an unchanged screen reads the same.
+            var file = CanvasFiles.GetValue(canvas, _ => Path.Combine(_canvasDir, $"canvas-{Interlocked.Increment(ref _canvasCount)}.png"));
+            File.Delete(file);
             void Save(object sender, SKPaintSurfaceEventArgs e)
             {
                 using var image = e.Surface.Snapshot();

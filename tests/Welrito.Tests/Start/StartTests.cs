@@ -155,7 +155,7 @@ namespace Welrito.Tests.Start
             private readonly StringBuilder _output = new StringBuilder();
 
             /// <param name="launch">the launch intent, as the host's arguments (link, notification, shortcut)</param>
-            public HostRun(string install, string assets = null, string launch = null)
+            public HostRun(string install, string assets = null, string launch = null, string microphoneWav = null)
             {
                 var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Welrito.Host.dll") + (launch == null ? "" : " " + launch))
                 {
@@ -171,6 +171,11 @@ namespace Welrito.Tests.Start
                 if (assets != null)
                 {
                     start.Environment["WELRITO_ANDROID_ASSETS"] = assets;
+                }
+
+                if (microphoneWav != null)
+                {
+                    start.Environment["WELRITO_MICROPHONE_WAV"] = microphoneWav;
                 }
 
                 _process = Process.Start(start);
