@@ -47,6 +47,8 @@ namespace Welrito.Tests.Songs
             Assert.True(SpinWait.SpinUntil(() => sheet.IsListeningAudio, 20_000), "no preview");
             Thread.Sleep(1000);
             Tap("Start", "== MainPage");
+            // The play page is the play issue's: leave it for the tab page again.
+            SongsTab();
         }
 
         [Fact]
