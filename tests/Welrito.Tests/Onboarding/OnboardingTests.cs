@@ -67,10 +67,10 @@ namespace Welrito.Tests.Onboarding
             app.WaitFor("!! Access Downgrade");
             app.Send("tap Cancel My Trial");
             app.WaitFor(screen => screen.StartsWith("== FreeTrialSubscriptionPage") && !screen.Contains("!!"));
-            Step(app, "tap []", "== SocialProofPage");
+            Step(app, "tap fa-times", "== SocialProofPage");
             Step(app, "tap Continue", "== PromotionalPage");
             Assert.Contains("save 30%", Step(app, "tap Continue", "== OnboardingSpecialOfferPage"));
-            Step(app, "tap []", "== ConfirmationSkipSpecialOfferPopupPage");
+            Step(app, "tap fa-times", "== ConfirmationSkipSpecialOfferPopupPage");
             Assert.Contains("Holding the Violin", Step(app, "tap Dismiss", "== RootTabPage"));
         }
 
@@ -112,7 +112,7 @@ namespace Welrito.Tests.Onboarding
             var tabs = app.WaitFor("== RootTabPage");
             Assert.Contains("Explore Songs", tabs);
             Assert.DoesNotContain("Challenges", tabs);
-            Walk(app, "tap Profile", "[image]", "tap [image]", "== SettingsPage", "tap Change Instrument", "== OnboardingInstrumentGroupPage", "tap Violin", "tap Continue", "== RootTabPage");
+            Walk(app, "tap Profile", "[fa-cog]", "tap fa-cog", "== SettingsPage", "tap Change Instrument", "== OnboardingInstrumentGroupPage", "tap Violin", "tap Continue", "== RootTabPage");
             app.WaitFor("Tune");
         }
 
