@@ -43,8 +43,10 @@ namespace Welrito.Tests.Play
             {
                 Assert.Contains("(canvas: ", InProcessApp.Open("/NavigationPage/" + page.Page, "[Adjust Volume]", page.NavigationParameters));
                 InProcessApp.Screen.Tap("Start");
-                // The notes judged right give three stars.
+                // The notes judged right give three stars; the server ranks the stored result on the
+                // song's leaderboard (J14), the guest first with its score.
                 Assert.Contains("Exceptional", InProcessApp.WaitFor("== ResultsPage", 90_000));
+                Assert.Matches(@"\n1\r?\nMusician\d+\r?\n(9\d|100)\.\d", InProcessApp.WaitFor("Musician"));
                 MainThreadDispatcher.Invoke(() => Assert.Contains(Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack, p => p.GetType().Name == "PianoMainPage"));
             }
             finally
