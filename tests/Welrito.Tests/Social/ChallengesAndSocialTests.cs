@@ -258,7 +258,9 @@ namespace Welrito.Tests.Social
         public async Task EditProfileChecksTheNicknameSavesItAndUploadsThePickedPicture()
         {
             var (other, taken) = await OtherUserAsync(Unique("Taken"));
-            InProcessApp.Open("EditProfilePage", "== EditProfilePage");
+            InProcessApp.Open(Tabs + "&selectedTab=ProfileTabView", "p/w");
+            InProcessApp.Screen.Tap("image");
+            InProcessApp.WaitFor("== EditProfilePage");
             Save("abcd");
             InProcessApp.WaitFor("at least 5 characters");
             Save(taken.Nickname);
@@ -283,7 +285,10 @@ namespace Welrito.Tests.Social
 
             var nickname = Unique("Renamed");
             Save(nickname);
-            InProcessApp.WaitFor("== EditProfilePage", shownOrGone: false);
+            InProcessApp.WaitFor("== RootTabPage");
+            InProcessApp.Screen.Tap("Challenges");
+            InProcessApp.Screen.Tap("Profile");
+            InProcessApp.WaitFor($"{nickname}\n[image]");
 
             var saved = (await other.SearchUsersAsync(nickname)).Value.Single();
             Assert.Equal(nickname, saved.Nickname);
