@@ -44,7 +44,9 @@ namespace Welrito.Tests.Play
             app.Send("back");
             app.WaitFor("Start Lesson 1");
             app.Send("tap Start");
-            app.WaitFor("== LessonDetailPage");
+            app.WaitFor(screen => screen.StartsWith("== LessonDetailPage") && screen.Contains("The bow hold"));
+            // The lesson's progress loads after its entries show; until then they stay closed.
+            app.Send("wait 5000");
             app.Send("tap The bow hold");
             app.WaitFor("== ExplanationDetailPage");
             app.Send("tap Skip");
