@@ -62,7 +62,7 @@ namespace Welrito.Tests
                 Assert.True(clock.ElapsedMilliseconds < 60_000, "no guest sign-in");
             }
 
-            // The next onboarding page is pushed after that; the tests' pages go on top of it.
+            // The first onboarding page is on screen, so no navigation of the start lands over a test's page.
             WaitFor(screen, "== Onboarding");
 
             MainThreadDispatcher.Invoke(() => Mobile.App.ResolvePrismService<ICurrentInstrumentHelper>()
