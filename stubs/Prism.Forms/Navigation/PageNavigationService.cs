@@ -217,7 +217,6 @@ namespace Prism.Navigation
             var container = from is PopupPage
                 ? PageUtilities.GetCurrentPage(Application.Current.MainPage)?.Parent as NavigationPage
                 : from?.Parent as NavigationPage;
-            var openPopups = PopupNavigation.Instance.PopupStack.ToList();
             var modal = useModalNavigation == true;
             NavigationPage emptyNavigationPage = null;
             var pending = new Queue<string>(segments);
@@ -229,26 +228,17 @@ namespace Prism.Navigation
                 {
                     await PopupPageNavigation.PushAsync(popup, animated);
                 }
+                else if (emptyNavigationPage != null)
+                {
+                    await emptyNavigationPage.PushAsync(page, false);
+                }
+                else if (modal || container == null)
+                {
+                    await AppNavigation.PushModalAsync(page, animated);
+                }
                 else
                 {
-                    foreach (var openPopup in openPopups.AsEnumerable().Reverse())
-                    {
-                        await PopupPageNavigation.RemoveAsync(openPopup, null, false, false);
-                    }
-
-                    openPopups.Clear();
-                    if (emptyNavigationPage != null)
-                    {
-                        await emptyNavigationPage.PushAsync(page, false);
-                    }
-                    else if (modal || container == null)
-                    {
-                        await AppNavigation.PushModalAsync(page, animated);
-                    }
-                    else
-                    {
-                        await container.PushAsync(page, animated);
-                    }
+                    await container.PushAsync(page, animated);
                 }
 
                 if (!(page is PopupPage))

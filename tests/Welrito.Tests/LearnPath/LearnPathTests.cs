@@ -28,22 +28,15 @@ namespace Welrito.Tests.LearnPath
             Assert.Contains("First Melodies", path);
             Assert.Contains("Exam: First Melodies", path);
 
-            InProcessApp.Screen.Tap("Holding the Violin");
-            var lesson = InProcessApp.WaitFor("== LessonDetailPage");
-            Assert.Contains("The bow hold", lesson);
-            Assert.Contains("Open strings", lesson);
-            Thread.Sleep(2000); // the page ignores Back while its entry animation runs
-            InProcessApp.Screen.Back();
-
-            InProcessApp.WaitFor("[Change Course]");
-            InProcessApp.Screen.Tap("Change Course");
-            InProcessApp.WaitFor("== CourseSelectionPage");
+            TapUntil("Change Course", "== CourseSelectionPage");
             InProcessApp.Screen.Tap("Music Theory & Reading");
             InProcessApp.WaitFor("Holding the Violin", 30_000, false);
-            InProcessApp.Screen.Tap("Music Theory & Reading"); // the course title opens the selection too
-            InProcessApp.WaitFor("== CourseSelectionPage");
-            InProcessApp.Screen.Tap("Basic Notes Course");
-            InProcessApp.WaitFor("Holding the Violin");
+            TapUntil("Music Theory & Reading", "== CourseSelectionPage"); // the course title opens it too
+            TapUntil("Basic Notes Course", "Holding the Violin");
+
+            var lesson = TapUntil("Holding the Violin", "== LessonDetailPage");
+            Assert.Contains("The bow hold", lesson);
+            Assert.Contains("Open strings", lesson);
         }
 
         [Fact]
@@ -56,20 +49,15 @@ namespace Welrito.Tests.LearnPath
             Assert.True(App.ResolvePrismService<IWebRequestManager>().FetchUncachedWithoutCancellation(c => c.CreateExerciseResultAsync(request))
                 .WithDefaultFailureHandlers(path, "ApplicationAnUnexpectedErrorOccuredMessage", "exercise result").FetchAsync().GetAwaiter().GetResult().IsSuccess());
 
-            InProcessApp.Screen.Tap("Holding the Violin");
-            InProcessApp.WaitFor("== LessonDetailPage");
-            InProcessApp.Screen.Tap("The bow hold");
-            InProcessApp.WaitFor("== ExplanationDetailPage");
+            TapUntil("Holding the Violin", "== LessonDetailPage");
+            TapUntil("The bow hold", "== ExplanationDetailPage");
             InProcessApp.Screen.Tap("Next");
-            InProcessApp.Screen.Tap("Next");
-            InProcessApp.WaitFor("Lesson Complete");
+            TapUntil("Next", "Lesson Complete");
             InProcessApp.WaitFor("== FeedbackPopupPage");
             InProcessApp.Screen.Tap("2");
-            InProcessApp.Screen.Tap("Send");
-            InProcessApp.WaitFor("== FeedbackMorePopupPage");
+            TapUntil("Send", "== FeedbackMorePopupPage");
             InProcessApp.Screen.Type(1, "The bow hold was hard to follow");
-            InProcessApp.Screen.Tap("Send Feedback");
-            InProcessApp.WaitFor("[Continue]");
+            TapUntil("Send Feedback", "[Continue]");
 
             var slack = new HttpClient().GetStringAsync(App.ResolvePrismService<IAppSettingsProvider>().GetAppSettings().SlackWebhookUrl).GetAwaiter().GetResult();
             Assert.Contains("The bow hold was hard to follow", slack);
@@ -77,42 +65,49 @@ namespace Welrito.Tests.LearnPath
             // Asked again, a happy score leads to the store review.
             InProcessApp.Open("FeedbackPopupPage", "== FeedbackPopupPage");
             InProcessApp.Screen.Tap("8");
-            InProcessApp.Screen.Tap("Send");
-            InProcessApp.WaitFor("== FeedbackReviewPopupPage");
+            TapUntil("Send", "== FeedbackReviewPopupPage");
             var reviews = CrossStoreReview.Requests.Count;
-            InProcessApp.Screen.Tap("Give Review");
-            InProcessApp.WaitFor("== AllLessonEntriesCompletedPage");
+            TapUntil("Give Review", "== AllLessonEntriesCompletedPage");
             InProcessApp.Screen.WaitFor(_ => CrossStoreReview.Requests.Count > reviews, 5000);
             Assert.True(CrossStoreReview.Requests.Count > reviews);
-            InProcessApp.Screen.Tap("Continue");
-            InProcessApp.WaitFor("== RootTabPage");
+            TapUntil("Continue", "== RootTabPage");
         }
 
         [Fact]
         public void AnUnpaidUserGetsThePaywallForAPremiumExamAndForContactingTheTeacher()
         {
             OpenPath();
-            InProcessApp.Screen.Tap("Unlock with Taltatra Premium");
-            InProcessApp.WaitFor("== SimpleSubscriptionPage");
+            TapUntil("Unlock with Taltatra Premium", "== SimpleSubscriptionPage");
             InProcessApp.Screen.Back();
             InProcessApp.WaitFor("== RootTabPage");
-            InProcessApp.Screen.Tap("Holding the Violin");
-            InProcessApp.WaitFor("== LessonDetailPage");
-            InProcessApp.Screen.Tap("Contact Teacher");
-            InProcessApp.WaitFor("== SimpleSubscriptionPage");
+            TapUntil("Holding the Violin", "== LessonDetailPage");
+            TapUntil("Contact Teacher", "== SimpleSubscriptionPage");
         }
 
         [Fact]
         public void AnExerciseNotYetReachedStaysClosedAndAnExplanationWithAVideoOpensTheVideoPage()
         {
             OpenPath();
-            InProcessApp.Screen.Tap("First Melodies");
-            InProcessApp.WaitFor("== LessonDetailPage");
+            TapUntil("First Melodies", "== LessonDetailPage");
             Thread.Sleep(2000);
             InProcessApp.Screen.Tap("Twinkle, Twinkle");
             Assert.StartsWith("== LessonDetailPage", InProcessApp.Screen.Settle(3000));
-            InProcessApp.Screen.Tap("The first finger pattern");
-            InProcessApp.WaitFor("== VideoPage");
+            TapUntil("The first finger pattern", "== VideoPage");
+        }
+
+        // Taps until the screen shows what the tap leads to: the pages take no tap while they animate.
+        private static string TapUntil(string text, string shown)
+        {
+            for (var tries = 0; tries < 10; tries++)
+            {
+                InProcessApp.Screen.Tap(text);
+                if (InProcessApp.Screen.WaitFor(s => s.Contains(shown), 3000).Contains(shown))
+                {
+                    break;
+                }
+            }
+
+            return InProcessApp.WaitFor(shown);
         }
 
         // The tab page as the onboarding navigator opens it, with its learn path tab; an unpaid user

@@ -100,7 +100,7 @@ public class CourseSelectionPage : PrismPageWithNavigationHeaderBase
             ButtonConfig = new IconButtonConfiguration 
             {
                 BasedOn = Application.Current.Resources.GetResource<ButtonConfiguration>( "DefaultIconButtonConfig" ),
-                IconFontFamily = Application.Current.Resources.GetResource<OnPlatform<string>>("FontAwesomeSolid"),
+                IconFontFamily = Application.Current.Resources.GetPlatformFontName("FontAwesomeSolid"),
                 IconGlyph = Application.Current.Resources.GetResource<string>( "fa-chevron-left" )
             }
         };
@@ -190,7 +190,7 @@ public class CourseSelectionPage : PrismPageWithNavigationHeaderBase
             VerticalOptions = LayoutOptions.Center,
             Source = new FontImageSource
             {
-                FontFamily = Application.Current.Resources.GetResource<OnPlatform<string>>( "FontAwesomeRegular" ),
+                FontFamily = Application.Current.Resources.GetPlatformFontName( "FontAwesomeRegular" ),
                 Glyph = Application.Current.Resources.GetResource<string>( "fa-chevron-right" ),
                 Size = 18,
                 Color = ColorLoader.ColorPigeonPostGray.FormsColor
