@@ -251,6 +251,8 @@ namespace Welrito.Host
         private static string Describe(Element element) => element switch
         {
             Button button => $"[{button.Text}]",
+            // An icon button shows the name of its icon's resource (e.g. [fa-cog]).
+            ImageButton image when image.Source is FontImageSource icon => $"[{Application.Current.Resources.FirstOrDefault(r => Equals(r.Value, icon.Glyph)).Key ?? icon.Glyph}]",
             ImageButton image => $"[image {(image.Source as FileImageSource)?.File}]".Replace(" ]", "]"),
             Label label => string.IsNullOrEmpty(label.Text) ? label.FormattedText?.ToString() : label.Text,
             Entry entry => $"{entry.Placeholder} = \"{entry.Text}\"",
@@ -258,8 +260,6 @@ namespace Welrito.Host
             Switch toggle => $"switch {(toggle.IsToggled ? "on" : "off")}",
             CheckBox box => $"checkbox {(box.IsChecked ? "on" : "off")}",
             SKCanvasView _ => "canvas",
-            // An icon button shows the name of its icon's resource (e.g. [fa-cog]).
-            ImageButton image when image.Source is FontImageSource icon => $"[{Application.Current.Resources.FirstOrDefault(r => Equals(r.Value, icon.Glyph)).Key ?? icon.Glyph}]",
             _ => null,
         } is string text && text.Length > 0 ? text : null;
 

@@ -1,6 +1,7 @@
 namespace Behaviors
 {
     using Welrito.Common;
+    using MessageOnlyException = Welrito.Mobile.Logging.MessageOnlyException;
     using Welrito.Mobile.Common;
     using Welrito.Mobile.Effects;
     using System;

@@ -164,7 +164,7 @@ namespace Welrito.Mobile.CustomControls
             var noOfColsParseSuccess = int.TryParse(NoOfColumns, out var cols);
             var noOfColsLandscapeParseSuccess = int.TryParse(NoOfColumnsLandscape, out var colsLandscape);
 
-            if (_currentOrientation == PageOrientation.Landscape && 
+            if (_currentOrientation == PageOrientation.Horizontal && 
                 noOfColsLandscapeParseSuccess &&
                 colsLandscape > 0)
             {

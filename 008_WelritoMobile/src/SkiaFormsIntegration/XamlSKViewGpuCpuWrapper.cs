@@ -11,6 +11,6 @@ namespace Welrito.Mobile.SkiaFormsIntegration
     /// </summary>
     public class XamlSKViewGpuCpuWrapper : SKViewGpuCpuWrapper
     {
-        public XamlSKViewGpuCpuWrapper() : base(App.IsEmulator, true, App.ResolvePrismService<IMainThreadService>()) { }
+        public XamlSKViewGpuCpuWrapper() : base(App.IsEmulator, true, App.ResolvePrismService<IMainThreadService>(), false) { }
     }
 }

@@ -99,9 +99,9 @@ namespace Welrito.Mobile.CustomControls.CustomContentView
 			using (var shadow = SKImageFilter.CreateDropShadow(0.0f,
 				0.0f,
 				shadowSize,
-				shadowSize, Extensions.ToSKColor(ShadowColor),
+				shadowSize, SkiaSharp.Views.Forms.Extensions.ToSKColor(ShadowColor),
 				SKDropShadowImageFilterShadowMode.DrawShadowAndForeground))
-			using (var paint = new SKPaint{ Style = SKPaintStyle.Fill, Color = Extensions.ToSKColor(BackgroundColor), BlendMode = SKBlendMode.SrcOver, IsAntialias = SKConstants.UseAntialiasing, ImageFilter = shadow })
+			using (var paint = new SKPaint{ Style = SKPaintStyle.Fill, Color = SkiaSharp.Views.Forms.Extensions.ToSKColor(BackgroundColor), BlendMode = SKBlendMode.SrcOver, IsAntialias = SKConstants.UseAntialiasing, ImageFilter = shadow })
 			{
 				// The rectangle is inset by the blur size on every side so the shadow stays inside
 				// the canvas and is not clipped.

@@ -1,0 +1,17 @@
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+
+namespace Welrito.Mobile.Converter
+{
+    /// <summary>
+    /// True where the value is null (a gap of the first commit: ErrorView declares it in its resources).
+    /// </summary>
+    public class NullToBooleanConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => value == null;
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
+            throw new NotSupportedException();
+    }
+}
