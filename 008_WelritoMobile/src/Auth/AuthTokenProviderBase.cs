@@ -82,7 +82,7 @@ namespace Welrito.Mobile.Auth
 				facebookAuthTokens.Jwt = refreshResponse.Jwt;
 				// A missing expiry becomes DateTime.MinValue, so the next call counts the token as
 				// expired and renews it again.
-				facebookAuthTokens.JwtExpiration = refreshResponse.JwtExpiration ?? DateTime.MinValue;
+				facebookAuthTokens.JwtExpiration = refreshResponse.JwtExpiration?.UtcDateTime ?? DateTime.MinValue;
 
 				// Stores the updated tokens, so the next FetchAsync sees the new token without
 				// renewing it.

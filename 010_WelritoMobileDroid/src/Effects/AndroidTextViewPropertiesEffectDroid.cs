@@ -46,7 +46,7 @@ namespace Welrito.Mobile.Droid.Effects
             // current setting as it is.
             var androidBreakStrategy = AndroidTextViewPropertiesEffect.GetBreakStrategy(Element) switch
             {
-                AndroidTextViewBreakStrategy.High => BreakStrategy.HighQuality,
+                AndroidTextViewBreakStrategy.HighQuality => BreakStrategy.HighQuality,
                 AndroidTextViewBreakStrategy.Balanced => BreakStrategy.Balanced,
                 AndroidTextViewBreakStrategy.Simple => BreakStrategy.Simple,
                 _ => (BreakStrategy?)null
@@ -61,15 +61,15 @@ namespace Welrito.Mobile.Droid.Effects
 
         private void UpdateHyphenationFrequency()
         {
-            // Normal_Fast and Full_Fast map to the platform's fast variants, and unknown values
+            // NormalFast and FullFast map to the platform's fast variants, and unknown values
             // map to null.
             var androidHyphenationFrequency = AndroidTextViewPropertiesEffect.GetHyphenationFrequency(Element) switch
             {
                 AndroidTextViewHyphenationFrequency.Full => HyphenationFrequency.Full,
                 AndroidTextViewHyphenationFrequency.Normal => HyphenationFrequency.Normal,
                 AndroidTextViewHyphenationFrequency.None => HyphenationFrequency.None,
-                AndroidTextViewHyphenationFrequency.Normal_Fast => HyphenationFrequency.NormalFast,
-                AndroidTextViewHyphenationFrequency.Full_Fast => HyphenationFrequency.FullFast,
+                AndroidTextViewHyphenationFrequency.NormalFast => HyphenationFrequency.NormalFast,
+                AndroidTextViewHyphenationFrequency.FullFast => HyphenationFrequency.FullFast,
                 _ => (HyphenationFrequency?)null
             };
 

@@ -6,6 +6,7 @@ using Prism;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using Welrito.Common;
+using MessageOnlyException = Welrito.Mobile.Logging.MessageOnlyException;
 using Welrito.Mobile.CanvasComponents;
 using Welrito.Mobile.Common;
 using Welrito.Mobile.CustomControls.Util;
@@ -481,7 +482,7 @@ namespace Welrito.Mobile.CustomControls.TutorialView
             if (_created)
                 return;
 
-            _skViewWrapper = new SKViewGpuCpuWrapper(App.IsEmulator, true, App.ResolvePrismService<IMainThreadService>());
+            _skViewWrapper = new SKViewGpuCpuWrapper(App.IsEmulator, true, App.ResolvePrismService<IMainThreadService>(), false);
 
             var wrappedView = _skViewWrapper.View;
 

@@ -6,11 +6,9 @@ using Welrito.Mobile.CustomControls.Buttons.WithConfig;
 using Welrito.Mobile.CustomControls.Buttons.WithConfig.Config;
 using Welrito.Mobile.CustomControls.CustomContentView;
 using Welrito.Mobile.CustomControls.CustomContentView.Enums;
-using Welrito.Mobile.Events;
 using Welrito.Mobile.Resources;
 using Welrito.Mobile.ViewModels.Onboarding;
 using Welrito.Mobile.Views.Base;
-using Welrito.Mobile.Views.Training;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -30,7 +28,7 @@ namespace Welrito.Mobile.Views.Onboarding
         private Grid CarouselIndicatorWrapper;
         private CustomButton ContinueButton;
 
-        public IntroPage()
+        public IntroPage() : base(NLog.LogManager.GetCurrentClassLogger())
         {
             InitializeComponent();
         }

@@ -16,11 +16,11 @@ namespace Welrito.Mobile.Views.Onboarding
         /// </summary>
         private readonly IDeviceOrientationService _deviceOrientationService;
 
-        public IntroPage(IDeviceOrientationService deviceOrientationService)
+        public IntroPage(IDeviceOrientationService deviceOrientationService) : base(NLog.LogManager.GetCurrentClassLogger())
         {
             InitializeComponent();
             _deviceOrientationService = deviceOrientationService;
-            _deviceOrientationService.LockOrientation(DeviceOrientation.Portrait);
+            _deviceOrientationService.LockOrientation(Xamarin.Essentials.DisplayOrientation.Portrait);
             
             // Registers the gradient background with the base page's Skia handling.
             RegisterSkiaComponent(BackgroundContentView);
@@ -35,7 +35,7 @@ namespace Welrito.Mobile.Views.Onboarding
 
         protected override void SafeOnAppearing()
         {
-            _deviceOrientationService.LockOrientation(DeviceOrientation.Portrait);
+            _deviceOrientationService.LockOrientation(Xamarin.Essentials.DisplayOrientation.Portrait);
         }
 
         private void Carousel_OnItemAppearing(PanCardView.CardsView view, PanCardView.EventArgs.ItemAppearingEventArgs args)
