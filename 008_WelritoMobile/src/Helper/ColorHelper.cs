@@ -11,5 +11,10 @@ namespace Welrito.Mobile.Helper
         {
             return $"#{(int)(color.R * 255):X2}{(int)(color.G * 255):X2}{(int)(color.B * 255):X2}";
         }
+
+        /// <summary>
+        /// The colour a fraction of the way from one colour to the other (the form the animated views call).
+        /// </summary>
+        public static Color InterpolateTo(Color from, Color to, double fraction) => from.InterpolateTo(to, fraction);
     }
 }

@@ -51,6 +51,7 @@ namespace Welrito.Mobile.Resources
         public static ColorHolder ColorWhisperTransparent => GetColorHolder();
         public static ColorHolder ColorViolentVioletTransparent => GetColorHolder();
         public static ColorHolder ColorWhite80 => GetColorHolder();
+        public static ColorHolder ColorWhite => GetColorHolder();
         public static ColorHolder ColorLightningYellow => GetColorHolder();
         public static ColorHolder ColorCaribbeanGreen => GetColorHolder();
         public static ColorHolder ColorPaleViolet => GetColorHolder();

@@ -1,3 +1,5 @@
+using Xamarin.Forms;
+
 namespace Welrito.Mobile.Interfaces.UI;
 
 public interface IRegionViewsAware
