@@ -1,4 +1,3 @@
-using Welrito.Mobile.Utils.CustomLayouts;
 using Welrito.Mobile.ViewModels.Base;
 namespace Welrito.Mobile.Views.Base;
 public class MainPageBase : PrismPageBase
@@ -6,6 +5,6 @@ public class MainPageBase : PrismPageBase
     /// <summary>
     /// Protected, so only derived page classes can create instances.
     /// </summary>
-    protected MainPageBase()
+    protected MainPageBase() : base(NLog.LogManager.GetCurrentClassLogger())
     {}
 }

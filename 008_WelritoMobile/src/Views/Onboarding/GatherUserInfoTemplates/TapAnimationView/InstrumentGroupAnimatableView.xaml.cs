@@ -23,19 +23,19 @@ namespace Welrito.Mobile.Views.Onboarding.GatherUserInfoTemplates.TapAnimationVi
             var frameStartColor = BackgroundColor;
             // The start colours are captured once, so a tap during a running fade interpolates
             // from the half-faded colour.
-            var frameChange = new Animation(v => BackgroundColor = Helper.ColorHelper.InterpolateTo(frameStartColor, ColorLoader.ColorViolet.FormsColor, v));
+            var frameChange = new Animation(v => BackgroundColor = Mobile.Helper.ColorHelper.InterpolateTo(frameStartColor, ColorLoader.ColorViolet.FormsColor, v));
 
             var labelStartColor = InstrumentNameLabel.TextColor;
             var labelTextColorChange = new Animation(v =>
             {
-                InstrumentNameLabel.TextColor = Helper.ColorHelper.InterpolateTo(labelStartColor, colorWhisper, v);
+                InstrumentNameLabel.TextColor = Mobile.Helper.ColorHelper.InterpolateTo(labelStartColor, colorWhisper, v);
             });
 
             var glyphColorChange = new Animation(v =>
             {
                 // The glyph always starts from ColorVioletLight, the colour set in XAML and by the
                 // reset.
-                GlyphImageSource.Color = Helper.ColorHelper.InterpolateTo(colorVioletLight, colorWhisper, v);
+                GlyphImageSource.Color = Mobile.Helper.ColorHelper.InterpolateTo(colorVioletLight, colorWhisper, v);
             });
 
             animation.Add(0, 1, frameChange);
