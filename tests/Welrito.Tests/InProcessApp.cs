@@ -42,7 +42,17 @@ namespace Welrito.Tests
 
         private static string WaitFor(AppScreen screen, string text, int timeoutMs = 60_000, bool shownOrGone = true)
         {
-            var shown = screen.WaitFor(s => s.Length > 0 && s.Contains(text, StringComparison.OrdinalIgnoreCase) == shownOrGone, timeoutMs);
+            // The special offer an unpaid user gets over the tab page a few seconds after it shows is closed, as a user would.
+            var shown = screen.WaitFor(s =>
+            {
+                if (s.StartsWith("== OfferSubscriptionPopupPage") && !text.Contains("Offer"))
+                {
+                    screen.Back();
+                    return false;
+                }
+
+                return s.Length > 0 && s.Contains(text, StringComparison.OrdinalIgnoreCase) == shownOrGone;
+            }, timeoutMs);
             Assert.True(shown.Contains(text, StringComparison.OrdinalIgnoreCase) == shownOrGone, shown);
             return shown;
         }

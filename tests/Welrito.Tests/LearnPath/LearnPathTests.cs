@@ -115,7 +115,7 @@ namespace Welrito.Tests.LearnPath
         private static string OpenPath()
         {
             InProcessApp.Open("/NavigationPage/RootTabPage", "Holding the Violin", new NavigationParameters { { "createTab", "LearnPathTabView" } });
-            if (InProcessApp.Screen.WaitFor(s => s.Contains("== OfferSubscriptionPopupPage"), 10_000).Contains("== OfferSubscriptionPopupPage"))
+            if (InProcessApp.Screen.WaitFor(s => s.Contains("== OfferSubscriptionPopupPage"), 30_000).Contains("== OfferSubscriptionPopupPage"))
             {
                 InProcessApp.Screen.Back();
             }

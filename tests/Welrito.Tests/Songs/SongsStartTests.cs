@@ -97,6 +97,14 @@ namespace Welrito.Tests.Songs
         {
             app.Send("wait 1500");
             app.Send(command);
+            // From the second check of the tab page on, an unpaid user may get the special offer over it: closed.
+            var shown = app.WaitFor(screen => (screen.StartsWith(page) && screen.Contains(text)) || screen.StartsWith("== OfferSubscriptionPopupPage"));
+            if (!shown.StartsWith("== OfferSubscriptionPopupPage") || page == "== OfferSubscriptionPopupPage")
+            {
+                return shown;
+            }
+
+            app.Send("back");
             return app.WaitFor(screen => screen.StartsWith(page) && screen.Contains(text));
         }
     }
