@@ -110,7 +110,7 @@ namespace Welrito.Host
                 var matches = found.Where(e => string.Equals(e.Item2.Replace("tab ", "").Trim('[', ']', '*', ' '), text, StringComparison.OrdinalIgnoreCase)).ToList();
                 matches = matches.Count > 0 ? matches : found.Where(e => e.Item2.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0).ToList();
                 // The first that answers a tap: a disabled copy drawn under a button (a pulse background) doesn't.
-                foreach (var match in matches)
+                foreach (var (match, strict) in matches.Select(m => (m, true)).Concat(matches.Select(m => (m, false))))
                 {
                     // A tappable span of a label showing the text (a link inside a sentence).
                     var spanTaps = (match.Item1 as Label)?.FormattedText?.Spans.Where(s => s.Text?.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0)
@@ -123,7 +123,7 @@ namespace Welrito.Host
 
                     for (var element = match.Item1; element != null; element = element.Parent)
                     {
-                        if (Activate(element))
+                        if (Activate(element, strict))
                         {
                             return true;
                         }
@@ -352,10 +352,10 @@ namespace Welrito.Host
         private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<SKCanvasView, string> CanvasFiles = new System.Runtime.CompilerServices.ConditionalWeakTable<SKCanvasView, string>();
         private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<View, object> ListItems = new System.Runtime.CompilerServices.ConditionalWeakTable<View, object>();
 
-        private static bool Activate(Element element)
+        private static bool Activate(Element element, bool strict = true)
         {
-            // A disabled view takes no tap, nor does anything inside it.
-            for (var outer = element; outer != null; outer = outer.Parent)
+            // A disabled view takes no tap, nor (first) anything inside it.
+            for (var outer = element; outer != null && (strict || outer == element); outer = outer.Parent)
             {
                 if (outer is VisualElement visual && !visual.IsEnabled)
                 {
