@@ -99,7 +99,7 @@ namespace Welrito.Tests.Songs
             app.Send(command);
             // From the second check of the tab page on, an unpaid user may get the special offer over it: closed.
             var shown = app.WaitFor(screen => (screen.StartsWith(page) && screen.Contains(text)) || screen.StartsWith("== OfferSubscriptionPopupPage"));
-            if (!shown.StartsWith("== OfferSubscriptionPopupPage") || page == "== OfferSubscriptionPopupPage")
+            if (!shown.StartsWith("== OfferSubscriptionPopupPage"))
             {
                 return shown;
             }
