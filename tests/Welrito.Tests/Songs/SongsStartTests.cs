@@ -37,24 +37,26 @@ namespace Welrito.Tests.Songs
             Step(app, "tap Unlock with Taltatra Premium", "== SimpleSubscriptionPage");
         }
 
-        [Fact(Skip = "Open fault (issue 12): on the merged main the song sheet's heart and close icons take no tap (no favourite call reaches the server)")]
+        [Fact]
         public void AFavouriteSongIsKeptAcrossStartsUntilRemoved()
         {
             using (var app = SongsTab(true))
             {
                 Step(app, "tap fa-heart", "== FavoriteDetailsPage", "You didn't like any songs yet");
+                // Back on the tab page, its second check brings the special offer (3 s later): closed before the sheet.
+                Step(app, "back", "== OfferSubscriptionPopupPage");
                 app.Send("back");
                 Step(app, "tap Ode to Joy", "== SongDetailSheet", "Easy");
                 Step(app, "tap fa-heart", "== SongDetailSheet");
-                Step(app, "back", "== RootTabPage");
+                Step(app, "tap fa-times", "== RootTabPage");
             }
 
             using (var app = SongsTab(false))
             {
-                Step(app, "tap fa-heart", "== FavoriteDetailsPage", "Ode to Joy");
+                Assert.DoesNotContain("You didn't like any songs yet", Step(app, "tap fa-heart", "== FavoriteDetailsPage", "Ode to Joy"));
                 Step(app, "tap Ode to Joy", "== SongDetailSheet", "Easy");
                 Step(app, "tap fa-heart", "== SongDetailSheet");
-                Step(app, "back", "== FavoriteDetailsPage", "You didn't like any songs yet");
+                Step(app, "tap fa-times", "== FavoriteDetailsPage", "You didn't like any songs yet");
             }
         }
 
@@ -97,14 +99,6 @@ namespace Welrito.Tests.Songs
         {
             app.Send("wait 1500");
             app.Send(command);
-            // From the second check of the tab page on, an unpaid user may get the special offer over it: closed.
-            var shown = app.WaitFor(screen => (screen.StartsWith(page) && screen.Contains(text)) || screen.StartsWith("== OfferSubscriptionPopupPage"));
-            if (!shown.StartsWith("== OfferSubscriptionPopupPage"))
-            {
-                return shown;
-            }
-
-            app.Send("back");
             return app.WaitFor(screen => screen.StartsWith(page) && screen.Contains(text));
         }
     }
