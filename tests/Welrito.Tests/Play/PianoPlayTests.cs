@@ -16,7 +16,8 @@ namespace Welrito.Tests.Play
     /// J13 in the program as the host runs it: a pianist's song (the server's C Major Scale, quarter
     /// notes at 80 bpm) opens the piano play page, which judges a WAV of its notes. The page is the one
     /// the entry navigator gives a piano song (in this build's settings the instrument group is fixed
-    /// to violin, so its songs tab and learn path lead to the violin page).
+    /// to violin, so its songs tab and learn path lead to the violin page; without that setting a
+    /// pianist's only way to a song is the song sheet's Start, shown to premium users only).
     /// </summary>
     [Collection("In-process app")]
     public class PianoPlayTests
@@ -41,7 +42,7 @@ namespace Welrito.Tests.Play
             MainThreadDispatcher.Invoke(() => page = App.ResolvePrismService<IEntryNavigator>().GetPianoMainPage(new GeneralTrackEntryModel(track, Piano), null));
             try
             {
-                Assert.Contains("(canvas: ", InProcessApp.Open("/NavigationPage/" + page.Page, "[Adjust Volume]", page.NavigationParameters));
+                Assert.Matches(@"\[fa-ellipsis\][\s\S]*\(canvas: ", InProcessApp.Open("/NavigationPage/" + page.Page, "[Adjust Volume]", page.NavigationParameters));
                 InProcessApp.Screen.Tap("Start");
                 // The notes judged right give three stars; the server ranks the stored result on the
                 // song's leaderboard (J14), the guest first with its score.
