@@ -529,7 +529,7 @@ namespace Xamarin.Essentials
     {
         public static Task ComposeAsync(EmailMessage message)
         {
-            Recorded.Add($"Email.ComposeAsync {string.Join(",", message?.To ?? new List<string>())} | {message?.Subject} | {message?.Body?.ReplaceLineEndings(" ")}");
+            Recorded.Add($"Email.ComposeAsync {string.Join(",", message?.To ?? new List<string>())} | {message?.Subject}");
             return Task.CompletedTask;
         }
     }

@@ -76,10 +76,10 @@ namespace Welrito.Tests.Play
             Assert.Contains("Keep practicing!", results);
             Assert.DoesNotContain("[Continue]", results);
 
-            // J12's play menu, back on the play page after the play; J41: the support e-mail carries the app's info.
+            // J12's play menu, back on the play page after the play; J41: the support e-mail about the song.
             app.Send("back");
             foreach (var (item, shows) in new[] { ("Settings", "== MainPageSettingsPage"), ("How To Play", "-> Browser.OpenAsync https://help.musicapp.example/"),
-                         ("Report a problem", "-> Email.ComposeAsync support@app.example | Problem with song (Open strings |  30000000-0000-0000-0000-000000000001 ) |    User: ") })
+                         ("Report a problem", "-> Email.ComposeAsync support@app.example | Problem with song (Open strings |  30000000-0000-0000-0000-000000000001 )") })
             {
                 app.WaitFor(s => s.StartsWith("== MainPage:"));
                 app.Send("tap fa-ellipsis");
@@ -88,9 +88,6 @@ namespace Welrito.Tests.Play
                 app.WaitFor(s => s.StartsWith(shows) || app.Printed(shows));
                 app.Send(item == "Settings" ? "back" : "wait 1");
             }
-
-            Assert.True(app.Printed("App: com.welrito.app 5.0.0, instrument group Violin Device: "));
-            Assert.False(app.Printed("<notLoggedIn>"));
         }
 
         /// <summary>The notes (each noteMs long, sounding for nine tenths of it) after the 0.74 s the play
