@@ -17,7 +17,7 @@ namespace Welrito.Tests.Play
     public class PlayTests : IClassFixture<BackendFixture>, IDisposable
     {
         // Open Strings: G3 D4 A4 E5 E5 A4 D4 G3.
-        private static readonly double[] Score = { 196, 293.66, 440, 659.26, 659.26, 440, 293.66, 196 };
+        internal static readonly double[] Score = { 196, 293.66, 440, 659.26, 659.26, 440, 293.66, 196 };
 
         private readonly string _install = Path.Combine(Path.GetTempPath(), "welrito-play-" + Guid.NewGuid().ToString("N"));
 
@@ -28,6 +28,33 @@ namespace Welrito.Tests.Play
             var microphone = Path.Combine(_install, "microphone.wav");
             Wav(microphone, Score, 1714);
             using var app = new HostRun(_install, microphoneWav: microphone);
+            var play = FirstPlay(app);
+            Assert.Contains("granted", File.ReadAllText(Path.Combine(_install, "data", "permissions.json")));
+
+            // J12: the score sheet draws the score (staff lines and notes: dark pixels).
+            var canvas = play.Split('\n').Select(l => l.Trim()).First(l => l.StartsWith("(canvas: ")).Split(' ')[1].TrimEnd(')');
+            using (var bitmap = SKBitmap.Decode(canvas))
+            {
+                Assert.True(bitmap.Pixels.Count(p => p.Red < 100) > 1000);
+            }
+
+            // J12, J14: the notes played in time are judged right: three stars, continue offered.
+            var results = app.WaitFor(s => s.StartsWith("== ResultsPage") && s.Contains("[Continue]"), 90_000);
+            Assert.Contains("Exceptional", results);
+
+            // Wrong notes (F#4 throughout) on try again: judged wrong, no star, no continue.
+            Wav(microphone, Score.Select(_ => 370.0).ToArray(), 1714);
+            app.Send("tap Try Again");
+            app.WaitFor("== MainPage");
+            results = app.WaitFor(s => s.StartsWith("== ResultsPage"), 90_000);
+            Assert.Contains("Keep practicing!", results);
+            Assert.DoesNotContain("[Continue]", results);
+        }
+
+        /// <summary>From a fresh install's start to the first play (the learn path's first exercise), the
+        /// microphone allowed; returns the play page.</summary>
+        internal static string FirstPlay(HostRun app)
+        {
             app.WaitFor("== InitialPage");
             // The onboarding: each answer, then the page it leads to.
             foreach (var (tap, next) in new[] { ("continue", "InstrumentAvailability"), ("I have one", "Hint"), ("Continue", "PreferredLearningMethod"),
@@ -54,34 +81,14 @@ namespace Welrito.Tests.Play
             // J18: before the first play the permission popup; granted, the play starts.
             app.WaitFor("== MicrophonePermissionPopUpPage");
             app.Send("tap Continue");
-            var play = app.WaitFor("== MainPage");
-            Assert.Contains("granted", File.ReadAllText(Path.Combine(_install, "data", "permissions.json")));
-
-            // J12: the score sheet draws the score (staff lines and notes: dark pixels).
-            var canvas = play.Split('\n').Select(l => l.Trim()).First(l => l.StartsWith("(canvas: ")).Split(' ')[1].TrimEnd(')');
-            using (var bitmap = SKBitmap.Decode(canvas))
-            {
-                Assert.True(bitmap.Pixels.Count(p => p.Red < 100) > 1000);
-            }
-
-            // J12, J14: the notes played in time are judged right: three stars, continue offered.
-            var results = app.WaitFor(s => s.StartsWith("== ResultsPage") && s.Contains("[Continue]"), 90_000);
-            Assert.Contains("Exceptional", results);
-
-            // Wrong notes (F#4 throughout) on try again: judged wrong, no star, no continue.
-            Wav(microphone, Score.Select(_ => 370.0).ToArray(), 1714);
-            app.Send("tap Try Again");
-            app.WaitFor("== MainPage");
-            results = app.WaitFor(s => s.StartsWith("== ResultsPage"), 90_000);
-            Assert.Contains("Keep practicing!", results);
-            Assert.DoesNotContain("[Continue]", results);
+            return app.WaitFor("== MainPage");
         }
 
-        /// <summary>The notes (each noteMs long, sounding for nine tenths of it) after the 0.74 s the play
-        /// takes to start with the calibrated delay.</summary>
-        internal static void Wav(string path, double[] notes, double noteMs)
+        /// <summary>The notes (each noteMs long, sounding for nine tenths of it) after the 0.5 s the play
+        /// takes to start and the delay (the calibrated one of the first play is 240 ms).</summary>
+        internal static void Wav(string path, double[] notes, double noteMs, double delayMs = 240)
         {
-            var pcm = LiveFeedbackTestAudio.Tones(new[] { (0.0, 740.0) }
+            var pcm = LiveFeedbackTestAudio.Tones(new[] { (0.0, 500 + delayMs) }
                 .Concat(notes.SelectMany(hz => new[] { (hz, noteMs * 0.9), (0.0, noteMs * 0.1) })).Append((0.0, 2000.0)).ToArray());
             using var writer = new BinaryWriter(File.Create(path));
             writer.Write("RIFF"u8.ToArray()); writer.Write(36 + pcm.Length); writer.Write("WAVEfmt "u8.ToArray());

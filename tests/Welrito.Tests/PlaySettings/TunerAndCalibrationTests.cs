@@ -1,25 +1,29 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.IO;
+using System.Text.RegularExpressions;
 using Prism.Navigation;
 using Welrito.Host;
-using Welrito.Mobile.CalibrationValueManagement;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
 using Welrito.Mobile.Model;
 using Welrito.Mobile.Model.TabbedPage.Activities;
 using Welrito.Mobile.Settings;
+using Welrito.Tests.Play;
+using Welrito.Tests.RestClient;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
+using HostRun = Welrito.Tests.Start.StartTests.HostRun;
 
 namespace Welrito.Tests.PlaySettings
 {
     /// <summary>
-    /// J15-J17 through the program's own start (in this process, as the host runs it) against the
-    /// server stand-in, the microphone fed from generated WAV files.
+    /// J15-J17 through the program's own start against the server stand-in, the microphone fed from
+    /// generated WAV files: the play page's menu on a fresh install (the host), the other pages in this process.
     /// </summary>
     [Collection("In-process app")]
-    public class TunerAndCalibrationTests
+    public class TunerAndCalibrationTests : IClassFixture<BackendFixture>
     {
         private static AppScreen Screen => InProcessApp.Screen;
 
@@ -61,7 +65,7 @@ namespace Welrito.Tests.PlaySettings
         }
 
         [Fact]
-        public void PlaySettingsSetTheSessionsTempoAndTuningAndKeepVolumesAndTheRecognitionTipsChoice()
+        public void PlaySettingsSetTheSessionsTuningAndKeepVolumesAndTheRecognitionTipsChoice()
         {
             var session = Session();
             var storage = Mobile.App.ResolvePrismService<Mobile.MobileStorage.IMobileStorageFactory>().LocalStorage;
@@ -70,10 +74,6 @@ namespace Welrito.Tests.PlaySettings
             MainThreadDispatcher.Invoke(() => Tree(Xamarin.Forms.Application.Current.MainPage).OfType<Mobile.CustomControls.Slider.TaltatraUiKitSlider>().Last().Value = 35);
             InProcessApp.WaitFor("35%");
             Assert.True(storage.TryGetFloat("settings-MetronomeVolume", out var volume) && volume == 35);
-
-            InProcessApp.Open("TempoSelectionPopupPage", "100%", new NavigationParameters { { "SettingsModel", session } });
-            Screen.Tap("60%");
-            Assert.Equal(36, session.WelritoSessionInfo.Bpm); // 60 % of the song's 60 bpm
 
             Microphone(442);
             InProcessApp.Open("TuneCalibrationPage", "A = 440 Hz", new NavigationParameters { { "SettingsModel", session } });
@@ -84,12 +84,6 @@ namespace Welrito.Tests.PlaySettings
             InProcessApp.WaitFor("== MainPageSettingsPage");
             Assert.Equal(442, session.WelritoSessionInfo.InstrumentPitch);
 
-            // For the violin the play menu's tuning entry is the violin tuner page.
-            Microphone(440);
-            InProcessApp.Open("ViolinTunerPage", "[G]", new NavigationParameters { { "SettingsModel", session } });
-            Screen.Tap("A");
-            InProcessApp.WaitFor("In tune", 30_000);
-
             InProcessApp.Open("MainPageAudioRecognitionIssuePopupPage", "Don't show this again", new NavigationParameters { { "UserSettingsModel", session.UserSettingsModel } });
             Screen.Tap("Don't show this again");
             InProcessApp.WaitFor("Audio Recognition Issue", shownOrGone: false);
@@ -97,32 +91,75 @@ namespace Welrito.Tests.PlaySettings
         }
 
         [Fact]
-        public void DelayCalibrationHearsItsTonesAtTheirDelayAndStoresItAndFailsOnSilenceWithRetryAndSkip()
+        public void PlayMenuTunesTheViolinCalibratesTheDelayTheNextPlayUsesAndTheTempoPopupSetsTheTempoPlayedAndJudged()
         {
-            var session = Session();
-            // The calibration's 440 Hz beeps at its 90 bpm (a beat each 666.7 ms), heard 150 ms late, 200 ms long.
-            Microphone(440, 20, i => (i / 44.1 + 666.7 - 150) % 666.7 < 200 && i > 150 * 44.1 ? Math.Sin(2 * Math.PI * 440 * i / 44100) : 0);
-            InProcessApp.Open("/NavigationPage/MainPageSettingsPage", "Calibration", new NavigationParameters { { "SettingsModel", session } });
-            Screen.Tap("Calibration");
-            InProcessApp.WaitFor("[Start]");
-            Screen.Tap("Start");
-            InProcessApp.WaitFor("Tones recognized: 1 of 5", 30_000);
-            InProcessApp.WaitFor("Let's go!", 30_000);
-            var delay = Mobile.App.ResolvePrismService<ICalibrationValueStorage>().GetCalibrationValue(session.WelritoSessionInfo);
-            Assert.InRange(delay.Value, 140, 300);
+            var install = Path.Combine(Path.GetTempPath(), "welrito-play-menu-" + Guid.NewGuid().ToString("N"));
+            var microphone = Microphone(0);
+            using var app = new HostRun(install, microphoneWav: microphone);
+            PlayTests.FirstPlay(app);
+            // For the violin the menu's tuning entry is the violin tuner page.
+            Microphone(440, path: microphone);
+            Menu(app, "Tune instrument", "== ViolinTunerPage");
+            app.Send("tap A");
+            app.WaitFor("In tune", 30_000);
+            app.Send("back");
 
-            Screen.Tap("Continue");
-            InProcessApp.WaitFor("== MainPageSettingsPage");
+            // J16: the calibration (its 440 Hz beeps at 90 bpm) hears them 450 ms late, then nothing.
+            Microphone(440, 20, i => (i / 44.1 + 666.7 - 450) % 666.7 < 200 && i > 450 * 44.1 ? Math.Sin(2 * Math.PI * 440 * i / 44100) : 0, microphone);
+            Menu(app, "Settings", "== MainPageSettingsPage");
+            app.Send("tap Calibration");
+            app.WaitFor("[Start]");
+            app.Send("tap Start");
+            app.WaitFor("Let's go!", 30_000);
+            var delay = StoredDelay(install);
+            Assert.InRange(delay, 450, 600);
+            Microphone(0, path: microphone);
+            app.Send("tap Continue");
+            app.WaitFor("== MainPageSettingsPage");
+            app.Send("tap Calibration");
+            app.WaitFor("[Start]");
+            app.Send("tap Start");
+            Assert.Contains("[Skip]", app.WaitFor("Calibration failed", 30_000));
+            app.Send("tap Retry");
+            app.WaitFor("[Start]");
+            app.Send("tap Skip");
+            app.WaitFor("== MainPageSettingsPage");
+            Assert.Equal(delay, StoredDelay(install));
 
-            Microphone(0);
-            Screen.Tap("Calibration");
-            InProcessApp.WaitFor("[Start]");
-            Screen.Tap("Start");
-            Assert.Contains("[Skip]", InProcessApp.WaitFor("Calibration failed", 30_000));
-            Screen.Tap("Retry");
-            InProcessApp.WaitFor("[Start]");
-            Assert.Equal(delay, Mobile.App.ResolvePrismService<ICalibrationValueStorage>().GetCalibrationValue(session.WelritoSessionInfo));
+            // The next play: the notes heard that late are judged right (with the first play's delay they are not).
+            PlayTests.Wav(microphone, PlayTests.Score, 1714, delay);
+            app.Send("back");
+            app.WaitFor("[Start]");
+            app.Send("tap Start");
+            Assert.Contains("Exceptional", app.WaitFor(s => s.StartsWith("== ResultsPage") && s.Contains("[Try Again]"), 90_000));
+
+            // J15: 60 % on the tempo popup (the play again stopped by the settings page) is 42 of the 70 bpm,
+            // and the notes played at that tempo are judged right.
+            app.Send("tap Try Again");
+            Menu(app, "Settings", "== MainPageSettingsPage");
+            app.Send("back");
+            app.WaitFor("[70]");
+            app.Send("tap 70");
+            app.WaitFor("== TempoSelectionPopupPage");
+            app.Send("tap 60%");
+            app.Send("tap fa-times");
+            app.WaitFor("[42]");
+            PlayTests.Wav(microphone, PlayTests.Score, 1714 / 0.6, delay);
+            app.Send("tap Start");
+            Assert.Contains("Exceptional", app.WaitFor(s => s.StartsWith("== ResultsPage") && s.Contains("[Try Again]"), 90_000));
         }
+
+        private static void Menu(HostRun app, string item, string page)
+        {
+            app.Send("tap fa-ellipsis");
+            app.WaitFor("== MainPagePopupMenu");
+            app.Send("tap " + item);
+            app.WaitFor(page);
+        }
+
+        /// <summary>The delay the app keeps (in its preferences file) for the violin's lowest frequency.</summary>
+        private static double StoredDelay(string install) => double.Parse(Regex.Match(File.ReadAllText(Path.Combine(install, "data", "preferences.json")),
+            "CalibrationDelayInMilliseconds-[0-9]+\":\"([0-9.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
 
         private static IEnumerable<Xamarin.Forms.Element> Tree(Xamarin.Forms.Element element) =>
             new[] { element }.Concat(((Xamarin.Forms.IElementController) element).LogicalChildren.SelectMany(Tree));
@@ -142,9 +179,9 @@ namespace Welrito.Tests.PlaySettings
         }
 
         /// <summary>A WAV of a sine tone (hz 0: silence) as the microphone's input; returns its path.</summary>
-        private static string Microphone(double hz, int seconds = 20, Func<int, double> tone = null)
+        private static string Microphone(double hz, int seconds = 20, Func<int, double> tone = null, string path = null)
         {
-            var path = Path.Combine(Path.GetTempPath(), $"welrito-tone-{hz}-{Guid.NewGuid():N}.wav");
+            path ??= Path.Combine(Path.GetTempPath(), $"welrito-tone-{hz}-{Guid.NewGuid():N}.wav");
             const int rate = 44100;
             tone ??= i => hz > 0 ? Math.Sin(2 * Math.PI * hz * i / rate) : 0;
             using (var writer = new BinaryWriter(File.Create(path)))

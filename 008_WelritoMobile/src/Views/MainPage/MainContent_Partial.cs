@@ -87,7 +87,7 @@ namespace Welrito.Mobile.Views.MainPage
             SettingsButtons.SetBinding(MainPageSettingsButtons.SessionStartedProperty, new Binding("SessionStarted", BindingMode.TwoWay));
 
             BpmButton.SetBinding(BpmButtonWithImageIdentifierAsSourceAndLivefeedback.ImageIdentifierProperty, new Binding("SettingsModel.BeatDurationMusicNoteImageIdentifier", BindingMode.TwoWay));
-            TunerButton.SetBinding(BpmButtonWithImageIdentifierAsSourceAndLivefeedback.BpmProperty, new Binding("SettingsModel.UserSettingsModel.VolatileUserSettings.Bpm", BindingMode.OneWay));
+            BpmButton.SetBinding(BpmButtonWithImageIdentifierAsSourceAndLivefeedback.BpmProperty, new Binding("SettingsModel.UserSettingsModel.VolatileUserSettings.Bpm", BindingMode.OneWay));
         }
 
         /// <summary>
