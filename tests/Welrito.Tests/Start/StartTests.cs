@@ -87,26 +87,26 @@ namespace Welrito.Tests.Start
         }
 
         /// <summary>A guest's install through onboarding: the next start opens the tab page.</summary>
-        internal static void SignedInInstall(string install, BackendFixture backend)
+        internal static void SignedInInstall(string install, BackendFixture backend, string assets = null, string instrument = null)
         {
-            using (var first = new HostRun(install))
+            using (var first = new HostRun(install, assets))
             {
                 first.WaitFor("== InitialPage");
                 first.Send("tap continue");
                 first.WaitFor(screen => screen.StartsWith("== Onboarding"));
             }
 
-            MarkOnboarded(install, backend);
+            MarkOnboarded(install, backend, instrument);
         }
 
         /// <summary>Makes the install that of a user who went through onboarding: an instrument chosen, the
         /// last onboarding page seen (keys under the install's prefix).</summary>
-        internal static void MarkOnboarded(string install, BackendFixture backend)
+        internal static void MarkOnboarded(string install, BackendFixture backend, string instrument = null)
         {
             var preferences = Path.Combine(install, "data", "preferences.json");
             var text = File.ReadAllText(preferences);
             var prefix = Regex.Match(text, "\"([0-9a-f-]{36})-FirstTimeAppOpenedKey\"").Groups[1].Value;
-            var instrument = Regex.Match(File.ReadAllText(Path.Combine(backend.BackendDir, "data", "instruments.json")), "\"instruments\"[^{]*\\{[^}]*\"name\": *\"([^\"]+)\"").Groups[1].Value;
+            instrument ??= Regex.Match(File.ReadAllText(Path.Combine(backend.BackendDir, "data", "instruments.json")), "\"instruments\"[^{]*\\{[^}]*\"name\": *\"([^\"]+)\"").Groups[1].Value;
             File.WriteAllText(preferences, text.TrimEnd().TrimEnd('}') + $",\"{prefix}-CurrentInstrumentInternalNameKey\":\"{instrument}\",\"{prefix}-hasPreloadLearnPathPageAlreadySeen\":\"True\"}}");
         }
 
@@ -155,7 +155,8 @@ namespace Welrito.Tests.Start
             private readonly StringBuilder _output = new StringBuilder();
 
             /// <param name="launch">the launch intent, as the host's arguments (link, notification, shortcut)</param>
-            public HostRun(string install, string assets = null, string launch = null, string microphoneWav = null)
+            /// <param name="locale">the device's language (e.g. de_DE.UTF-8)</param>
+            public HostRun(string install, string assets = null, string launch = null, string microphoneWav = null, string locale = null)
             {
                 var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Welrito.Host.dll") + (launch == null ? "" : " " + launch))
                 {
@@ -171,6 +172,11 @@ namespace Welrito.Tests.Start
                 if (assets != null)
                 {
                     start.Environment["WELRITO_ANDROID_ASSETS"] = assets;
+                }
+
+                if (locale != null)
+                {
+                    start.Environment["LC_ALL"] = start.Environment["LANG"] = locale;
                 }
 
                 if (microphoneWav != null)

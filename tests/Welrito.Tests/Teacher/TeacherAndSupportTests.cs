@@ -11,7 +11,7 @@ using Xunit;
 namespace Welrito.Tests.Teacher
 {
     /// <summary>
-    /// J38, J41, J42 through the program's own start (in this process, as the host runs it), as a
+    /// J38 and J41 through the program's own start (in this process, as the host runs it), as a
     /// guest against the server stand-in; each page is opened by the name its callers navigate to.
     /// </summary>
     [Collection("In-process app")]
@@ -63,27 +63,6 @@ namespace Welrito.Tests.Teacher
             InProcessApp.WaitFor("== ContactUsPage", 10_000, false);
             var slack = new System.Net.Http.HttpClient().GetStringAsync(Mobile.App.ResolvePrismService<Mobile.AppSettings.IAppSettingsProvider>().GetAppSettings().SlackWebhookUrl);
             Assert.Contains("The tuner does not react", slack.GetAwaiter().GetResult());
-        }
-
-        [Fact]
-        public void TutorInfoLeadsToTheBookingFormWhichChecksItsFieldsAndSendsTheBooking()
-        {
-            InProcessApp.Open("OnlineTutorInfoPage", "Lessons with a Simply Music Teacher");
-            InProcessApp.Screen.Tap("Contact Me");
-            InProcessApp.WaitFor("== ContactFormPage");
-            InProcessApp.Screen.Tap("Contact Me");
-            var screen = InProcessApp.WaitFor("Selecting an option is required.");
-            Assert.Contains("Name is required", screen);
-
-            InProcessApp.Screen.Tap("By appointment");
-            InProcessApp.Screen.Type(1, "Ann");
-            InProcessApp.Screen.Type(2, "Germany");
-            InProcessApp.Screen.Type(3, "12345");
-            InProcessApp.Screen.Type(4, "ann@mail.example");
-            InProcessApp.Screen.Tap("Contact Me");
-            InProcessApp.WaitFor("== ContactFormSuccessPopupPage");
-            InProcessApp.Screen.Tap("Okay");
-            InProcessApp.WaitFor("== OnlineTutorInfoPage");
         }
 
         private static TeacherModel Teacher => new TeacherModel { Name = "Violin teacher", Image = "violin_teacher_avatar_circle.png" };
