@@ -7,14 +7,14 @@ using Xunit;
 namespace Welrito.Tests.Teacher
 {
     /// <summary>
-    /// J40 (all but the account part) through the program's own start, as a guest: the settings
+    /// J40 (the clipboard, browser and store review rows) through the program's own start, as a guest: the settings
     /// page opened by the name the profile tab navigates to.
     /// </summary>
     [Collection("In-process app")]
     public class SettingsTests
     {
         [Fact]
-        public void SettingsCopyTheUserInfoOpenLegalHelpAndReviewAndClearTheCache()
+        public void SettingsCopyTheUserInfoAndOpenLegalHelpAndReview()
         {
             InProcessApp.Open("SettingsPage", "== SettingsPage");
             InProcessApp.Screen.Tap("UserId");
@@ -30,10 +30,6 @@ namespace Welrito.Tests.Teacher
             Assert.Contains("privacy-policy", opened);
             Assert.Contains("help.taltatra.com", opened);
             Assert.NotEmpty(CrossStoreReview.Requests);
-
-            InProcessApp.Screen.Tap("Clear Cache");
-            InProcessApp.WaitFor("== SettingsPage", 20_000, false);
-            Assert.Contains("Cache", string.Join("|", Android.Widget.Toast.Shown));
         }
     }
 }

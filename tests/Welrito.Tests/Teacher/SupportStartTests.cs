@@ -7,17 +7,37 @@ using Xunit;
 namespace Welrito.Tests.Teacher
 {
     /// <summary>
-    /// J42 through the program's start (the host) against the server stand-in, which supports lesson
-    /// booking: the trumpet app on a German device, a guest who went through onboarding.
+    /// J40 and J42 through the program's start (the host) against the server stand-in, each as a guest
+    /// who went through onboarding, on a fresh install.
     /// </summary>
-    public class TutorInfoTests : IClassFixture<BackendFixture>, IDisposable
+    public class SupportStartTests : IClassFixture<BackendFixture>, IDisposable
     {
         private readonly string _install = Path.Combine(Path.GetTempPath(), "welrito-tutor-" + Guid.NewGuid().ToString("N"));
 
         private readonly BackendFixture _backend;
 
-        public TutorInfoTests(BackendFixture backend) => _backend = backend;
+        public SupportStartTests(BackendFixture backend) => _backend = backend;
 
+        [Fact]
+        public void SettingsHideTheReferenceEntryOfferPremiumAndClearTheCacheBackToTheTabPage()
+        {
+            StartTests.SignedInInstall(_install, _backend);
+            using var app = new StartTests.HostRun(_install);
+            app.WaitFor("== RootTabPage", 120_000);
+            app.Send("tap Profile");
+            app.WaitFor("[fa-cog]");
+            app.Send("tap fa-cog");
+            Assert.DoesNotContain("ReferencePage", app.WaitFor("== SettingsPage"));
+            app.Send("tap Discover Premium");
+            app.WaitFor("== SimpleSubscriptionPage");
+            app.Send("back");
+            app.WaitFor("== SettingsPage");
+            app.Send("tap Clear Cache");
+            app.WaitFor(screen => screen.StartsWith("== RootTabPage") || screen.StartsWith("== OfferSubscriptionPopupPage"));
+            Assert.True(app.Printed("~~ toast: Cache cleared"));
+        }
+
+        // The server stand-in supports lesson booking: the trumpet app on a German device offers it.
         [Fact]
         public void AGermanTrumpetersLessonLeadsToTheTutorInfoWhoseBookingFormChecksItsFieldsAndSendsTheBooking()
         {
