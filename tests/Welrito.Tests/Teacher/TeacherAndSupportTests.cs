@@ -5,6 +5,7 @@ using Prism.Ioc;
 using Prism.Navigation;
 using Welrito.Host;
 using Welrito.Mobile.Model;
+using Welrito.Tests.RestClient;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 
@@ -15,9 +16,13 @@ namespace Welrito.Tests.Teacher
     /// guest against the server stand-in; each page is opened by the name its callers navigate to.
     /// </summary>
     [Collection("In-process app")]
-    public class TeacherAndSupportTests
+    public class TeacherAndSupportTests : IClassFixture<BackendFixture>
     {
-                [Fact]
+        private readonly string _backendLog;
+
+        public TeacherAndSupportTests(BackendFixture backend) => _backendLog = Path.Combine(backend.BackendDir, ".run", "backend.log");
+
+        [Fact]
         public void TeacherChatSendsTheQuestionAndShowsTheAssistantsAnswerThenAsksOnLeaving()
         {
             InProcessApp.Open("TeacherAiPage", "== TeacherAiPage", new NavigationParameters { { "TeacherModelKey", Teacher } });
@@ -25,9 +30,12 @@ namespace Welrito.Tests.Teacher
             InProcessApp.Screen.Type(1, "How do I hold the bow?");
             InProcessApp.Screen.Tap("Send");
             InProcessApp.WaitFor("(\"How do I hold the bow?\")");
+            var logged = File.ReadAllText(_backendLog).Length;
             InProcessApp.Screen.Back();
             InProcessApp.WaitFor("!! Was this message helpful?");
             InProcessApp.Screen.Tap("Yes, that was helpful");
+            InProcessApp.Screen.WaitFor(_ => File.ReadAllText(_backendLog).Substring(logged).Contains("ReportTeacherChatClosed -> 204"), 15_000);
+            Assert.Contains("ReportTeacherChatClosed -> 204", File.ReadAllText(_backendLog).Substring(logged));
         }
 
         [Fact]
@@ -42,6 +50,8 @@ namespace Welrito.Tests.Teacher
             InProcessApp.Screen.Type(1, "The metronome is silent");
             InProcessApp.Screen.Tap("Confirm");
             InProcessApp.WaitFor("Email Address?");
+            InProcessApp.Screen.Type(1, "");
+            InProcessApp.WaitFor("Email is required");
             InProcessApp.Screen.Type(1, "ann@mail.example");
             InProcessApp.Screen.Tap("Inquire");
             InProcessApp.WaitFor("== AskTeacherPage", 20_000, false);
