@@ -5,19 +5,24 @@ using Prism.Ioc;
 using Prism.Navigation;
 using Welrito.Host;
 using Welrito.Mobile.Model;
+using Welrito.Tests.RestClient;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace Welrito.Tests.Teacher
 {
     /// <summary>
-    /// J38, J41, J42 through the program's own start (in this process, as the host runs it), as a
+    /// J38 and J41 through the program's own start (in this process, as the host runs it), as a
     /// guest against the server stand-in; each page is opened by the name its callers navigate to.
     /// </summary>
     [Collection("In-process app")]
-    public class TeacherAndSupportTests
+    public class TeacherAndSupportTests : IClassFixture<BackendFixture>
     {
-                [Fact]
+        private readonly string _backendLog;
+
+        public TeacherAndSupportTests(BackendFixture backend) => _backendLog = Path.Combine(backend.BackendDir, ".run", "backend.log");
+
+        [Fact]
         public void TeacherChatSendsTheQuestionAndShowsTheAssistantsAnswerThenAsksOnLeaving()
         {
             InProcessApp.Open("TeacherAiPage", "== TeacherAiPage", new NavigationParameters { { "TeacherModelKey", Teacher } });
@@ -25,9 +30,12 @@ namespace Welrito.Tests.Teacher
             InProcessApp.Screen.Type(1, "How do I hold the bow?");
             InProcessApp.Screen.Tap("Send");
             InProcessApp.WaitFor("(\"How do I hold the bow?\")");
+            var logged = File.ReadAllText(_backendLog).Length;
             InProcessApp.Screen.Back();
             InProcessApp.WaitFor("!! Was this message helpful?");
             InProcessApp.Screen.Tap("Yes, that was helpful");
+            InProcessApp.Screen.WaitFor(_ => File.ReadAllText(_backendLog).Substring(logged).Contains("ReportTeacherChatClosed -> 204"), 15_000);
+            Assert.Contains("ReportTeacherChatClosed -> 204", File.ReadAllText(_backendLog).Substring(logged));
         }
 
         [Fact]
@@ -42,6 +50,8 @@ namespace Welrito.Tests.Teacher
             InProcessApp.Screen.Type(1, "The metronome is silent");
             InProcessApp.Screen.Tap("Confirm");
             InProcessApp.WaitFor("Email Address?");
+            InProcessApp.Screen.Type(1, "");
+            InProcessApp.WaitFor("Email is required");
             InProcessApp.Screen.Type(1, "ann@mail.example");
             InProcessApp.Screen.Tap("Inquire");
             InProcessApp.WaitFor("== AskTeacherPage", 20_000, false);
@@ -63,27 +73,6 @@ namespace Welrito.Tests.Teacher
             InProcessApp.WaitFor("== ContactUsPage", 10_000, false);
             var slack = new System.Net.Http.HttpClient().GetStringAsync(Mobile.App.ResolvePrismService<Mobile.AppSettings.IAppSettingsProvider>().GetAppSettings().SlackWebhookUrl);
             Assert.Contains("The tuner does not react", slack.GetAwaiter().GetResult());
-        }
-
-        [Fact]
-        public void TutorInfoLeadsToTheBookingFormWhichChecksItsFieldsAndSendsTheBooking()
-        {
-            InProcessApp.Open("OnlineTutorInfoPage", "Lessons with a Simply Music Teacher");
-            InProcessApp.Screen.Tap("Contact Me");
-            InProcessApp.WaitFor("== ContactFormPage");
-            InProcessApp.Screen.Tap("Contact Me");
-            var screen = InProcessApp.WaitFor("Selecting an option is required.");
-            Assert.Contains("Name is required", screen);
-
-            InProcessApp.Screen.Tap("By appointment");
-            InProcessApp.Screen.Type(1, "Ann");
-            InProcessApp.Screen.Type(2, "Germany");
-            InProcessApp.Screen.Type(3, "12345");
-            InProcessApp.Screen.Type(4, "ann@mail.example");
-            InProcessApp.Screen.Tap("Contact Me");
-            InProcessApp.WaitFor("== ContactFormSuccessPopupPage");
-            InProcessApp.Screen.Tap("Okay");
-            InProcessApp.WaitFor("== OnlineTutorInfoPage");
         }
 
         private static TeacherModel Teacher => new TeacherModel { Name = "Violin teacher", Image = "violin_teacher_avatar_circle.png" };

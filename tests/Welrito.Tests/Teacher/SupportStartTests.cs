@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using Welrito.Tests.RestClient;
+using Welrito.Tests.Start;
+using Xunit;
+
+namespace Welrito.Tests.Teacher
+{
+    /// <summary>
+    /// J40 and J42 through the program's start (the host) against the server stand-in, each as a guest
+    /// who went through onboarding, on a fresh install.
+    /// </summary>
+    public class SupportStartTests : IClassFixture<BackendFixture>, IDisposable
+    {
+        private readonly string _install = Path.Combine(Path.GetTempPath(), "welrito-tutor-" + Guid.NewGuid().ToString("N"));
+
+        private readonly BackendFixture _backend;
+
+        public SupportStartTests(BackendFixture backend) => _backend = backend;
+
+        [Fact]
+        public void SettingsHideTheReferenceEntryOfferPremiumAndClearTheCacheBackToTheTabPage()
+        {
+            StartTests.SignedInInstall(_install, _backend);
+            using var app = new StartTests.HostRun(_install);
+            app.WaitFor("== RootTabPage", 120_000);
+            app.Send("tap Profile");
+            app.WaitFor("[fa-cog]");
+            app.Send("tap fa-cog");
+            Assert.DoesNotContain("ReferencePage", app.WaitFor("== SettingsPage"));
+            app.Send("tap Discover Premium");
+            app.WaitFor("== SimpleSubscriptionPage");
+            app.Send("back");
+            app.WaitFor("== SettingsPage");
+            app.Send("tap Clear Cache");
+            app.WaitFor(screen => screen.StartsWith("== RootTabPage") || screen.StartsWith("== OfferSubscriptionPopupPage"));
+            Assert.True(app.Printed("~~ toast: Cache cleared"));
+        }
+
+        // The server stand-in supports lesson booking: the trumpet app on a German device offers it.
+        [Fact]
+        public void AGermanTrumpetersLessonLeadsToTheTutorInfoWhoseBookingFormChecksItsFieldsAndSendsTheBooking()
+        {
+            var assets = Directory.CreateDirectory(Path.Combine(_install, "assets")).FullName;
+            var from = Environment.GetEnvironmentVariable("WELRITO_ANDROID_ASSETS") ?? Path.Combine(AppContext.BaseDirectory, "Assets");
+            File.WriteAllText(Path.Combine(assets, "AppSettings.json"), File.ReadAllText(Path.Combine(from, "AppSettings.json")).Replace("\"Violin\"", "\"Trumpet\""));
+            StartTests.SignedInInstall(_install, _backend, assets, "trumpet");
+            using var app = new StartTests.HostRun(_install, assets, locale: "de_DE.UTF-8");
+            app.WaitFor("Your First Trumpet Notes", 120_000);
+            for (var tries = 0; tries < 10 && !app.Printed("Buzzing the lips"); tries++)
+            {
+                app.Send("tap Your First Trumpet Notes");
+                app.Send("wait 2000");
+            }
+
+            app.WaitFor(screen => screen.StartsWith("== LessonDetailPage") && screen.Contains("Lessons with a Simply Music Teacher"));
+            app.Send("tap Contact Me");
+            Assert.Contains("Simply Music Online connects you", app.WaitFor("== OnlineTutorInfoPage"));
+            app.Send("tap Contact Me");
+            app.WaitFor("== ContactFormPage");
+            app.Send("tap Contact Me");
+            Assert.Contains("Name is required", app.WaitFor("Selecting an option is required."));
+            foreach (var command in new[] { "tap By appointment", "type 1 Ann", "type 2 Germany", "type 3 12345", "type 4 ann@mail.example", "tap Contact Me" })
+            {
+                app.Send(command);
+            }
+
+            app.WaitFor("== ContactFormSuccessPopupPage");
+            app.Send("tap Okay");
+            app.WaitFor("== OnlineTutorInfoPage");
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                Directory.Delete(_install, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+    }
+}
