@@ -47,6 +47,7 @@ namespace Welrito.Host
                 _activity = new MainActivity();
                 _activity.Intent = launchIntent ?? _activity.Intent;
                 _activity.PerformCreate(null);
+                Application.Current.DescendantAdded += (_, e) => VideoPlayerStandIn.Attach(e.Element);
                 _activity.PerformStart();
                 _activity.PerformResume();
             });

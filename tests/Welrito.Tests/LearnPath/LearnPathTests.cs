@@ -1,13 +1,17 @@
 using System;
+using System.Linq;
 using System.Net.Http;
 using System.Threading;
+using System.Threading.Tasks;
 using Plugin.StoreReview;
 using Prism.Navigation;
 using Welrito.Mobile;
 using Welrito.Mobile.AppSettings;
+using Welrito.Mobile.Auth;
 using Welrito.Mobile.Interfaces.UI;
 using Welrito.Mobile.RestClient.Proxy.Models;
 using Welrito.Mobile.WebRequestManagement.Api;
+using Welrito.Tests.RestClient;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -19,8 +23,12 @@ namespace Welrito.Tests.LearnPath
     /// guest on the violin path the server stand-in serves.
     /// </summary>
     [Collection("In-process app")]
-    public class LearnPathTests
+    public class LearnPathTests : IClassFixture<BackendFixture>
     {
+        private readonly BackendFixture _backend;
+
+        public LearnPathTests(BackendFixture backend) => _backend = backend;
+
         [Fact]
         public void PathShowsTheServersLessonsALessonItsEntriesAndCourseSelectionSwitchesThePath()
         {
@@ -85,7 +93,7 @@ namespace Welrito.Tests.LearnPath
         }
 
         [Fact]
-        public void AnExerciseNotYetReachedStaysClosedAndAnExplanationWithAVideoOpensTheVideoPage()
+        public async Task AnExerciseNotYetReachedStaysClosedAndAnExplanationWithAVideoPlaysOnTheVideoPageAndFinishedIsStored()
         {
             OpenPath();
             TapUntil("First Melodies", "== LessonDetailPage");
@@ -93,6 +101,43 @@ namespace Welrito.Tests.LearnPath
             InProcessApp.Screen.Tap("Twinkle, Twinkle");
             Assert.StartsWith("== LessonDetailPage", InProcessApp.Screen.Settle(3000));
             TapUntil("The first finger pattern", "== VideoPage");
+
+            // The video (6.5 s) plays to its end; continuing leaves the page.
+            TapUntil("Start Exercise", "== LessonDetailPage");
+            var explanation = new Guid("61000000-0000-0000-0000-000000000003");
+            var finished = false;
+            await MainThreadDispatcher.InvokeAsync(() => App.ResolvePrismService<IAuthManager>()).Result
+                .ExecuteServiceAsync(async c => finished = (await c.GetExplanationIdsWithFinishedInfosAsync(new[] { explanation })).Value.Single().ExplanationFinished);
+            Assert.True(finished);
+        }
+
+        [Fact]
+        public async Task AnExamOpensItsSongListASongItsTrackPageWithFriendsOnTheLeaderboardWhosePlayOpensThePlayPage()
+        {
+            // A friend and the user have played the exam's first song (as the play page posts it).
+            var exercise = new Guid("61000000-0000-0000-0000-000000000007");
+            var (friend, auth) = await _backend.SignInAnonymouslyAsync("Violin");
+            var nickname = "Friend" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            await friend.UpdateUserNicknameAsync(auth.ConfigurationAndUser.User.Id, new StringHolder(nickname));
+            await friend.CreateExerciseResultAsync(new ExerciseResultCreationRequest(exercise, 90, false, 80, 60, true));
+            OpenPath();
+            await MainThreadDispatcher.InvokeAsync(() => App.ResolvePrismService<IAuthManager>()).Result.ExecuteServiceAsync(async c =>
+            {
+                await c.FollowUsersAsync("search", new[] { auth.ConfigurationAndUser.User.Id });
+                await c.CreateExerciseResultAsync(new ExerciseResultCreationRequest(exercise, 90, false, 70, 60, true));
+            });
+
+            var exam = TapUntil("Exam: First Strokes", "== ExamDetailPage");
+            Assert.Contains("Open Strings", exam);
+            TapUntil("Open Strings", "== TrackDetailPage");
+            var track = InProcessApp.WaitFor(nickname);
+            Assert.Contains("Leaderboard", track);
+            TapUntil("Start", "== MainPage");
+            // Playing is the play page's job: leave it, closing what it shows meanwhile.
+            for (var shown = InProcessApp.Screen.Settle(5000); shown.StartsWith("== MainPage"); shown = InProcessApp.Screen.Settle())
+            {
+                InProcessApp.Screen.Back();
+            }
         }
 
         // Taps until the screen shows what the tap leads to: the pages take no tap while they animate.

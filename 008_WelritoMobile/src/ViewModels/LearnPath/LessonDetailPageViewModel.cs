@@ -400,7 +400,9 @@ namespace Welrito.Mobile.ViewModels.LearnPath
             // updated.
             var currentActiveLessonEntry = LessonEntries?.FirstOrDefault(x => x.LessonEntry.IsCurrent);
 
-            if (currentActiveLessonEntry != null)
+            // The exam page lists its songs without the entry view that sets the scroll and
+            // visibility commands.
+            if (currentActiveLessonEntry != null && ScrollToCommand != null)
             {
                 await ScrollToCommand.ExecuteAsync(
                         new ScrollToCommandParameter(currentActiveLessonEntry, animated: false))
@@ -412,7 +414,10 @@ namespace Welrito.Mobile.ViewModels.LearnPath
                 }
             }
 
-            await LessonEntriesUpdateVisibilityCommand.ExecuteAsync().ConfigureAwait(false);
+            if (LessonEntriesUpdateVisibilityCommand != null)
+            {
+                await LessonEntriesUpdateVisibilityCommand.ExecuteAsync().ConfigureAwait(false);
+            }
         }
 
         /// <summary>

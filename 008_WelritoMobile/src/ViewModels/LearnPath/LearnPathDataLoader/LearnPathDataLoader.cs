@@ -70,10 +70,10 @@ namespace Welrito.Mobile.ViewModels.LearnPath.LearnPathDataLoader
 
         public Tuple<string, NavigationParameters> GetNavigationInformationToOpenLesson(LearnPathNode pathNodeData, Guid currentInstrumentId)
         {
-            var pageName = nameof(Views.LearnPath.LessonDetailPage);
+            var pageName = pathNodeData.IsExam ? nameof(Views.LearnPath.ExamDetailPage) : nameof(Views.LearnPath.LessonDetailPage);
 
-            // The key string must match the one the lesson detail page reads. pathNodeData must
-            // not be null.
+            // An exam opens its song list. The key string must match the one the lesson detail
+            // page (and the exam page built on it) reads. pathNodeData must not be null.
             var parameters = new NavigationParameters
             {
                 {
