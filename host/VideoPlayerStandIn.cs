@@ -1,7 +1,7 @@
 // Stands in for Android's video player (010's TaltatraVideoViewRendererDroid with its ExoPlayer,
 // left out of the build): each TaltatraVideoView that comes on screen gets a player that decodes
-// nothing but keeps a position clock over the video's length, and reports readiness, position,
-// playing, paused and ended to the view as the Android player does.
+// nothing but keeps a position clock over the video's length (repeating when the video says so),
+// and reports readiness, position, playing, paused and ended to the view as the Android player does.
 using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
@@ -15,6 +15,8 @@ namespace Welrito.Host
         private readonly Stopwatch _clock = new Stopwatch();
         private TimeSpan _start;
         private TimeSpan? _duration;
+        private bool _repeat;
+        private bool _ticking;
         private bool _disposed;
 
         private VideoPlayerStandIn(TaltatraVideoView videoView) : base(videoView)
@@ -42,6 +44,7 @@ namespace Welrito.Host
             _clock.Reset();
             _start = videoInfo.InitialTimePlay;
             _duration = videoInfo.Duration;
+            _repeat = videoInfo.RepeatMode == VideoRepeatMode.On;
             FormsVideoView.VideoPosition = _start;
             FormsVideoView.ReadyToPlay = true;
             if (videoInfo.AutoPlay)
@@ -59,7 +62,12 @@ namespace Welrito.Host
 
             _clock.Start();
             FormsVideoView.VideoPlayState = VideoPlayState.Playing;
-            Device.StartTimer(TimeSpan.FromMilliseconds(100), Tick);
+            // A video of unknown length never reaches its end here.
+            if (_duration != null && !_ticking)
+            {
+                _ticking = true;
+                Device.StartTimer(TimeSpan.FromMilliseconds(100), Tick);
+            }
         }
 
         public override void Pause()
@@ -96,25 +104,32 @@ namespace Welrito.Host
             base.Dispose();
         }
 
-        // Moves the position on while playing; at the video's end the player stops and reports it ended.
+        // Moves the position on while playing; at the video's end the player starts again or stops and reports it ended.
         private bool Tick()
         {
-            if (_disposed || !_clock.IsRunning)
+            _ticking = !_disposed && _clock.IsRunning;
+            if (_ticking && _duration is TimeSpan end && Position >= end)
             {
-                return false;
-            }
-
-            if (_duration is TimeSpan duration && Position >= duration)
-            {
+                _start = _repeat ? TimeSpan.Zero : end;
                 _clock.Reset();
-                _start = duration;
-                FormsVideoView.VideoPosition = duration;
-                FormsVideoView.VideoPlayState = VideoPlayState.Ended;
-                return false;
+                if (_repeat)
+                {
+                    _clock.Start();
+                }
+                else
+                {
+                    _ticking = false;
+                    FormsVideoView.VideoPosition = end;
+                    FormsVideoView.VideoPlayState = VideoPlayState.Ended;
+                }
             }
 
-            FormsVideoView.VideoPosition = Position;
-            return true;
+            if (_ticking)
+            {
+                FormsVideoView.VideoPosition = Position;
+            }
+
+            return _ticking;
         }
     }
 }
