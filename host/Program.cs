@@ -9,7 +9,7 @@ namespace Welrito.Host
     /// <summary>
     /// Starts the app as Android would and reads touches from standard input:
     /// tap &lt;text&gt;, type &lt;n&gt; &lt;text&gt;, back, wait &lt;ms&gt;, quit. The screen is printed after each.
-    /// Android's other part: home, resume, push token and message, the install referrer, and the intents a tapped notification,
+    /// Android's other part: home, resume, the store's purchase sheet (pay), push token and message, the install referrer, and the intents a tapped notification,
     /// a link or a shortcut hands the activity (also as the program's arguments: the launch intent).
     /// </summary>
     public static class Program
@@ -72,13 +72,18 @@ namespace Welrito.Host
                         screen.NewIntent(ToIntent(parts[0], rest));
                         Console.WriteLine($"> {parts[0]} {rest}");
                         break;
+                    case "pay":
+                        // The store's purchase sheet: the user pays the next purchase the app starts.
+                        Xamarin.RevenueCat.Android.Extensions.RevenueCatTestStore.CompleteNextPurchase();
+                        Console.WriteLine("> the next purchase is paid");
+                        break;
                     case "wait":
                         Thread.Sleep(int.TryParse(rest, out var ms) ? ms : 0);
                         break;
                     case "":
                         continue;
                     default:
-                        Console.WriteLine("> commands: tap <text>, type <n> <text>, back, wait <ms>, home, resume, token <t>, message <k=v ...>, referrer <r>, notification <k=v ...>, link <url>, shortcut <id>, quit");
+                        Console.WriteLine("> commands: tap <text>, type <n> <text>, back, wait <ms>, home, resume, token <t>, message <k=v ...>, referrer <r>, notification <k=v ...>, link <url>, shortcut <id>, pay, quit");
                         continue;
                 }
 

@@ -26,7 +26,7 @@ namespace Welrito.Tests.Onboarding
         [Fact]
         public void AnAppForAllGroupsAsksTheGroupThenTheTypeAndKeepsTheInstrument()
         {
-            using var app = StartAsGuest(AssetsWithoutGroup());
+            using var app = StartAsGuest(AssetsWithoutGroup(_install));
             var groups = app.WaitFor("== OnboardingInstrumentGroupPage");
             Assert.Contains("Viola", groups);
             app.Send("tap Piano");
@@ -108,7 +108,7 @@ namespace Welrito.Tests.Onboarding
         [Fact]
         public void APianoHasTwoTabsAndChangingToViolinInSettingsGivesItsTabs()
         {
-            using var app = Onboarded("piano", AssetsWithoutGroup());
+            using var app = Onboarded("piano", AssetsWithoutGroup(_install));
             var tabs = app.WaitFor("== RootTabPage");
             Assert.Contains("Explore Songs", tabs);
             Assert.DoesNotContain("Challenges", tabs);
@@ -146,7 +146,7 @@ namespace Welrito.Tests.Onboarding
         }
 
         /// <summary>Sends each command and waits for each other line to show.</summary>
-        private static void Walk(StartTests.HostRun app, params string[] lines)
+        internal static void Walk(StartTests.HostRun app, params string[] lines)
         {
             foreach (var line in lines)
             {
@@ -198,11 +198,13 @@ namespace Welrito.Tests.Onboarding
         }
 
         /// <summary>The app's settings without a preconfigured instrument group (an app for all groups).</summary>
-        private string AssetsWithoutGroup()
+        internal static string AssetsWithoutGroup(string install)
         {
-            var assets = Path.Combine(_install, "assets");
+            var assets = Path.Combine(install, "assets");
             Directory.CreateDirectory(assets);
             var from = Environment.GetEnvironmentVariable("WELRITO_ANDROID_ASSETS") ?? Path.Combine(AppContext.BaseDirectory, "Assets");
+            // The fonts the score sheets draw with.
+            Directory.CreateSymbolicLink(Path.Combine(assets, "Fonts"), Path.Combine(from, "Fonts"));
             var settings = File.ReadAllLines(Path.Combine(from, "AppSettings.json")).Where(line => !line.Contains("\"InstrumentGroupInternalName\""));
             File.WriteAllLines(Path.Combine(assets, "AppSettings.json"), settings);
             return assets;

@@ -1,60 +1,59 @@
 using System;
 using System.IO;
-using Prism.Navigation;
-using Welrito.Mobile.Auth;
-using Welrito.Mobile.Helper.CurrentInstrumentHelper;
-using Welrito.Mobile.Model;
-using Welrito.Mobile.Model.TabbedPage.Activities;
-using Welrito.Mobile.ViewModels._Helper.ActivitiesEntry;
-using Xamarin.Forms.Platform.Android;
+using System.Linq;
+using System.Text.RegularExpressions;
+using SkiaSharp;
+using Welrito.Tests.RestClient;
 using Xunit;
-using App = Welrito.Mobile.App;
+using static Welrito.Tests.Onboarding.OnboardingTests;
+using HostRun = Welrito.Tests.Start.StartTests.HostRun;
 
 namespace Welrito.Tests.Play
 {
     /// <summary>
-    /// J13 in the program as the host runs it: a pianist's song (the server's C Major Scale, quarter
-    /// notes at 80 bpm) opens the piano play page, which judges a WAV of its notes. The page is the one
-    /// the entry navigator gives a piano song (in this build's settings the instrument group is fixed
-    /// to violin, so its songs tab and learn path lead to the violin page; without that setting a
-    /// pianist's only way to a song is the song sheet's Start, shown to premium users only).
+    /// J13 through the program's start (the host on a fresh install of the app for all instrument groups)
+    /// against the server stand-in: a pianist goes through onboarding, pays the paywall's free trial (the
+    /// store's sheet paid by the test), and starts the piano's Twinkle from Explore Songs' song sheet (its
+    /// Start shown to premium users only). The piano page draws the grand staff and plays the score through;
+    /// its canvas records nothing and its feedback scores the tempo only (011 CanvasPianoScoreSheet,
+    /// 007 PianoLiveFeedback), so the microphone gets no WAV.
     /// </summary>
-    [Collection("In-process app")]
-    public class PianoPlayTests
+    public class PianoPlayTests : IClassFixture<BackendFixture>, IDisposable
     {
-        private static readonly Guid Piano = Guid.Parse("20000000-0000-0000-0000-000000000002");
-        private static readonly Guid CMajorScale = Guid.Parse("30000000-0000-0000-0000-000000000006");
+        private readonly string _install = Path.Combine(Path.GetTempPath(), "welrito-piano-" + Guid.NewGuid().ToString("N"));
 
         [Fact]
-        public void APianoSongOpensThePianoPlayPageAndJudgesItsNotes()
+        public void APremiumPianistStartsAPianoSongFromExploreSongsOnThePianoPlayPage()
         {
-            var wav = Path.Combine(Path.GetTempPath(), "welrito-piano-" + Guid.NewGuid().ToString("N") + ".wav");
-            PlayTests.Wav(wav, new[] { 261.63, 293.66, 329.63, 349.23, 392, 440, 493.88, 523.25, 523.25, 493.88, 440, 392, 349.23, 329.63, 293.66, 261.63 }, 750);
-            Environment.SetEnvironmentVariable("WELRITO_MICROPHONE_WAV", wav);
-            _ = InProcessApp.Screen;
-            PageWithNavigation page = null;
-            MainThreadDispatcher.Invoke(() =>
-            {
-                App.ResolvePrismService<ICurrentInstrumentHelper>().PersistAsync(new InstrumentModel
-                    { Id = Piano, InternalName = "piano", Name = "Piano", InstrumentGroupInternalName = "Piano" }).GetAwaiter().GetResult();
-            });
-            var track = App.ResolvePrismService<IAuthManager>().GetFromServiceAsync(c => c.GetGeneralTrackByIdAsync(CMajorScale)).GetAwaiter().GetResult().Value;
-            MainThreadDispatcher.Invoke(() => page = App.ResolvePrismService<IEntryNavigator>().GetPianoMainPage(new GeneralTrackEntryModel(track, Piano), null));
+            using var app = new HostRun(_install, AssetsWithoutGroup(_install));
+            Walk(app, "== InitialPage", "tap continue", "== OnboardingInstrumentGroupPage", "tap Piano", "tap Continue", "== OnboardingInstrumentTypePage",
+                "tap Piano", "tap Continue", "Do you have a Piano?", "tap I have one", "== OnboardingHintPage", "tap Continue", "== OnboardingPreferredLearningMethodPage",
+                "tap Self-Study", "tap Continue", "== OnboardingAgePage", "tap Adult (31-50)", "tap Continue", "Have you played the Piano?",
+                "tap I've never played or can read music.", "tap Continue", "== OnboardingNoExperiencePage", "tap Continue", "Twinkle, Twinkle",
+                "tap Twinkle, Twinkle", "tap Continue", "== OnboardingGreatChoicePage", "tap Continue", "== OnboardingNotificationPage", "tap Continue",
+                "== OnboardingPlanPage", "tap Continue", "== FreeTrialSubscriptionPage");
+            app.Send("pay");
+            Walk(app, "tap Enable Free Trial", "== SubscriptionSuccessPopUpPage", "tap Great!", "Twinkle, Twinkle", "tap Twinkle, Twinkle", "== SongDetailSheet",
+                "tap Beginner", "[Start]", "tap Start", "== PianoMainPage");
+
+            // The page starts by itself; the whole score in time at the song's tempo gives three stars.
+            Assert.Contains("Exceptional", app.WaitFor(s => s.StartsWith("== ResultsPage"), 90_000));
+            app.Send("back");
+            var play = app.WaitFor(s => s.StartsWith("== PianoMainPage"));
+            Assert.Contains("[fa-ellipsis]", play);
+            // The grand staff, its notes and rests drawn (dark pixels).
+            using var bitmap = SKBitmap.Decode(Regex.Match(play, @"\(canvas: (\S+)\)").Groups[1].Value);
+            Assert.True(bitmap.Pixels.Count(p => p.Red < 100) > 1000);
+        }
+
+        public void Dispose()
+        {
             try
             {
-                Assert.Matches(@"\[fa-ellipsis\][\s\S]*\(canvas: ", InProcessApp.Open("/NavigationPage/" + page.Page, "[Adjust Volume]", page.NavigationParameters));
-                InProcessApp.Screen.Tap("Start");
-                // The notes judged right give three stars; the server ranks the stored result on the
-                // song's leaderboard (J14), the guest first with its score.
-                Assert.Contains("Exceptional", InProcessApp.WaitFor("== ResultsPage", 90_000));
-                Assert.Matches(@"\n1\r?\nMusician\d+\r?\n(9\d|100)\.\d", InProcessApp.WaitFor("Musician"));
-                MainThreadDispatcher.Invoke(() => Assert.Contains(Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack, p => p.GetType().Name == "PianoMainPage"));
+                Directory.Delete(_install, true);
             }
-            finally
+            catch (IOException)
             {
-                MainThreadDispatcher.Invoke(() => App.ResolvePrismService<ICurrentInstrumentHelper>().PersistAsync(new InstrumentModel
-                    { Id = Guid.NewGuid(), InternalName = "violin", Name = "Violin", InstrumentGroupInternalName = "Violin" }).GetAwaiter().GetResult());
-                Environment.SetEnvironmentVariable("WELRITO_MICROPHONE_WAV", null);
             }
         }
     }
