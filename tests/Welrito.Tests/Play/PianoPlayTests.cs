@@ -1,6 +1,8 @@
 using System;
-using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Prism.Navigation;
+using SkiaSharp;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
 using Welrito.Mobile.Model;
@@ -13,11 +15,13 @@ using App = Welrito.Mobile.App;
 namespace Welrito.Tests.Play
 {
     /// <summary>
-    /// J13 in the program as the host runs it: a pianist's song (the server's C Major Scale, quarter
-    /// notes at 80 bpm) opens the piano play page, which judges a WAV of its notes. The page is the one
-    /// the entry navigator gives a piano song (in this build's settings the instrument group is fixed
-    /// to violin, so its songs tab and learn path lead to the violin page; without that setting a
-    /// pianist's only way to a song is the song sheet's Start, shown to premium users only).
+    /// J13 in the program as the host runs it: a pianist's song (the server's C Major Scale at 80 bpm)
+    /// opens the piano play page, which draws its grand staff and plays it through. The page records
+    /// nothing: its feedback scores the tempo only (011 CanvasPianoScoreSheet, 007 PianoLiveFeedback),
+    /// so no WAV is judged. The page is the one the entry navigator gives a piano song (in this build's
+    /// settings the instrument group is fixed to violin, so its songs tab and learn path lead to the
+    /// violin page; without that setting a pianist's only way to a song is the song sheet's Start, shown
+    /// to premium users only, and only a test's own purchase makes one).
     /// </summary>
     [Collection("In-process app")]
     public class PianoPlayTests
@@ -26,11 +30,8 @@ namespace Welrito.Tests.Play
         private static readonly Guid CMajorScale = Guid.Parse("30000000-0000-0000-0000-000000000006");
 
         [Fact]
-        public void APianoSongOpensThePianoPlayPageAndJudgesItsNotes()
+        public void APianoSongOpensThePianoPlayPageWhichDrawsItAndScoresItsTempo()
         {
-            var wav = Path.Combine(Path.GetTempPath(), "welrito-piano-" + Guid.NewGuid().ToString("N") + ".wav");
-            PlayTests.Wav(wav, new[] { 261.63, 293.66, 329.63, 349.23, 392, 440, 493.88, 523.25, 523.25, 493.88, 440, 392, 349.23, 329.63, 293.66, 261.63 }, 750);
-            Environment.SetEnvironmentVariable("WELRITO_MICROPHONE_WAV", wav);
             _ = InProcessApp.Screen;
             PageWithNavigation page = null;
             MainThreadDispatcher.Invoke(() =>
@@ -42,9 +43,16 @@ namespace Welrito.Tests.Play
             MainThreadDispatcher.Invoke(() => page = App.ResolvePrismService<IEntryNavigator>().GetPianoMainPage(new GeneralTrackEntryModel(track, Piano), null));
             try
             {
-                Assert.Matches(@"\[fa-ellipsis\][\s\S]*\(canvas: ", InProcessApp.Open("/NavigationPage/" + page.Page, "[Adjust Volume]", page.NavigationParameters));
+                var play = InProcessApp.Open("/NavigationPage/" + page.Page, "[Adjust Volume]", page.NavigationParameters);
+                Assert.Contains("[fa-ellipsis]", play);
+                // The grand staff and its notes drawn (dark pixels).
+                using (var bitmap = SKBitmap.Decode(Regex.Match(play, @"\(canvas: (\S+)\)").Groups[1].Value))
+                {
+                    Assert.True(bitmap.Pixels.Count(p => p.Red < 100) > 1000);
+                }
+
                 InProcessApp.Screen.Tap("Start");
-                // The notes judged right give three stars; the server ranks the stored result on the
+                // The whole score at the song's tempo gives three stars; the server ranks the stored result on the
                 // song's leaderboard (J14), the guest first with its score.
                 Assert.Contains("Exceptional", InProcessApp.WaitFor("== ResultsPage", 90_000));
                 Assert.Matches(@"\n1\r?\nMusician\d+\r?\n(9\d|100)\.\d", InProcessApp.WaitFor("Musician"));
@@ -54,7 +62,6 @@ namespace Welrito.Tests.Play
             {
                 MainThreadDispatcher.Invoke(() => App.ResolvePrismService<ICurrentInstrumentHelper>().PersistAsync(new InstrumentModel
                     { Id = Guid.NewGuid(), InternalName = "violin", Name = "Violin", InstrumentGroupInternalName = "Violin" }).GetAwaiter().GetResult());
-                Environment.SetEnvironmentVariable("WELRITO_MICROPHONE_WAV", null);
             }
         }
     }
