@@ -49,6 +49,10 @@ namespace Welrito.Tests.Songs
                 Step(app, "tap Ode to Joy", "== SongDetailSheet", "Easy");
                 Step(app, "tap fa-heart", "== SongDetailSheet");
                 Step(app, "tap fa-times", "== RootTabPage");
+                // A single song, from its track page's menu: no page lists these; the menu shows it kept.
+                TrackMenu(app, "Add To Favorites");
+                Step(app, "tap Add To Favorites", "== TrackDetailPage:");
+                TrackMenu(app, "Remove To Favorites", false);
             }
 
             using (var app = SongsTab(false))
@@ -57,6 +61,10 @@ namespace Welrito.Tests.Songs
                 Step(app, "tap Ode to Joy", "== SongDetailSheet", "Easy");
                 Step(app, "tap fa-heart", "== SongDetailSheet");
                 Step(app, "tap fa-times", "== FavoriteDetailsPage", "You didn't like any songs yet");
+                app.Send("back");
+                TrackMenu(app, "Remove To Favorites");
+                Step(app, "tap Remove To Favorites", "== TrackDetailPage:");
+                TrackMenu(app, "Add To Favorites", false);
             }
         }
 
@@ -92,6 +100,19 @@ namespace Welrito.Tests.Songs
             app.Send("tap Explore Songs");
             app.WaitFor("Classics");
             return app;
+        }
+
+        /// <summary>The menu of the track page of the free exam's first song (opened from the learn path tab).</summary>
+        private static void TrackMenu(StartTests.HostRun app, string shown, bool open = true)
+        {
+            if (open)
+            {
+                Step(app, "tap My Learn Path", "== RootTabPage", "Exam: First Strokes");
+                Step(app, "tap Exam: First Strokes", "== ExamDetailPage");
+                Step(app, "tap Open Strings", "== TrackDetailPage");
+            }
+
+            Step(app, "tap ⋮", "== TrackDetailPagePopupMenu", shown);
         }
 
         /// <summary>Sends the command once the app has settled, and waits for the page and a text on it.</summary>
