@@ -151,6 +151,24 @@ namespace Welrito.Host
             return input != null;
         });
 
+        /// <summary>A finger drags the n-th (from 1) slider on top dx points along its track, as Android's seek bar
+        /// hands the drag to the slider's renderer.</summary>
+        public bool Drag(int n, double dx) => OnMain(() =>
+        {
+            var page = TopPage();
+            var slider = page == null ? null : Elements(page).Select(e => e.Item1).OfType<Slider>().Skip(n - 1).FirstOrDefault();
+            if (slider == null || slider.Width <= 0)
+            {
+                return false;
+            }
+
+            ((ISliderController)slider).SendDragStarted();
+            var value = slider.Value + dx / slider.Width * (slider.Maximum - slider.Minimum);
+            ((IElementController)slider).SetValueFromRenderer(Slider.ValueProperty, Math.Clamp(value, slider.Minimum, slider.Maximum));
+            ((ISliderController)slider).SendDragCompleted();
+            return true;
+        });
+
         /// <summary>The back button: cancels an open dialog, else goes to the activity.</summary>
         public void Back()
         {
@@ -307,6 +325,7 @@ namespace Welrito.Host
             Editor editor => $"{editor.Placeholder} = \"{editor.Text}\"",
             Switch toggle => $"switch {(toggle.IsToggled ? "on" : "off")}",
             CheckBox box => $"checkbox {(box.IsChecked ? "on" : "off")}",
+            Slider slider => $"slider {slider.Value:0} of {slider.Minimum:0}-{slider.Maximum:0}",
             SKCanvasView _ => "canvas",
             // An icon that is tapped (its parent has the tap), by its glyph's resource name.
             Image { Parent: View { GestureRecognizers.Count: > 0 }, Source: FontImageSource font } when IconName(font.Glyph) is string name => $"({name})",

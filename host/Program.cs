@@ -8,7 +8,7 @@ namespace Welrito.Host
 {
     /// <summary>
     /// Starts the app as Android would and reads touches from standard input:
-    /// tap &lt;text&gt;, type &lt;n&gt; &lt;text&gt;, back, wait &lt;ms&gt;, quit. The screen is printed after each.
+    /// tap &lt;text&gt;, type &lt;n&gt; &lt;text&gt;, drag &lt;n&gt; &lt;dx&gt;, back, wait &lt;ms&gt;, quit. The screen is printed after each.
     /// Android's other part: home, resume, push token and message, the install referrer, and the intents a tapped notification,
     /// a link or a shortcut hands the activity (also as the program's arguments: the launch intent).
     /// </summary>
@@ -40,6 +40,11 @@ namespace Welrito.Host
                         var typed = rest.Split(' ', 2);
                         var ok = int.TryParse(typed[0], out var n) && screen.Type(n, typed.Length > 1 ? typed[1] : string.Empty);
                         Console.WriteLine(ok ? $"> typed into {n}" : $"> no entry {typed[0]}");
+                        break;
+                    case "drag":
+                        var drag = rest.Split(' ');
+                        var dragged = drag.Length == 2 && int.TryParse(drag[0], out var slider) && double.TryParse(drag[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var dx) && screen.Drag(slider, dx);
+                        Console.WriteLine(dragged ? $"> dragged {rest}" : $"> no slider {rest}");
                         break;
                     case "back":
                         screen.Back();
@@ -78,7 +83,7 @@ namespace Welrito.Host
                     case "":
                         continue;
                     default:
-                        Console.WriteLine("> commands: tap <text>, type <n> <text>, back, wait <ms>, home, resume, token <t>, message <k=v ...>, referrer <r>, notification <k=v ...>, link <url>, shortcut <id>, quit");
+                        Console.WriteLine("> commands: tap <text>, type <n> <text>, drag <n> <dx>, back, wait <ms>, home, resume, token <t>, message <k=v ...>, referrer <r>, notification <k=v ...>, link <url>, shortcut <id>, quit");
                         continue;
                 }
 

@@ -1,18 +1,13 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using System.IO;
 using System.Text.RegularExpressions;
 using Prism.Navigation;
 using Welrito.Host;
-using Welrito.Mobile.Helper.CurrentInstrumentHelper;
-using Welrito.Mobile.Model;
-using Welrito.Mobile.Model.TabbedPage.Activities;
 using Welrito.Mobile.Settings;
 using Welrito.Tests.Play;
 using Welrito.Tests.RestClient;
-using Xamarin.Forms.Platform.Android;
+using Welrito.Tests.Start;
 using Xunit;
 using HostRun = Welrito.Tests.Start.StartTests.HostRun;
 
@@ -25,6 +20,10 @@ namespace Welrito.Tests.PlaySettings
     [Collection("In-process app")]
     public class TunerAndCalibrationTests : IClassFixture<BackendFixture>
     {
+        private readonly BackendFixture _backend;
+
+        public TunerAndCalibrationTests(BackendFixture backend) => _backend = backend;
+
         private static AppScreen Screen => InProcessApp.Screen;
 
         [Fact]
@@ -65,26 +64,12 @@ namespace Welrito.Tests.PlaySettings
         }
 
         [Fact]
-        public void PlaySettingsSetTheSessionsTuningAndKeepVolumesAndTheRecognitionTipsChoice()
+        public void AudioRecognitionIssuePopupKeepsTheDontShowAgainChoice()
         {
-            var session = Session();
+            _ = Screen;
             var storage = Mobile.App.ResolvePrismService<Mobile.MobileStorage.IMobileStorageFactory>().LocalStorage;
-            InProcessApp.Open("/NavigationPage/MainPageSettingsPage", "Metronome", new NavigationParameters { { "SettingsModel", session }, { "UserSettingsModel", session.UserSettingsModel } });
-            // The metronome's slider (below the backing track's, hidden without one) dragged to 35 %.
-            MainThreadDispatcher.Invoke(() => Tree(Xamarin.Forms.Application.Current.MainPage).OfType<Mobile.CustomControls.Slider.TaltatraUiKitSlider>().Last().Value = 35);
-            InProcessApp.WaitFor("35%");
-            Assert.True(storage.TryGetFloat("settings-MetronomeVolume", out var volume) && volume == 35);
-
-            Microphone(442);
-            InProcessApp.Open("TuneCalibrationPage", "A = 440 Hz", new NavigationParameters { { "SettingsModel", session } });
-            InProcessApp.WaitFor("442.0 Hz", 30_000);
-            Screen.Tap("+");
-            Screen.Tap("+");
-            Screen.Tap("fa-check");
-            InProcessApp.WaitFor("== MainPageSettingsPage");
-            Assert.Equal(442, session.WelritoSessionInfo.InstrumentPitch);
-
-            InProcessApp.Open("MainPageAudioRecognitionIssuePopupPage", "Don't show this again", new NavigationParameters { { "UserSettingsModel", session.UserSettingsModel } });
+            InProcessApp.Open("MainPageAudioRecognitionIssuePopupPage", "Don't show this again",
+                new NavigationParameters { { "UserSettingsModel", Mobile.App.ResolvePrismService<IUserSettingsManager>().CreateModel() } });
             Screen.Tap("Don't show this again");
             InProcessApp.WaitFor("Audio Recognition Issue", shownOrGone: false);
             Assert.True(storage.GetBool("dontShowRecognitionIssuePopupStorageKey"));
@@ -107,11 +92,14 @@ namespace Welrito.Tests.PlaySettings
             // J16: the calibration (its 440 Hz beeps at 90 bpm) hears them 450 ms late, then nothing.
             Microphone(440, 20, i => (i / 44.1 + 666.7 - 450) % 666.7 < 200 && i > 450 * 44.1 ? Math.Sin(2 * Math.PI * 440 * i / 44100) : 0, microphone);
             Menu(app, "Settings", "== MainPageSettingsPage");
+            // J15: a finger drags the metronome's volume (off, the slider below the backing track's); it is kept.
+            app.Send("drag 2 150");
+            var volume = Regex.Match(app.WaitFor(s => !s.Contains("slider 0 of")), "Metronome\n.*\n(slider [0-9]+ of)").Groups[1].Value;
             app.Send("tap Calibration");
             app.WaitFor("[Start]");
             app.Send("tap Start");
             app.WaitFor("Let's go!", 30_000);
-            var delay = StoredDelay(install);
+            var delay = Stored(install, "CalibrationDelayInMilliseconds-[0-9]+");
             Assert.InRange(delay, 450, 600);
             Microphone(0, path: microphone);
             app.Send("tap Continue");
@@ -124,7 +112,7 @@ namespace Welrito.Tests.PlaySettings
             app.WaitFor("[Start]");
             app.Send("tap Skip");
             app.WaitFor("== MainPageSettingsPage");
-            Assert.Equal(delay, StoredDelay(install));
+            Assert.Equal(delay, Stored(install, "CalibrationDelayInMilliseconds-[0-9]+"));
 
             // The next play: the notes heard that late are judged right (with the first play's delay they are not).
             PlayTests.Wav(microphone, PlayTests.Score, 1714, delay);
@@ -136,7 +124,8 @@ namespace Welrito.Tests.PlaySettings
             // J15: 60 % on the tempo popup (the play again stopped by the settings page) is 42 of the 70 bpm,
             // and the notes played at that tempo are judged right.
             app.Send("tap Try Again");
-            Menu(app, "Settings", "== MainPageSettingsPage");
+            Assert.Contains(volume, Menu(app, "Settings", "== MainPageSettingsPage"));
+            Assert.Equal(volume, $"slider {Math.Round(Stored(install, "settings-MetronomeVolume"))} of");
             app.Send("back");
             app.WaitFor("[70]");
             app.Send("tap 70");
@@ -149,34 +138,49 @@ namespace Welrito.Tests.PlaySettings
             Assert.Contains("Exceptional", app.WaitFor(s => s.StartsWith("== ResultsPage") && s.Contains("[Try Again]"), 90_000));
         }
 
-        private static void Menu(HostRun app, string item, string page)
+        // For an instrument other than violin and piano the menu's tuning entry is TuneCalibrationPage: the trumpet app.
+        [Fact]
+        public void TrumpetPlayMenuSetsTheReferencePitchFromAToneForThePlayPage()
+        {
+            var install = Path.Combine(Path.GetTempPath(), "welrito-trumpet-" + Guid.NewGuid().ToString("N"));
+            var assets = Teacher.SupportStartTests.TrumpetApp(install);
+            StartTests.SignedInInstall(install, _backend, assets, "trumpet");
+            using var app = new HostRun(install, assets, microphoneWav: Microphone(442));
+            app.WaitFor("Your First Trumpet Notes", 120_000);
+            app.Send("tap Start");
+            app.WaitFor("== LessonDetailPage");
+            app.Send("wait 5000");
+            app.Send("tap Buzzing the lips");
+            app.WaitFor("== ExplanationDetailPage");
+            app.Send("tap Skip");
+            app.WaitFor("== MicrophonePermissionPopUpPage");
+            app.Send("tap Continue");
+            app.WaitFor(s => s.StartsWith("== ResultsPage") && s.Contains("[Try Again]"), 90_000);
+            app.Send("back");
+            app.WaitFor("[fa-ellipsis]");
+
+            // 442 Hz sounds as the trumpet's written B; the reference set to it is the play page's tuning (its sessions' pitch).
+            Assert.Contains("\nB\n", Menu(app, "Tune instrument", "== TuneCalibrationPage"));
+            app.WaitFor("442.0 Hz", 30_000);
+            app.Send("tap +");
+            app.Send("tap +");
+            app.WaitFor("A = 442 Hz");
+            app.Send("tap fa-check");
+            app.WaitFor("442Hz");
+            Assert.Equal(442, Stored(install, "settings-Tune"));
+        }
+
+        private static string Menu(HostRun app, string item, string page)
         {
             app.Send("tap fa-ellipsis");
             app.WaitFor("== MainPagePopupMenu");
             app.Send("tap " + item);
-            app.WaitFor(page);
+            return app.WaitFor(page);
         }
 
-        /// <summary>The delay the app keeps (in its preferences file) for the violin's lowest frequency.</summary>
-        private static double StoredDelay(string install) => double.Parse(Regex.Match(File.ReadAllText(Path.Combine(install, "data", "preferences.json")),
-            "CalibrationDelayInMilliseconds-[0-9]+\":\"([0-9.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
-
-        private static IEnumerable<Xamarin.Forms.Element> Tree(Xamarin.Forms.Element element) =>
-            new[] { element }.Concat(((Xamarin.Forms.IElementController) element).LogicalChildren.SelectMany(Tree));
-
-        /// <summary>The settings of a play session of the current instrument, as the play page hands them on.</summary>
-        private static MainPageSettingsModel Session()
-        {
-            MainPageSettingsModel session = null;
-            _ = Screen;
-            MainThreadDispatcher.Invoke(() =>
-            {
-                var instrument = Mobile.App.ResolvePrismService<ICurrentInstrumentHelper>().GetCurrentCachedInstrument();
-                session = new MainPageSettingsModel(new LearnPathExerciseEntry(instrument.Id, null, Guid.NewGuid(), Guid.Empty, Guid.Empty, false, false, "Open strings"),
-                    instrument, null, null, Mobile.App.ResolvePrismService<IUserSettingsManager>().CreateModel());
-            });
-            return session;
-        }
+        /// <summary>A number the app keeps in its preferences file under the key (a pattern after the install's prefix).</summary>
+        private static double Stored(string install, string key) => double.Parse(Regex.Match(File.ReadAllText(Path.Combine(install, "data", "preferences.json")),
+            key + "\":\"([0-9.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
 
         /// <summary>A WAV of a sine tone (hz 0: silence) as the microphone's input; returns its path.</summary>
         private static string Microphone(double hz, int seconds = 20, Func<int, double> tone = null, string path = null)

@@ -41,9 +41,7 @@ namespace Welrito.Tests.Teacher
         [Fact]
         public void AGermanTrumpetersLessonLeadsToTheTutorInfoWhoseBookingFormChecksItsFieldsAndSendsTheBooking()
         {
-            var assets = Directory.CreateDirectory(Path.Combine(_install, "assets")).FullName;
-            var from = Environment.GetEnvironmentVariable("WELRITO_ANDROID_ASSETS") ?? Path.Combine(AppContext.BaseDirectory, "Assets");
-            File.WriteAllText(Path.Combine(assets, "AppSettings.json"), File.ReadAllText(Path.Combine(from, "AppSettings.json")).Replace("\"Violin\"", "\"Trumpet\""));
+            var assets = TrumpetApp(_install);
             StartTests.SignedInInstall(_install, _backend, assets, "trumpet");
             using var app = new StartTests.HostRun(_install, assets, locale: "de_DE.UTF-8");
             app.WaitFor("Your First Trumpet Notes", 120_000);
@@ -68,6 +66,20 @@ namespace Welrito.Tests.Teacher
             app.WaitFor("== ContactFormSuccessPopupPage");
             app.Send("tap Okay");
             app.WaitFor("== OnlineTutorInfoPage");
+        }
+
+        /// <summary>The trumpet app's assets (its settings name the Trumpet group; the fonts the score sheet draws with) under the install.</summary>
+        internal static string TrumpetApp(string install)
+        {
+            var assets = Directory.CreateDirectory(Path.Combine(install, "assets", "Fonts")).Parent.FullName;
+            var from = Environment.GetEnvironmentVariable("WELRITO_ANDROID_ASSETS") ?? Path.Combine(AppContext.BaseDirectory, "Assets");
+            File.WriteAllText(Path.Combine(assets, "AppSettings.json"), File.ReadAllText(Path.Combine(from, "AppSettings.json")).Replace("\"Violin\"", "\"Trumpet\""));
+            foreach (var font in Directory.GetFiles(Path.Combine(from, "Fonts")))
+            {
+                File.Copy(font, Path.Combine(assets, "Fonts", Path.GetFileName(font)));
+            }
+
+            return assets;
         }
 
         public void Dispose()
