@@ -33,6 +33,16 @@ namespace Welrito.Tests.LiveFeedback
             return samples.SelectMany(s => new[] { (byte)s, (byte)(s >> 8) }).ToArray();
         }
 
+        /// <summary>Writes the PCM (mono 16-bit at SampleRate) as a WAV file.</summary>
+        public static void Wav(string path, byte[] pcm)
+        {
+            using var writer = new System.IO.BinaryWriter(System.IO.File.Create(path));
+            writer.Write("RIFF"u8.ToArray()); writer.Write(36 + pcm.Length); writer.Write("WAVEfmt "u8.ToArray());
+            writer.Write(16); writer.Write((short)1); writer.Write((short)1); writer.Write(SampleRate);
+            writer.Write(SampleRate * 2); writer.Write((short)2); writer.Write((short)16);
+            writer.Write("data"u8.ToArray()); writer.Write(pcm.Length); writer.Write(pcm);
+        }
+
         public static WelritoSessionInfo Session(int bpm = 120, double? audioDelay = 0)
             => new WelritoSessionInfo(Guid.NewGuid(), 100f, 1500f, 440, 0, "Violin", Duration.DQuarter, 0.5, 0.5, 0.5,
                 bpm, 1f, 1f, 1f, false, false, null, null, bpm, PlayType.Regular, audioDelay);

@@ -200,12 +200,7 @@ namespace Welrito.Tests.Onboarding
         /// <summary>The app's settings without a preconfigured instrument group (an app for all groups).</summary>
         private string AssetsWithoutGroup()
         {
-            var assets = Path.Combine(_install, "assets");
-            Directory.CreateDirectory(assets);
-            var from = Environment.GetEnvironmentVariable("WELRITO_ANDROID_ASSETS") ?? Path.Combine(AppContext.BaseDirectory, "Assets");
-            var settings = File.ReadAllLines(Path.Combine(from, "AppSettings.json")).Where(line => !line.Contains("\"InstrumentGroupInternalName\""));
-            File.WriteAllLines(Path.Combine(assets, "AppSettings.json"), settings);
-            return assets;
+            return StartTests.Assets(_install, settings => string.Join("\n", settings.Split('\n').Where(line => !line.Contains("\"InstrumentGroupInternalName\""))));
         }
     }
 }

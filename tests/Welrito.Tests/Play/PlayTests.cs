@@ -4,6 +4,7 @@ using System.Linq;
 using SkiaSharp;
 using Welrito.Tests.LiveFeedback;
 using Welrito.Tests.RestClient;
+using Welrito.Tests.Start;
 using Xunit;
 using HostRun = Welrito.Tests.Start.StartTests.HostRun;
 
@@ -56,10 +57,7 @@ namespace Welrito.Tests.Play
                          ("Report a problem", "-> Email.ComposeAsync support@app.example | Problem with song (Open strings |  30000000-0000-0000-0000-000000000001 )") })
             {
                 app.WaitFor(s => s.StartsWith("== MainPage:"));
-                app.Send("tap fa-ellipsis");
-                app.WaitFor("== MainPagePopupMenu");
-                app.Send("tap " + item);
-                app.WaitFor(s => s.StartsWith(shows) || app.Printed(shows));
+                Menu(app, item, s => s.StartsWith(shows) || app.Printed(shows));
                 app.Send("wait 1");
             }
         }
@@ -69,19 +67,7 @@ namespace Welrito.Tests.Play
         internal static string FirstPlay(HostRun app)
         {
             app.WaitFor("== InitialPage");
-            // The onboarding: each answer, then the page it leads to.
-            foreach (var (tap, next) in new[] { ("continue", "InstrumentAvailability"), ("I have one", "Hint"), ("Continue", "PreferredLearningMethod"),
-                         ("Self-Study", "PreferredLearningMethod"), ("Continue", "Age"), ("Adult (31-50)", "Age"), ("Continue", "Experience"),
-                         ("I've never played or can read music.", "Experience"), ("Continue", "NoExperience"), ("Continue", "Song"),
-                         ("Ode to Joy", "Song"), ("Continue", "GreatChoice"), ("Continue", "Notification"), ("Continue", "Plan") })
-            {
-                app.Send("tap " + tap);
-                app.WaitFor($"== Onboarding{next}Page");
-            }
-
-            app.Send("tap Continue");
-            app.WaitFor("== FreeTrialSubscriptionPage");
-            app.Send("back");
+            StartTests.Onboard(app);
             app.WaitFor("Start Lesson 1");
             app.Send("tap Start");
             app.WaitFor(screen => screen.StartsWith("== LessonDetailPage") && screen.Contains("The bow hold"));
@@ -97,17 +83,21 @@ namespace Welrito.Tests.Play
             return app.WaitFor("== MainPage");
         }
 
+        /// <summary>Opens the play page's menu, taps the item and waits for what it shows.</summary>
+        internal static string Menu(HostRun app, string item, Func<string, bool> shown)
+        {
+            app.Send("tap fa-ellipsis");
+            app.WaitFor("== MainPagePopupMenu");
+            app.Send("tap " + item);
+            return app.WaitFor(shown);
+        }
+
         /// <summary>The notes (each noteMs long, sounding for nine tenths of it) after the 0.5 s the play
         /// takes to start and the delay (the calibrated one of the first play is 240 ms).</summary>
         internal static void Wav(string path, double[] notes, double noteMs, double delayMs = 240)
         {
-            var pcm = LiveFeedbackTestAudio.Tones(new[] { (0.0, 500 + delayMs) }
-                .Concat(notes.SelectMany(hz => new[] { (hz, noteMs * 0.9), (0.0, noteMs * 0.1) })).Append((0.0, 2000.0)).ToArray());
-            using var writer = new BinaryWriter(File.Create(path));
-            writer.Write("RIFF"u8.ToArray()); writer.Write(36 + pcm.Length); writer.Write("WAVEfmt "u8.ToArray());
-            writer.Write(16); writer.Write((short)1); writer.Write((short)1); writer.Write(LiveFeedbackTestAudio.SampleRate);
-            writer.Write(LiveFeedbackTestAudio.SampleRate * 2); writer.Write((short)2); writer.Write((short)16);
-            writer.Write("data"u8.ToArray()); writer.Write(pcm.Length); writer.Write(pcm);
+            LiveFeedbackTestAudio.Wav(path, LiveFeedbackTestAudio.Tones(new[] { (0.0, 500 + delayMs) }
+                .Concat(notes.SelectMany(hz => new[] { (hz, noteMs * 0.9), (0.0, noteMs * 0.1) })).Append((0.0, 2000.0)).ToArray()));
         }
 
         public void Dispose()

@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using Prism.Navigation;
 using Welrito.Host;
 using Welrito.Mobile.Settings;
+using Welrito.Tests.LiveFeedback;
 using Welrito.Tests.Play;
 using Welrito.Tests.RestClient;
 using Welrito.Tests.Start;
@@ -170,13 +171,7 @@ namespace Welrito.Tests.PlaySettings
             Assert.Equal(442, Stored(install, "settings-Tune"));
         }
 
-        private static string Menu(HostRun app, string item, string page)
-        {
-            app.Send("tap fa-ellipsis");
-            app.WaitFor("== MainPagePopupMenu");
-            app.Send("tap " + item);
-            return app.WaitFor(page);
-        }
+        private static string Menu(HostRun app, string item, string page) => PlayTests.Menu(app, item, screen => screen.Contains(page));
 
         /// <summary>A number the app keeps in its preferences file under the key (a pattern after the install's prefix).</summary>
         private static double Stored(string install, string key) => double.Parse(Regex.Match(File.ReadAllText(Path.Combine(install, "data", "preferences.json")),
@@ -186,20 +181,17 @@ namespace Welrito.Tests.PlaySettings
         private static string Microphone(double hz, int seconds = 20, Func<int, double> tone = null, string path = null)
         {
             path ??= Path.Combine(Path.GetTempPath(), $"welrito-tone-{hz}-{Guid.NewGuid():N}.wav");
-            const int rate = 44100;
+            const int rate = LiveFeedbackTestAudio.SampleRate;
             tone ??= i => hz > 0 ? Math.Sin(2 * Math.PI * hz * i / rate) : 0;
-            using (var writer = new BinaryWriter(File.Create(path)))
+            var pcm = new byte[rate * seconds * 2];
+            for (var i = 0; i < rate * seconds; i++)
             {
-                var samples = rate * seconds;
-                writer.Write("RIFF"u8.ToArray()); writer.Write(36 + samples * 2); writer.Write("WAVEfmt "u8.ToArray());
-                writer.Write(16); writer.Write((short) 1); writer.Write((short) 1); writer.Write(rate); writer.Write(rate * 2);
-                writer.Write((short) 2); writer.Write((short) 16); writer.Write("data"u8.ToArray()); writer.Write(samples * 2);
-                for (var i = 0; i < samples; i++)
-                {
-                    writer.Write((short) (12000 * tone(i)));
-                }
+                var sample = (short) (12000 * tone(i));
+                pcm[2 * i] = (byte) sample;
+                pcm[2 * i + 1] = (byte) (sample >> 8);
             }
 
+            LiveFeedbackTestAudio.Wav(path, pcm);
             Environment.SetEnvironmentVariable("WELRITO_MICROPHONE_WAV", path);
             AppDomain.CurrentDomain.ProcessExit += (_, _) => File.Delete(path);
             return path;

@@ -12,13 +12,6 @@ namespace Welrito.Tests.Songs
     /// </summary>
     public class SongsStartTests : IClassFixture<BackendFixture>, IDisposable
     {
-        private static readonly string[] Onboarding =
-        {
-            "tap continue", "tap I have one", "tap Continue", "tap Self-Study", "tap Continue", "tap Adult (31-50)", "tap Continue",
-            "tap I've never played or can read music.", "tap Continue", "tap Continue", "tap Ode to Joy", "tap Continue", "tap Continue",
-            "tap Continue", "tap Continue", "back",
-        };
-
         private readonly string _install = Path.Combine(Path.GetTempPath(), "welrito-songs-" + Guid.NewGuid().ToString("N"));
 
         public SongsStartTests(BackendFixture backend)
@@ -84,12 +77,11 @@ namespace Welrito.Tests.Songs
         {
             var app = new StartTests.HostRun(_install);
             app.WaitFor(screen => screen.StartsWith("== InitialPage") || screen.StartsWith("== RootTabPage"));
-            foreach (var command in firstStart ? Onboarding : new string[0])
+            if (firstStart)
             {
-                app.Send(command);
+                StartTests.Onboard(app);
             }
-
-            if (!firstStart)
+            else
             {
                 // A later start shows the subscription offer over the tab page.
                 app.WaitFor("== OfferSubscriptionPopupPage");

@@ -86,6 +86,38 @@ namespace Welrito.Tests.Start
             }
         }
 
+        /// <summary>A new violinist's onboarding from the InitialPage, each answer then the page it leads to, up to the
+        /// free-trial paywall, closed with back (the tab page follows).</summary>
+        internal static void Onboard(HostRun app)
+        {
+            foreach (var (tap, next) in new[] { ("continue", "InstrumentAvailability"), ("I have one", "Hint"), ("Continue", "PreferredLearningMethod"),
+                         ("Self-Study", "PreferredLearningMethod"), ("Continue", "Age"), ("Adult (31-50)", "Age"), ("Continue", "Experience"),
+                         ("I've never played or can read music.", "Experience"), ("Continue", "NoExperience"), ("Continue", "Song"),
+                         ("Ode to Joy", "Song"), ("Continue", "GreatChoice"), ("Continue", "Notification"), ("Continue", "Plan") })
+            {
+                app.Send("tap " + tap);
+                app.WaitFor($"== Onboarding{next}Page");
+            }
+
+            app.Send("tap Continue");
+            app.WaitFor("== FreeTrialSubscriptionPage");
+            app.Send("back");
+        }
+
+        /// <summary>The app's assets under the install: its settings as changed, and the fonts the score sheet draws with.</summary>
+        internal static string Assets(string install, Func<string, string> settings)
+        {
+            var assets = Directory.CreateDirectory(Path.Combine(install, "assets", "Fonts")).Parent.FullName;
+            var from = Environment.GetEnvironmentVariable("WELRITO_ANDROID_ASSETS") ?? Path.Combine(AppContext.BaseDirectory, "Assets");
+            File.WriteAllText(Path.Combine(assets, "AppSettings.json"), settings(File.ReadAllText(Path.Combine(from, "AppSettings.json"))));
+            foreach (var font in Directory.GetFiles(Path.Combine(from, "Fonts")))
+            {
+                File.Copy(font, Path.Combine(assets, "Fonts", Path.GetFileName(font)));
+            }
+
+            return assets;
+        }
+
         /// <summary>A guest's install through onboarding: the next start opens the tab page.</summary>
         internal static void SignedInInstall(string install, BackendFixture backend, string assets = null, string instrument = null)
         {

@@ -71,15 +71,7 @@ namespace Welrito.Tests.Teacher
         /// <summary>The trumpet app's assets (its settings name the Trumpet group; the fonts the score sheet draws with) under the install.</summary>
         internal static string TrumpetApp(string install)
         {
-            var assets = Directory.CreateDirectory(Path.Combine(install, "assets", "Fonts")).Parent.FullName;
-            var from = Environment.GetEnvironmentVariable("WELRITO_ANDROID_ASSETS") ?? Path.Combine(AppContext.BaseDirectory, "Assets");
-            File.WriteAllText(Path.Combine(assets, "AppSettings.json"), File.ReadAllText(Path.Combine(from, "AppSettings.json")).Replace("\"Violin\"", "\"Trumpet\""));
-            foreach (var font in Directory.GetFiles(Path.Combine(from, "Fonts")))
-            {
-                File.Copy(font, Path.Combine(assets, "Fonts", Path.GetFileName(font)));
-            }
-
-            return assets;
+            return StartTests.Assets(install, settings => settings.Replace("\"Violin\"", "\"Trumpet\""));
         }
 
         public void Dispose()
