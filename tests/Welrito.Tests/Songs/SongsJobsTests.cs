@@ -10,6 +10,7 @@ using Welrito.Mobile.PubSubEventManagement;
 using Welrito.Mobile.ViewModels._Helper.TabNotificationManager;
 using Welrito.Mobile.ViewModels.TabbedPage.Activities.BrowseSongs;
 using Welrito.Tests.RestClient;
+using Xamarin.Forms.Platform.Android;
 using Xamarin.RevenueCat.Android.Extensions;
 using Xunit;
 
@@ -52,7 +53,7 @@ namespace Welrito.Tests.Songs
         }
 
         [Fact]
-        public void SearchListsPrefixMatchesFirstAndAnEmptyResultOffersARequest()
+        public void SearchListsPrefixMatchesFirstClearsAndAnEmptyResultOffersARequest()
         {
             SongsTab();
             Tap("fa-search", "== SearchSongsPage");
@@ -60,6 +61,14 @@ namespace Welrito.Tests.Songs
             var screen = InProcessApp.WaitFor("Ode to Joy");
             Assert.True(screen.IndexOf("Jingle Bells", StringComparison.Ordinal) < screen.IndexOf("Ode to Joy", StringComparison.Ordinal), screen);
             Assert.DoesNotContain("Twinkle", screen);
+            // The clear button empties the box: the trending list again, and nothing thrown on the main thread (a phone's app would end).
+            Exception thrown = null;
+            void Caught(Exception e) => thrown = e;
+            MainThreadDispatcher.UnhandledException += Caught;
+            Assert.True(InProcessApp.Screen.Tap("x"));
+            Assert.Contains("Search Songs = \"\"", InProcessApp.WaitFor("Trending"));
+            MainThreadDispatcher.UnhandledException -= Caught;
+            Assert.Null(thrown);
             InProcessApp.Screen.Type(1, "zzz");
             InProcessApp.WaitFor("[Request Song]");
             Tap("Request Song", "== RequestSongPage");
