@@ -87,15 +87,17 @@ namespace Welrito.Tests.Start
         }
 
         /// <summary>A new violinist's onboarding from the InitialPage, each answer then the page it leads to, up to the
-        /// free-trial paywall, closed with back (the tab page follows).</summary>
-        internal static void Onboard(HostRun app)
+        /// free-trial paywall, closed with back (the tab page follows). With skipSong the song page is skipped, as it must be
+        /// where the instrument has no onboarding songs (the trumpet).</summary>
+        internal static void Onboard(HostRun app, bool skipSong = false)
         {
             foreach (var (tap, next) in new[] { ("continue", "InstrumentAvailability"), ("I have one", "Hint"), ("Continue", "PreferredLearningMethod"),
                          ("Self-Study", "PreferredLearningMethod"), ("Continue", "Age"), ("Adult (31-50)", "Age"), ("Continue", "Experience"),
                          ("I've never played or can read music.", "Experience"), ("Continue", "NoExperience"), ("Continue", "Song"),
-                         ("Ode to Joy", "Song"), ("Continue", "GreatChoice"), ("Continue", "Notification"), ("Continue", "Plan") })
+                         ("Ode to Joy", "Song"), ("Continue", "GreatChoice"), ("Continue", "Notification"), ("Continue", "Plan") }
+                         .Where(step => !skipSong || step.Item1 != "Ode to Joy"))
             {
-                app.Send("tap " + tap);
+                app.Send("tap " + (skipSong && next == "GreatChoice" ? "Skip" : tap));
                 app.WaitFor($"== Onboarding{next}Page");
             }
 

@@ -8,7 +8,7 @@ namespace Welrito.Tests.Teacher
 {
     /// <summary>
     /// J40 and J42 through the program's start (the host) against the server stand-in, each as a guest
-    /// who went through onboarding, on a fresh install.
+    /// who went through onboarding (the trumpeter walking it), on a fresh install.
     /// </summary>
     public class SupportStartTests : IClassFixture<BackendFixture>, IDisposable
     {
@@ -41,9 +41,10 @@ namespace Welrito.Tests.Teacher
         [Fact]
         public void AGermanTrumpetersLessonLeadsToTheTutorInfoWhoseBookingFormChecksItsFieldsAndSendsTheBooking()
         {
-            var assets = TrumpetApp(_install);
-            StartTests.SignedInInstall(_install, _backend, assets, "trumpet");
-            using var app = new StartTests.HostRun(_install, assets, locale: "de_DE.UTF-8");
+            using var app = new StartTests.HostRun(_install, TrumpetApp(_install), locale: "de_DE.UTF-8");
+            app.WaitFor("== InitialPage", 120_000);
+            // The trumpet has no onboarding songs: the song page's Skip leads on.
+            StartTests.Onboard(app, skipSong: true);
             app.WaitFor("Your First Trumpet Notes", 120_000);
             for (var tries = 0; tries < 10 && !app.Printed("Buzzing the lips"); tries++)
             {

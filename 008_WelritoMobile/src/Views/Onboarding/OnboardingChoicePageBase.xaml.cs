@@ -121,7 +121,8 @@ namespace Welrito.Mobile.Views.Onboarding
 			if (!(bindable is OnboardingChoicePageBase page) || !(newvalue is View view))
 				return;
 
-			page.ItemsFooter.Content = view;
+			page.ItemsFooter.IsVisible = true;
+			page.ItemsFooter.Content   = view;
 		}
 
 		public View FooterView
