@@ -97,12 +97,13 @@ namespace Welrito.Host
             return text.ToString();
         });
 
-        /// <summary>Taps the open dialog's button, or else the first element on top showing the text.</summary>
+        /// <summary>Taps the open dialog's button (an open dialog takes every touch), or else the first element on top showing the text.</summary>
         public bool Tap(string text)
         {
-            if (AnswerDialog(text))
+            var answered = AnswerDialog(text);
+            if (answered || Dialogs().Count > 0)
             {
-                return true;
+                return answered;
             }
 
             return OnMain(() =>
@@ -320,7 +321,7 @@ namespace Welrito.Host
             Button button => $"[{(string.IsNullOrEmpty(button.Text) && button.ImageSource is FontImageSource icon ? IconName(icon.Glyph) : button.Text)}]",
             // An icon button shows the name of its icon's resource (e.g. [fa-cog]).
             ImageButton image when image.Source is FontImageSource icon => $"[{IconName(icon.Glyph)}]",
-            ImageButton image => $"[image {(image.Source as FileImageSource)?.File}]".Replace(" ]", "]"),
+            ImageButton image => $"[image {ImageFile(image.Source)}]".Replace(" ]", "]"),
             Label label => string.IsNullOrEmpty(label.Text) ? label.FormattedText?.ToString() : label.Text,
             Entry entry => $"{entry.Placeholder} = \"{entry.Text}\"",
             Editor editor => $"{editor.Placeholder} = \"{editor.Text}\"",
@@ -330,8 +331,13 @@ namespace Welrito.Host
             SKCanvasView _ => "canvas",
             // An icon that is tapped (its parent has the tap), by its glyph's resource name.
             Image { Parent: View { GestureRecognizers.Count: > 0 }, Source: FontImageSource font } when IconName(font.Glyph) is string name => $"({name})",
+            // A picture that is tapped (it, or its parent showing nothing else, has the tap), by its file or address.
+            Image { Source: not FontImageSource } image when image.GestureRecognizers.Count > 0 || image.Parent is View { GestureRecognizers.Count: > 0 } parent && ((IElementController)parent).LogicalChildren.Count == 1
+                => $"(image {ImageFile(image.Source)})".Replace(" )", ")"),
             _ => null,
         } is string text && text.Length > 0 ? text : null;
+
+        private static string ImageFile(ImageSource source) => source is UriImageSource uri ? uri.Uri?.ToString() : (source as FileImageSource)?.File;
 
         /// <summary>What an icon-only button shows: its letter (the violin tuner's strings), else the name
         /// of the app's resource that holds the glyph (fa-question, ...).</summary>

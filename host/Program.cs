@@ -23,7 +23,7 @@ namespace Welrito.Host
             screen.WaitFor(shown => !shown.StartsWith("== LoadingPage") || shown.Contains("\n!! "), 60000);
             Console.Write(screen.Settle());
             string line;
-            var reported = 0;
+            var reported = new int[2];
             while ((line = Console.ReadLine()) != null)
             {
                 var parts = line.Trim().Split(' ', 2);
@@ -88,11 +88,14 @@ namespace Welrito.Host
                 }
 
                 Console.Write(screen.Settle());
-                // What the app asked of the phone meanwhile (browser, launcher, share sheet, e-mail, ...).
-                var asked = Xamarin.Essentials.Recorded.All;
-                for (; reported < asked.Count; reported++)
+                // What the app asked of the phone meanwhile (browser, launcher, share sheet, e-mail, Device.OpenUri, ...).
+                var asked = new[] { Xamarin.Essentials.Recorded.All, Xamarin.Forms.Forms.OpenedUriList.Select(uri => "Device.OpenUri " + uri).ToList() };
+                for (var list = 0; list < asked.Length; list++)
                 {
-                    Console.WriteLine("-> " + asked[reported]);
+                    for (; reported[list] < asked[list].Count; reported[list]++)
+                    {
+                        Console.WriteLine("-> " + asked[list][reported[list]]);
+                    }
                 }
             }
         }

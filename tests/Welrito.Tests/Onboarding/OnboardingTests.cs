@@ -65,6 +65,8 @@ namespace Welrito.Tests.Onboarding
             ToThePlan(app);
             Walk(app, "tap Continue", "== FreeTrialSubscriptionPage", "tap Enable Free Trial");
             app.WaitFor("!! Access Downgrade");
+            // The open alert takes every touch: the paywall's close icon beneath it does nothing.
+            app.Send("tap fa-times");
             app.Send("tap Cancel My Trial");
             app.WaitFor(screen => screen.StartsWith("== FreeTrialSubscriptionPage") && !screen.Contains("!!"));
             Step(app, "tap fa-times", "== SocialProofPage");

@@ -14,6 +14,7 @@ using Welrito.Mobile.RestClient.Proxy;
 using Welrito.Mobile.RestClient.Proxy.Models;
 using Welrito.Mobile.ViewModels.TabbedPage.Profile;
 using Welrito.Tests.RestClient;
+using Welrito.Tests.Start;
 using Xamarin.Facebook.Login;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -24,7 +25,8 @@ namespace Welrito.Tests.Social
     /// <summary>
     /// J25-J31 through the program's own start (in this process, as the host runs it), signed in as a
     /// guest with the violin; the tab page is opened as the preload page opens it, other pages by the
-    /// names the app's callers navigate to. Other users are made on the server stand-in by the test.
+    /// names the app's callers navigate to (J31's edit profile through the host). Other users are made on the
+    /// server stand-in by the test.
     /// </summary>
     [Collection("In-process app")]
     public class ChallengesAndSocialTests : IClassFixture<BackendFixture>
@@ -254,18 +256,11 @@ namespace Welrito.Tests.Social
             InProcessApp.WaitFor("Nothing found");
         }
 
+        // Through the host: the picture takes a tap, the picker hands the app $WELRITO_PICK_PHOTO.
         [Fact]
         public async Task EditProfileChecksTheNicknameSavesItAndUploadsThePickedPicture()
         {
             var (other, taken) = await OtherUserAsync(Unique("Taken"));
-            InProcessApp.Open(Tabs + "&selectedTab=ProfileTabView", "p/w");
-            InProcessApp.Screen.Tap("image");
-            InProcessApp.WaitFor("== EditProfilePage");
-            Save("abcd");
-            InProcessApp.WaitFor("at least 5 characters");
-            Save(taken.Nickname);
-            InProcessApp.WaitFor($"the nickname {taken.Nickname} is already used");
-
             var photo = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
             using (var bitmap = new SKBitmap(40, 30))
             using (var file = File.Create(photo))
@@ -275,26 +270,30 @@ namespace Welrito.Tests.Social
             }
 
             Environment.SetEnvironmentVariable("WELRITO_PICK_PHOTO", photo);
-            var page = TopViewModel<EditProfilePageViewModel>();
-            MainThreadDispatcher.Invoke(() => page.ChangeProfilePictureCommand.Execute(null));
-            for (var tries = 0; page.ProfilePictureImageSource is not StreamImageSource; tries++)
+            using var app = StartTests.OnProfileTab(Path.Combine(Path.GetTempPath(), "welrito-profile-" + Guid.NewGuid().ToString("N")), _backend);
+            app.Send("tap image");
+            app.WaitFor("== EditProfilePage");
+            foreach (var (typed, error) in new[] { ("abcd", "at least 5 characters"), (taken.Nickname, $"the nickname {taken.Nickname} is already used") })
             {
-                Assert.True(tries < 100, "no picture picked");
-                await Task.Delay(100);
+                app.Send("type 1 " + typed);
+                app.Send("tap fa-check");
+                app.WaitFor(error);
             }
 
+            app.Send("tap image");
+            app.WaitFor(_ => app.Printed("-> MediaPicker.PickPhotoAsync"));
             var nickname = Unique("Renamed");
-            Save(nickname);
-            InProcessApp.WaitFor("== RootTabPage");
-            InProcessApp.Screen.Tap("Challenges");
-            InProcessApp.Screen.Tap("Profile");
-            InProcessApp.WaitFor($"{nickname}\n[image]");
+            app.Send("type 1 " + nickname);
+            app.Send("tap fa-check");
+            app.WaitFor($"{nickname}\n[image]");
+            app.Send("tap image");
+            var shown = Regex.Match(app.WaitFor("(image https://"), @"\(image (\S+)\)").Groups[1].Value;
 
             var saved = (await other.SearchUsersAsync(nickname)).Value.Single();
             Assert.Equal(nickname, saved.Nickname);
-            Assert.Equal(saved.Picture, App.User.Picture);
+            Assert.Equal(saved.Picture, shown);
             using var http = new HttpClient();
-            using var picture = SKBitmap.Decode(await http.GetByteArrayAsync(saved.Picture));
+            using var picture = SKBitmap.Decode(await http.GetByteArrayAsync(shown));
             Assert.Equal(SKColors.Teal, picture.GetPixel(20, 15));
         }
 

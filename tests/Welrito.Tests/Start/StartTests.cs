@@ -131,6 +131,17 @@ namespace Welrito.Tests.Start
             MarkOnboarded(install, backend, instrument);
         }
 
+        /// <summary>A guest's install through onboarding started again, on the tab page's profile tab.</summary>
+        internal static HostRun OnProfileTab(string install, BackendFixture backend)
+        {
+            SignedInInstall(install, backend);
+            var app = new HostRun(install);
+            app.WaitFor("== RootTabPage", 120_000);
+            app.Send("tap Profile");
+            app.WaitFor("[fa-cog]");
+            return app;
+        }
+
         /// <summary>Makes the install that of a user who went through onboarding: an instrument chosen, the
         /// last onboarding page seen (keys under the install's prefix).</summary>
         internal static void MarkOnboarded(string install, BackendFixture backend, string instrument = null)

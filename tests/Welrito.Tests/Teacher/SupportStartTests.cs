@@ -19,15 +19,13 @@ namespace Welrito.Tests.Teacher
         public SupportStartTests(BackendFixture backend) => _backend = backend;
 
         [Fact]
-        public void SettingsHideTheReferenceEntryOfferPremiumAndClearTheCacheBackToTheTabPage()
+        public void SettingsHideTheReferenceEntryOpenTheTermsOfferPremiumAndClearTheCacheBackToTheTabPage()
         {
-            StartTests.SignedInInstall(_install, _backend);
-            using var app = new StartTests.HostRun(_install);
-            app.WaitFor("== RootTabPage", 120_000);
-            app.Send("tap Profile");
-            app.WaitFor("[fa-cog]");
+            using var app = StartTests.OnProfileTab(_install, _backend);
             app.Send("tap fa-cog");
             Assert.DoesNotContain("ReferencePage", app.WaitFor("== SettingsPage"));
+            app.Send("tap Terms of Service");
+            app.WaitFor(_ => app.Printed("-> Device.OpenUri https://help.example/terms-of-service"));
             app.Send("tap Discover Premium");
             app.WaitFor("== SimpleSubscriptionPage");
             app.Send("back");
