@@ -51,8 +51,7 @@ namespace Welrito.Tests.Play
                     Assert.True(bitmap.Pixels.Count(p => p.Red < 100) > 1000);
                 }
 
-                InProcessApp.Screen.Tap("Start");
-                // The whole score at the song's tempo gives three stars; the server ranks the stored result on the
+                // The play starts by itself (a tap on Start would stop it); the whole score at the song's tempo gives three stars; the server ranks the stored result on the
                 // song's leaderboard (J14), the guest first with its score.
                 Assert.Contains("Exceptional", InProcessApp.WaitFor("== ResultsPage", 90_000));
                 Assert.Matches(@"\n1\r?\nMusician\d+\r?\n(9\d|100)\.\d", InProcessApp.WaitFor("Musician"));

@@ -60,6 +60,17 @@ namespace Welrito.Tests.Play
                 Menu(app, item, s => s.StartsWith(shows) || app.Printed(shows));
                 app.Send("wait 1");
             }
+
+            // [Start] starts, stops and restarts a play by tap (a stopped play leaves no result; a stop not taken, the third tap would stop it).
+            app.WaitFor(s => s.StartsWith("== MainPage:"));
+            foreach (var _ in Enumerable.Range(0, 3))
+            {
+                app.Send("tap Start");
+                app.Send("wait 2000");
+            }
+
+            Assert.Contains("Keep practicing!", app.WaitFor(s => s.StartsWith("== ResultsPage"), 90_000));
+            Assert.False(app.Printed("> nothing to tap: Start"));
         }
 
         /// <summary>From a fresh install's start to the first play (the learn path's first exercise), the
@@ -77,7 +88,11 @@ namespace Welrito.Tests.Play
             app.WaitFor("== ExplanationDetailPage");
             app.Send("tap Skip");
 
-            // J18: before the first play the permission popup; granted, the play starts.
+            // J18: before the first play the permission popup; backed out of, [Start] asks again; granted, the play starts.
+            app.WaitFor("== MicrophonePermissionPopUpPage");
+            app.Send("back");
+            app.WaitFor("== MainPage");
+            app.Send("tap Start");
             app.WaitFor("== MicrophonePermissionPopUpPage");
             app.Send("tap Continue");
             return app.WaitFor("== MainPage");

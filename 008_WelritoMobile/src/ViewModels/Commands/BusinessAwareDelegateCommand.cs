@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Windows.Input;
 using Welrito.Mobile.Helper;
 using Welrito.Mobile.Interfaces.UI;
@@ -23,10 +24,21 @@ namespace Welrito.Mobile.ViewModels.Commands
             _handlers = handlers;
             _commandName = commandName;
             _executeAsync = executeAsync;
+            if (handlers is INotifyPropertyChanged viewModel)
+            {
+                viewModel.PropertyChanged += (sender, e) =>
+                {
+                    if (_canExecute != null)
+                    {
+                        RaiseCanExecuteChanged();
+                    }
+                };
+            }
         }
 
         /// <summary>
-        /// Also runs only while canExecute answers true.
+        /// Also runs only while canExecute answers true, asked again whenever the view model's
+        /// state (busy, score sheet, ...) changes.
         /// </summary>
         public BusinessAwareDelegateCommand(IHasUiHandlers handlers, string commandName, Func<Task> executeAsync, Func<bool> canExecute)
             : this(handlers, commandName, executeAsync)
