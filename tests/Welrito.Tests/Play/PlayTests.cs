@@ -32,21 +32,18 @@ namespace Welrito.Tests.Play
             var play = FirstPlay(app);
             Assert.Contains("granted", File.ReadAllText(Path.Combine(_install, "data", "permissions.json")));
 
-            // J12: the score sheet draws the score (staff lines and notes: dark pixels).
-            var canvas = play.Split('\n').Select(l => l.Trim()).First(l => l.StartsWith("(canvas: ")).Split(' ')[1].TrimEnd(')');
-            using (var bitmap = SKBitmap.Decode(canvas))
-            {
-                Assert.True(bitmap.Pixels.Count(p => p.Red < 100) > 1000);
-            }
+            // J12: the score sheet draws the score (staff lines and notes: dark pixels); issue 22: mid-play, the notes played right are marked green.
+            Assert.True(Pixels(play, p => p.Red < 100) > 1000);
+            app.WaitFor(s => s.StartsWith("== MainPage") && Pixels(s, p => p.Green > p.Red + 50 && p.Green > p.Blue + 50) > 20);
 
             // J12, J14: the notes played in time are judged right: three stars, continue offered.
             var results = app.WaitFor(s => s.StartsWith("== ResultsPage") && s.Contains("[Continue]"), 90_000);
             Assert.Contains("Exceptional", results);
 
-            // Wrong notes (F#4 throughout) on try again: judged wrong, no star, no continue.
+            // Wrong notes (F#4 throughout) on try again: marked red mid-play (issue 22), judged wrong, no star, no continue.
             Wav(microphone, Score.Select(_ => 370.0).ToArray(), 1714);
             app.Send("tap Try Again");
-            app.WaitFor("== MainPage");
+            app.WaitFor(s => s.StartsWith("== MainPage") && Pixels(s, p => p.Red > p.Green + 100 && p.Red > p.Blue + 100) > 20);
             results = app.WaitFor(s => s.StartsWith("== ResultsPage"), 90_000);
             Assert.Contains("Keep practicing!", results);
             Assert.DoesNotContain("[Continue]", results);
@@ -60,6 +57,26 @@ namespace Welrito.Tests.Play
                 Menu(app, item, s => s.StartsWith(shows) || app.Printed(shows));
                 app.Send("wait 1");
             }
+
+            // Issue 22: back on the tab page (past the feedback popup, the lesson's completion and the special offer), the profile's
+            // daily goal bar is filled with the day's play.
+            foreach (var (command, next) in new[] { ("back", "== FeedbackPopupPage"), ("back", "== AllLessonEntriesCompletedPage"),
+                         ("back", "== LessonDetailPage"), ("tap fa-arrow-left", "== OfferSubscriptionPopupPage"), ("back", "== RootTabPage") })
+            {
+                app.Send(command);
+                app.WaitFor(next);
+            }
+
+            app.Send("tap Profile");
+            app.WaitFor(s => s.Contains("15 min") && Pixels(s, p => p.Blue > 200 && p.Green < 100) > 10);
+        }
+
+        /// <summary>How many pixels of the screen's first canvas (as the host wrote it) match; 0 while none is printed.</summary>
+        private static int Pixels(string screen, Func<SKColor, bool> match)
+        {
+            var canvas = screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("(canvas: ") && l.EndsWith(')'));
+            using var bitmap = canvas == null ? null : SKBitmap.Decode(canvas.Split(' ')[1].TrimEnd(')'));
+            return bitmap?.Pixels.Count(match) ?? 0;
         }
 
         /// <summary>From a fresh install's start to the first play (the learn path's first exercise), the
