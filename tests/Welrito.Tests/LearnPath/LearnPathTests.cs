@@ -37,9 +37,9 @@ namespace Welrito.Tests.LearnPath
             Assert.Contains("Exam: First Melodies", path);
 
             TapUntil("Change Course", "== CourseSelectionPage");
-            InProcessApp.Screen.Tap("Music Theory & Reading");
-            InProcessApp.WaitFor("Holding the Violin", 30_000, false);
-            TapUntil("Music Theory & Reading", "== CourseSelectionPage"); // the course title opens it too
+            InProcessApp.Screen.Tap("High Positions");
+            Assert.DoesNotContain("Holding the Violin", InProcessApp.WaitFor("Third Position", 30_000)); // course 2's own lessons
+            TapUntil("High Positions", "== CourseSelectionPage"); // the course title opens it too
             TapUntil("Basic Notes Course", "Holding the Violin");
 
             var lesson = TapUntil("Holding the Violin", "== LessonDetailPage");
