@@ -40,6 +40,16 @@ namespace Welrito.Tests
 
         public static string WaitFor(string text, int timeoutMs = 60_000, bool shownOrGone = true) => WaitFor(App.Value, text, timeoutMs, shownOrGone);
 
+        /// <summary>The app's error log from now on (message and exception), e.g. of a sound that did not load.</summary>
+        public static NLog.Targets.MemoryTarget Errors()
+        {
+            var errors = new NLog.Targets.MemoryTarget { Layout = "${message} ${exception}" };
+            NLog.LogManager.Configuration ??= new NLog.Config.LoggingConfiguration();
+            NLog.LogManager.Configuration.AddRule(NLog.LogLevel.Error, NLog.LogLevel.Fatal, errors);
+            NLog.LogManager.ReconfigExistingLoggers();
+            return errors;
+        }
+
         private static string WaitFor(AppScreen screen, string text, int timeoutMs = 60_000, bool shownOrGone = true)
         {
             // The special offer an unpaid user gets over the tab page a few seconds after it shows is closed, as a user would.

@@ -7,6 +7,7 @@ using Welrito.Mobile.Auth;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
 using Welrito.Mobile.Model;
 using Welrito.Mobile.Model.TabbedPage.Activities;
+using Welrito.Mobile.Settings;
 using Welrito.Mobile.ViewModels._Helper.ActivitiesEntry;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -34,11 +35,15 @@ namespace Welrito.Tests.Play
         {
             _ = InProcessApp.Screen;
             PageWithNavigation page = null;
+            var settings = App.ResolvePrismService<IUserSettingsManager>().CreateModel().PersistentUserSettings;
             MainThreadDispatcher.Invoke(() =>
             {
                 App.ResolvePrismService<ICurrentInstrumentHelper>().PersistAsync(new InstrumentModel
                     { Id = Piano, InternalName = "piano", Name = "Piano", InstrumentGroupInternalName = "Piano" }).GetAwaiter().GetResult();
+                // J15: with the metronome's volume up the play loads its click track (64 bpm, 4 beats).
+                settings.MetronomeVolume = 50;
             });
+            var errors = InProcessApp.Errors();
             var track = App.ResolvePrismService<IAuthManager>().GetFromServiceAsync(c => c.GetGeneralTrackByIdAsync(CMajorScale)).GetAwaiter().GetResult().Value;
             MainThreadDispatcher.Invoke(() => page = App.ResolvePrismService<IEntryNavigator>().GetPianoMainPage(new GeneralTrackEntryModel(track, Piano), null));
             try
@@ -57,11 +62,16 @@ namespace Welrito.Tests.Play
                 Assert.Contains("Exceptional", InProcessApp.WaitFor("== ResultsPage", 90_000));
                 Assert.Matches(@"\n1\r?\nMusician\d+\r?\n(9\d|100)\.\d", InProcessApp.WaitFor("Musician"));
                 MainThreadDispatcher.Invoke(() => Assert.Contains(Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack, p => p.GetType().Name == "PianoMainPage"));
+                Assert.DoesNotContain(errors.Logs, log => log.Contains("metronome"));
             }
             finally
             {
-                MainThreadDispatcher.Invoke(() => App.ResolvePrismService<ICurrentInstrumentHelper>().PersistAsync(new InstrumentModel
-                    { Id = Guid.NewGuid(), InternalName = "violin", Name = "Violin", InstrumentGroupInternalName = "Violin" }).GetAwaiter().GetResult());
+                MainThreadDispatcher.Invoke(() =>
+                {
+                    settings.MetronomeVolume = 0;
+                    App.ResolvePrismService<ICurrentInstrumentHelper>().PersistAsync(new InstrumentModel
+                        { Id = Guid.NewGuid(), InternalName = "violin", Name = "Violin", InstrumentGroupInternalName = "Violin" }).GetAwaiter().GetResult();
+                });
             }
         }
     }

@@ -32,10 +32,7 @@ namespace Welrito.Tests.PlaySettings
         {
             Microphone(440);
             InProcessApp.Open("/NavigationPage/RootTabPage?createTab=TunerViolinTabView", "[G]");
-            var soundErrors = new NLog.Targets.MemoryTarget { Layout = "${message}" };
-            NLog.LogManager.Configuration ??= new NLog.Config.LoggingConfiguration();
-            NLog.LogManager.Configuration.AddRule(NLog.LogLevel.Error, NLog.LogLevel.Fatal, soundErrors);
-            NLog.LogManager.ReconfigExistingLoggers();
+            var soundErrors = InProcessApp.Errors();
             Screen.Tap("A");
             InProcessApp.WaitFor("In tune", 30_000);
             Assert.DoesNotContain(soundErrors.Logs, log => log.Contains("violin_tuner"));
