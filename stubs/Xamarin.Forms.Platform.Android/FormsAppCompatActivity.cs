@@ -108,20 +108,21 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <summary>Marks elements as shown by the platform (what renderers do on a device), so
-        /// that pages deliver their alerts and layouts run.</summary>
+        /// that pages deliver their alerts and layouts run: the children first, as their renderers
+        /// are made before their parent's, so a parent's layout reaches them at once.</summary>
         private static void EnablePlatform(Element element)
         {
-            if (element is VisualElement visual && !visual.IsPlatformEnabled)
-            {
-                visual.IsPlatformEnabled = true;
-            }
-
             if (element is IElementController controller)
             {
                 foreach (var child in controller.LogicalChildren)
                 {
                     EnablePlatform(child);
                 }
+            }
+
+            if (element is VisualElement visual && !visual.IsPlatformEnabled)
+            {
+                visual.IsPlatformEnabled = true;
             }
         }
 

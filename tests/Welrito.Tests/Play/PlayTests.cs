@@ -33,8 +33,7 @@ namespace Welrito.Tests.Play
             Assert.Contains("granted", File.ReadAllText(Path.Combine(_install, "data", "permissions.json")));
 
             // J12: the score sheet draws the score (staff lines and notes: dark pixels).
-            var canvas = play.Split('\n').Select(l => l.Trim()).First(l => l.StartsWith("(canvas: ")).Split(' ')[1].TrimEnd(')');
-            using (var bitmap = SKBitmap.Decode(canvas))
+            using (var bitmap = SKBitmap.Decode(Canvas(play)))
             {
                 Assert.True(bitmap.Pixels.Count(p => p.Red < 100) > 1000);
             }
@@ -42,6 +41,17 @@ namespace Welrito.Tests.Play
             // J12, J14: the notes played in time are judged right: three stars, continue offered.
             var results = app.WaitFor(s => s.StartsWith("== ResultsPage") && s.Contains("[Continue]"), 90_000);
             Assert.Contains("Exceptional", results);
+
+            // Share names the score, then the song (and the rank on a leaderboard; none for an exercise).
+            app.Send("tap Get Taltatra");
+            app.WaitFor(_ => app.Printed(" in Open Strings and ranked "));
+            // The score bar has filled (a bar, not a dot) and its header opens the score's breakdown.
+            app.Send("wait 2500");
+            app.Send("tap fa-chevron-down");
+            using (var bar = SKBitmap.Decode(Canvas(app.WaitFor("Intonation"))))
+            {
+                Assert.True(bar.Width > 4 * bar.Height);
+            }
 
             // Wrong notes (F#4 throughout) on try again: judged wrong, no star, no continue.
             Wav(microphone, Score.Select(_ => 370.0).ToArray(), 1714);
@@ -52,6 +62,8 @@ namespace Welrito.Tests.Play
             Assert.DoesNotContain("[Continue]", results);
 
             // J12's play menu, back on the play page after the play (its settings: PlaySettings); J41: the support e-mail about the song.
+            // Back waits for the results page's animations (score bar, daily goal, leaderboard).
+            app.Send("wait 4000");
             app.Send("back");
             foreach (var (item, shows) in new[] { ("How To Play", "-> Browser.OpenAsync https://help.musicapp.example/"),
                          ("Report a problem", "-> Email.ComposeAsync support@app.example | Problem with song (Open strings |  30000000-0000-0000-0000-000000000001 )") })
@@ -82,6 +94,9 @@ namespace Welrito.Tests.Play
             app.Send("tap Continue");
             return app.WaitFor("== MainPage");
         }
+
+        /// <summary>The file of the first canvas on the screen.</summary>
+        internal static string Canvas(string screen) => screen.Split('\n').Select(l => l.Trim()).First(l => l.StartsWith("(canvas: ")).Split(' ')[1].TrimEnd(')');
 
         /// <summary>Opens the play page's menu, taps the item and waits for what it shows.</summary>
         internal static string Menu(HostRun app, string item, Func<string, bool> shown)

@@ -157,6 +157,8 @@ namespace Welrito.Tests.PlaySettings
             app.WaitFor("== MicrophonePermissionPopUpPage");
             app.Send("tap Continue");
             app.WaitFor(s => s.StartsWith("== ResultsPage") && s.Contains("[Try Again]"), 90_000);
+            // Back waits for the results page's animations.
+            app.Send("wait 4000");
             app.Send("back");
             app.WaitFor("[fa-ellipsis]");
 

@@ -321,7 +321,7 @@ namespace Welrito.Mobile.ViewModels.MainPage
         public ICommand ShareCommand => _shareCommand ??= new BusinessAwareDelegateCommand(this, GetCommandName(), () =>
         {
             var title = ResxHelper.Localize("ResultsPageShareTitle");
-            var message = ResxHelper.Localize("ResultsPageShareMessage", ResultModel.GeneralTrack.Title, ResultModel.OverallScore);
+            var message = ResxHelper.Localize("ResultsPageShareMessage", ResultModel.OverallScore, ResultModel.GeneralTrack.Title, CurrentUser?.Rank);
 
             return _dynamicLinkShareManager.SendInviteLinkAsync(title, message);
         }, () => ResultModel != null);

@@ -5,9 +5,7 @@ using Xamarin.Forms.Xaml;
 using Welrito.Mobile.CustomControls.GradientBarCharts;
 using Welrito.Mobile.Model.TabbedPage.Activities;
 using Welrito.Mobile.Model.User;
-using Welrito.Mobile.Utilities;
 using Welrito.Mobile.ViewModels.MainPage;
-using Welrito.Mobile.Utilities.Media;
 using Welrito.Mobile.Views.Base;
 
 

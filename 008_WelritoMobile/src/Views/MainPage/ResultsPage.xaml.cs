@@ -31,17 +31,11 @@ namespace Welrito.Mobile.Views.MainPage
 
         private ResultsPageViewModel ViewModel => BindingContext as ResultsPageViewModel;
 
-        public static readonly BindableProperty DailyGoalAnimationCommandProperty =
-            BindableProperty.Create(nameof(DailyGoalAnimationCommand), typeof(AsyncCommand<GoalGradientBarCommandParameter>), typeof(ResultsPage));
-
         public AsyncCommand<GoalGradientBarCommandParameter> DailyGoalAnimationCommand
         {
             get => (AsyncCommand<GoalGradientBarCommandParameter>)GetValue(DailyGoalAnimationCommandProperty);
             set => SetValue(DailyGoalAnimationCommandProperty, value);
         }
-
-        public static readonly BindableProperty LeaderboardAnimationCommandProperty =
-            BindableProperty.Create(nameof(LeaderboardAnimationCommand), typeof(AsyncCommand), typeof(ResultsPage));
 
         public AsyncCommand LeaderboardAnimationCommand
         {
