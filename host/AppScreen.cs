@@ -329,8 +329,8 @@ namespace Welrito.Host
             CheckBox box => $"checkbox {(box.IsChecked ? "on" : "off")}",
             Slider slider => $"slider {slider.Value:0} of {slider.Minimum:0}-{slider.Maximum:0}",
             SKCanvasView _ => "canvas",
-            // An icon that is tapped (its parent has the tap), by its glyph's resource name.
-            Image { Parent: View { GestureRecognizers.Count: > 0 }, Source: FontImageSource font } when IconName(font.Glyph) is string name => $"({name})",
+            // An icon that is tapped (it or its parent has the tap), by its glyph's resource name.
+            Image { Source: FontImageSource font } icon when (icon.GestureRecognizers.Count > 0 || icon.Parent is View { GestureRecognizers.Count: > 0 }) && IconName(font.Glyph) is string name => $"({name})",
             // A picture that is tapped (it, or its parent showing nothing else, has the tap), by its file or address.
             Image { Source: not FontImageSource } image when image.GestureRecognizers.Count > 0 || image.Parent is View { GestureRecognizers.Count: > 0 } parent && ((IElementController)parent).LogicalChildren.Count == 1
                 => $"(image {ImageFile(image.Source)})".Replace(" )", ")"),

@@ -40,6 +40,17 @@ namespace Welrito.Tests.Play
             var results = app.WaitFor(s => s.StartsWith("== ResultsPage") && s.Contains("[Continue]"), 90_000);
             Assert.Contains("Exceptional", results);
 
+            // Share names the score, then the song (and the rank on a leaderboard; none for an exercise).
+            app.Send("tap Get Taltatra");
+            app.WaitFor(_ => app.Printed(" in Open Strings and ranked "));
+            // The score bar has filled (a bar, not a dot) and its header opens the score's breakdown.
+            app.Send("wait 2500");
+            app.Send("tap fa-chevron-down");
+            using (var bar = SKBitmap.Decode(Canvas(app.WaitFor("Intonation"))))
+            {
+                Assert.True(bar.Width > 4 * bar.Height);
+            }
+
             // Wrong notes (F#4 throughout) on try again: marked red mid-play (issue 22), judged wrong, no star, no continue.
             Wav(microphone, Score.Select(_ => 370.0).ToArray(), 1714);
             app.Send("tap Try Again");
@@ -49,6 +60,8 @@ namespace Welrito.Tests.Play
             Assert.DoesNotContain("[Continue]", results);
 
             // J12's play menu, back on the play page after the play (its settings: PlaySettings); J41: the support e-mail about the song.
+            // Back waits for the results page's animations (score bar, daily goal, leaderboard).
+            app.Send("wait 4000");
             app.Send("back");
             foreach (var (item, shows) in new[] { ("How To Play", "-> Browser.OpenAsync https://help.musicapp.example/"),
                          ("Report a problem", "-> Email.ComposeAsync support@app.example | Problem with song (Open strings |  30000000-0000-0000-0000-000000000001 )") })
@@ -68,6 +81,7 @@ namespace Welrito.Tests.Play
 
             Assert.Contains("Keep practicing!", app.WaitFor(s => s.StartsWith("== ResultsPage"), 90_000));
             Assert.False(app.Printed("> nothing to tap: Start"));
+            app.Send("wait 4000");
             app.Send("back");
             app.WaitFor(s => s.StartsWith("== MainPage:"));
 
@@ -87,8 +101,7 @@ namespace Welrito.Tests.Play
         /// <summary>How many pixels of the screen's first canvas (as the host wrote it) match; 0 while none is printed.</summary>
         private static int Pixels(string screen, Func<SKColor, bool> match)
         {
-            var canvas = screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("(canvas: ") && l.EndsWith(')'));
-            using var bitmap = canvas == null ? null : SKBitmap.Decode(canvas.Split(' ')[1].TrimEnd(')'));
+            using var bitmap = Canvas(screen) is string canvas ? SKBitmap.Decode(canvas) : null;
             return bitmap?.Pixels.Count(match) ?? 0;
         }
 
@@ -116,6 +129,9 @@ namespace Welrito.Tests.Play
             app.Send("tap Continue");
             return app.WaitFor("== MainPage");
         }
+
+        /// <summary>The file of the first canvas on the screen.</summary>
+        internal static string Canvas(string screen) => screen.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("(canvas: ") && l.EndsWith(')'))?.Split(' ')[1].TrimEnd(')');
 
         /// <summary>Opens the play page's menu, taps the item and waits for what it shows.</summary>
         internal static string Menu(HostRun app, string item, Func<string, bool> shown)
