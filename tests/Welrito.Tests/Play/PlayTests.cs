@@ -43,12 +43,15 @@ namespace Welrito.Tests.Play
             // Share names the score, then the song (and the rank on a leaderboard; none for an exercise).
             app.Send("tap Get Taltatra");
             app.WaitFor(_ => app.Printed(" in Open Strings and ranked "));
-            // The score bar has filled (a bar, not a dot) and its header opens the score's breakdown.
+            // The score bar's header opens the score's breakdown; after the score bar's animation the daily goal's bar (issue 22) fills with the play.
             app.Send("wait 2500");
             app.Send("tap fa-chevron-down");
-            using (var bar = SKBitmap.Decode(Canvas(app.WaitFor("Intonation"))))
+            var shown = app.WaitFor(s => s.Contains("Intonation") && Pixels(s.Substring(s.IndexOf("15 min")), p => p.Blue > 200 && p.Green < 100) > 10);
+            // Exceptional: the score bar has filled past star 3 (90 % of its width, about the goal bar's).
+            using (var bar = SKBitmap.Decode(Canvas(shown)))
+            using (var goal = SKBitmap.Decode(Canvas(shown.Substring(shown.IndexOf("15 min")))))
             {
-                Assert.True(bar.Width > 4 * bar.Height);
+                Assert.True(bar.Width >= 0.9 * goal.Width);
             }
 
             // Wrong notes (F#4 throughout) on try again: marked red mid-play (issue 22), judged wrong, no star, no continue.
