@@ -347,7 +347,9 @@ namespace Welrito.Backend
                 {
                     return null;
                 }
-                var (from, to) = c.C.ChallengeWeek(Store.Now);
+                // From the week's start to the end of tomorrow: any day, the offer is in its last 48 hours, which the app counts down.
+                var (from, _) = c.C.ChallengeWeek(Store.Now);
+                var to = new DateTimeOffset(Store.Now.UtcDateTime.Date.AddDays(2), TimeSpan.Zero);
                 return new
                 {
                     internalName = offer.InternalName, localizedName = offer.LocalizedName, validFrom = from, validTo = to, imageUrl = c.C.FileUrl(offer.Image),

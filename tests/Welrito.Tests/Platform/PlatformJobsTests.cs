@@ -90,7 +90,8 @@ namespace Welrito.Tests.Platform
             app.Send("resume");
             app.WaitFor("== OfferSubscriptionPopupPage");
             app.Send("tap Open Offer");
-            Assert.Matches(new Regex(@"\d\d : \d\d : \d\d"), app.WaitFor("== OfferSubscriptionPage:"));
+            // The countdown starts once the offer's product has loaded.
+            app.WaitFor(s => s.StartsWith("== OfferSubscriptionPage:") && Regex.IsMatch(s, @"\d\d : \d\d : \d\d"));
         }
 
         public void Dispose()
