@@ -91,13 +91,13 @@ namespace Welrito.Tests.Start
         /// where the instrument has no onboarding songs (the trumpet).</summary>
         internal static void Onboard(HostRun app, bool skipSong = false)
         {
+            var song = skipSong ? new[] { ("Skip", "GreatChoice") } : new[] { ("Ode to Joy", "Song"), ("Continue", "GreatChoice") };
             foreach (var (tap, next) in new[] { ("continue", "InstrumentAvailability"), ("I have one", "Hint"), ("Continue", "PreferredLearningMethod"),
                          ("Self-Study", "PreferredLearningMethod"), ("Continue", "Age"), ("Adult (31-50)", "Age"), ("Continue", "Experience"),
-                         ("I've never played or can read music.", "Experience"), ("Continue", "NoExperience"), ("Continue", "Song"),
-                         ("Ode to Joy", "Song"), ("Continue", "GreatChoice"), ("Continue", "Notification"), ("Continue", "Plan") }
-                         .Where(step => !skipSong || step.Item1 != "Ode to Joy"))
+                         ("I've never played or can read music.", "Experience"), ("Continue", "NoExperience"), ("Continue", "Song") }
+                         .Concat(song).Concat(new[] { ("Continue", "Notification"), ("Continue", "Plan") }))
             {
-                app.Send("tap " + (skipSong && next == "GreatChoice" ? "Skip" : tap));
+                app.Send("tap " + tap);
                 app.WaitFor($"== Onboarding{next}Page");
             }
 
