@@ -35,6 +35,8 @@ namespace Welrito.Tests.Play
             // J12: the score sheet draws the score (staff lines and notes: dark pixels); issue 22: mid-play, the notes played right are marked green.
             Assert.True(Pixels(play, p => p.Red < 100) > 1000);
             app.WaitFor(s => s.StartsWith("== MainPage") && Pixels(s, p => p.Green > p.Red + 50 && p.Green > p.Blue + 50) > 20);
+            // Issue 27: the violet position line is on the score in every look, also between the beat's pulses (looks half a second apart).
+            Assert.All(Enumerable.Range(0, 3), _ => Assert.True(Pixels(app.WaitFor("== MainPage"), p => p.Blue > p.Red + 20 && p.Red > p.Green + 10) > 20));
 
             // J12, J14: the notes played in time are judged right: three stars, continue offered.
             var results = app.WaitFor(s => s.StartsWith("== ResultsPage") && s.Contains("[Continue]"), 90_000);

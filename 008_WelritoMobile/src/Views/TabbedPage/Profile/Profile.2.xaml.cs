@@ -1,5 +1,6 @@
 using Welrito.Mobile.CustomControls;
 using Welrito.Mobile.CustomControls.GradientBarCharts;
+using Welrito.Mobile.CustomControls.PlaytimeDiagrams;
 using Welrito.Mobile.Helper;
 using Welrito.Mobile.Interfaces.UI;
 using Welrito.Mobile.Resources;
@@ -229,7 +230,9 @@ namespace Welrito.Mobile.Views.TabbedPage.Profile
             };
             minutesPlayedLabel.SetBinding(Label.TextProperty, nameof(ProfileViewModel.MinutesPlayedDescription));
 
-            var activeBarsView = new ContentView();
+            // The chart of the week's days (or the weeks) the view model hands on as ActiveBars.
+            var activeBarsView = new ContentView { Content = new PlaytimeDiagram { HeightRequest = 125 } };
+            activeBarsView.Content.SetBinding(PlaytimeDiagram.ItemsSourceProperty, ".");
             activeBarsView.SetBinding(BindingContextProperty, nameof(ProfileViewModel.ActiveBars));
 
             ContentScrollView = new SafeAreaAwareScrollView
