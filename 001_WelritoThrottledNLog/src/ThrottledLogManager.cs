@@ -16,6 +16,11 @@ namespace Welrito.ThrottledNLog
         private static readonly HashSet<string> LoggersToThrottle = new HashSet<string>();
 
         /// <summary>
+        /// Guards every read and write of <see cref="LoggersToThrottle"/>.
+        /// </summary>
+        private static readonly object LoggersToThrottleLock = new object();
+
+        /// <summary>
         /// Check if the current logger name should be throttled.
         /// </summary>
         /// <param name="loggerName">Name of the logger.</param>
@@ -24,9 +29,12 @@ namespace Welrito.ThrottledNLog
         /// </remarks>
         public static bool IsThrottled(string loggerName)
         {
-            // A plain HashSet is read here while MakeThrottled may add to it from another thread;
-            // the shown code takes no lock.
-            return LoggersToThrottle.Contains(loggerName);
+            // A plain HashSet is read here while MakeThrottled may add to it from another thread,
+            // so reads and writes share one lock.
+            lock (LoggersToThrottleLock)
+            {
+                return LoggersToThrottle.Contains(loggerName);
+            }
         }
 
         /// <summary>
@@ -53,7 +61,10 @@ namespace Welrito.ThrottledNLog
             }
 
             // Adding a name twice is harmless because the set ignores duplicates.
-            LoggersToThrottle.Add(logger.Name);
+            lock (LoggersToThrottleLock)
+            {
+                LoggersToThrottle.Add(logger.Name);
+            }
             return logger;
         }
 
