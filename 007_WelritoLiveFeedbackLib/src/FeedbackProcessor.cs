@@ -62,6 +62,8 @@ namespace Welrito.LiveFeedback.Lib
 
         private double _noteThresholdInMilliseconds;
 
+        private readonly double _firstNoteThresholdWithoutDelayInMilliseconds;
+
         private double _timeDelayInMilliseconds;
 
         private Task _feedbackCalculationWorker;
@@ -104,6 +106,7 @@ namespace Welrito.LiveFeedback.Lib
             // delay. Example: at 60 bpm with 4 pre-beats, a 1000 ms first note and a 100 ms delay,
             // the first note ends at 5100 ms.
             _noteThresholdInMilliseconds = NoteDurationsInMilliseconds[0] + _numberOfPreBeats * (int)TimeSpan.FromSeconds(60.0 / info.Bpm).TotalMilliseconds + _timeDelayInMilliseconds;
+            _firstNoteThresholdWithoutDelayInMilliseconds = _noteThresholdInMilliseconds - _timeDelayInMilliseconds;
             Calibrator = new Welrito.LiveFeedback.Lib.Calibrator.DelayCalibrator(_numberOfPreBeats, _numberOfPreBeats - 1, info.Bpm);
             Logger.Log(LogLevel.Info, "Feedback processor initialized.");
         }
@@ -183,7 +186,7 @@ namespace Welrito.LiveFeedback.Lib
             }
             catch (Exception e)
             {
-                throw new Exception("Exception while evaluating pitch record.", e);
+                Logger.Error(e, "Exception while evaluating pitch record.");
             }
         }
 
@@ -205,6 +208,9 @@ namespace Welrito.LiveFeedback.Lib
             _feedbackCalculationQueueCancellationTokenSource = new CancellationTokenSource();
             _feedbackCalculationQueue = new BlockingCollection<Action>();
             _processingDoneAlreadyInvoked = false;
+            _currentNoteIndex = 0;
+            _previousEstimatedOnset = 0;
+            _noteThresholdInMilliseconds = _firstNoteThresholdWithoutDelayInMilliseconds + _timeDelayInMilliseconds;
             _logStringBuilder.Append("STARTING FeedbackProcessor: ").Append(DateTime.Now).AppendLine();
             _currentNoteFrequenciesRecorded = new List<double>();
             _currentNoteFrequenciesTarget = new List<double>();
