@@ -271,6 +271,11 @@ namespace Welrito.LiveFeedback.Lib.Learn
                     }
 
                     _playedMidiNotesSinceLastFb.Clear();
+                    // A jump started by the flushed misses drops this record too.
+                    if (_ignorePitchValues)
+                    {
+                        return;
+                    }
                 }
 
                 var noteCandidates = _targetNoteInfos.Where(n =>
