@@ -111,6 +111,10 @@ namespace Welrito.LiveFeedback.Lib
             {
                 IsInstrumentTuningAdjustmentRecommended = true;
             }
+            else
+            {
+                IsInstrumentTuningAdjustmentRecommended = false;
+            }
         }
     }
 }
