@@ -1040,6 +1040,10 @@ public class NotePickerFeedbackProcessor : IAsyncDisposable
 
 		done = false;
 
+		currentNotePosition = 0;
+
+		SetNote(noteIndices[currentNotePosition]);
+
 		liveFeedback.Reset();
 		consumerTask = Task.Run(ConsumeFeedbackCalculationQueue);
 
@@ -1199,7 +1203,13 @@ public class NotePickerFeedbackProcessor : IAsyncDisposable
 
 
 
-		inputBlocked = false;
+		if (notePlaybackTimer is null)
+
+		{
+
+			inputBlocked = false;
+
+		}
 	}
 
 
