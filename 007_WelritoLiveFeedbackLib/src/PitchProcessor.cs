@@ -197,7 +197,16 @@ namespace Welrito.LiveFeedback.Lib
                 // Blocks until an action arrives; cancelling the token ends the loop with
                 // OperationCanceledException, which is the normal stop path.
                 foreach (var action in dataQueue.GetConsumingEnumerable(dataQueueConsumerCancelSource.Token))
-                    action();
+                {
+                    try
+                    {
+                        action();
+                    }
+                    catch (Exception exc)
+                    {
+                        LogError(exc, "Processing a queued pitch calculation action failed.");
+                    }
+                }
             }
             catch (OperationCanceledException)
             {
