@@ -37,8 +37,8 @@ namespace Welrito.LiveFeedback.Lib.Regular
                 RhythmScoreTotal = null;
                 TempoScoreTotal = null;
                 // Floors the average at 50, e.g. notes scoring 20 and 40 give 30, reported as 50.
-                // With no feedback, 0/0 is NaN and Math.Max returns NaN.
-                IntonationScoreTotal = Math.Max(_intonationScoreSum / NoteFeedbackCount, MinPoints);
+                // With no feedback, the average counts as 0 and is reported as 50.
+                IntonationScoreTotal = Math.Max(NoteFeedbackCount > 0 ? _intonationScoreSum / NoteFeedbackCount : 0, MinPoints);
 
                 OverallScoreTotal = IntonationScoreTotal.Value;
             }
