@@ -357,6 +357,10 @@ namespace Welrito.LiveFeedback.Lib
          _prevNoteFrequency = 1;
          _markedForNewNote = true;
          _currentNoteIndex = 0;
+         _noteStartTimestampsInMilli = _noteDurations[0] + _numberOfPreBeats *
+            (int) TimeSpan.FromSeconds(60.0 / _welritoSessionInfo.Bpm).TotalMilliseconds + _timeDelayInMillisec;
+         _noteEndTimestampsInMilli = _noteStartTimestampsInMilli + RhythmFeedbackConstants
+                                        .ObservationRangeFutureInMilliseconds;
 
          _feedback.Reset();
 
