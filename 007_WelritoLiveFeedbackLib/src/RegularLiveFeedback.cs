@@ -125,6 +125,7 @@ namespace Welrito.LiveFeedback.Lib
             {
                 // Any exception here, e.g. from an empty deviation list, is only logged at debug
                 // level and leaves the recommendation unset.
+                RecommendedInstrumentTuning = null;
                 double medDeviationInTon = tuningDeviationsInCent.Median();
 
                 if (Math.Abs(medDeviationInTon) > IntonationFeedbackConstants.InstrumentTuningSuggestionThresholdInCents)
