@@ -91,9 +91,8 @@ namespace Welrito.LiveFeedback.Lib.RhythmGame
         public void UpdateNoteIndex(int index)
         {
             // The note before the new index is marked as missed with a default Nok feedback when
-            // no tap produced feedback for it. Indexes 0 and 1 are ignored, so note 0 is never
-            // handled here.
-            if (index <= 1)
+            // no tap produced feedback for it. Index 0 is ignored, as no note comes before it.
+            if (index < 1)
             {
                 return;
             }
