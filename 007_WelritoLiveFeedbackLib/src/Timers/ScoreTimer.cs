@@ -50,7 +50,8 @@ namespace Welrito.LiveFeedback.Lib.Timers
                 {
                     // Fired without awaiting so a slow callback does not delay the timing loop;
                     // skip starts at notesToSkip, keeping indices aligned with i.
-                    Task.Run(() => noteCallback(skip++));
+                    var noteIndex = skip++;
+                    Task.Run(() => noteCallback(noteIndex));
 
                     var interval = noteIntervalsInMillis[i];
                     // Drift is real elapsed time minus score time; e.g. 1010 ms elapsed against
