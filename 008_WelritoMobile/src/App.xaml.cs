@@ -228,14 +228,14 @@ namespace Welrito.Mobile
 
         private void AppActions_OnAppAction(object sender, AppActionEventArgs e)
         {
-            // An action raised on an App that is no longer Current removes the handler of the
-            // current instance and stops, so the action is not handled by this one.
+            // An action raised on an App that is no longer Current removes the handler of this
+            // stale instance and stops, so the action is not handled by this one.
             var appCurrent = Prism.PrismApplicationBase.Current as App;
             if (appCurrent != this)
             {
                 if (Prism.PrismApplicationBase.Current is App app)
                 {
-                    AppActions.OnAppAction -= app.AppActions_OnAppAction;
+                    AppActions.OnAppAction -= AppActions_OnAppAction;
                     return;
                 }
             }
