@@ -104,6 +104,7 @@ namespace Behaviors
             // Keeps the behavior's binding context in step with the view, so Command and
             // CommandParameter can bind to the view's view model.
             bindable.BindingContextChanged += OnBindingContextChanged;
+            BindingContext = bindable.BindingContext;
             if (bindable is Button btn)
             {
                 btn.Clicked += View_Tapped;
