@@ -100,10 +100,9 @@ namespace Welrito.Mobile.CampaignPath
                     // image area.
                     c.ClipPath(clipPath, SKClipOperation.Difference, true);
 
-                    // The cache key varies only by Touching, so the stroke width, colour and
-                    // shadow size cached at first use are reused even if FormsWidth or
-                    // CircleBaseColor change later.
-                    var style = StyleCache.GetStyle(StyleCacheKey.CanvasCampaignPathNode_StrokePaint, Touching.ToString(), _drawInfo, () => new SKPaint
+                    // The cache key covers Touching, the stroke width and both colours, so each
+                    // combination gets its own stroke, colour and shadow size.
+                    var style = StyleCache.GetStyle(StyleCacheKey.CanvasCampaignPathNode_StrokePaint, $"{Touching}_{circleStrokeWidth.ToString(CultureInfo.InvariantCulture)}_{CircleBaseColor}_{CircleStrokeColor}", _drawInfo, () => new SKPaint
                     {
                         IsAntialias = SKConstants.UseAntialiasing,
                         IsStroke = true,
@@ -130,9 +129,7 @@ namespace Welrito.Mobile.CampaignPath
                     var imageSaveCount = c.Save();
                     c.ClipPath(imageClipPath, SKClipOperation.Intersect, true);
 
-                    // This paint is cached without a variant key, so the shadow colour captured on
-                    // first creation is reused.
-                    var imagePaint = StyleCache.GetStyle(StyleCacheKey.CanvasCampaignPathNode_ImagePaint, _drawInfo, () => new SKPaint
+                    var imagePaint = StyleCache.GetStyle(StyleCacheKey.CanvasCampaignPathNode_ImagePaint, $"{circleStrokeWidth.ToString(CultureInfo.InvariantCulture)}_{CircleBaseColor}", _drawInfo, () => new SKPaint
                     {
                         IsAntialias = SKConstants.UseAntialiasing,
                         ImageFilter = SKImageFilter.CreateDropShadow(shadowOffset, shadowOffset, shadowRadius, shadowRadius, CircleBaseColor, SKDropShadowImageFilterShadowMode.DrawShadowAndForeground)
