@@ -423,6 +423,7 @@ namespace Welrito.Mobile.CanvasComponents
                 }
                 catch (Exception e)
                 {
+                    _currentlyStartingOrStopping = false;
                     HandleException(e, "Error while starting playing.",
                         ResxHelper.Localize("CanvasScoreSheetStartPlayingFailed"));
                 }
@@ -451,6 +452,7 @@ namespace Welrito.Mobile.CanvasComponents
                 }
                 catch (Exception e)
                 {
+                    _currentlyStartingOrStopping = false;
                     HandleException(e, "Error while stopping playing.",
                         ResxHelper.Localize("CanvasScoreSheetStopPlayingFailed"));
                 }
@@ -1062,8 +1064,8 @@ namespace Welrito.Mobile.CanvasComponents
                         var clefToUse = hasClefChanged ? clefOfMeasure : clef;
                         int? numerator = null;
                         int? denominator = null;
-                        // With no key change, the change prefix carries no accidentals, and the
-                        // notes that follow are written against an empty key signature.
+                        // With no key change, the change prefix carries no accidentals. The notes
+                        // that follow are still written against the full current key signature.
                         var changeEntries = new (Accidental, int)[0];
 
                         if (hasKeyChanged)
@@ -1081,16 +1083,16 @@ namespace Welrito.Mobile.CanvasComponents
                             denominator, changeEntries);
                         ignoreEmptyPrefixMeasure = new DescriptiveCanvasMeasure(clefToUse,
                             null,
-                            null, changeEntries);
+                            null, KeySignatureGenerator.GetKeySignatureEntries(measureInfo.KeyInfo.Fifths, clefToUse));
 
                         AddMeasure(prefixMeasure);
 
                         barInfo = measureInfo.BarInfo;
                         keyInfo = measureInfo.KeyInfo;
                         clef = AKUtil.MapClef(measureInfo.ClefInfo);
-                        // From here on, notes are spelled against the accidentals of the latest
-                        // change, not the full key signature.
-                        keySignatureEntries = changeEntries;
+                        // From here on, notes are spelled against the full key signature of the
+                        // current key and clef.
+                        keySignatureEntries = KeySignatureGenerator.GetKeySignatureEntries(keyInfo.Fifths, clef);
                     }
 
                     var measure = new RegularCanvasMeasure(measureInfo.HasPrefixSpace);
