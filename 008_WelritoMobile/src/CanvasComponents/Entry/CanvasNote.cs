@@ -249,7 +249,7 @@ namespace Welrito.Mobile.CanvasComponents.Entry
                 }
 
                 // Note staff
-                var formsStemTopPosition = (Stem != null ? topLinePosition - drawInfo.ScaleMusicXmlValueWithoutHorizontalAdaption(Stem.DefaultY.Value) : 0f);
+                var formsStemTopPosition = (Stem != null && Stem.DefaultY.HasValue ? topLinePosition - drawInfo.ScaleMusicXmlValueWithoutHorizontalAdaption(Stem.DefaultY.Value) : 0f);
 
 
                 // A down stem sits at the left edge of the head and an up stem at the right edge.
