@@ -199,6 +199,11 @@ namespace Welrito.Mobile.CanvasComponents.Measure
 
 									// If no predecessor held a start, slurStartMeasure is null
 									// here.
+									if (slurStartMeasure == null)
+									{
+										break;
+									}
+
 									var slurStartNoteDrawInfo = slurStartMeasure._slurStartsDrawInfos[slurIndex];
 									var slurStartConcave = slurStartMeasure._slurStartConcaveFlags[slurIndex];
 
