@@ -81,6 +81,8 @@ namespace Welrito.Mobile.CustomControls
             var currentObj = (CarouselIndicator)bindable;
             var number = (int) newvalue;
 
+            currentObj.Children.Clear();
+
             // A Number of zero or less adds no dots.
             for (int i = 0; i < number; i++)
             {
