@@ -27,7 +27,8 @@ namespace Welrito.Mobile.CustomControls.CustomTabs
 
         public static readonly BindableProperty ChildrenProperty = BindableProperty.Create(
             nameof(Children), typeof(ObservableCollection<CustomTabView>), typeof(CustomTabPage),
-            new ObservableCollection<CustomTabView>(), BindingMode.OneWay, null, CreateView);
+            null, BindingMode.OneWay, null, CreateView,
+            defaultValueCreator: _ => new ObservableCollection<CustomTabView>());
 
         public static readonly BindableProperty BarBackgroundColorProperty = BindableProperty.Create(
             nameof(BarBackgroundColor), typeof(Color), typeof(CustomTabPage), Color.Default,
@@ -46,9 +47,9 @@ namespace Welrito.Mobile.CustomControls.CustomTabs
                 oldvalues.CollectionChanged -= customTabPage.OnChildrenCollectionChanged;
             }
 
-            // An empty or non-collection value leaves the current content in place and does not
-            // subscribe to the new collection.
-            if (!(newvalue is ObservableCollection<CustomTabView> newvalues) || !newvalues.Any())
+            // A non-collection value leaves the current content in place and does not subscribe to
+            // anything.
+            if (!(newvalue is ObservableCollection<CustomTabView> newvalues))
             {
                 return;
             }
@@ -160,9 +161,9 @@ namespace Welrito.Mobile.CustomControls.CustomTabs
         protected CustomTabPage(IDeviceOrientationService deviceOrientationService, NLog.Logger logger) : base(logger)
         {
             _deviceOrientationService = deviceOrientationService;
-            // This hooks up the collection that is the property default. A collection assigned
-            // later is hooked up in CreateView.
-            Children.CollectionChanged += OnChildrenCollectionChanged;
+            // This builds the view for and hooks up the collection that is the property default,
+            // as CreateView also does for a collection assigned later.
+            CreateView(this, null, Children);
             ControlTemplate = null;
         }
 
@@ -504,9 +505,9 @@ namespace Welrito.Mobile.CustomControls.CustomTabs
 
         private void ShowSelectedTab(CustomTabView customTabView)
         {
-            // Content that does not report its own active state counts as active, so it is skipped
-            // whenever it is already visible.
-            var isActive = true;
+            // Content that does not report its own active state uses the tab's active state, so it
+            // is skipped only when it is already visible and active.
+            var isActive = customTabView.IsActive;
             if (customTabView.TabViewContent is ILazyViewActiveAware activeContent)
             {
                 isActive = activeContent.IsActive;
