@@ -45,11 +45,14 @@ namespace Welrito.Mobile.CustomControls
                         // Cancels the run started on the previous pass so a stale draw or relayout
                         // stops at its next token check.
                         cts.Cancel();
-                        // Drains everything queued meanwhile and keeps only the newest request, so
-                        // a burst of changes costs one redraw.
+                        // Drains everything queued meanwhile and keeps the newest request, or a
+                        // pending full redraw, so a burst of changes costs one redraw.
                         while (_bc.TryTake(out var item))
                         {
-                            toProcess = item;
+                            if (toProcess.Method.Name != nameof(DrawAsync))
+                            {
+                                toProcess = item;
+                            }
                         }
 
                         cts = new CancellationTokenSource();
@@ -81,9 +84,9 @@ namespace Welrito.Mobile.CustomControls
             typeof(DataTemplate), typeof(FlexRepeaterView), null, BindingMode.OneWay);
 
         public static readonly BindableProperty NoOfColumnsPortraitProperty = BindableProperty.Create(
-            nameof(NoOfColumnsPortrait), typeof(int), typeof(FlexRepeaterView), 2, BindingMode.OneWayToSource);
+            nameof(NoOfColumnsPortrait), typeof(int), typeof(FlexRepeaterView), 2, BindingMode.OneWay);
         public static readonly BindableProperty NoOfColumnsLandscapeProperty = BindableProperty.Create(
-            nameof(NoOfColumnsLandscape), typeof(int), typeof(FlexRepeaterView), 3, BindingMode.OneWayToSource);
+            nameof(NoOfColumnsLandscape), typeof(int), typeof(FlexRepeaterView), 3, BindingMode.OneWay);
         public static readonly BindableProperty DisplayAsSquaresProperty = BindableProperty.Create(
             nameof(DisplayAsSquares), typeof(bool), typeof(FlexRepeaterView), true, BindingMode.OneWay);
         public static readonly BindableProperty SpacingProperty = BindableProperty.Create(nameof(Spacing),
@@ -380,6 +383,7 @@ namespace Welrito.Mobile.CustomControls
 
 		private void RequestDrawing()
 		{
+			_drawingFinished = false;
 			_bc.Add(DrawAsync);
 		}
 
@@ -408,13 +412,17 @@ namespace Welrito.Mobile.CustomControls
                 var numberOfRows = (ItemsSource.Count + numberOfCols - 1) / numberOfCols;
                 var itemWidth = (Width - (numberOfCols - 1) * Spacing) / numberOfCols;
                 var counter = 0;
-                foreach (var child in Children)
-                {
-                    token.ThrowIfCancellationRequested();
-                    SetSizeConstraints(child, itemWidth);
-                    SetSpacingAround(counter, numberOfCols, numberOfRows, child, Spacing);
-                    counter++;
-                }
+                await MainThread.InvokeOnMainThreadAsync(() =>
+                    {
+                        foreach (var child in Children)
+                        {
+                            token.ThrowIfCancellationRequested();
+                            SetSizeConstraints(child, itemWidth);
+                            SetSpacingAround(counter, numberOfCols, numberOfRows, child, Spacing);
+                            counter++;
+                        }
+                    })
+                    .ConfigureAwait(true);
             }
             catch (OperationCanceledException)
             {
