@@ -32,7 +32,7 @@ namespace Welrito.Mobile.CustomControls
             nameof(Percentage),
             typeof(float),
             typeof(GradientBar),
-            70f, 
+            0.7f, 
             BindingMode.OneWay,
             propertyChanged: InvalidateSurfaceOnPropertyChanged);
         #endregion
