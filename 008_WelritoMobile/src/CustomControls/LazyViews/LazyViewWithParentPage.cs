@@ -437,7 +437,7 @@ namespace Welrito.Mobile.CustomControls.LazyViews
             
             if (bindableObject is IInitializeAsync initializeAsyncView)
             {
-                result = await Task.Run(async () =>
+                result &= await Task.Run(async () =>
                 {
                     try
                     {
@@ -463,9 +463,9 @@ namespace Welrito.Mobile.CustomControls.LazyViews
             // display viewmodel
             if (bindableObject.BindingContext is IInitialize initialize)
             {
-                // Each later initializer overwrites result, so only the last one that ran decides
-                // the returned value; an earlier failure is logged but can be masked.
-                result = await Task.Run(() =>
+                // Each later initializer is combined into result, so any failure that ran makes
+                // the returned value false; every failure is logged.
+                result &= await Task.Run(() =>
                 {
                     try
                     {
@@ -490,7 +490,7 @@ namespace Welrito.Mobile.CustomControls.LazyViews
 
             if (bindableObject.BindingContext is IInitializeAsync initializeAsync)
             {
-                result = await Task.Run(async () =>
+                result &= await Task.Run(async () =>
                 {
                     try
                     {
