@@ -73,7 +73,7 @@ namespace Welrito.Mobile.CustomControls
                 propertyChanged: NumberPropertyChanged);
 
         /// <summary>
-        /// Segments are appended to Children; a negative Number adds nothing. Number 3 gives five
+        /// Children are replaced by the segments; a negative Number adds nothing. Number 3 gives five
         /// children: left curve, separator, middle, separator, right curve.
         /// </summary>
         private static void NumberPropertyChanged(BindableObject bindable, object oldvalue, object newvalue)
@@ -85,6 +85,8 @@ namespace Welrito.Mobile.CustomControls
             {
                 return;
             }
+
+            progressStepper.Children.Clear();
 
             for (var i = 0; i < number; i++)
             {
@@ -142,6 +144,8 @@ namespace Welrito.Mobile.CustomControls
                     gradientContentView.SkiaComponentRegistered();
                 }
             }
+
+            progressStepper.SetActiveColor(progressStepper.CurrentIndex);
         }
 
         private static BoxView CreateSeperator()
