@@ -32,7 +32,7 @@ namespace Welrito.Mobile.CustomControls
                 typeof(string),
                 typeof(RepeaterView),
                 "2",
-                BindingMode.OneWayToSource);
+                BindingMode.OneWay);
 
         public static readonly BindableProperty NoOfColumnsLandscapeProperty =
             BindableProperty.Create(
@@ -40,7 +40,7 @@ namespace Welrito.Mobile.CustomControls
                 typeof(string),
                 typeof(RepeaterView),
                 "3",
-                BindingMode.OneWayToSource);
+                BindingMode.OneWay);
 
         public static readonly BindableProperty DisplayAsSquaresProperty =
             BindableProperty.Create(
@@ -201,16 +201,25 @@ namespace Welrito.Mobile.CustomControls
         }
 
         /// <summary>
-        /// Removes one child at OldStartingIndex per event and inserts new children at
-        /// NewStartingIndex + offset. No grid row or column is assigned here.
+        /// Removes one child at OldStartingIndex per old item and inserts new children at
+        /// NewStartingIndex + offset, then reassigns grid rows and columns. A reset redraws.
         /// </summary>
         private void OnItemsSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             var hasChanged = false;
 
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                ReDraw();
+                return;
+            }
+
             if (e.OldItems != null)
             {
-                this.Children.RemoveAt(e.OldStartingIndex);
+                for (var i = 0; i < e.OldItems.Count; i++)
+                {
+                    this.Children.RemoveAt(e.OldStartingIndex);
+                }
                 hasChanged = true;
             }
 
@@ -229,8 +238,28 @@ namespace Welrito.Mobile.CustomControls
 
             if (hasChanged)
             {
+                PlaceChildren();
                 this.UpdateChildrenLayout();
                 this.InvalidateLayout();
+            }
+        }
+
+        private void PlaceChildren()
+        {
+            var numberOfCols = ColumnDefinitions.Count > 0 ? ColumnDefinitions.Count : 1;
+            var numberOfRows = (Children.Count + numberOfCols - 1) / numberOfCols;
+            while (RowDefinitions.Count < numberOfRows)
+            {
+                RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
+            }
+            while (RowDefinitions.Count > numberOfRows)
+            {
+                RowDefinitions.RemoveAt(RowDefinitions.Count - 1);
+            }
+            for (var i = 0; i < Children.Count; i++)
+            {
+                SetRow(Children[i], i / numberOfCols);
+                SetColumn(Children[i], i % numberOfCols);
             }
         }
 
