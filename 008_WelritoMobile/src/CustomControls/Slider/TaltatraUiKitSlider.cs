@@ -45,6 +45,7 @@ namespace Welrito.Mobile.CustomControls.Slider
 
         public static readonly BindableProperty SafeMinimumProperty = BindableProperty.Create(nameof(SafeMinimum), typeof(double), typeof(TaltatraUiKitSlider), defaultBindingMode: BindingMode.TwoWay, propertyChanged: SafeMinimumPropertyChanged);
         double _localMinimum;
+        bool _isSafeMinimumUsed;
         private static void SafeMinimumPropertyChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
             var slider = bindable as TaltatraUiKitSlider;
@@ -56,9 +57,10 @@ namespace Welrito.Mobile.CustomControls.Slider
 
             slider._isSafeSettingsUsed = true;
             slider._localMinimum = (double)minimum;
-            // A minimum above the current Maximum is only stored, and it is applied once a large
+            slider._isSafeMinimumUsed = true;
+            // A minimum at or above the current Maximum is only stored, and it is applied once a large
             // enough SafeMaximum arrives.
-            if (minimum > slider.Maximum) { return; }
+            if (minimum >= slider.Maximum) { return; }
 
             // Avoids Minimum > Maximum crash
             if (slider.Minimum < slider._localMaximum)
@@ -94,7 +96,10 @@ namespace Welrito.Mobile.CustomControls.Slider
             // change to include it.
             if (value < slider.Minimum || value > slider.Maximum) { return; }
 
-            slider.Minimum = slider._localMinimum;
+            if (slider._isSafeMinimumUsed && slider._localMinimum < slider.Maximum)
+            {
+                slider.Minimum = slider._localMinimum;
+            }
             slider.Value = (double)value;
         }
 
