@@ -68,7 +68,7 @@ public class StarControl : StackLayout
     public static readonly BindableProperty NumberOfFilledStarsProperty = BindableProperty.Create(nameof(NumberOfFilledStars), typeof(int), typeof(StarControl), defaultValue: 0, propertyChanged: OnNumberOfFilledStarsChanged);
 
     /// <summary>
-    /// Indexes _starImages up to NumberOfStars, so the images for that count must already be drawn.
+    /// Indexes _starImages up to NumberOfStars, but never past the images that are already drawn.
     /// </summary>
     private static void OnNumberOfFilledStarsChanged(BindableObject bindable, object oldvalue, object newvalue)
     {
@@ -89,13 +89,13 @@ public class StarControl : StackLayout
         // first empty all stars
         if (value < sc.NumberOfStars)
         {
-            for (int index = 0; index < sc.NumberOfStars; index++)
+            for (int index = 0; index < sc.NumberOfStars && index < sc._starImages.Count; index++)
             {
                 ((FontImageSource)sc._starImages[index].Source).FontFamily = EmptyStarFontFamily;
             }
         }
 
-        for (int index = 0; index < value; index++)
+        for (int index = 0; index < value && index < sc._starImages.Count; index++)
         {
             ((FontImageSource)sc._starImages[index].Source).FontFamily = FilledStarFontFamily;
         }
