@@ -3,6 +3,7 @@ using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup.Services;
 using Welrito.Mobile.Views.Base;
 using System;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -24,9 +25,9 @@ namespace Welrito.Mobile.CustomControls.Toast
                 if (!initialRun)
                 {
                     // Both branches return false, so the timer stops after a single pop attempt.
-                    if (PopupNavigation.Instance.PopupStack.Count > 0)
+                    if (PopupNavigation.Instance.PopupStack.Contains(this))
                     {
-                        PopupNavigation.Instance.PopAsync();
+                        PopupNavigation.Instance.RemovePageAsync(this);
                         return false;
                     }
                     else
