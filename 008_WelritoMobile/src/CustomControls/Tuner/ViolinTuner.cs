@@ -605,9 +605,9 @@ namespace Welrito.Mobile.CustomControls.Tuner
                 {
                     _line.Background = ColorGreen;
 
-                    UpdateTunerImageSourceIfChanged(_currentViolinConfig.InTuneImageSource);
+                    UpdateTunerImageSourceIfChanged(_currentViolinConfig?.InTuneImageSource ?? "tuner_success.png");
 
-                    _headLine.Text = _currentViolinConfig.InTuneText;
+                    _headLine.Text = _currentViolinConfig?.InTuneText ?? ResxHelper.Localize("ViolinTunerInTuneText");
                 }
                 else if (deviation <= SmallDeviationAreaInPercent)
                 {
@@ -615,15 +615,15 @@ namespace Welrito.Mobile.CustomControls.Tuner
 
                     if (deviationInPercent > 0)
                     {
-                        UpdateTunerImageSourceIfChanged(_currentViolinConfig.LittleBitTooHighImageSource);
+                        UpdateTunerImageSourceIfChanged(_currentViolinConfig?.LittleBitTooHighImageSource ?? "no_pegs_tuner.png");
 
-                        _headLine.Text = _currentViolinConfig.LittleBitTooHighText;
+                        _headLine.Text = _currentViolinConfig?.LittleBitTooHighText ?? ResxHelper.Localize("ViolinTunerLittleBitTooHighText");
                     }
                     else
                     {
-                        UpdateTunerImageSourceIfChanged(_currentViolinConfig.LittleBitTooLowImageSource);
+                        UpdateTunerImageSourceIfChanged(_currentViolinConfig?.LittleBitTooLowImageSource ?? "no_pegs_tuner.png");
 
-                        _headLine.Text = _currentViolinConfig.LittleBitTooLowText;
+                        _headLine.Text = _currentViolinConfig?.LittleBitTooLowText ?? ResxHelper.Localize("ViolinTunerLittleBitTooLowText");
                     }
                 }
                 else
@@ -632,15 +632,15 @@ namespace Welrito.Mobile.CustomControls.Tuner
 
                     if (deviationInPercent > 0)
                     {
-                        UpdateTunerImageSourceIfChanged(_currentViolinConfig.TooHighImageSource);
+                        UpdateTunerImageSourceIfChanged(_currentViolinConfig?.TooHighImageSource ?? "no_pegs_tuner.png");
 
-                        _headLine.Text = _currentViolinConfig.TooHighText;
+                        _headLine.Text = _currentViolinConfig?.TooHighText ?? ResxHelper.Localize("ViolinTunerTooHighText");
                     }
                     else
                     {
-                        UpdateTunerImageSourceIfChanged(_currentViolinConfig.TooLowImageSource);
+                        UpdateTunerImageSourceIfChanged(_currentViolinConfig?.TooLowImageSource ?? "no_pegs_tuner.png");
 
-                        _headLine.Text = _currentViolinConfig.TooLowText;
+                        _headLine.Text = _currentViolinConfig?.TooLowText ?? ResxHelper.Localize("ViolinTunerTooLowText");
                     }
                 }
 
