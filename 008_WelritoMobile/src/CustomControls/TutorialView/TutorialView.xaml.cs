@@ -409,9 +409,8 @@ namespace Welrito.Mobile.CustomControls.TutorialView
                 {
                     // Couldn't be calculated for some reason
                     Logger.Warn("Could not calculate position info for view. maybe it is not visible");
-                    // Stops scanning at the first step that cannot be located, so later steps are
-                    // not checked.
-                    break;
+                    // Skips a step that cannot be located, so later steps are still checked.
+                    continue;
                 }
 
                 if (uiElements.MinVisibleHeight > 0)
