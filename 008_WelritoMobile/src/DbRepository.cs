@@ -50,24 +50,24 @@ namespace Welrito.Mobile
 
         /// <summary>
         /// All write methods run synchronously and have finished before they return. The Task they
-        /// return is null.
+        /// return is already completed.
         /// </summary>
         Task IRepository.Update<T>(T item)
         {
             _connection.UpdateWithChildren(item);
-            return null;
+            return Task.FromResult(0);
         }
 
         Task IRepository.Insert<T>(T item)
         {
             _connection.InsertWithChildren(item);
-            return null;
+            return Task.FromResult(0);
         }
 
         Task IRepository.InsertAll<T>(List<T> items)
         {
             _connection.InsertAllWithChildren(items);
-            return null;
+            return Task.FromResult(0);
         }
 
         Task IRepository.InsertAllOrUpdate<T>(List<T> items)
@@ -75,14 +75,14 @@ namespace Welrito.Mobile
             // Rows with an existing primary key are replaced and the rest are inserted, children
             // included.
             _connection.InsertOrReplaceAllWithChildren(items);
-            return null;
+            return Task.FromResult(0);
         }
 
         public Task Delete<T>(T item)
         {
             // The true argument makes the delete recursive, so child records are removed too.
             _connection.Delete(item, true);
-            return null;
+            return Task.FromResult(0);
         }
 
         public List<T> Query<T>(string query, params object[] args) where T : class
@@ -93,7 +93,7 @@ namespace Welrito.Mobile
         public Task DeleteAll<T>()
         {
             _connection.DeleteAll<T>();
-            return null;
+            return Task.FromResult(0);
         }
     }
 }
