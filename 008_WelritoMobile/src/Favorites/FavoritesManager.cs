@@ -35,6 +35,11 @@ namespace Welrito.Mobile.Favorites
         /// </summary>
         private string _additionalCacheKey;
 
+        /// <summary>
+        /// Keys of every limited list fetched so far, so that each one is cleared on add or remove.
+        /// </summary>
+        private readonly HashSet<string> _additionalCacheKeys = new HashSet<string>();
+
         #endregion
 
         #region constructors and destructors
@@ -67,13 +72,13 @@ namespace Welrito.Mobile.Favorites
                                         .FetchAsync()
                                         .ConfigureAwait(false);
 
-                // Both the unlimited list and the latest limited list are cleared before the event
+                // The unlimited list and every limited list are cleared before the event
                 // is published, so listeners that reload on it see the change.
                 await _webRequestManager.ClearCacheAsync(nameof(FavoritesManager), nameof(GetFavoritesSongsAsync)).ConfigureAwait(false);
 
-                if (!string.IsNullOrEmpty(_additionalCacheKey))
+                foreach (var additionalCacheKey in _additionalCacheKeys.ToList())
                 {
-                    await _webRequestManager.ClearCacheAsync(_additionalCacheKey, nameof(GetFavoritesSongsAsync)).ConfigureAwait(false);
+                    await _webRequestManager.ClearCacheAsync(additionalCacheKey, nameof(GetFavoritesSongsAsync)).ConfigureAwait(false);
                 }
 
                 _pubSubEventManager.PublishEvent<FavoritesUpdatedEvent>();
@@ -106,9 +111,9 @@ namespace Welrito.Mobile.Favorites
 
                 await _webRequestManager.ClearCacheAsync(nameof(FavoritesManager), nameof(GetFavoritesSongsAsync)).ConfigureAwait(false);
 
-                if (!string.IsNullOrEmpty(_additionalCacheKey))
+                foreach (var additionalCacheKey in _additionalCacheKeys.ToList())
                 {
-                    await _webRequestManager.ClearCacheAsync(_additionalCacheKey, nameof(GetFavoritesSongsAsync)).ConfigureAwait(false);
+                    await _webRequestManager.ClearCacheAsync(additionalCacheKey, nameof(GetFavoritesSongsAsync)).ConfigureAwait(false);
                 }
 
                 _pubSubEventManager.PublishEvent<FavoritesUpdatedEvent>();
@@ -137,6 +142,7 @@ namespace Welrito.Mobile.Favorites
             {
                 cacheKey = nameof(FavoritesManager) + limit.ToString();
                 _additionalCacheKey = cacheKey;
+                _additionalCacheKeys.Add(cacheKey);
             }
 
             var favorites = await _webRequestManager.FetchCached(hasUiHandlers, (client, cancellationToken) => client.GetMyFavoriteSongsAsync(limit, cancellationToken), cacheKey, nameof(GetFavoritesSongsAsync))
