@@ -75,7 +75,10 @@ namespace Welrito.Mobile.Logging
             var uri = request.RequestUri;
             Logger.Trace("http request started: {0}", uri);
 
-            _requestInfos[invocationId] = new RequestInfo(stopWatch, uri, requestId);
+            lock (_requestInfos)
+            {
+                _requestInfos[invocationId] = new RequestInfo(stopWatch, uri, requestId);
+            }
         }
 
         public void TraceError(string invocationId, Exception exception)
@@ -87,12 +90,15 @@ namespace Welrito.Mobile.Logging
 
         private RequestInfo GetRequestInfo(string invocationId)
         {
-            if (_requestInfos.TryGetValue(invocationId, out var requestInfo))
+            lock (_requestInfos)
             {
-                _requestInfos.Remove(invocationId);
-            }
+                if (_requestInfos.TryGetValue(invocationId, out var requestInfo))
+                {
+                    _requestInfos.Remove(invocationId);
+                }
 
-            return requestInfo;
+                return requestInfo;
+            }
         }
 
         private class RequestInfo
