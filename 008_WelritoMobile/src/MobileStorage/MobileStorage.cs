@@ -216,12 +216,19 @@ namespace Welrito.Mobile.MobileStorage
         }
 
         /// <summary>
-        /// Reads, appends to and rewrites the whole list. A missing or unreadable key starts a new
-        /// list, and the list as written is returned.
+        /// Reads, appends to and rewrites the whole list, and returns the list as written. A missing
+        /// key starts a new list; a key that cannot be read keeps its stored list, nothing is
+        /// written and an empty list is returned.
         /// </summary>
         public List<T> AddToList<T>(string key, T value)
         {
-            var list = GetList<T>(key);
+            var stringValue = GetString(key);
+            if (stringValue == null && ContainsKey(key))
+            {
+                return new List<T>();
+            }
+
+            var list = (stringValue != null ? JsonConvert.DeserializeObject<List<T>>(stringValue) : null) ?? new List<T>();
             list.Add(value);
             Set(key, list);
             return list;
