@@ -44,7 +44,7 @@ public class XamarinFormsSupportColorConverter : JsonConverter
         {
             // A fresh serializer is used so this converter is not picked again for Color, which
             // would recurse.
-            return jt.ToObject<Color>(new JsonSerializer());
+            return jt.ToObject<Color>(new JsonSerializer { MissingMemberHandling = MissingMemberHandling.Error });
         }
         catch (JsonSerializationException)
         {
