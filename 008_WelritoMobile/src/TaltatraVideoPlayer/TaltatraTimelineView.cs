@@ -48,9 +48,7 @@ namespace Welrito.Mobile.TaltatraVideoPlayer
                 IEnumerable<VideoInfo> value = newvalue as IEnumerable<VideoInfo>;
                 if (value == null)
                 {
-                    // A null source also nulls _bars, so the position and size handlers would then
-                    // fail on _bars.Count.
-                    view.Destroy();
+                    // A null source leaves _bars empty, so the position and size handlers find no bars.
                     return;
                 }
 
@@ -216,9 +214,9 @@ namespace Welrito.Mobile.TaltatraVideoPlayer
         {
             base.OnSizeAllocated(width, height);
 
-            // Redraw runs only when both width and height change by at least 1. A change in just
-            // one dimension returns early.
-            if (width < 1 || height < 1 || Math.Abs(width - _previousWidth) < 1 || Math.Abs(height - _previousHeight) < 1) return;
+            // Redraw runs when width or height changes by at least 1. A change in just
+            // one dimension also redraws.
+            if (width < 1 || height < 1 || (Math.Abs(width - _previousWidth) < 1 && Math.Abs(height - _previousHeight) < 1)) return;
 
             _previousHeight = height;
             _previousWidth = width;
@@ -236,7 +234,7 @@ namespace Welrito.Mobile.TaltatraVideoPlayer
             }
 
             // Bars before the current one show full and bars after it show empty.
-            ResetOthersBar(CurrentVideoIndex);
+            if (VideosSource != null) ResetOthersBar(CurrentVideoIndex);
 
             if (CurrentVideoIndex < 0 || CurrentVideoIndex >= _bars.Count) return;
             Frame current = _bars[CurrentVideoIndex];
