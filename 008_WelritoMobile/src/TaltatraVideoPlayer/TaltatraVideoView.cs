@@ -82,9 +82,12 @@ namespace Welrito.Mobile.TaltatraVideoPlayer
                     _videoPlayer = null;
                 }
 
-                // Assigning null throws here, since the handler is attached without a null check.
+                // Assigning null leaves the view without a player; the handler is attached only to a real one.
                 _videoPlayer = value;
-                _videoPlayer.OnErrorOccurred += OnVideoPlayerOnOnErrorOccurred;
+                if (_videoPlayer != null)
+                {
+                    _videoPlayer.OnErrorOccurred += OnVideoPlayerOnOnErrorOccurred;
+                }
             }
         }
 
