@@ -121,12 +121,19 @@ namespace Welrito.Mobile.TaltatraVideoPlayer
 
         private string GetFirstVideoOfPlaylist(Uri originalUrl, string newSegment)
         {
+            if (newSegment.Contains("://"))
+            {
+                return newSegment;
+            }
+
             var uriSegments = originalUrl.Segments;
             uriSegments[^1] = newSegment;
             var uriHostAndScheme = originalUrl.GetLeftPart(UriPartial.Authority);
             var uriPath = string.Join("", uriSegments);
 
-            return $"{uriHostAndScheme}{uriPath}";
+            var uriQuery = newSegment.Contains('?') ? string.Empty : originalUrl.Query;
+
+            return $"{uriHostAndScheme}{uriPath}{uriQuery}";
         }
     }
 }
