@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Microsoft.Maui.ApplicationModel;
 using NLog;
+using Prism.Commands;
 using Prism.Navigation;
 using Welrito.Mobile.Application;
 using Welrito.Mobile.BaseServices;
@@ -38,6 +39,8 @@ public class FortePageViewModel : PrismViewModelBase, IInitializeAsync
         : base(baseServicesProvider, LogManager.GetCurrentClassLogger())
     {
         _webRequestManager = webRequestManager;
+        
+        OpenForteCommand = new DelegateCommand(async () => await OpenForte());
         
         // Localized once at construction, so a language change after that does not update these
         // items.
