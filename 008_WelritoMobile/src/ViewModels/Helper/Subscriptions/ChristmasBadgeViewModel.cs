@@ -272,12 +272,12 @@ public class ChristmasBadgeViewModel : PrismRegionViewModelBase, ILazyViewLifecy
 
     private void UpdateSpecialOfferTimer()
     {
-        // The text is written before the decrement, so each tick shows the value left by the
-        // previous tick, one second behind the span.
-        Description = GetCountdownTimerText(_specialOfferTimespan);
+        // The span is decremented before the text is written, so each tick shows the current
+        // remaining time.
         // Counts down locally rather than rereading the clock; a refresh on appearing or
         // navigation corrects any drift.
         _specialOfferTimespan -= TimeSpan.FromSeconds(1);
+        Description = GetCountdownTimerText(_specialOfferTimespan);
 
         // At zero the timer only stops; the region switch waits until the next countdown refresh.
         if (_specialOfferTimespan.TotalSeconds <= 0)
