@@ -207,9 +207,9 @@ namespace Welrito.Mobile.ViewModels
                     _preconfiguredInstrumentGroupInternalName = _currentInstrumentHelper.GetPreconfiguredInstrumentGroupInternalName();
                     var currentInstrumentGroupInternalName = await _currentInstrumentHelper.GetInstrumentGroupInternalNameAsync();
 
-                    // Single throws if the current group name is missing from the fetched list or
-                    // appears more than once, including when the fetch fell back to an empty list.
-                    ActiveInstrumentGroupModel = InstrumentGroups.Single(i => i.InternalName == currentInstrumentGroupInternalName);
+                    // No group is active if the current group name is missing from the fetched list,
+                    // including when the fetch fell back to an empty list.
+                    ActiveInstrumentGroupModel = InstrumentGroups.FirstOrDefault(i => i.InternalName == currentInstrumentGroupInternalName);
                 }
             }
             catch (Exception ex)
