@@ -38,7 +38,7 @@ namespace Welrito.Mobile.ViewModels.Obsolete
 			{
 				// Checked again at run time because Execute can be called without a prior
 				// CanExecute check.
-				if(canExecute())
+				if(SecureCanExecute(hasUiHandlers, canExecute))
 				{
 					SecureExecuteIfNotBusy(hasUiHandlers, execute);
 				}
@@ -55,7 +55,7 @@ namespace Welrito.Mobile.ViewModels.Obsolete
 
 		public BusinessAwareCommand(IHasUiHandlers hasUiHandlers, Func<System.Threading.Tasks.Task> task, Func<bool> canExecute) : base(async () =>
 			{
-				if(canExecute())
+				if(SecureCanExecute(hasUiHandlers, canExecute))
 				{
 					await SecureExecuteIfNotBusyAsync(hasUiHandlers, task);
 				}
