@@ -196,8 +196,9 @@ namespace Welrito.Mobile.ViewModels.Onboarding
 
                         if (_userHasActiveSubscription)
                         {
-                            // An existing subscriber gets no product fetch, so _selectedProduct
-                            // stays null and PriceText stays unset.
+                            // An existing subscriber gets no product fetch and continues with the
+                            // onboarding straight away.
+                            await ContinueWithOnboardingAsync().ConfigureAwait(false);
                             return;
                         }
 
