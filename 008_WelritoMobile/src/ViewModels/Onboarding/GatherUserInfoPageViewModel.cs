@@ -306,6 +306,15 @@ namespace Welrito.Mobile.ViewModels.Onboarding
         {
             if (CarouselItems == null)
             {
+                if (GatherUserInfoTemplatesPosition.GatherInstrumentSelection < 0)
+                {
+                    GatherUserInfoTemplatesPosition.GatherInstrumentSelection = GatherUserInfoTemplatesPosition.GatherInfoBassOrTreble;
+                    GatherUserInfoTemplatesPosition.GatherInfoBassOrTreble++;
+                    GatherUserInfoTemplatesPosition.GatherInfoExperience++;
+                    GatherUserInfoTemplatesPosition.GatherInfoInstrumentAvailable++;
+                    GatherUserInfoTemplatesPosition.GatherInfoSchedulePractice++;
+                    GatherUserInfoTemplatesPosition.UserProfileWithLogin++;
+                }
                 CarouselItems = new ObservableCollection<GatherUserInfoPageModel>
                 {
                     new GatherUserInfoPageModel
