@@ -76,8 +76,8 @@ namespace Welrito.Mobile.ViewModels.Onboarding
             {
                 // Unlike the sync base class, an exception here is only logged, with no dialog and
                 // no going back, so the page can stay with Choices null or empty.
-                await SafeInitializeAsync(parameters).ConfigureAwait(false);
-                var choices = await SetItemsAsync(parameters).ConfigureAwait(false);
+                await SafeInitializeAsync(parameters);
+                var choices = await SetItemsAsync(parameters);
                 // A null or empty result is assigned as is, and IsValid then stays false.
                 Choices = choices;
             }
