@@ -150,7 +150,12 @@ namespace Welrito.Mobile.ViewModels.Onboarding.SpecialOffer
             {
                 // Percent saved, rounded to the nearest ten: 99.99 regular and 59.99 discounted
                 // gives 40.004%, shown as 40. Before products are loaded the regular price is 0,
-                // the division gives NaN, and the cast of NaN to int is undefined.
+                // so nothing is shown until the prices are known.
+                if (_nonDiscountedPriceAnnually <= 0)
+                {
+                    return string.Empty;
+                }
+
                 var discountPercent = (int)MathHelper.RoundToNearest(((_nonDiscountedPriceAnnually - _discountedPriceAnnually) / _nonDiscountedPriceAnnually) * 100, 10);
                 return ResxHelper.Localize("OnboardingSpecialOfferDiscount", discountPercent);
             }
