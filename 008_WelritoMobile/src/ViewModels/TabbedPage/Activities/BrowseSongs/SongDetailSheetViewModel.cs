@@ -142,8 +142,8 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.BrowseSongs
             new TrackableDelegateCommand(this, GetCommandName(), async () =>
             {
                 // The listening flag decides the toggle, so a tap while the audio is still
-                // downloading starts another PlaySongAsync, which returns early only once
-                // IsListeningAudio is true.
+                // downloading starts another PlaySongAsync, which returns early while the
+                // audio is downloading or playing.
                 if (_isListeningAudio)
                 {
                     PauseSong();
@@ -219,6 +219,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.BrowseSongs
 
             // Selection lives on the shared song model, so it is cleared here; otherwise a
             // reopened sheet would start with this level still selected.
+            if (_song?.Difficulties != null)
             foreach (var song in _song.Difficulties)
             {
                 song.IsSelected = false;
@@ -243,7 +244,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.BrowseSongs
 
             // Nothing is chosen when there are no levels or one is already selected, so a choice
             // the user made survives reappearing.
-            if (_song.Difficulties == null || _song.Difficulties.Count == 0 || _song.Difficulties.FirstOrDefault(x => x.IsSelected) != null)
+            if (_song?.Difficulties == null || _song.Difficulties.Count == 0 || _song.Difficulties.FirstOrDefault(x => x.IsSelected) != null)
             {
                 return;
             }
@@ -305,6 +306,8 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.BrowseSongs
         /// <returns></returns>
         private async Task PlaySongAsync()
         {
+            if (IsDownloadingAudio)
+                return;
             try
             {
                 // Returns when there is no preview URL or audio is already playing, so a second
