@@ -94,13 +94,13 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.Campaign
         {
             get
             {
-                // The tapped item is a CampaignEntryModel; navigation uses its wrapped level entry
-                // model.
-                return _itemTappedCommand ??= new BusinessAwareDelegateCommand<CampaignEntryModel>(
+                // The tapped item is a LevelEntryWithAccomplishmentModel; navigation uses it
+                // directly.
+                return _itemTappedCommand ??= new BusinessAwareDelegateCommand<LevelEntryWithAccomplishmentModel>(
                     this,
                     GetCommandName(),
-                    campaignEntryModel => _songNavigator.NavigateToTrackDetailPageAsync(
-                        campaignEntryModel.LevelEntryWithAccomplishmentModel,
+                    levelEntryWithAccomplishmentModel => _songNavigator.NavigateToTrackDetailPageAsync(
+                        levelEntryWithAccomplishmentModel,
                         this));
             }
         }
@@ -152,8 +152,10 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.Campaign
             _webRequestManager = webRequestManager;
             _subscriptionsStateManager = subscriptionsStateManager;
             _songNavigator = songNavigator;
-            // Starts as true; the hint confirmation sets it again after the hint is dismissed.
-            ShowTutorial = true;
+            // Starts as true only when the hint was already confirmed; otherwise the hint
+            // confirmation sets it after the hint is dismissed.
+            ShowTutorial = MobileStorageFactory.LocalStorage.GetBool(MobileStorageConstants.CacheKeys
+                .CampaignHintCacheKey) ?? false;
         }
 
         public void OnNavigatedFrom(INavigationParameters parameters)
