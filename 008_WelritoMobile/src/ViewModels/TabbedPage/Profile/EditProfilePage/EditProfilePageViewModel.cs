@@ -86,8 +86,12 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Profile.EditProfilePage
         {
             try
             {
-                // A cancelled or failed pick can leave this null, which keeps the old preview.
-                _newProfilePicture = await _photosManager.PickPhotoAsync();
+                // A cancelled or failed pick returns null, which keeps the earlier pick and preview.
+                var pickedPicture = await _photosManager.PickPhotoAsync();
+                if (pickedPicture != null)
+                {
+                    _newProfilePicture = pickedPicture;
+                }
             }
             catch (ArgumentNullException e)
             {
