@@ -71,10 +71,11 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Profile
                 // Unfollow goes through AuthManager directly rather than the web request manager,
                 // so the default failure handlers used for following do not apply here.
                 await AuthManager.ExecuteServiceAsync(_ =>
-                    _.UnfollowUsersAsync(new List<Guid> { _friendModel.Id })).ConfigureAwait(false);
+                    _.UnfollowUsersAsync(new List<Guid> { _friendModel.Id }));
             }
             catch (Exception e)
             {
+                _friendModel.Following = true;
                 Logger.Error(e, "removing facebook friend failed. User:'{0}', Friend:'{1}'", App.User?.Id, _friendModel.Id);
             }
         }
