@@ -445,7 +445,10 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Profile
                 _currentUserModel = new UserModel(App.User);
             }
 
-            await LoadDataAsync(_currentUserModel).ConfigureAwait(false);
+            if (_currentUserModel != null)
+            {
+                await LoadDataAsync(_currentUserModel).ConfigureAwait(false);
+            }
 
             // The handler ignores events while another user's profile is shown, so a change to the
             // signed-in user's subscription never overwrites the viewed user's premium flag. The
