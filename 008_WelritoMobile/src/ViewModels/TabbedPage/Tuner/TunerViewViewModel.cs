@@ -39,6 +39,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
         /// ActivateTuner has run. While it is true, StartTunerAsync does nothing at all.
         /// </summary>
         private bool _micAccessCheckedAndGranted = false;
+        private int _stopGeneration;
 
         private string _tunerText;
 
@@ -156,8 +157,9 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
         {
             try
             {
+                var generation = Volatile.Read(ref _stopGeneration);
                 // Once access is confirmed, the permission check is skipped on later appearances
-                // and resumes.
+                // and resumes until the tuner is stopped again.
                 if (_micAccessCheckedAndGranted == false)
                 {
                     if(!await _microphonePermissionManager.CheckPermissionStatusAsync().ConfigureAwait(false))
@@ -166,11 +168,17 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
                         return;
                     }
 
+                    // A stop requested while the status check was pending wins over this start.
+                    if (generation != Volatile.Read(ref _stopGeneration))
+                    {
+                        return;
+                    }
+
                     IsPermissionHintVisible = false;
                     // ActivateTuner returns early if a tuner already exists, so reaching this from
                     // several lifecycle events creates at most one tuner.
                     ActivateTuner(_currentInstrumentHelper.GetCurrentCachedInstrument());
-                    _micAccessCheckedAndGranted = true;
+                    _micAccessCheckedAndGranted = _tuner != null;
                 }
             }
             catch (Exception exception)
@@ -182,6 +190,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
         {
             // Shares the lock with ActivateTuner, so a stop and a start never interleave on the
             // same tuner instance.
+            Interlocked.Increment(ref _stopGeneration);
             return _loadLock.LockAsync(async () =>
             {
                 if (_tuner == null)
@@ -200,6 +209,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
                     // Cleared only after a successful stop and dispose. If either throws, the
                     // field keeps the old tuner and ActivateTuner will not build a new one.
                     _tuner = null;
+                    _micAccessCheckedAndGranted = false;
                 }
                 catch (Exception exception)
                 {
@@ -227,7 +237,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
                 try
                 {
                     ActivateTuner(_currentInstrumentHelper.GetCurrentCachedInstrument());
-                    _micAccessCheckedAndGranted = true;
+                    _micAccessCheckedAndGranted = _tuner != null;
                 }
                 catch (Exception exception)
                 {
@@ -264,11 +274,13 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
 
                 try
                 {
-                    // A failed Start is reported but leaves the tuner assigned and subscribed.
+                    // A failed Start is reported, and the tuner is unsubscribed and cleared.
                     _tuner.Start();
                 }
                 catch (Exception exception)
                 {
+                    _tuner.ResultReceived -= PitchResultReceived;
+                    _tuner = null;
                     HandleError(ResxHelper.Localize("MicrophoneStartupExceptionErrorMessage"), "Something went wrong starting the tuner.", exception, null);
                 }
             });
