@@ -43,6 +43,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
         private ViolinTunerConfig _selectedViolinTuner;
         private string _tunerText;
         private bool _micAccessCheckedAndGranted;
+        private int _stopGeneration;
         private int _pitchValue;
         private double _playedHz;
         private double _tunerDeviation;
@@ -233,10 +234,17 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
         {
             try
             {
+                var generation = Volatile.Read(ref _stopGeneration);
                 var hasGranted = _micAccessCheckedAndGranted;
                 if (!hasGranted)
                 {
                     hasGranted = await _microphonePermissionManager.CheckPermissionStatusAsync().ConfigureAwait(false);
+                }
+
+                // A stop requested while the status check was pending wins over this start.
+                if (generation != Volatile.Read(ref _stopGeneration))
+                {
+                    return;
                 }
 
                 if (!hasGranted)
@@ -269,6 +277,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
             // Cancelling the token first aborts a pending reference-tone delay in
             // TunerCommandAction, which then ends quietly instead of activating a tuner after the
             // stop.
+            Interlocked.Increment(ref _stopGeneration);
             return _loadLock.LockAsync(async () =>
             {
                 // The source is disposed here and only replaced in TunerCommandAction, so any
