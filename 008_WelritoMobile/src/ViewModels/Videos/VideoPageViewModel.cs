@@ -285,7 +285,7 @@ namespace Welrito.Mobile.ViewModels.Videos
                 var parameters = new NavigationParameters();
                 // The completed-lesson parameter is added only when the result was stored on the
                 // server; on failure the page still navigates back without it.
-                if (await CreateExplanationResultAsync().ConfigureAwait(false))
+                if (await CreateExplanationResultAsync().ConfigureAwait(true))
                 {
                     parameters.Add("CurrentCompletedLessonEntryNavParamKey",
                         new CurrentCompletedLessonEntryNavParam(_explanationModel));
