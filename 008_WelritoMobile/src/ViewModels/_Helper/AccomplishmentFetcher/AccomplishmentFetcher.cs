@@ -62,9 +62,9 @@ namespace Welrito.Mobile.ViewModels._Helper.AccomplishmentFetcher
             {
                 _accomplishments = null;
 
-                // The cache keys here are the class name and GetAllCachedAsync. The handler
-                // registers under GetWebRequestHandler, so the two key pairs differ.
-                await _webRequestManager.ClearCacheAsync(nameof(AccomplishmentFetcher), nameof(GetAllCachedAsync)).ConfigureAwait(false);
+                // The cache keys here are the class name and GetWebRequestHandler, the same
+                // pair the handler registers under.
+                await _webRequestManager.ClearCacheAsync(nameof(AccomplishmentFetcher), nameof(GetWebRequestHandler)).ConfigureAwait(false);
             });
         }
 
