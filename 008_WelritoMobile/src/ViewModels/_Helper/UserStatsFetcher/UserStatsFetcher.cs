@@ -121,9 +121,9 @@ namespace Welrito.Mobile.ViewModels._Helper.UserStatsFetcher
                     if (todaysPlaytime != null && todaysPlaytime.TotalPlaytimeInSeconds >= DailyGoalMissionInSeconds)
                     {
                         // Only a missing record for today is replaced with true, so the flag is
-                        // raised at most once per day; this check also consumes a pending true.
-                        var previous = IsDailyGoalJustReached();
-                        if (previous == null)
+                        // raised at most once per day; this check leaves a pending true in place.
+                        var previous = GetStorage().Get<GoalReachedModel>(DailyGoalReachedKey);
+                        if (previous == null || previous.Date.Date != now)
                         {
                             SetDailyGoalJustReached(true);
                         }
@@ -147,8 +147,8 @@ namespace Welrito.Mobile.ViewModels._Helper.UserStatsFetcher
                     // the weekly flag.
                     if (totalDaysInWeek.Count(x => x.TotalPlaytimeInSeconds >= DailyGoalMissionInSeconds) >= WeeklyGoalMission)
                     {
-                        var previous = IsWeeklyGoalJustReached();
-                        if (previous == null)
+                        var previous = GetStorage().Get<GoalReachedModel>(WeeklyGoalReachedKey);
+                        if (previous == null || previous.Date.Date != now.Subtract(TimeSpan.FromDays(daysThisWeek)))
                         {
                             SetWeeklyGoalJustReached(true);
                         }
