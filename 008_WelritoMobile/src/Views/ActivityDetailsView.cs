@@ -240,10 +240,13 @@ namespace Welrito.Mobile.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            // The layout and button panel are added each time the page appears. Returning to this
-            // page adds them again.
-            _content.Children.Add(_layout, null, Constraint.RelativeToParent((parent) => { return parent.Y; }), Constraint.RelativeToParent((parent) => { return parent.Width; }));
-            _content.Children.Add(_naviPanel, null, Constraint.RelativeToParent((parent) => { return parent.Height - _naviPanel.HeightRequest; }), Constraint.RelativeToParent((parent) => { return parent.Width; }));
+            // The layout and button panel are added the first time the page appears. Returning to
+            // this page keeps them as they are.
+            if (!_content.Children.Contains(_layout))
+            {
+                _content.Children.Add(_layout, null, Constraint.RelativeToParent((parent) => { return parent.Y; }), Constraint.RelativeToParent((parent) => { return parent.Width; }));
+                _content.Children.Add(_naviPanel, null, Constraint.RelativeToParent((parent) => { return parent.Height - _naviPanel.HeightRequest; }), Constraint.RelativeToParent((parent) => { return parent.Width; }));
+            }
 
             // This spreads the row width across the buttons. With a width of 300, 5 buttons and
             // spacing 6, it gives (300 - 5*5)/5 = 55 each. On the first appearance the width may
