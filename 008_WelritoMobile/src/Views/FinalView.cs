@@ -110,7 +110,7 @@ namespace Welrito.Mobile.Views
 			try
 			{ 
 				// Takes the extension that FinishProcessView last updated; Last() throws when none
-				// exists, which shows the alert and rethrows.
+				// exists, which shows the alert and returns.
 				var extList = await _app.Container.DbRepository.GetAll<Model.ProcessRecordExtension>();
 				_processRecordExtension = extList.Last();
 				_processRecordExtension.Mail = _txtMail.Text ;
@@ -120,10 +120,10 @@ namespace Welrito.Mobile.Views
 			}
 			catch (Exception)
 			{
-				DisplayAlert("PRE processing", "Fails!", "Zurück");
-				throw;
+				await DisplayAlert("PRE processing", "Fails!", "Zurück");
+				return;
 			}
-			// Reached only after a successful upload, because every failure is rethrown above.
+			// Reached only after a successful upload, because every failure returns above.
 			exit(0);
 		}
 
