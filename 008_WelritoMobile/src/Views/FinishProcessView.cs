@@ -285,7 +285,15 @@ namespace Welrito.Mobile.Views
             }
 
             _record.Comment = _comment.Text;
-            _record.AssessedPrice = Convert.ToSingle(_assessedPrice.Text);
+            try
+            {
+                _record.AssessedPrice = Convert.ToSingle(_assessedPrice.Text);
+            }
+            catch (Exception)
+            {
+                DisplayAlert("Info", "Enter values as required", "OK");
+                return;
+            }
             var openActivites = _record.RatedActivites.Where(x => x.State == RecordState.Open).Count();
             var newProcRecId = -1;
             // Nothing is uploaded or navigated while any rated activity is still Open.
@@ -298,10 +306,11 @@ namespace Welrito.Mobile.Views
                     await _app.Container.WebRepository.Insert<ProcessRecord>(_record);
                     _app.Container.DbRepository.Delete<ProcessRecord>(_record);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
 
-                    throw;
+                    DisplayAlert("Insert of records failed", "Message:" + ex.Message, "Zurück");
+                    return;
                 }
                 try
                 {
@@ -331,7 +340,7 @@ namespace Welrito.Mobile.Views
                     catch (Exception ex)
                     {
                         DisplayAlert("Insert of records failed", "Message:" +ex.Message, "Zurück");
-                        throw;
+                        return;
                     }
 
                     try
@@ -358,10 +367,11 @@ namespace Welrito.Mobile.Views
 
 
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
 						
-                    throw;
+                    DisplayAlert("Exception getting values", "Message: " + ex.Message, "Ok");
+                    return;
                 }
 					
 
