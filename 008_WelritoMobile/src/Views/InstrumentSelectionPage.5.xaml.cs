@@ -21,8 +21,10 @@ namespace Welrito.Mobile.Views
 	public partial class InstrumentSelectionPage : PrismPageBase
 	{
 		#region private properties if not declared in xaml.cs
-		private GridLength SmallWidth { get; set; } = new GridLength(1, GridUnitType.Star);
-		private GridLength LargeWidth { get; set; } = new GridLength(5, GridUnitType.Star);
+		private GridLength smallWidth = new GridLength(1, GridUnitType.Star);
+		private GridLength largeWidth = new GridLength(5, GridUnitType.Star);
+		private GridLength SmallWidth { get => smallWidth; set { smallWidth = value; OnPropertyChanged(); } }
+		private GridLength LargeWidth { get => largeWidth; set { largeWidth = value; OnPropertyChanged(); } }
 		#endregion
 
 		private readonly INavigationService navigationService;
@@ -110,21 +112,21 @@ namespace Welrito.Mobile.Views
 
 			// Small is multiplied and big is divided, so their ratio moves by d0 squared each
 			// step.
-			SmallColumn.Width = new GridLength(SmallColumn.Width.Value * d0);
-			BigColumn.Width = new GridLength(BigColumn.Width.Value / d0);
+			SmallColumn.Width = new GridLength(SmallColumn.Width.Value * d0, SmallColumn.Width.GridUnitType);
+			BigColumn.Width = new GridLength(BigColumn.Width.Value / d0, BigColumn.Width.GridUnitType);
 
 			// If the columns would cross, the previous widths are swapped instead.
 			if (SmallColumn.Width.Value <= largeX)
 			{
-				SmallColumn.Width = new GridLength(largeX);
-				BigColumn.Width = new GridLength(smallX);
+				SmallColumn.Width = new GridLength(largeX, SmallColumn.Width.GridUnitType);
+				BigColumn.Width = new GridLength(smallX, BigColumn.Width.GridUnitType);
 				return;
 			}
 
 			if (BigColumn.Width.Value <= smallX)
 			{
-				SmallColumn.Width = new GridLength(smallX);
-				BigColumn.Width = new GridLength(largeX);
+				SmallColumn.Width = new GridLength(smallX, SmallColumn.Width.GridUnitType);
+				BigColumn.Width = new GridLength(largeX, BigColumn.Width.GridUnitType);
 				return;
 			}
 
@@ -132,9 +134,9 @@ namespace Welrito.Mobile.Views
 			// the previous widths are restored.
 			if (smallX / largeX <= (LargeWidth.GridUnitType != GridUnitType.Absolute
 					? SmallWidth.Value / LargeWidth.Value
-					: SmallWidth.Value / SmallColumn.Width.Value)) return;
-			SmallColumn.Width = new GridLength(smallX);
-			BigColumn.Width = new GridLength(largeX);
+					: SmallWidth.Value / BigColumn.Width.Value)) return;
+			SmallColumn.Width = new GridLength(smallX, SmallColumn.Width.GridUnitType);
+			BigColumn.Width = new GridLength(largeX, BigColumn.Width.GridUnitType);
 		}
 		#endregion
 	}
