@@ -44,7 +44,7 @@ namespace Welrito.Mobile.Views.MainPage
 
         public static readonly BindableProperty SessionStartedProperty =
             BindableProperty.Create(nameof(SessionStarted), typeof(bool), typeof(PianoMainContent), false,
-                propertyChanging: SessionStartedPropertyChanged);
+                propertyChanged: SessionStartedPropertyChanged);
 
         private static async void SessionStartedPropertyChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
