@@ -26,7 +26,7 @@ public partial class TempoSelectionPopupPage : PrismPopupPageBase
 		BindableProperty.Create("SelectedTempo",	// PropertyName
 			typeof(int),                            // ReturnType
 			typeof(TempoSelectionPopupPage),	    // DeclaringType
-			defaultValue: null,						// defaultValue
+			defaultValue: -1,						// defaultValue
 			BindingMode.OneWay,						// defaultBindingMode
 			null,									// validateValue
 			propertyChanged: OnTempoSelectionChanged);	// propertyChanged
