@@ -31,11 +31,11 @@ namespace Welrito.Mobile.Views.MainPage
         #region Bindable Properties
 
         /// <summary>
-        /// The default value is null, not 0, so no tempo is highlighted until the view model
+        /// The default value is -1, not 0, so no tempo is highlighted until the view model
         /// supplies an index through the binding.
         /// </summary>
         public static readonly BindableProperty SelectedTempoProperty =
-            BindableProperty.Create(nameof(SelectedTempo), typeof(int), typeof(TempoSelectionPopupPage), null, BindingMode.OneWay, propertyChanged: OnTempoSelectionChanged);
+            BindableProperty.Create(nameof(SelectedTempo), typeof(int), typeof(TempoSelectionPopupPage), -1, BindingMode.OneWay, propertyChanged: OnTempoSelectionChanged);
 
         public int SelectedTempo
         {
