@@ -3,6 +3,7 @@ using Welrito.Mobile.Model;
 using Welrito.Mobile.Validator;
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 
 namespace Welrito.Mobile.Views
@@ -21,6 +22,7 @@ namespace Welrito.Mobile.Views
         internal static int _selectedProcessId = 11;
 
         Process _serviceProcess = null;
+        TaskCompletionSource<bool> _initDone = new TaskCompletionSource<bool>();
         readonly Label _lblGender = new Label();
         readonly Label _lblProcess = new Label();
         readonly Picker genderPicker = new Picker();
@@ -92,12 +94,13 @@ namespace Welrito.Mobile.Views
                 return;
             }
 
-            // InitData is async void and is not awaited, so these up to four calls start fetches
-            // without waiting for them; _serviceProcess may still be null when the check below
-            // runs.
+            // Each of these up to four calls waits for its fetch to finish before the check below
+            // runs; the fetch always uses the currently selected process.
+            _serviceProcess = null;
             for (int i = 0; _serviceProcess == null && i <= 3; i++)
             {
                 InitData();
+                await _initDone.Task;
             }
             
             // An Id of 0 counts as failure as well, matching InitData, which only caches a process
@@ -198,6 +201,7 @@ namespace Welrito.Mobile.Views
         protected override async void InitData()
         {
             base.InitData();
+            var done = _initDone = new TaskCompletionSource<bool>();
 
             var pid = _selectedProcessId;
 
@@ -232,6 +236,7 @@ namespace Welrito.Mobile.Views
                         UIOps.SelectedValues.Add(item.UserIntId.TrimEnd(), item);
                 }
             }
+            done.TrySetResult(true);
 
              
         }
@@ -269,6 +274,7 @@ namespace Welrito.Mobile.Views
                     picker.Items.Add(title);
                 }
             }
+            picker.SelectedIndex = 0;
         }
 
         protected override void OnAppearing()
