@@ -87,9 +87,9 @@ namespace Welrito.Mobile.Views.Onboarding.GatherUserInfoTemplates.TapAnimationVi
         /// Resolved once per instance at construction; used as animation targets and resting
         /// colours.
         /// </summary>
-        private readonly Color _colorWhisper = Resources.ColorLoader.ColorWhisper.FormsColor;
-        private readonly Color _colorViolet = Resources.ColorLoader.ColorViolet.FormsColor;
-        private readonly Color _colorMartinique = Resources.ColorLoader.ColorMartinique.FormsColor;
+        private readonly Color _colorWhisper = Welrito.Mobile.Resources.ColorLoader.ColorWhisper.FormsColor;
+        private readonly Color _colorViolet = Welrito.Mobile.Resources.ColorLoader.ColorViolet.FormsColor;
+        private readonly Color _colorMartinique = Welrito.Mobile.Resources.ColorLoader.ColorMartinique.FormsColor;
 
         public ExperienceAnimatableView() 
         {
