@@ -1,6 +1,7 @@
 using Prism.Navigation;
 using Welrito.Mobile.Api.DeviceOrientationService;
 using Welrito.Mobile.Views.Base;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace Welrito.Mobile.Views.Onboarding
@@ -10,7 +11,7 @@ namespace Welrito.Mobile.Views.Onboarding
         public InitialPageB(IDeviceOrientationService deviceOrientationService)
         {
             InitializeComponent();
-            deviceOrientationService.LockOrientation(DeviceOrientation.Portrait);
+            deviceOrientationService.LockOrientation(DisplayOrientation.Portrait);
         }
 
         public override void OnSafeAreaInsetsSet(Thickness safeAreaInsets)
