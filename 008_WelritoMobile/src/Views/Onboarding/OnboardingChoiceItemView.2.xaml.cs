@@ -4,7 +4,7 @@ using System.Windows.Input;
 
 namespace Welrito.Mobile.Views.Onboarding;
 
-public partial class OnboardingChoiceItemView : Border
+public partial class OnboardingChoiceItemView
 {
     /// <summary>
     /// Reads and writes go through ItemTappedCommandProperty, so a binding and a direct set share
