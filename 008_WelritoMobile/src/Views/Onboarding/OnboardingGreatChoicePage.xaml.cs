@@ -27,12 +27,14 @@ namespace Welrito.Mobile.Views.Onboarding
 
         public override void OnSafeAreaInsetsSet(Thickness safeAreaInsets)
         {
+            var current = ContinueButton.Margin;
+            var baseMargin = new Thickness(current.Left, current.Top, current.Right, current.Bottom - _safeArea.Bottom);
             _safeArea = safeAreaInsets;
 
             Padding = new Thickness(0, safeAreaInsets.Top, 0, 0);
-            // Reuses the button's current margin, which may already include an earlier inset. When
-            // that happens, the new inset is added on top of it.
-            RecalculateBottomLayout(ContinueButton.Margin);
+            // Reuses the button's current margin with any earlier inset taken out, so only the
+            // new inset is added.
+            RecalculateBottomLayout(baseMargin);
         }
 
         protected override void OnScreenSizeAllocated(DeviceScreenSize screenSize)
