@@ -36,11 +36,13 @@ namespace Welrito.Mobile.Views.Onboarding
 
         public override void OnSafeAreaInsetsSet(Thickness safeAreaInsets)
         {
+            var previousBottom = _safeArea.Bottom;
             _safeArea = safeAreaInsets;
             // Page padding is zeroed so the picture reaches the screen edges. The inset is applied
             // only inside the bottom panel instead.
             this.Padding = new Thickness(0);
-            RecalculateBottomContainer(BottomContainer.Padding);
+            var current = BottomContainer.Padding;
+            RecalculateBottomContainer(new Thickness(current.Left, current.Top, current.Right, current.Bottom - previousBottom));
 
         }
         
