@@ -53,10 +53,8 @@ namespace Welrito.Mobile.Views
                 }
                 catch (Exception ex)
                 {
-                    // The message is shown before the exception is rethrown, so the respondent
-                    // sees why navigation failed.
-                    DisplayAlert("Information", ex.Message, "OK");
-                    throw;
+                    // The message is shown so the respondent sees why navigation failed.
+                    await DisplayAlert("Information", ex.Message, "OK");
                 }
             }
             else
