@@ -2,7 +2,7 @@ using Welrito.Mobile.Views.Base;
 
 namespace Welrito.Mobile.Views.TabbedPage.Activities.BrowseSongs;
 
-public partial class SongDetailSheet : BlankBottomAutoHeightPageBase
+public partial class SongDetailSheet
 {
     /// <summary>
     /// The inset value is ignored and padding is always zero, so this sheet does not shift its
