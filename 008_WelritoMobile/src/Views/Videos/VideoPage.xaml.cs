@@ -409,6 +409,7 @@ namespace Welrito.Mobile.Views.Videos
                         TrackVideoPage("NextButtonTapped");
                         if (VideoView?.VideoDuration == null)
                         {
+                            _isInEndedState = _currentState == VideoPlayState.Ended;
                             return;
                         }
 
