@@ -114,7 +114,7 @@ namespace Welrito.Mobile.Droid.Auth
 
             // Expiry is rebased onto the local clock using the token lifetime, e.g. issued 10:00,
             // expiring 11:00, local now 14:05 gives 15:05.
-            DateTime expiration = NowProvider.Now() + (loginResult.AccessTokenExpiration - loginResult.AuthenticationTime).Value;
+            DateTime expiration = NowProvider.Now() + (loginResult.AccessTokenExpiration - loginResult.AuthenticationTime).GetValueOrDefault();
 
             var identityInfo = new IdentityInfo
             {
@@ -127,7 +127,7 @@ namespace Welrito.Mobile.Droid.Auth
                         AccessTokenExpiration = expiration,
                         RefreshToken = loginResult.RefreshToken
                     },
-                UserInfo = UserInfo.FromClaims(loginResult.User.Claims)
+                UserInfo = loginResult.User == null ? null : UserInfo.FromClaims(loginResult.User.Claims)
             };
 
             // Persisted even when IsError is set, so callers must check the flag.
