@@ -127,6 +127,8 @@ namespace Welrito.Mobile.Droid.Impl.Audio
                 if (AudioPlayer?.IsPlaying == false) return;
 
                 AudioPlayer?.Stop();
+                AudioPlayer?.Prepare();
+                AudioPlayer?.SeekTo(0);
                 Logger.Debug("Audio player stopped ({0}).", GetType().Name);
             }
             catch (IllegalStateException ex)
