@@ -19,6 +19,7 @@ namespace Welrito.Mobile.Droid.Impl.Audio
         private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
         private readonly List<int> _distinctMidiNotes;
         private Timer _noteDurationTimer = new Timer();
+        private readonly object _timerLock = new object();
         private SoundPool _soundPool;
         private int[] _soundIds;
         private int? _previousStreamId;
@@ -82,21 +83,31 @@ namespace Welrito.Mobile.Droid.Impl.Audio
                 Logger.Error(ex,"Error while playing tone.");
             }
 
-            // Stops the previous note and disposes its timer before a new timer replaces it.
-            if (_previousStreamId != null)
+            lock (_timerLock)
             {
-                StopStreamAndTimer((int)_previousStreamId);
-            }
+                // Stops the previous note and disposes its timer before a new timer replaces it.
+                if (_previousStreamId != null)
+                {
+                    StopStreamAndTimer((int)_previousStreamId);
+                }
             
-            _noteDurationTimer = new Timer(durationInMilliseconds) { AutoReset = false };
-            // The timer fires on a thread-pool thread and captures this note's stream id.
-            _noteDurationTimer.Elapsed += (sender, args) => 
-                                          {
-                                              StopStreamAndTimer(currentStreamId); 
-                                          };
-            _noteDurationTimer.Start();
+                var timer = new Timer(durationInMilliseconds) { AutoReset = false };
+                _noteDurationTimer = timer;
+                // The timer fires on a thread-pool thread and captures this note's stream id.
+                timer.Elapsed += (sender, args) => 
+                                              {
+                                                  lock (_timerLock)
+                                                  {
+                                                      if (_noteDurationTimer == timer)
+                                                      {
+                                                          StopStreamAndTimer(currentStreamId);
+                                                      }
+                                                  }
+                                              };
+                timer.Start();
 
-            _previousStreamId = currentStreamId;
+                _previousStreamId = currentStreamId;
+            }
         }
 
         private void StopStreamAndTimer(int streamId)
