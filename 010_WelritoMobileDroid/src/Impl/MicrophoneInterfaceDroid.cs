@@ -47,6 +47,7 @@ namespace Welrito.Mobile.Droid.Impl
             (_optimalSampleRate, _optimalBufferSize) = new[] { 44100, 48000 }
                 .Select(r => (r, AudioRecord.GetMinBufferSize(r, ChannelIn.Mono,
                     Android.Media.Encoding.Pcm16bit)))
+                .Where(t => t.Item2 > 0)
                 .OrderBy(t => t.Item2)
                 .First();
 
