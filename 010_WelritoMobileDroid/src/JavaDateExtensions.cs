@@ -20,9 +20,9 @@ namespace Welrito.Mobile.Droid
 
         public static Java.Util.Date ToJavaUtilDate(this DateTime dateTime)
         {
-            // DateTime subtraction ignores Kind, so a Local value is converted as if it were UTC;
+            // DateTime subtraction ignores Kind, so a Local value is first converted to UTC;
             // sub-millisecond ticks are truncated.
-            return new Date((long) (dateTime - DateTime.UnixEpoch).TotalMilliseconds);
+            return new Date((long) ((dateTime.Kind == DateTimeKind.Local ? dateTime.ToUniversalTime() : dateTime) - DateTime.UnixEpoch).TotalMilliseconds);
         }
     }
 }
