@@ -27,6 +27,7 @@ namespace Welrito.Mobile.Droid.TaltatraVideoPlayer
         private const int PlaybackStateEnded = 4;
 
         private const int ResizeModeFit = 0;
+        private const int ResizeModeFill = 3;
         private const int ResizeModeZoom = 4;
 
         private const int RepeatModeOff = 0;
@@ -221,15 +222,15 @@ namespace Welrito.Mobile.Droid.TaltatraVideoPlayer
         }
 
         /// <summary>
-        /// ContentCrop maps to fit and DistortedFill maps to zoom; any other value throws, which
+        /// ContentCrop maps to zoom and DistortedFill maps to fill; any other value throws, which
         /// the constructor catch turns into a reported error.
         /// </summary>
         private static int ConvertAspectRatio(ARatio aspectRatio)
         {
             switch (aspectRatio)
             {
-                case ARatio.ContentCrop: return ResizeModeFit;
-                case ARatio.DistortedFill: return ResizeModeZoom;
+                case ARatio.ContentCrop: return ResizeModeZoom;
+                case ARatio.DistortedFill: return ResizeModeFill;
                 default: throw new ArgumentOutOfRangeException(nameof(aspectRatio), aspectRatio, null);
             }
         }
