@@ -211,12 +211,12 @@ namespace Welrito.Mobile.CanvasComponents
             {
                 // The remaining finger continues as a newly pressed pointer
                 eNew = new SKTouchEventArgs(
-                    skTouchEventArgs.Id,
+                    previousPointerId.Value,
                     SKTouchAction.Pressed,
                     skTouchEventArgs.MouseButton,
                     skTouchEventArgs.DeviceType,
-                    skTouchEventArgs.Location,
-                    skTouchEventArgs.InContact);
+                    _fingerInfos[previousPointerId.Value].CurrentLocation,
+                    true);
             }
             else
             {
