@@ -167,7 +167,7 @@ namespace Welrito.Mobile.CanvasComponents.Entry
 
             // The caller's token cancels only this animation's source. A later call replaces the
             // field, so an earlier token cannot stop the newer fade.
-            cancellationToken.Register(() => animationCancellationTokenSource.Cancel());
+            var registration = cancellationToken.Register(() => animationCancellationTokenSource.Cancel());
 
             var animation = new BackgroundAnimationF(
                 f =>
@@ -189,6 +189,10 @@ namespace Welrito.Mobile.CanvasComponents.Entry
             }
             catch (OperationCanceledException)
             {
+            }
+            finally
+            {
+                registration.Dispose();
             }
 
             // A fade that runs to the end keeps its last alpha, so the bar stays hidden. Only
