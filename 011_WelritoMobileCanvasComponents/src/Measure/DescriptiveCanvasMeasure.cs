@@ -147,15 +147,15 @@ namespace Welrito.Mobile.CanvasComponents.Measure
             // Both digits start at the same x, with the denominator four half-lines lower; the
             // wider of the two sets the time signature's width, e.g. 12 over 8 takes the width of
             // "12".
-            var max = MathF.Max(DrawBeatType(drawInfo, curX, numerator.Value, drawInfo.ScalingInfo.AdaptHorizontalScale(
+            var max = MathF.Max(DrawBeatType(drawInfo, curX, numerator.Value,
                                                                                drawInfo.ScalingInfo
-                                                                                       .ScaleWithoutAdaption(gCoord))),
-                                DrawBeatType(drawInfo, curX, denominator.Value, drawInfo.ScalingInfo.AdaptHorizontalScale(
+                                                                                       .ScaleWithoutAdaption(gCoord)),
+                                DrawBeatType(drawInfo, curX, denominator.Value,
                                                                                     drawInfo.ScalingInfo
                                                                                             .ScaleWithoutAdaption(
                                                                                                 gCoord +
                                                                                                 CanvasScoreLine.FormsHalflineHeight *
-                                                                                                4))));
+                                                                                                4)));
             // Extra entryOffset is added after the time signature on top of the usual minimum
             // spacing, so the first note keeps a wider gap here.
             return max + drawInfo.ScalingInfo.AdaptHorizontalScale(
