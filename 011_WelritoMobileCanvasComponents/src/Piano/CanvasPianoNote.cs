@@ -245,7 +245,10 @@ namespace Welrito.Mobile.CanvasComponents.Piano
             // above.
             void DrawNoteWithNotations()
             {
-                drawInfo.Canvas.DrawText(noteHeadText, noteX, noteY, noteStyle);
+                if(!drawInfo.MeasureSizeOnly)
+                {
+                    drawInfo.Canvas.DrawText(noteHeadText, noteX, noteY, noteStyle);
+                }
 
                 // With no stem, or a stem without DefaultY, the height and x stay 0. The beam
                 // anchor then sits on the note head.
@@ -340,12 +343,15 @@ namespace Welrito.Mobile.CanvasComponents.Piano
                                 StrokeWidth = drawInfo.ScalingInfo.ScaleWithoutAdaption(FormsStemThickness)
                             };
                         });
-                    drawInfo.Canvas.DrawLine(
-                        absoluteStemUpsideDownX,
-                        stemUpsideDownStart,
-                        absoluteStemUpsideDownX,
-                        stemUpsideDownEnd,
-                        stemLowStyle);
+                    if(!drawInfo.MeasureSizeOnly)
+                    {
+                        drawInfo.Canvas.DrawLine(
+                            absoluteStemUpsideDownX,
+                            stemUpsideDownStart,
+                            absoluteStemUpsideDownX,
+                            stemUpsideDownEnd,
+                            stemLowStyle);
+                    }
                 }
                 
                 var slurHorizontalDistance = drawInfo.ScalingInfo.AdaptHorizontalScale(drawInfo.ScalingInfo.ScaleWithoutAdaption(SlurXOffset));
