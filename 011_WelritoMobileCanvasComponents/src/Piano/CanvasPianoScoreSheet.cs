@@ -168,8 +168,8 @@ namespace Welrito.Mobile.CanvasComponents.Piano
                 var effectiveTouchEvent = e;
                 if (handledId.HasValue)
                 {
-                    effectiveTouchEvent = new SKTouchEventArgs(e.Id, SKTouchAction.Pressed, e.MouseButton, e.DeviceType,
-                        e.Location, e.InContact);
+                    effectiveTouchEvent = new SKTouchEventArgs(handledId.Value, SKTouchAction.Pressed, e.MouseButton, e.DeviceType,
+                        _fingers[handledId.Value].CurrentLocation, e.InContact);
                 }
 
                 var handled = HandleManualScrolling(effectiveTouchEvent);
