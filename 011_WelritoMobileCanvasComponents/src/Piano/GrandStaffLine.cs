@@ -406,17 +406,16 @@ namespace Welrito.Mobile.CanvasComponents.Piano
 
         /// <summary>
         /// A slur placed under the notes curves upward, so it uses the anchors below the notes. For
-        /// Orientation.Under this depends on placement; otherwise only Orientation.Over counts as
-        /// concave.
+        /// Orientation.Under this depends on placement; any other orientation is not concave.
         /// </summary>
         private bool IsSlurConcave(Slur slur)
         {
             if (slur.Orientation == Orientation.Under)
             {
-                return slur.Placement == Placement.Above;
+                return slur.Placement == Placement.Below;
             }
 
-            return slur.Orientation == Orientation.Over;
+            return false;
         }
 
         private void DrawSlurs(DrawInfo drawInfo, DrawInfo[] entryDrawInfos)
@@ -542,7 +541,11 @@ namespace Welrito.Mobile.CanvasComponents.Piano
                             {
                                 // Ties carry no number, so a stop closes the earliest open tie.
                                 // Overlapping ties therefore pair in first-in, first-out order.
-                                var onGoingTie = tieInfos.First(ti => ti.Complete == false);
+                                var onGoingTie = tieInfos.FirstOrDefault(ti => ti.Complete == false);
+                                if (onGoingTie == null)
+                                {
+                                    break;
+                                }
                                 onGoingTie.EndAnchor = onGoingTie.Concave
                                     ? (_canvasPianoEntries[i] as CanvasPianoNote).BelowTieAnchor
                                     : (_canvasPianoEntries[i] as CanvasPianoNote).AboveTieAnchor;
