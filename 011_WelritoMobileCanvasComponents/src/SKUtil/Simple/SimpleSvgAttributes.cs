@@ -130,7 +130,7 @@ namespace Welrito.Mobile.CanvasComponents.SkUtil.Simple
                 result = true;
                 // Returns false when no entry matched, so the caller can skip transforming the
                 // path.
-                matrix = SKMatrix.Concat(matrix, sKMatrix);
+                matrix = SKMatrix.Concat(sKMatrix, matrix);
             }
             return result;
         }
