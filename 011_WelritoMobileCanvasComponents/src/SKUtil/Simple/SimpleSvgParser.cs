@@ -67,7 +67,7 @@ public class SimpleSvgAttributes {
     var success = false;
 
     // The stack pops the last added transform first, so the innermost element's matrix ends up
-    // leftmost in the concatenation and the root's matrix rightmost.
+    // rightmost in the concatenation and the root's matrix leftmost.
     var s = new Stack<string>(Transforms);
     while (s.TryPop(out var m0)) {
       if (string.IsNullOrEmpty(m0)) {
@@ -89,7 +89,7 @@ public class SimpleSvgAttributes {
       m2.TransY = float.Parse(c[6].Value, NumberStyles.Float, CultureInfo.InvariantCulture);
 
       success = true;
-      matrix = SKMatrix.Concat(matrix, m2);
+      matrix = SKMatrix.Concat(m2, matrix);
     }
 
     return success;
