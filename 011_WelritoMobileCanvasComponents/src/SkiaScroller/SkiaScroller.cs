@@ -152,7 +152,7 @@ public class SkiaScroller
 
         var fromTime = fromEntry.ScrolledTime;
         var timeDiff = (toEntry.ScrolledTime - fromTime);
-        var distance = MathF.Abs(toEntry.Distance - fromEntry.Distance);
+        var distance = _scrollVelocityEntries.Items.Sum(e => e.Distance);
 
         // Flicks spanning over 100 ms count as slow drags and under 5 ms as noise; neither gets
         // momentum.
