@@ -409,6 +409,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             {
                 // Loads the whole object into a JObject first, because the deserializer walks the
                 // tokens by name in any order.
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 var jObject = JObject.Load(reader);
                 return DeserializeAppleUserCreationRequest(jObject);
             }
