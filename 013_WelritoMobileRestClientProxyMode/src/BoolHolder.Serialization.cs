@@ -54,6 +54,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             /// </summary>
             public override BoolHolder ReadJson(JsonReader reader, Type typeToConvert, BoolHolder existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
                 var json = JObject.Load(reader);
                 return DeserializeBoolHolder(json);
             }
