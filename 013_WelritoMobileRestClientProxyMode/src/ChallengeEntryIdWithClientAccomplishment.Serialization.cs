@@ -81,7 +81,12 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
             public override ChallengeEntryIdWithClientAccomplishment ReadJson(JsonReader reader, Type typeToConvert, ChallengeEntryIdWithClientAccomplishment existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // Needs an object token at the reader; other tokens make JObject.Load throw.
+                // A null token gives a null model; otherwise needs an object token at the reader,
+                // and other tokens make JObject.Load throw.
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
                 var json = JObject.Load(reader);
                 return DeserializeChallengeEntryIdWithClientAccomplishment(json);
             }
