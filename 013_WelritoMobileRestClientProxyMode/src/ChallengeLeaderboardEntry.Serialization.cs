@@ -215,8 +215,12 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ChallengeLeaderboardEntry ReadJson(JsonReader reader, Type typeToConvert, ChallengeLeaderboardEntry existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // The JSON must be an object. JObject.Load does not turn a JSON null into a null
-                // entry.
+                // A JSON null gives a null entry; otherwise the JSON must be an object. JObject.Load
+                // does not turn a JSON null into a null entry.
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
                 var document = JObject.Load(reader);
                 return ChallengeLeaderboardEntry.DeserializeChallengeLeaderboardEntry(document);
             }
