@@ -256,7 +256,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             public override ClientAccomplishment ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, ClientAccomplishment existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
                 // JObject.Load requires the reader to be at an object, so a JSON null for this
-                // type throws here rather than returning null.
+                // type is returned as null before loading.
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null) return null;
                 return DeserializeClientAccomplishment(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
