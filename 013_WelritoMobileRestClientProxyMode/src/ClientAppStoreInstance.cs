@@ -156,7 +156,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
             public override ClientAppStoreInstance ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, ClientAppStoreInstance existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // A JSON null for this type throws in JObject.Load rather than producing null.
+                // A JSON null for this type produces null, matching what WriteJson emits.
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null) return null;
                 return DeserializeClientAppStoreInstance(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
