@@ -186,8 +186,12 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientChallengeEntry ReadJson(JsonReader reader, Type typeToConvert, ClientChallengeEntry existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load expects the reader to be on an object. A JSON null or any other
-                // token type here throws instead of giving back null.
+                // JObject.Load expects the reader to be on an object. A JSON null gives back null;
+                // any other non-object token type here throws.
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
                 return ClientChallengeEntry.DeserializeClientChallengeEntry(JObject.Load(reader));
             }
         }
