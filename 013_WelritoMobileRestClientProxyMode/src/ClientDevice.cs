@@ -71,8 +71,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
         public ClientAppStoreInstance AppStoreInstance { get; set; }
 
         /// <summary>
-        /// Newtonsoft bridge. A null model becomes a JSON null, and reading requires an object
-        /// token.
+        /// Newtonsoft bridge. A null model becomes a JSON null, and reading accepts a null or an
+        /// object token.
         /// </summary>
         internal class ClientDeviceNewtonsoftConverter : JsonConverter<ClientDevice>
         {
@@ -83,6 +83,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientDevice ReadJson(JsonReader reader, Type typeToConvert, ClientDevice existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null) return null;
                 return DeserializeClientDevice(JObject.Load(reader));
             }
         }
