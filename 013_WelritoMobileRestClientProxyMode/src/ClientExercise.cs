@@ -256,6 +256,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
             public override ClientExercise ReadJson(JsonReader reader, System.Type typeToConvert, ClientExercise existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 // JObject.Load reads the entire current object from the reader before mapping it,
                 // so the reader ends up positioned after that object.
                 return DeserializeClientExercise(JObject.Load(reader));
