@@ -200,8 +200,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
             public override ClientExerciseOrExplanation ReadJson(JsonReader reader, System.Type typeToConvert, ClientExerciseOrExplanation existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // The payload must be a JSON object. JObject.Load throws on an array or a
+                // The payload must be a JSON object or null. JObject.Load throws on an array or a
                 // primitive value.
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 return DeserializeClientExerciseOrExplanation(JObject.Load(reader));
             }
         }
