@@ -27,6 +27,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientExplanationEntry ReadJson(JsonReader reader, Type typeToConvert, ClientExplanationEntry existingValue, bool hasExistingValue, JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 return DeserializeClientExplanationEntry(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
