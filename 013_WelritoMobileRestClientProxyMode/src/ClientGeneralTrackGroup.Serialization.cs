@@ -241,8 +241,12 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
             public override ClientGeneralTrackGroup ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, ClientGeneralTrackGroup existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load requires the reader to be positioned at an object; a JSON null or
-                // array at this point throws instead of producing a null model.
+                // JObject.Load requires the reader to be positioned at an object, so a JSON null is
+                // returned as a null model first; an array at this point throws.
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null)
+                {
+                    return null;
+                }
                 var document = Newtonsoft.Json.Linq.JObject.Load(reader);
                 return DeserializeClientGeneralTrackGroup(document);
             }
