@@ -26,8 +26,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
         public override ClientPublicInstrument ReadJson(JsonReader reader, Type typeToConvert, ClientPublicInstrument existingValue, bool hasExistingValue, JsonSerializer options)
         {
-            // JObject.Load takes the whole object from the reader, so a null token or any
-            // non-object value throws instead of yielding a null model.
+            // A null token yields a null model. JObject.Load takes the whole object from the
+            // reader, so any other non-object value throws.
+            if (reader.TokenType == JsonToken.Null)
+                return null;
             return ClientPublicInstrument.DeserializeClientPublicInstrument((JToken)JObject.Load(reader));
         }
     }
