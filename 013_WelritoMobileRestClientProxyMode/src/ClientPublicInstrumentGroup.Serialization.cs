@@ -26,8 +26,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
         public override ClientPublicInstrumentGroup ReadJson(JsonReader reader, Type typeToConvert, ClientPublicInstrumentGroup existingValue, bool hasExistingValue, JsonSerializer options)
         {
-            // JObject.Load demands an object token, so a JSON null for a group throws here rather
-            // than producing null.
+            // JObject.Load demands an object token, so a JSON null for a group is returned as null
+            // before it is reached.
+            if (reader.TokenType == JsonToken.Null)
+                return null;
             return ClientPublicInstrumentGroup.DeserializeClientPublicInstrumentGroup((JToken)JObject.Load(reader));
         }
     }
