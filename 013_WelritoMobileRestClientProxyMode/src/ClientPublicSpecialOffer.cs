@@ -260,8 +260,11 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientPublicSpecialOffer ReadJson(JsonReader reader, Type typeToConvert, ClientPublicSpecialOffer existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load throws on a JSON null or non-object value, so a null offer in the
-                // input does not come back as null.
+                // A JSON null comes back as null; JObject.Load throws on any other non-object value.
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
                 JToken token = JObject.Load(reader);
                 return DeserializeClientPublicSpecialOffer(token);
             }
