@@ -94,22 +94,22 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             {
                 if (property.NameEquals("id"))
                 {
-                    if (property.Item2.Type == JTokenType.Null)
+                    if (property.Value.Type == JTokenType.Null)
                     {
                         id = null;
                         continue;
                     }
-                    id = property.Item2.GetString();
+                    id = property.Value.GetString();
                     continue;
                 }
                 if (property.NameEquals("name"))
                 {
-                    if (property.Item2.Type == JTokenType.Null)
+                    if (property.Value.Type == JTokenType.Null)
                     {
                         name = null;
                         continue;
                     }
-                    name = property.Item2.GetString();
+                    name = property.Value.GetString();
                     continue;
                 }
             }
@@ -128,8 +128,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override FacebookFriend ReadJson(JsonReader reader, Type typeToConvert, FacebookFriend existingValue, bool hasExistingValue, global::Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load needs the reader on an object, so a JSON null here raises
-                // JsonReaderException.
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
+                // JObject.Load needs the reader on an object, so a JSON null is returned as null
+                // before it.
                 return DeserializeFacebookFriend(JObject.Load(reader));
             }
         }
