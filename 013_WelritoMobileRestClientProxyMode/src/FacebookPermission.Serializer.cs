@@ -79,7 +79,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override FacebookPermission ReadJson(JsonReader reader, Type typeToConvert, FacebookPermission existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load needs an object token, so a null or non-object element throws here.
+                // A null token reads as a null model; JObject.Load needs an object token, so a non-object element throws here.
+                if (reader.TokenType == JsonToken.Null) return null;
                 return DeserializeFacebookPermission(JObject.Load(reader));
             }
         }
