@@ -185,11 +185,13 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
 
             /// <summary>
-            /// The reader is loaded into a JObject first. The existing value is ignored, so a new
-            /// instance is always returned and nothing is populated in place.
+            /// A JSON null yields null; otherwise the reader is loaded into a JObject first. The
+            /// existing value is ignored, so nothing is populated in place.
             /// </summary>
             public override FacebookUserInfo ReadJson(JsonReader reader, global::System.Type typeToConvert, FacebookUserInfo existingValue, bool hasExistingValue, JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 return DeserializeFacebookUserInfo(JObject.Load(reader));
             }
         }
