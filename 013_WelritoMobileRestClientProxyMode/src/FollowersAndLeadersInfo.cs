@@ -92,8 +92,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             return new FollowersAndLeadersInfo(numberOfFollowers, numberOfLeaders);
         }
         /// <summary>
-        /// A null model is written as JSON null; ReadJson loads an object and will not map null
-        /// back.
+        /// A null model is written as JSON null; ReadJson maps JSON null back to null and loads
+        /// anything else as an object.
         /// </summary>
         internal class FollowersAndLeadersInfoNewtonsoftConverter : JsonConverter<FollowersAndLeadersInfo>
         {
@@ -107,6 +107,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override FollowersAndLeadersInfo ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, FollowersAndLeadersInfo existingValue, bool hasExistingValue, JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 return DeserializeFollowersAndLeadersInfo(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
