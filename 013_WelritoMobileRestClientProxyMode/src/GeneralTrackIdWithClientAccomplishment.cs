@@ -157,7 +157,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             return new GeneralTrackIdWithClientAccomplishment(generalTrackId, accomplishment.Value, personalHighscore);
         }
         /// <summary>
-        /// A null model is written as JSON null, while ReadJson always loads an object token.
+        /// A null model is written as JSON null, and ReadJson reads a JSON null back as null.
         /// </summary>
         internal class GeneralTrackIdWithClientAccomplishmentNewtonsoftConverter : JsonConverter<GeneralTrackIdWithClientAccomplishment>
         {
@@ -171,6 +171,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override GeneralTrackIdWithClientAccomplishment ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, GeneralTrackIdWithClientAccomplishment existingValue, bool hasExistingValue, JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 return DeserializeGeneralTrackIdWithClientAccomplishment(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
