@@ -311,7 +311,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
 
             public override GeneralTrackSearchResult ReadJson(JsonReader reader, Type typeToConvert, GeneralTrackSearchResult existingValue, bool hasExistingValue, global::Newtonsoft.Json.JsonSerializer options)
-                => DeserializeGeneralTrackSearchResult(JObject.Load(reader));
+                => reader.TokenType == JsonToken.Null ? null : DeserializeGeneralTrackSearchResult(JObject.Load(reader));
         }
 
         internal class GeneralTrackSearchResultConverter : System.Text.Json.Serialization.JsonConverter<GeneralTrackSearchResult>
