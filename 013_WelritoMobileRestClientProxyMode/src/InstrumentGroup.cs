@@ -107,7 +107,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             /// whole object is parsed by the JToken overload of DeserializeInstrumentGroup.
             /// </summary>
             public override InstrumentGroup ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, InstrumentGroup existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
-                => DeserializeInstrumentGroup(JObject.Load(reader));
+                => reader.TokenType == global::Newtonsoft.Json.JsonToken.Null ? null : DeserializeInstrumentGroup(JObject.Load(reader));
         }
 
         /// <summary>
