@@ -62,7 +62,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
 
             public override InstrumentGroupNameLocalization ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, InstrumentGroupNameLocalization existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
-                => DeserializeInstrumentGroupNameLocalization(JObject.Load(reader));
+                => reader.TokenType == global::Newtonsoft.Json.JsonToken.Null ? null : DeserializeInstrumentGroupNameLocalization(JObject.Load(reader));
         }
 
         /// <summary>
