@@ -183,7 +183,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             public override LevelEntryIdWithClientAccomplishment ReadJson(JsonReader reader, Type typeToConvert, LevelEntryIdWithClientAccomplishment existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
                 // JObject.Load requires an object token at the reader's position, so a JSON null
-                // there throws instead of producing a null model.
+                // there is turned into a null model before it is called.
+                if (reader.TokenType == JsonToken.Null) return null;
                 return LevelEntryIdWithClientAccomplishment.DeserializeLevelEntryIdWithClientAccomplishment(JObject.Load(reader));
             }
         }
