@@ -170,7 +170,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
         internal class PasswordlessAuthResultNewtonsoftConverter : JsonConverter<PasswordlessAuthResult>
         {
-            public override void WriteJson(JsonWriter writer, PasswordlessAuthResult model, JsonSerializer options)
+            public override void WriteJson(JsonWriter writer, PasswordlessAuthResult model, Newtonsoft.Json.JsonSerializer options)
             {
                 // A null model becomes a JSON null, because model.Write cannot be called on a null
                 // reference.
@@ -182,8 +182,12 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
                 model.Write(writer);
             }
 
-            public override PasswordlessAuthResult ReadJson(JsonReader reader, Type typeToConvert, PasswordlessAuthResult existingValue, bool hasExistingValue, JsonSerializer options)
+            public override PasswordlessAuthResult ReadJson(JsonReader reader, Type typeToConvert, PasswordlessAuthResult existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
                 // JObject.Load expects the reader to be at a JSON object; the whole object is
                 // buffered before the fields are read.
                 var document = JObject.Load(reader);
