@@ -96,7 +96,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
         internal class PasswordlessRegistrationResponseNewtonsoftConverter : JsonConverter<PasswordlessRegistrationResponse>
         {
-            public override void WriteJson(JsonWriter writer, PasswordlessRegistrationResponse model, JsonSerializer options)
+            public override void WriteJson(JsonWriter writer, PasswordlessRegistrationResponse model, Newtonsoft.Json.JsonSerializer options)
             {
                 if (model == null)
                 {
@@ -106,8 +106,12 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
                 model.Write(writer);
             }
 
-            public override PasswordlessRegistrationResponse ReadJson(JsonReader reader, Type typeToConvert, PasswordlessRegistrationResponse existingValue, bool hasExistingValue, JsonSerializer options)
+            public override PasswordlessRegistrationResponse ReadJson(JsonReader reader, Type typeToConvert, PasswordlessRegistrationResponse existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
                 // JObject.Load expects an object at the reader and buffers it whole before the
                 // fields are read.
                 var document = JObject.Load(reader);
