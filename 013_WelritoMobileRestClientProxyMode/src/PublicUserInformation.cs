@@ -159,7 +159,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
         internal class PublicUserInformationNewtonsoftConverter : JsonConverter<PublicUserInformation>
         {
-            public override void WriteJson(JsonWriter writer, PublicUserInformation model, JsonSerializer options)
+            public override void WriteJson(JsonWriter writer, PublicUserInformation model, Newtonsoft.Json.JsonSerializer options)
             {
                 if (model == null)
                 {
@@ -169,10 +169,14 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
                 model.Write(writer);
             }
 
-            public override PublicUserInformation ReadJson(JsonReader reader, Type typeToConvert, PublicUserInformation existingValue, bool hasExistingValue, JsonSerializer options)
+            public override PublicUserInformation ReadJson(JsonReader reader, Type typeToConvert, PublicUserInformation existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
                 // JObject.Load expects an object at the reader and buffers it whole before the
                 // fields are read.
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
                 var document = JObject.Load(reader);
                 return DeserializePublicUserInformation(document);
             }
