@@ -151,10 +151,12 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
 
             /// <summary>
-            /// A JSON null input makes JObject.Load throw instead of returning a null model.
+            /// A JSON null input yields a null model, matching what WriteJson emits for one.
             /// </summary>
             public override PushRegistrationInfo ReadJson(Newtonsoft.Json.JsonReader reader, System.Type typeToConvert, PushRegistrationInfo existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null)
+                    return null;
                 return DeserializePushRegistrationInfo(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
