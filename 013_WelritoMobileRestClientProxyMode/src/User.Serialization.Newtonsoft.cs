@@ -450,9 +450,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override User ReadJson(JsonReader reader, Type typeToConvert, User existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load throws if the reader is not on an object, so a JSON null or an
-                // array here makes ReadJson fail. existingValue is ignored and a new User is
-                // always returned.
+                // A JSON null token reads back as a null User. JObject.Load throws if the reader
+                // is not on an object, so an array here makes ReadJson fail. existingValue is
+                // ignored and a new User is returned for every object.
+                if (reader.TokenType == JsonToken.Null) return null;
                 var document = JObject.Load(reader);
                 return DeserializeUser(document);
             }
