@@ -51,6 +51,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
             public override UserStatsEntry ReadJson(Newtonsoft.Json.JsonReader reader, global::System.Type typeToConvert, UserStatsEntry existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null)
+                    return null;
                 return DeserializeUserStatsEntry(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
