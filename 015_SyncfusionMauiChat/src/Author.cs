@@ -20,11 +20,19 @@ namespace Syncfusion.Maui.Chat
         /// <summary>
         /// Gets or sets the name of the <see cref="Author"/>.
         /// </summary>
-        public string Name { get; set; }
+        public string Name
+        {
+            get { return (string)GetValue(NameProperty); }
+            set { SetValue(NameProperty, value); }
+        }
 
         /// <summary>
         /// Gets or sets the avatar of the <see cref="Author"/>.
         /// </summary>
-        public ImageSource Avatar { get; set; }
+        public ImageSource Avatar
+        {
+            get { return (ImageSource)GetValue(AvatarProperty); }
+            set { SetValue(AvatarProperty, value); }
+        }
     }
 }
