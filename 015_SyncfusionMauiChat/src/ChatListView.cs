@@ -243,10 +243,6 @@ namespace Syncfusion.Maui.Chat
             if (scrollOffset == 0 && this.headerItem == null && (Chat.LoadMoreBehavior == LoadMoreOption.Manual || Chat.LoadMoreBehavior == LoadMoreOption.AutoOnScroll))
             {
                 WireHeaderItemEvent();
-                if (this.headerItem != null && this.headerItem.IsVisible)
-                {
-                    RaiseLoadMoreCommand();
-                }
             }
 
             // Reaching the last row reports the list as at the bottom. The isScrolledToBottom flag
