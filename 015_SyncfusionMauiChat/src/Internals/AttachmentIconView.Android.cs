@@ -22,6 +22,7 @@ namespace Syncfusion.Maui.Chat.Internals
         {
             if (e.Action == PointerActions.Released)
             {
+                isPressed = false;
                 isHover = true;
             }
             else if (e.Action == PointerActions.Exited)
