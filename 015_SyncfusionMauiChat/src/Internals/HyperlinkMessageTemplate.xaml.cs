@@ -48,6 +48,7 @@ namespace Syncfusion.Maui.Chat.Internals
         {
             if (BindingContext is IHyperlinkMessage message)
             {
+                linkDetailsBorder.IsVisible = true;
                 await GetMetaTagValuesAsync(message);
             }
         }
@@ -62,9 +63,15 @@ namespace Syncfusion.Maui.Chat.Internals
                 {
                     string responseFromServer = await httpResponseMessage.Content.ReadAsStringAsync();
 
-                    linkTitle.Text = await Task.Run(() => GetLinkTitle(responseFromServer)).ConfigureAwait(true);
-                    linkContent.Text = await Task.Run(() => GetDescription(responseFromServer)).ConfigureAwait(true);
-                    linkImage.Source = await Task.Run(() => GetLinkImage(responseFromServer)).ConfigureAwait(true);
+                    var title = await Task.Run(() => GetLinkTitle(responseFromServer)).ConfigureAwait(true);
+                    if (!ReferenceEquals(BindingContext, message)) return;
+                    linkTitle.Text = title;
+                    var description = await Task.Run(() => GetDescription(responseFromServer)).ConfigureAwait(true);
+                    if (!ReferenceEquals(BindingContext, message)) return;
+                    linkContent.Text = description;
+                    var image = await Task.Run(() => GetLinkImage(responseFromServer)).ConfigureAwait(true);
+                    if (!ReferenceEquals(BindingContext, message)) return;
+                    linkImage.Source = image;
 
 
                     if (linkTitle.Text == null)
@@ -77,7 +84,8 @@ namespace Syncfusion.Maui.Chat.Internals
             }
             catch (Exception)
             {
-                HideLinkDetails(message);
+                if (ReferenceEquals(BindingContext, message))
+                    HideLinkDetails(message);
             }
 
         }
@@ -122,7 +130,7 @@ namespace Syncfusion.Maui.Chat.Internals
                     return match.Groups[1].Value;
                 }
             }
-            linkTitle.IsVisible = true;
+            Microsoft.Maui.ApplicationModel.MainThread.BeginInvokeOnMainThread(() => linkTitle.IsVisible = true);
             return linkTitle.Text;
         }
 
@@ -143,7 +151,7 @@ namespace Syncfusion.Maui.Chat.Internals
 
         private void OnMessageHperLinkTapped(object sender, Microsoft.Maui.Controls.TappedEventArgs e)
         {
-            HyperlinkMessage? tappedMessage = this.BindingContext as HyperlinkMessage;
+            IHyperlinkMessage? tappedMessage = this.BindingContext as IHyperlinkMessage;
             Microsoft.Maui.ApplicationModel.Launcher.OpenAsync(new Uri(tappedMessage!.Url));
         }
         #endregion
