@@ -60,6 +60,7 @@ namespace Syncfusion.Maui.Chat.Internals
         /// </summary>
         private async Task GetMetaTagValuesAsync(IHyperlinkMessage message)
         {
+            this.linkDetailsBorder.IsVisible = true;
             try
             {
                 using HttpClient client= new HttpClient();
@@ -72,11 +73,20 @@ namespace Syncfusion.Maui.Chat.Internals
                 // the captured context so the label and image assignments happen on the UI thread.
                 var responseFromServer = await response.Content.ReadAsStringAsync();
                 //Gets the LinkTitle
-                this.linkTitle.Text = await Task.Run(() => GetLinkTitle(responseFromServer)).ConfigureAwait(true);
+                var title = await Task.Run(() => GetLinkTitle(responseFromServer)).ConfigureAwait(true);
+                if (!ReferenceEquals(this.BindingContext, message))
+                    return;
+                this.linkTitle.Text = title;
                 //Gets the description of the LinkDetails
-                this.linkContent.Text = await Task.Run(() => GetDescription(responseFromServer)).ConfigureAwait(true);
+                var description = await Task.Run(() => GetDescription(responseFromServer)).ConfigureAwait(true);
+                if (!ReferenceEquals(this.BindingContext, message))
+                    return;
+                this.linkContent.Text = description;
                 //Gets the linkImage
-                linkImage.Source = await Task.Run(() => GetLinkImage(responseFromServer)).ConfigureAwait(true);
+                var image = await Task.Run(() => GetLinkImage(responseFromServer)).ConfigureAwait(true);
+                if (!ReferenceEquals(this.BindingContext, message))
+                    return;
+                linkImage.Source = image;
 
                 // GetLinkTitle only returns null when no title tag matched and the label had no
                 // text before, so this hides the card just in that case.
@@ -94,7 +104,8 @@ namespace Syncfusion.Maui.Chat.Internals
             }
             catch (Exception ex)
             {
-                HideLinkDetails(message);
+                if (ReferenceEquals(this.BindingContext, message))
+                    HideLinkDetails(message);
             }
         }
 
@@ -155,7 +166,7 @@ namespace Syncfusion.Maui.Chat.Internals
                 return match.Groups[1].Value;
             }
             //If hyperlink title isn't loaded successfully, shows the hyperlink as link title.
-            linkTitle.IsVisible = true;
+            Microsoft.Maui.ApplicationModel.MainThread.BeginInvokeOnMainThread(() => linkTitle.IsVisible = true);
             return linkTitle.Text;
 
         }
@@ -184,10 +195,10 @@ namespace Syncfusion.Maui.Chat.Internals
         private void OnMessageHyperLinkTapped(object sender, TappedEventArgs e)
         {
             var hyperlink = this.BindingContext as IHyperlinkMessage;
-            // new Uri throws on a relative or malformed Url; the returned task is not awaited, so
+            // A relative or malformed Url is not opened; the returned task is not awaited, so
             // the tap handler returns before the link opens.
-            if (hyperlink?.Url != null)
-                Microsoft.Maui.ApplicationModel.Launcher.OpenAsync(new Uri(hyperlink.Url));
+            if (hyperlink?.Url != null && Uri.TryCreate(hyperlink.Url, UriKind.Absolute, out Uri uri))
+                Microsoft.Maui.ApplicationModel.Launcher.OpenAsync(uri);
         }
     }
 }
