@@ -117,7 +117,7 @@ namespace Syncfusion.Maui.Chat.Internals
                     return message.DateTime.ToString(((outgoing.GetDesiredParent(typeof(OutgoingMessageTemplate)) as OutgoingMessageTemplate)?.Chat)?.OutgoingMessageTimestampFormat);
                 }
                 else
-                    return message.DateTime.ToString(((parameter as View).GetDesiredParent(typeof(BaseMessageTemplate)) as BaseMessageTemplate)?.Chat.IncomingMessageTimestampFormat);
+                    return message.DateTime.ToString(((parameter as View).GetDesiredParent(typeof(BaseMessageTemplate)) as BaseMessageTemplate)?.Chat?.IncomingMessageTimestampFormat);
             }
             else
                 return null;
