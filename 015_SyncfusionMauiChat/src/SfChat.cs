@@ -1112,16 +1112,15 @@ namespace Syncfusion.Maui.Chat
                 // instead.
                 if ((LoadMoreOption)newValue == LoadMoreOption.Manual || (LoadMoreOption)newValue == LoadMoreOption.AutoOnScroll)
                 {
-                    // Setting the template to null first means the check on the next lines always
-                    // falls through to a freshly created top template. A custom LoadMoreTemplate
-                    // is applied later through OnLoadMoreTemplateChanged.
+                    // The list's own template is cleared first. A custom LoadMoreTemplate set on the
+                    // chat fills the header, otherwise a freshly created top template is used.
                     chat!.ChatListView.LoadMoreTemplate = null;
 
                     // When time breaks are on, the header slot is left alone, so the top loader is
                     // not set here.
                     if (!chat.ShowTimeBreak)
                     {
-                        chat.ChatListView.HeaderTemplate = chat.ChatListView.LoadMoreTemplate != null ? chat.ChatListView.LoadMoreTemplate : chat.ChatListView.CreateLoadMoreTemplate(true);
+                        chat.ChatListView.HeaderTemplate = chat.LoadMoreTemplate != null ? chat.LoadMoreTemplate : chat.ChatListView.CreateLoadMoreTemplate(true);
                     }
 
                     chat.ChatListView.LoadMoreOption = LoadMoreOption.None;
