@@ -85,6 +85,7 @@ namespace Welrito.LiveFeedback.Lib
 
         public void Reset()
         {
+            _noteFeedbackCount = 0;
             _rhythmScoreSum = 0;
             _intonationScoreSum = 0;
             _toneQualityScoreSum = 0;
