@@ -46,6 +46,33 @@ namespace Welrito.Tests.LiveFeedback
         }
 
         [Fact]
+        public async Task RegularProcessorJudgesASecondRunLikeTheFirst()
+        {
+            var microphone = new FakeMicrophone();
+            await using var processor = new RegularFeedbackProcessor(microphone, Session(), Score, Duration.DQuarter, 0, true, 1);
+            var runs = new List<IntonationFeedbackCategory[]>();
+            foreach (var _ in Enumerable.Range(0, 2))
+            {
+                var feedbacks = new ConcurrentDictionary<int, RegularNoteFeedback>();
+                var done = new TaskCompletionSource<FeedbackProcessingDoneEventArgs>();
+                RegularFeedbackProcessor.NoteFeedbackReceived onFeedback = (index, feedback) => feedbacks[index] = feedback;
+                RegularFeedbackProcessor.ProcessingDone onDone = args => done.TrySetResult(args);
+                processor.FeedbackReceived += onFeedback;
+                processor.OnProcessingDone += onDone;
+                processor.Start(new DefaultTimer());
+                microphone.Feed(Played);
+                Await(done);
+                await processor.StopAsync();
+                processor.FeedbackReceived -= onFeedback;
+                processor.OnProcessingDone -= onDone;
+                runs.Add(Enumerable.Range(1, 4).Select(i => feedbacks[i].IntonationFeedback.FeedbackCategory).ToArray());
+            }
+
+            // Started again after StopAsync, the same playing is judged the same.
+            Assert.Equal(runs[0], runs[1]);
+        }
+
+        [Fact]
         public async Task LearnProcessorJudgesRightAndWrongNotes()
         {
             var microphone = new FakeMicrophone();
