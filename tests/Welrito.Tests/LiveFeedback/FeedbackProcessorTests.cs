@@ -6,6 +6,7 @@ using Welrito.LiveFeedback.Lib;
 using Welrito.LiveFeedback.Lib.Intonation;
 using Welrito.LiveFeedback.Lib.Learn;
 using Welrito.LiveFeedback.Lib.Rhythm;
+using Welrito.LiveFeedback.Lib.RhythmGame;
 using Welrito.LiveFeedback.Lib.Timers;
 using Welrito.ScoresParser.Lib.Domain;
 using Xunit;
@@ -70,6 +71,27 @@ namespace Welrito.Tests.LiveFeedback
 
             // Started again after StopAsync, the same playing is judged the same.
             Assert.Equal(runs[0], runs[1]);
+        }
+
+        [Fact]
+        public void RhythmGameProcessorMarksUntappedNotesMissedAndFinishes()
+        {
+            // A4 C5 A4 E5, 500 ms each after one pre-beat; the player taps none of them.
+            var processor = new RhythmGameFeedbackProcessor(new List<int> { 69, 72, 69, 76 }, new List<MusicXml.Lib.Domain.Tie> { null, null, null, null },
+                new List<double> { 500, 500, 500, 500 }, null, 0, 1, Session());
+            var feedbacks = new Dictionary<int, RhythmGameNoteFeedback>();
+            FeedbackProcessingDoneEventArgs result = null;
+            processor.FeedbackReceived += (index, feedback) => feedbacks[index] = feedback;
+            processor.OnProcessingDone += args => result = args;
+
+            // As the score timer moves on to notes 1..3 and then finishes.
+            foreach (var index in Enumerable.Range(1, 4))
+                processor.UpdateNoteIndex(index);
+
+            Assert.Equal(Enumerable.Range(1, 4), feedbacks.Keys.OrderBy(i => i));
+            Assert.All(feedbacks.Values, f => Assert.Equal(RhythmFeedbackCategory.Nok, f.RhythmFeedback.FeedbackCategory));
+            Assert.NotNull(result);
+            Assert.Equal(0, result.LiveFeedback.OverallScoreTotal);
         }
 
         [Fact]
