@@ -350,8 +350,7 @@ namespace Welrito.Mobile.CanvasComponents.Measure
 
                               startMeasure = startMeasure.PredecessorRegularMeasure;
                               // Once startMeasure is null the loop stops and startNote stays null,
-                              // so the dereference of startNote further down throws for an
-                              // unmatched stop.
+                              // so an unmatched stop draws no slur.
                               startNote = startMeasure?.slurStartNotes[slurNo];
                               if (startMeasure == null)
                               {
@@ -388,6 +387,11 @@ namespace Welrito.Mobile.CanvasComponents.Measure
                            if (depth > MAX_DEPTH)
                            {
                               LOG.Error("max depth of {0} exceeded for measure, skipping slur processing", MAX_DEPTH);
+                              break;
+                           }
+
+                           if (startMeasure == null)
+                           {
                               break;
                            }
 
