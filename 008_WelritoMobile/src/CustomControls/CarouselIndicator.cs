@@ -102,9 +102,7 @@ namespace Welrito.Mobile.CustomControls
                 currentObj.Children.Add(indicator);
             }
 
-            // Dot 0 is highlighted even when CurrentIndex is already non-zero. The bound index
-            // only shows on its next change.
-            currentObj.SetActiveColor(0);
+            currentObj.SetActiveColor(currentObj.CurrentIndex);
         }
 
         public int Number
