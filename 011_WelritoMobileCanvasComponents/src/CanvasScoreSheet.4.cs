@@ -281,7 +281,7 @@ namespace Welrito.Mobile.CanvasComponents
                     (
                         this,
                         descriptorClef,
-                        keySignatureEntries: keyEntries
+                        keySignatureEntries: KeySignatureGenerator.GetKeySignatureEntries(info.KeyInfo.Fifths, descriptorClef)
                     );
                     AddMeasure(changeDescriptor, null);
                     previousBarInfo = info.BarInfo;
