@@ -307,8 +307,8 @@ namespace Welrito.Mobile.ViewModels.Helper.Subscriptions
                 // again, and the timer stops itself at zero.
                 _specialOfferTimer = new StoppableTimer(TimeSpan.FromSeconds(1), () =>
                 {
-                    Description = GetCountdownTimerText(_specialOfferTimespan);
                     _specialOfferTimespan = _specialOfferTimespan.Subtract(TimeSpan.FromSeconds(1));
+                    Description = GetCountdownTimerText(_specialOfferTimespan);
                     if (_specialOfferTimespan.TotalSeconds <= 0)
                     {
                         _specialOfferTimer?.Stop();
