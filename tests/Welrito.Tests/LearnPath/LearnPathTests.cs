@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Plugin.StoreReview;
@@ -10,6 +12,7 @@ using Welrito.Mobile.AppSettings;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.Interfaces.UI;
 using Welrito.Mobile.RestClient.Proxy.Models;
+using Welrito.Mobile.TaltatraVideoPlayer;
 using Welrito.Mobile.WebRequestManagement.Api;
 using Welrito.Tests.RestClient;
 using Xamarin.Forms;
@@ -112,6 +115,19 @@ namespace Welrito.Tests.LearnPath
         }
 
         [Fact]
+        public async Task AVideoWhosePlaylistNamesItsStreamByAFullAddressGetsThatStreamsLength()
+        {
+            // A master playlist as a video host serves it: its one stream lies on another host.
+            var files = new PlaylistFiles
+            {
+                ["https://videos.example/lesson/master.m3u8"] = "#EXTM3U\n#EXT-X-STREAM-INF:BANDWIDTH=800000\nhttps://cdn.example/lesson/720p.m3u8\n",
+                ["https://cdn.example/lesson/720p.m3u8"] = "#EXTM3U\n#EXTINF:4.0,\na.ts\n#EXTINF:2.5,\nb.ts\n#EXT-X-ENDLIST\n",
+            };
+            var duration = await new VideoMetadataService(new NoNativeDuration(), files).GetVideoDurationAsync(new Uri("https://videos.example/lesson/master.m3u8"));
+            Assert.Equal(TimeSpan.FromSeconds(6.5), duration);
+        }
+
+        [Fact]
         public async Task AnExamOpensItsSongListASongItsTrackPageWithFriendsOnTheLeaderboardWhosePlayOpensThePlayPage()
         {
             // A friend and the user have played the exam's first song (as the play page posts it).
@@ -166,6 +182,20 @@ namespace Welrito.Tests.LearnPath
             }
 
             return InProcessApp.WaitFor("== RootTabPage");
+        }
+
+        private sealed class PlaylistFiles : Dictionary<string, string>, IFileDownloadManager
+        {
+            public Task<byte[]> DownloadFileFromUrlAsync(string url, CancellationToken cancellationToken = default) => Task.FromResult(Encoding.UTF8.GetBytes(this[url]));
+
+            public void PreloadFileFromUrl(string url)
+            {
+            }
+        }
+
+        private sealed class NoNativeDuration : INativeVideoMetadataService
+        {
+            public TimeSpan? GetVideoDuration(Uri videoUrl) => null;
         }
     }
 }
