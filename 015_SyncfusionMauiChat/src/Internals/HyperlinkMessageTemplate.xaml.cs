@@ -152,7 +152,8 @@ namespace Syncfusion.Maui.Chat.Internals
         private void OnMessageHperLinkTapped(object sender, Microsoft.Maui.Controls.TappedEventArgs e)
         {
             IHyperlinkMessage? tappedMessage = this.BindingContext as IHyperlinkMessage;
-            Microsoft.Maui.ApplicationModel.Launcher.OpenAsync(new Uri(tappedMessage!.Url));
+            if (tappedMessage?.Url != null && Uri.TryCreate(tappedMessage.Url, UriKind.Absolute, out Uri uri))
+                Microsoft.Maui.ApplicationModel.Launcher.OpenAsync(uri);
         }
         #endregion
     }
