@@ -875,8 +875,8 @@ namespace Welrito.Mobile.CanvasComponents.Entry
                 }
 
                 float stemOffsetY;
-                // When a stem is present, DefaultY must have a value or .Value throws.
-                if (!(Stem is null))
+                // A stem without DefaultY gives no offset, as no stem does.
+                if (!(Stem is null) && Stem.DefaultY.HasValue)
                 {
                     stemOffsetY = topLinePosition
                                   - drawInfo.ScalingInfo.ScaleMusicXmlValueWithoutHorizontalAdaption(Stem.DefaultY.Value);
