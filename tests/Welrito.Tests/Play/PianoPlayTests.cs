@@ -1,14 +1,21 @@
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Xml;
+using MusicXml.Lib;
 using Prism.Navigation;
 using SkiaSharp;
 using Welrito.Mobile.Auth;
+using Welrito.Mobile.CanvasComponents.Piano;
+using Welrito.Mobile.CanvasComponents.Util;
 using Welrito.Mobile.Helper.CurrentInstrumentHelper;
 using Welrito.Mobile.Model;
 using Welrito.Mobile.Model.TabbedPage.Activities;
 using Welrito.Mobile.Settings;
+using Welrito.Mobile.SkiaFormsIntegration;
 using Welrito.Mobile.ViewModels._Helper.ActivitiesEntry;
+using Welrito.ScoresParser.Lib.Domain;
+using Welrito.ScoresParser.Lib.Processing;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 using App = Welrito.Mobile.App;
@@ -72,6 +79,29 @@ namespace Welrito.Tests.Play
                         { Id = Guid.NewGuid(), InternalName = "violin", Name = "Violin", InstrumentGroupInternalName = "Violin" }).GetAwaiter().GetResult();
                 });
             }
+        }
+
+        [Fact]
+        public void ATieFromAChordToASingleNoteStillDrawsTheStaffLine()
+        {
+            _ = InProcessApp.Screen;
+            // C4 with E4 tied into a single C4; the chord's tie is not drawn, its stop must not break the line.
+            var doc = new XmlDocument();
+            doc.LoadXml("<score-partwise version=\"3.1\"><part-list><score-part id=\"P1\"/></part-list><part id=\"P1\"><measure number=\"1\">"
+                        + "<attributes><divisions>1</divisions><time><beats>4</beats><beat-type>4</beat-type></time><clef><sign>G</sign><line>2</line></clef></attributes>"
+                        + "<note><pitch><step>C</step><octave>4</octave></pitch><duration>2</duration><type>half</type><notations><tied type=\"start\"/></notations></note>"
+                        + "<note><chord/><pitch><step>E</step><octave>4</octave></pitch><duration>2</duration><type>half</type></note>"
+                        + "<note><pitch><step>C</step><octave>4</octave></pitch><duration>2</duration><type>half</type><notations><tied type=\"stop\"/></notations></note>"
+                        + "</measure></part></score-partwise>");
+            var measure = ScoreMapper.FromMusicXmlModel(MusicXmlParser.GetScoreFromXmlDocument(doc)).Single();
+            MainThreadDispatcher.Invoke(() =>
+            {
+                var sheet = new XamlCanvasPianoScoreSheet();
+                var line = new GrandStaffLine(sheet, ClefInfo.Treble, measure.KeyInfo, measure.BarInfo, measure.Notes.ToList(), measure.Notes.Min(n => n.DurationIn64th));
+                using var bitmap = new SKBitmap(800, 200);
+                using var canvas = new SKCanvas(bitmap);
+                line.Draw(new DrawInfo(0, 0, 1, 1, canvas, false), sheet, 40, 20, 780);
+            });
         }
     }
 }
