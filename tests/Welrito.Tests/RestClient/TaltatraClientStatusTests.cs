@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Threading;
@@ -78,6 +79,18 @@ namespace Welrito.Tests.RestClient
             Assert.Equal(createdAt, back.CreatedAt);
             Assert.Equal("a@b.c", back.Email);
             Assert.Equal(new byte[] { 1, 2 }, back.Timestamp);
+        }
+
+        [Fact]
+        public void NullModelsRoundTripThroughTheNewtonsoftCacheResolver()
+        {
+            var settings = new JsonSerializerSettings { ContractResolver = new AutoRestNewtonsoftResolver() };
+
+            var user = JsonConvert.DeserializeObject<User>(JsonConvert.SerializeObject(null, typeof(User), settings), settings);
+            var accomplishments = JsonConvert.DeserializeObject<List<ClientAccomplishment>>(JsonConvert.SerializeObject(new List<ClientAccomplishment> { null }, settings), settings);
+
+            Assert.Null(user);
+            Assert.Equal(new ClientAccomplishment[] { null }, accomplishments);
         }
     }
 }
