@@ -135,8 +135,9 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override AnonymousAuthResult ReadJson(JsonReader reader, Type typeToConvert, AnonymousAuthResult existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null) return null;
                 // JObject.Load reads the whole object first, so the reader must be positioned on
-                // an object token, not a null or array.
+                // an object token, not an array.
                 return DeserializeAnonymousAuthResult(JObject.Load(reader));
             }
         }
