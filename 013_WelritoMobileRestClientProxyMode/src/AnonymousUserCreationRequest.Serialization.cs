@@ -219,6 +219,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override AnonymousUserCreationRequest ReadJson(JsonReader reader, Type typeToConvert, AnonymousUserCreationRequest existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null) return null;
                 // The reader must be on an object; JObject.Load fails on other token kinds.
                 return DeserializeAnonymousUserCreationRequest(JObject.Load(reader));
             }
