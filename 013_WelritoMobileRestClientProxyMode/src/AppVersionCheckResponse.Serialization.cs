@@ -123,8 +123,11 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
             public override AppVersionCheckResponse ReadJson(JsonReader reader, Type typeToConvert, AppVersionCheckResponse existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load needs the reader to be on an object; a JSON null or array here
-                // throws instead of returning null.
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
+                // JObject.Load needs the reader to be on an object; an array here throws.
                 var json = JObject.Load(reader);
                 return DeserializeAppVersionCheckResponse(json);
             }
