@@ -29,8 +29,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
         {
             public override void WriteJson(JsonWriter writer, AppleAuthResult model, Newtonsoft.Json.JsonSerializer options)
             {
-                // A null model becomes JSON null here, while the Read side loads a JObject, so a
-                // null token is not read back through this path.
+                // A null model becomes JSON null here, and the Read side reads it back as null.
                 if (model == null)
                     writer.WriteNull();
                 else
@@ -38,6 +37,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
             public override AppleAuthResult ReadJson(JsonReader reader, Type typeToConvert, AppleAuthResult existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 // Load consumes the whole object from the reader, leaving it after the closing
                 // brace as the serializer expects.
                 var document = Newtonsoft.Json.Linq.JObject.Load(reader);
