@@ -82,6 +82,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             /// </summary>
             public override ChallengeEntryRankInfo ReadJson(JsonReader reader, Type typeToConvert, ChallengeEntryRankInfo existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
                 var json = JObject.Load(reader);
                 return DeserializeChallengeEntryRankInfo(json);
             }
