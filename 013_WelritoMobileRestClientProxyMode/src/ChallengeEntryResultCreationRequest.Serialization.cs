@@ -388,8 +388,12 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ChallengeEntryResultCreationRequest ReadJson(JsonReader reader, Type typeToConvert, ChallengeEntryResultCreationRequest existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load expects the reader to be on an object. A JSON null or an array here
-                // is not turned into a null model.
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
+                // JObject.Load expects the reader to be on an object. An array here is not turned
+                // into a model.
                 var document = JObject.Load(reader);
                 return ChallengeEntryResultCreationRequest.DeserializeChallengeEntryResultCreationRequest(document);
             }
