@@ -327,8 +327,9 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
             public override ClientChallenge ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, ClientChallenge existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load requires an object token, so a JSON null for a challenge throws
-                // instead of returning null.
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null) return null;
+                // JObject.Load requires an object token, so a JSON null for a challenge is
+                // returned as null before it.
                 return DeserializeClientChallenge(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
