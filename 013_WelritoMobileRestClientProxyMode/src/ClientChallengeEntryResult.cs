@@ -382,8 +382,9 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientChallengeEntryResult ReadJson(JsonReader reader, Type typeToConvert, ClientChallengeEntryResult existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load throws unless the reader is on an object, so a JSON null here is
-                // not read back as a null model.
+                if (reader.TokenType == JsonToken.Null) return null;
+                // JObject.Load throws unless the reader is on an object, so a JSON null is read
+                // back as a null model before it.
                 return ClientChallengeEntryResult.DeserializeClientChallengeEntryResult(JObject.Load(reader));
             }
         }
