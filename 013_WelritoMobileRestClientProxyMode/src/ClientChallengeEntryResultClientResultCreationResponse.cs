@@ -128,8 +128,9 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientChallengeEntryResultClientResultCreationResponse ReadJson(JsonReader reader, Type typeToConvert, ClientChallengeEntryResultClientResultCreationResponse existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load needs an object token, so a JSON null throws here rather than
-                // returning null.
+                if (reader.TokenType == JsonToken.Null) return null;
+                // JObject.Load needs an object token, so a JSON null is returned as null before
+                // it.
                 return ClientChallengeEntryResultClientResultCreationResponse.DeserializeClientChallengeEntryResultClientResultCreationResponse(JObject.Load(reader));
             }
         }
