@@ -44,8 +44,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientChallengeWithNow ReadJson(JsonReader reader, Type typeToConvert, ClientChallengeWithNow existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load needs the reader on an object; a JSON null or a non-object token
-                // fails here instead of giving null.
+                if (reader.TokenType == JsonToken.Null) return null;
+                // JObject.Load needs the reader on an object; a non-object token fails here.
                 return DeserializeClientChallengeWithNow(JObject.Load(reader));
             }
         }
