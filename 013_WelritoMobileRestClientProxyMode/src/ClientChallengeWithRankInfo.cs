@@ -52,7 +52,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientChallengeWithRankInfo ReadJson(JsonReader reader, Type typeToConvert, ClientChallengeWithRankInfo existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // Needs an object token; a JSON null is not turned into a null model.
+                if (reader.TokenType == JsonToken.Null) return null;
+                // Needs an object token; a JSON null is turned into a null model above.
                 return DeserializeClientChallengeWithRankInfo(JObject.Load(reader));
             }
         }
