@@ -426,6 +426,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
             public override ClientExerciseResult ReadJson(JsonReader reader, System.Type typeToConvert, ClientExerciseResult existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 // The whole object is loaded into memory first, so member order in the input does
                 // not matter.
                 return DeserializeClientExerciseResult(JObject.Load(reader));
