@@ -29,6 +29,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientExerciseResultClientResultCreationResponse ReadJson(JsonReader reader, Type typeToConvert, ClientExerciseResultClientResultCreationResponse existingValue, bool hasExistingValue, JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 // Loads the whole object into a JObject first, so the deserializer can enumerate
                 // its properties in any order.
                 return DeserializeClientExerciseResultClientResultCreationResponse(Newtonsoft.Json.Linq.JObject.Load(reader));
