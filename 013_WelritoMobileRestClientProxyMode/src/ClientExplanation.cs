@@ -34,6 +34,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             /// </summary>
             public override ClientExplanation ReadJson(JsonReader reader, Type typeToConvert, ClientExplanation existingValue, bool hasExistingValue, JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 return DeserializeClientExplanation(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
