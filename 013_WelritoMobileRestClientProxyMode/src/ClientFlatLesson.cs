@@ -561,6 +561,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             /// <returns>The object value.</returns>
             public override ClientFlatLesson ReadJson(JsonReader reader, System.Type typeToConvert, ClientFlatLesson existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 // JObject.Load takes the whole object from the reader before parsing. The
                 // existingValue and hasExistingValue arguments are ignored, so a new instance is
                 // always returned.
