@@ -704,6 +704,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
             public override ClientGeneralTrack ReadJson(JsonReader reader, System.Type typeToConvert, ClientGeneralTrack existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null) return null;
                 // Loads the whole object into a JObject before mapping, so the entire track is
                 // held in memory at once. The reader then sits past the closing brace, which is
                 // where Newtonsoft expects a converter to leave it.
