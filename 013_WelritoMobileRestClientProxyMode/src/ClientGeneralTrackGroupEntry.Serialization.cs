@@ -408,8 +408,12 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientGeneralTrackGroupEntry ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, ClientGeneralTrackGroupEntry existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load accepts only an object token, so a JSON null or an array at this
-                // position throws here, and existingValue is never used.
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null)
+                {
+                    return null;
+                }
+                // JObject.Load accepts only an object token, so an array at this position throws
+                // here, and existingValue is never used.
                 var token = JObject.Load(reader);
                 return DeserializeClientGeneralTrackGroupEntry(token);
             }
