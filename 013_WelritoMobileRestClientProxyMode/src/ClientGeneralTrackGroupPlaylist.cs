@@ -213,8 +213,12 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientGeneralTrackGroupPlaylist ReadJson(JsonReader reader, Type typeToConvert, ClientGeneralTrackGroupPlaylist existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load only accepts an object token, so a JSON null or array at this
-                // position throws rather than returning null.
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
+                // JObject.Load only accepts an object token, so an array at this position
+                // throws.
                 JToken token = JObject.Load(reader);
                 return DeserializeClientGeneralTrackGroupPlaylist(token);
             }
