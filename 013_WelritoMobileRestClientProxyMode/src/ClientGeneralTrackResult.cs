@@ -246,6 +246,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientGeneralTrackResult ReadJson(global::Newtonsoft.Json.JsonReader reader, Type typeToConvert, ClientGeneralTrackResult existingValue, bool hasExistingValue, global::Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == global::Newtonsoft.Json.JsonToken.Null)
+                    return null;
                 // Loads the whole object into a JObject first; the reader is left positioned after
                 // that object, as Newtonsoft expects of a converter.
                 return DeserializeClientGeneralTrackResult(global::Newtonsoft.Json.Linq.JObject.Load(reader));
