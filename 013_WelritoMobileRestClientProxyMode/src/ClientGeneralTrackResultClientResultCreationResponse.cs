@@ -88,6 +88,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientGeneralTrackResultClientResultCreationResponse ReadJson(global::Newtonsoft.Json.JsonReader reader, Type typeToConvert, ClientGeneralTrackResultClientResultCreationResponse existingValue, bool hasExistingValue, global::Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == global::Newtonsoft.Json.JsonToken.Null)
+                    return null;
                 // The whole object is loaded before parsing, so the reader is left after this
                 // object.
                 return DeserializeClientGeneralTrackResultClientResultCreationResponse(global::Newtonsoft.Json.Linq.JObject.Load(reader));
