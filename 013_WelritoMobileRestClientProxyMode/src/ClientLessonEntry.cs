@@ -147,6 +147,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientLessonEntry ReadJson(global::Newtonsoft.Json.JsonReader reader, Type typeToConvert, ClientLessonEntry existingValue, bool hasExistingValue, global::Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == global::Newtonsoft.Json.JsonToken.Null)
+                    return null;
                 // Loads the full object so the reader ends after it.
                 return DeserializeClientLessonEntry(global::Newtonsoft.Json.Linq.JObject.Load(reader));
             }
