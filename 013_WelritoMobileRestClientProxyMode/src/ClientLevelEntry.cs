@@ -206,8 +206,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             public override ClientLevelEntry ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert,
                 ClientLevelEntry existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load expects the reader to be on an object, so a JSON null or array here
-                // fails instead of producing null.
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null) return null;
+                // JObject.Load expects the reader to be on an object, so an array here fails.
                 return ClientLevelEntry.DeserializeClientLevelEntry(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
