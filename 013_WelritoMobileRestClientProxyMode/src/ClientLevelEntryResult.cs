@@ -366,8 +366,9 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientLevelEntryResult ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, ClientLevelEntryResult existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load requires an object token, so a JSON null for this property fails
-                // rather than producing null.
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null) return null;
+                // JObject.Load requires an object token, so a JSON null for this property is
+                // returned as null before it.
                 return ClientLevelEntryResult.DeserializeClientLevelEntryResult(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
