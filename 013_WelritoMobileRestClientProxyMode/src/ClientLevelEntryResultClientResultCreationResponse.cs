@@ -107,6 +107,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientLevelEntryResultClientResultCreationResponse ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, ClientLevelEntryResultClientResultCreationResponse existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null) return null;
                 return ClientLevelEntryResultClientResultCreationResponse.DeserializeClientLevelEntryResultClientResultCreationResponse(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
