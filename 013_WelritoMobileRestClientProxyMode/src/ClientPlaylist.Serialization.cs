@@ -98,13 +98,14 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
         {
             public override void WriteJson(Newtonsoft.Json.JsonWriter writer, ClientPlaylist model, Newtonsoft.Json.JsonSerializer options)
             {
-                // A null model becomes a JSON null; ReadJson below does not accept that null back,
-                // since JObject.Load expects an object.
+                // A null model becomes a JSON null; ReadJson below reads that null back before
+                // JObject.Load, which expects an object.
                 if(model == null)writer.WriteNull(); else model.Write(writer);
             }
 
             public override ClientPlaylist ReadJson(Newtonsoft.Json.JsonReader reader, System.Type typeToConvert, ClientPlaylist existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null) return null;
                 return ClientPlaylist.DeserializeClientPlaylist(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
