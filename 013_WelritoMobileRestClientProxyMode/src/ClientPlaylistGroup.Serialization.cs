@@ -121,6 +121,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientPlaylistGroup ReadJson(Newtonsoft.Json.JsonReader reader, System.Type typeToConvert, ClientPlaylistGroup existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null) return null;
                 return ClientPlaylistGroup.DeserializeClientPlaylistGroup(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
