@@ -74,6 +74,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientPlaylistWithClientGeneralTracks ReadJson(Newtonsoft.Json.JsonReader reader, System.Type typeToConvert, ClientPlaylistWithClientGeneralTracks existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null) return null;
                 return ClientPlaylistWithClientGeneralTracks.DeserializeClientPlaylistWithClientGeneralTracks(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
