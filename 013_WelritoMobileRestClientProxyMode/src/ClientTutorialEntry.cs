@@ -187,7 +187,11 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ClientTutorialEntry ReadJson(JsonReader reader, Type typeToConvert, ClientTutorialEntry existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load throws on a JSON null or non-object value.
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
+                // JObject.Load throws on a non-object value.
                 JToken token = JObject.Load(reader);
                 return DeserializeClientTutorialEntry(token);
             }
