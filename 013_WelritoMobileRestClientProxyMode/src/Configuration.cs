@@ -476,8 +476,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override Configuration ReadJson(JsonReader reader, Type typeToConvert, Configuration existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load reads the whole object at the reader's position. A top-level JSON
-                // null or a non-object value fails here instead of returning null.
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
+                // JObject.Load reads the whole object at the reader's position. A non-object value
+                // fails here.
                 var document = JObject.Load(reader);
                 return DeserializeConfiguration(document);
             }
