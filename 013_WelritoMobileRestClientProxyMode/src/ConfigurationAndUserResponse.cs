@@ -149,8 +149,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ConfigurationAndUserResponse ReadJson(JsonReader reader, Type typeToConvert, ConfigurationAndUserResponse existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load requires the current token to be an object. A JSON null is not
-                // turned into a null result here.
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
+                // JObject.Load requires the current token to be an object. A JSON null is
+                // turned into a null result above.
                 var document = JObject.Load(reader);
                 return DeserializeConfigurationAndUserResponse(document);
             }
