@@ -216,6 +216,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override EdgeLabel ReadJson(JsonReader reader, Type typeToConvert, EdgeLabel existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 return DeserializeEdgeLabel(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
