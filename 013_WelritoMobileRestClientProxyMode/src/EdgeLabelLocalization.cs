@@ -175,6 +175,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override EdgeLabelLocalization ReadJson(JsonReader reader, Type typeToConvert, EdgeLabelLocalization existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 return DeserializeEdgeLabelLocalization(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
