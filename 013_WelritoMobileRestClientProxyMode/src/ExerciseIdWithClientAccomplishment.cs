@@ -160,6 +160,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ExerciseIdWithClientAccomplishment ReadJson(JsonReader reader, Type typeToConvert, ExerciseIdWithClientAccomplishment existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 return DeserializeExerciseIdWithClientAccomplishment(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
