@@ -94,9 +94,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ExerciseResultCreationRequest ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, ExerciseResultCreationRequest existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null)
+                    return null;
                 // The whole object is loaded into a token tree first, so the reader must be
-                // positioned on an object; a JSON null or other token fails in JObject.Load rather
-                // than yielding a null model.
+                // positioned on an object; any other token fails in JObject.Load.
                 return DeserializeExerciseResultCreationRequest(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
