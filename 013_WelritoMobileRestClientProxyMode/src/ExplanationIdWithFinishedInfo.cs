@@ -41,8 +41,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ExplanationIdWithFinishedInfo ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, ExplanationIdWithFinishedInfo existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null)
+                    return null;
                 // JObject.Load requires the reader to be on an object, so a JSON null in this
-                // position throws instead of returning null.
+                // position is returned as null before it.
                 return DeserializeExplanationIdWithFinishedInfo(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
