@@ -74,8 +74,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override FacebookAuthError ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, FacebookAuthError existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // The reader must be on an object, since JObject.Load throws on a null or
-                // primitive token.
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null)
+                    return null;
+                // The reader must be on an object, since JObject.Load throws on a primitive
+                // token.
                 return DeserializeFacebookAuthError(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
