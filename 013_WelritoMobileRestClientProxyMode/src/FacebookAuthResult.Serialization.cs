@@ -205,8 +205,9 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override FacebookAuthResult ReadJson(JsonReader reader, Type typeToConvert, FacebookAuthResult existingValue, bool hasExistingValue, global::Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load needs the reader on an object, or before one. A JSON null here
-                // raises JsonReaderException instead of returning null.
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
+                // JObject.Load needs the reader on an object, or before one.
                 return DeserializeFacebookAuthResult(JObject.Load(reader));
             }
         }
