@@ -212,8 +212,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override FacebookDelegationError ReadJson(JsonReader reader, Type typeToConvert, FacebookDelegationError existingValue, bool hasExistingValue, global::Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load needs the reader on an object, so a JSON null here raises
-                // JsonReaderException rather than yielding null.
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
+                // JObject.Load needs the reader on an object, so a JSON null is returned as null
+                // before it.
                 return DeserializeFacebookDelegationError(JObject.Load(reader));
             }
         }
