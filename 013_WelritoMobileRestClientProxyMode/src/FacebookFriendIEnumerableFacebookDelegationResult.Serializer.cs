@@ -95,8 +95,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override FacebookFriendIEnumerableFacebookDelegationResult ReadJson(JsonReader reader, Type typeToConvert, FacebookFriendIEnumerableFacebookDelegationResult existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load expects an object token; a top-level null or array here throws
-                // instead of yielding null.
+                if (reader.TokenType == JsonToken.Null) return null;
+                // JObject.Load expects an object token; an array here throws.
                 return DeserializeFacebookFriendIEnumerableFacebookDelegationResult(JObject.Load(reader));
             }
         }
