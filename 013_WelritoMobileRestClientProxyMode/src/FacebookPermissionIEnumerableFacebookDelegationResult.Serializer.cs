@@ -90,6 +90,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override FacebookPermissionIEnumerableFacebookDelegationResult ReadJson(JsonReader reader, Type typeToConvert, FacebookPermissionIEnumerableFacebookDelegationResult existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null) return null;
                 // A non-object token at this position makes JObject.Load throw.
                 return DeserializeFacebookPermissionIEnumerableFacebookDelegationResult(JObject.Load(reader));
             }
