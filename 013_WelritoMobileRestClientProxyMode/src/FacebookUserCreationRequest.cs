@@ -632,10 +632,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             /// <summary>
             /// Always builds a new instance; existingValue is ignored, so populating an existing
             /// object replaces it instead of merging into it. JObject.Load requires the reader to
-            /// be at an object, so a JSON null here throws instead of returning null.
+            /// be at an object, so a JSON null here is returned as null before it.
             /// </summary>
             public override FacebookUserCreationRequest ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, FacebookUserCreationRequest existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
-                => DeserializeFacebookUserCreationRequest(Newtonsoft.Json.Linq.JObject.Load(reader));
+                => reader.TokenType == Newtonsoft.Json.JsonToken.Null ? null : DeserializeFacebookUserCreationRequest(Newtonsoft.Json.Linq.JObject.Load(reader));
         }
 
         internal class FacebookUserCreationRequestConverter : System.Text.Json.Serialization.JsonConverter<FacebookUserCreationRequest>
