@@ -186,6 +186,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override FacebookUserInfoFacebookDelegationResult ReadJson(JsonReader reader, global::System.Type typeToConvert, FacebookUserInfoFacebookDelegationResult existingValue, bool hasExistingValue, JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 // JObject.Load reads the whole object from the reader before parsing. A non-object
                 // token at the reader position makes it throw.
                 return DeserializeFacebookUserInfoFacebookDelegationResult(JObject.Load(reader));
