@@ -290,6 +290,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override FacebookUserUpdateRequest ReadJson(JsonReader reader, global::System.Type typeToConvert, FacebookUserUpdateRequest existingValue, bool hasExistingValue, JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 // The existing value is ignored, and a new request is always built.
                 return DeserializeFacebookUserUpdateRequest(JObject.Load(reader));
             }
