@@ -177,8 +177,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             return new Fellowship(createdAt, follower, leader, fellowshipSource, timestamp);
         }
         /// <summary>
-        /// Null models are written as JSON null; reading always loads a JObject, so a null or
-        /// non-object token throws instead of returning null.
+        /// Null models are written as JSON null and read back as null; reading otherwise loads a
+        /// JObject, so a non-object token throws.
         /// </summary>
         internal class FellowshipNewtonsoftConverter : JsonConverter<Fellowship>
         {
@@ -192,6 +192,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override Fellowship ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, Fellowship existingValue, bool hasExistingValue, JsonSerializer options)
             {
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null)
+                    return null;
                 return DeserializeFellowship(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
