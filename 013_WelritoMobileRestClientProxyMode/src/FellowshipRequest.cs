@@ -97,7 +97,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             return new FellowshipRequest(id, name);
         }
         /// <summary>
-        /// JSON null is written for a null model, but ReadJson always expects an object token.
+        /// JSON null is written for a null model, and ReadJson reads it back as null.
         /// </summary>
         internal class FellowshipRequestNewtonsoftConverter : JsonConverter<FellowshipRequest>
         {
@@ -111,6 +111,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override FellowshipRequest ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, FellowshipRequest existingValue, bool hasExistingValue, JsonSerializer options)
             {
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null)
+                    return null;
                 return DeserializeFellowshipRequest(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
