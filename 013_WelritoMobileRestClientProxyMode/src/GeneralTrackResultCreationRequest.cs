@@ -411,7 +411,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             /// ends up just past this object.
             /// </summary>
             public override GeneralTrackResultCreationRequest ReadJson(JsonReader reader, Type typeToConvert, GeneralTrackResultCreationRequest existingValue, bool hasExistingValue, global::Newtonsoft.Json.JsonSerializer options)
-                => DeserializeGeneralTrackResultCreationRequest(JObject.Load(reader));
+                => reader.TokenType == JsonToken.Null ? null : DeserializeGeneralTrackResultCreationRequest(JObject.Load(reader));
         }
 
         internal class GeneralTrackResultCreationRequestConverter : System.Text.Json.Serialization.JsonConverter<GeneralTrackResultCreationRequest>
