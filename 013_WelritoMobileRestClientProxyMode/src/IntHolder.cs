@@ -22,7 +22,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
         public int Value { get; set; }
 
         /// <summary>
-        /// A null model is written as JSON null. When reading, the input must be a JSON object.
+        /// A null model is written as JSON null. When reading, the input must be a JSON object or null.
         /// </summary>
         internal class IntHolderNewtonsoftConverter : global::Newtonsoft.Json.JsonConverter<IntHolder>
         {
@@ -35,7 +35,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
 
             public override IntHolder ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, IntHolder existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
-                => DeserializeIntHolder(JObject.Load(reader));
+                => reader.TokenType == Newtonsoft.Json.JsonToken.Null ? null : DeserializeIntHolder(JObject.Load(reader));
         }
 
         public void Write(global::Newtonsoft.Json.JsonWriter writer)
