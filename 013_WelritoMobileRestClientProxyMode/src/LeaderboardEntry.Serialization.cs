@@ -204,6 +204,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override LeaderboardEntry ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, LeaderboardEntry existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null)
+                    return null;
                 // Loads the whole object into a JObject before mapping; a non-object token at the
                 // reader position makes the load fail.
                 return DeserializeLeaderboardEntry(Newtonsoft.Json.Linq.JObject.Load(reader));
