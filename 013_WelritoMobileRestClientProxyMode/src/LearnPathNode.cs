@@ -599,8 +599,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
         }
 
         /// <summary>
-        /// Writes a JSON null for a null model; reading always loads a JObject, so a null or
-        /// non-object token at this position is not returned as a null model.
+        /// Writes a JSON null for a null model and reads it back as null; reading otherwise loads
+        /// a JObject, so a non-object token at this position throws.
         /// </summary>
         internal class LearnPathNodeNewtonsoftConverter : Newtonsoft.Json.JsonConverter<LearnPathNode>
         {
@@ -612,6 +612,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override LearnPathNode ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, LearnPathNode existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null) return null;
                 // JObject.Load buffers the whole object so the deserializer can scan properties in
                 // any order.
                 return DeserializeLearnPathNode(Newtonsoft.Json.Linq.JObject.Load(reader));
