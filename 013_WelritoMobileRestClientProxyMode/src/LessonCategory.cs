@@ -165,8 +165,9 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override LessonCategory ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, LessonCategory existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // Loads the full object before reading; a null model is written as JSON null but
-                // is not read back as null here.
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null) return null;
+                // Loads the full object before reading; a null model is written as JSON null and
+                // is read back as null above.
                 return DeserializeLessonCategory(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
