@@ -139,8 +139,9 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override LessonProgressInfo ReadJson(JsonReader reader, Type typeToConvert, LessonProgressInfo existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load expects the reader to be on an object. A JSON null or an array at
-                // this position fails instead of producing a null model.
+                if (reader.TokenType == JsonToken.Null) return null;
+                // JObject.Load expects the reader to be on an object. An array at this position
+                // fails.
                 return LessonProgressInfo.DeserializeLessonProgressInfo(JObject.Load(reader));
             }
         }
