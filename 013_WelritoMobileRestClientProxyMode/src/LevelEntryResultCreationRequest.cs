@@ -433,6 +433,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override LevelEntryResultCreationRequest ReadJson(JsonReader reader, Type typeToConvert, LevelEntryResultCreationRequest existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null) return null;
                 // The Newtonsoft path always buffers the whole object into a JObject before
                 // reading any field.
                 return LevelEntryResultCreationRequest.DeserializeLevelEntryResultCreationRequest(JObject.Load(reader));
