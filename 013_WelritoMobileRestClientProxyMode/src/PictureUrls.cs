@@ -130,8 +130,9 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override PictureUrls ReadJson(Newtonsoft.Json.JsonReader reader, System.Type typeToConvert, PictureUrls existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load requires the reader to sit on an object, so a JSON null or array
-                // fails here instead of giving null.
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null)
+                    return null;
+                // JObject.Load requires the reader to sit on an object, so an array fails here.
                 return DeserializePictureUrls(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
