@@ -179,10 +179,12 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
 
             /// <summary>
-            /// A JSON null at this position makes JObject.Load throw instead of yielding null.
+            /// A JSON null at this position yields null before JObject.Load.
             /// </summary>
             public override StringFacebookDelegationResult ReadJson(Newtonsoft.Json.JsonReader reader, System.Type typeToConvert, StringFacebookDelegationResult existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null)
+                    return null;
                 return DeserializeStringFacebookDelegationResult(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
