@@ -95,6 +95,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override StringHolder ReadJson(Newtonsoft.Json.JsonReader reader, System.Type typeToConvert, StringHolder existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null)
+                    return null;
                 // The input must be a JSON object; a bare string such as "abc" fails in
                 // JObject.Load.
                 return DeserializeStringHolder(Newtonsoft.Json.Linq.JObject.Load(reader));
