@@ -32,6 +32,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             /// <returns> A <see cref="global::Welrito.Mobile.RestClient.Proxy.Models.SubscriptionCreationRequest" />.</returns>
             public override global::Welrito.Mobile.RestClient.Proxy.Models.SubscriptionCreationRequest ReadJson(Newtonsoft.Json.JsonReader reader, System.Type typeToConvert, Welrito.Mobile.RestClient.Proxy.Models.SubscriptionCreationRequest existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null)
+                    return null;
                 return global::Welrito.Mobile.RestClient.Proxy.Models.SubscriptionCreationRequest.DeserializeSubscriptionCreationRequest(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
