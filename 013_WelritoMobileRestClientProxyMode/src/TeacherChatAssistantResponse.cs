@@ -105,6 +105,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override TeacherChatAssistantResponse ReadJson(JsonReader reader, Type typeToConvert, TeacherChatAssistantResponse? existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
                 // JObject.Load reads the whole object before any field is matched, so property
                 // order in the payload does not matter and unknown properties are skipped.
                 return DeserializeTeacherChatAssistantResponse(JObject.Load(reader));
