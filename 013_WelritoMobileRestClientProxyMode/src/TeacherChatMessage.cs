@@ -206,6 +206,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override TeacherChatMessage ReadJson(JsonReader reader, Type typeToConvert, TeacherChatMessage? existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
                 return DeserializeTeacherChatMessage(JObject.Load(reader));
             }
         }
