@@ -86,8 +86,12 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override TeacherChatMessageRequest ReadJson(JsonReader reader, Type typeToConvert, TeacherChatMessageRequest? existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // A JSON null at this position makes JObject.Load throw rather than return null,
-                // although WriteJson writes null for a null model.
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
+                // A JSON null at this position, as WriteJson writes for a null model, is returned
+                // as null before JObject.Load.
                 return DeserializeTeacherChatMessageRequest(JObject.Load(reader));
             }
         }
