@@ -218,6 +218,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override TeacherChatMessageResponse ReadJson(JsonReader reader, Type typeToConvert, TeacherChatMessageResponse? existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
                 return DeserializeTeacherChatMessageResponse(JObject.Load(reader));
             }
         }
