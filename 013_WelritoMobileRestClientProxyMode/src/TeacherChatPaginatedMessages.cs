@@ -139,6 +139,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override TeacherChatPaginatedMessages ReadJson(JsonReader reader, Type typeToConvert, TeacherChatPaginatedMessages existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
                 return DeserializeTeacherChatPaginatedMessages(JObject.Load(reader));
             }
         }
