@@ -126,6 +126,8 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override UserPremiumInfo ReadJson(JsonReader reader, Type typeToConvert, UserPremiumInfo existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                    return null;
                 return DeserializeUserPremiumInfo(JObject.Load(reader));
             }
         }
