@@ -667,7 +667,7 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             /// Loads the entire object into a JObject before mapping it. existingValue is ignored,
             /// so a new instance is always returned rather than populating an existing one.
             /// </summary>
-            public override UserRequest ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, UserRequest existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options) => DeserializeUserRequest(Newtonsoft.Json.Linq.JObject.Load(reader));
+            public override UserRequest ReadJson(Newtonsoft.Json.JsonReader reader, Type typeToConvert, UserRequest existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options) => reader.TokenType == Newtonsoft.Json.JsonToken.Null ? null : DeserializeUserRequest(Newtonsoft.Json.Linq.JObject.Load(reader));
         }
         /// <summary>
         /// The System.Text.Json counterpart of the Newtonsoft converter, attached through the other
