@@ -71,8 +71,9 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
             public override UserSearchResult ReadJson(Newtonsoft.Json.JsonReader reader, global::System.Type typeToConvert, UserSearchResult existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // JObject.Load expects the reader to be on an object; a JSON null or a non-object
-                // token throws instead of returning null.
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null)
+                    return null;
+                // JObject.Load expects the reader to be on an object; a non-object token throws.
                 return DeserializeUserSearchResult(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
