@@ -50,7 +50,9 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
             }
             public override UserStats ReadJson(Newtonsoft.Json.JsonReader reader, global::System.Type typeToConvert, UserStats existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
-                // Throws when the current token is not an object, including a JSON null.
+                if (reader.TokenType == Newtonsoft.Json.JsonToken.Null)
+                    return null;
+                // Throws when the current token is not an object or a JSON null.
                 return DeserializeUserStats(Newtonsoft.Json.Linq.JObject.Load(reader));
             }
         }
