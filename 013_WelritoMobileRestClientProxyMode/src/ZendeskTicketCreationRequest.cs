@@ -267,6 +267,10 @@ namespace Welrito.Mobile.RestClient.Proxy.Models
 
             public override ZendeskTicketCreationRequest ReadJson(JsonReader reader, Type typeToConvert, ZendeskTicketCreationRequest existingValue, bool hasExistingValue, Newtonsoft.Json.JsonSerializer options)
             {
+                if (reader.TokenType == JsonToken.Null)
+                {
+                    return null;
+                }
                 return DeserializeZendeskTicketCreationRequest(JObject.Load(reader));
             }
         }
