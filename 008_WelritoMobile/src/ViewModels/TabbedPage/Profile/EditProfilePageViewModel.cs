@@ -88,7 +88,10 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Profile
                     // A picker error other than ArgumentNullException propagates out of the
                     // command.
                     SKBitmapWithInfo newProfilePicture = await _photosManager.PickPhotoAsync().ConfigureAwait(false);
-                    _newProfilePicture = newProfilePicture;
+                    if (newProfilePicture != null)
+                    {
+                        _newProfilePicture = newProfilePicture;
+                    }
                 }
                 catch (ArgumentNullException e)
                 {
