@@ -297,6 +297,35 @@ namespace Welrito.Tests.Social
             Assert.Equal(SKColors.Teal, picture.GetPixel(20, 15));
         }
 
+        // The picker opened again and left without a choice keeps the picture picked before, and saving uploads it.
+        [Fact]
+        public async Task EditProfileUploadsThePickedPictureWhenTheNextPickIsLeft()
+        {
+            var photo = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
+            using (var bitmap = new SKBitmap(40, 30))
+            using (var file = File.Create(photo))
+            {
+                bitmap.Erase(SKColors.Coral);
+                bitmap.Encode(file, SKEncodedImageFormat.Png, 100);
+            }
+
+            InProcessApp.Open("EditProfilePage", "== EditProfilePage");
+            var picks = Xamarin.Essentials.Recorded.All.Count(c => c == "MediaPicker.PickPhotoAsync");
+            Environment.SetEnvironmentVariable("WELRITO_PICK_PHOTO", photo);
+            InProcessApp.Screen.Tap("image");
+            InProcessApp.Screen.WaitFor(_ => Xamarin.Essentials.Recorded.All.Count(c => c == "MediaPicker.PickPhotoAsync") == picks + 1);
+            Environment.SetEnvironmentVariable("WELRITO_PICK_PHOTO", null);
+            InProcessApp.Screen.Tap("image");
+            InProcessApp.Screen.WaitFor(_ => Xamarin.Essentials.Recorded.All.Count(c => c == "MediaPicker.PickPhotoAsync") == picks + 2);
+            InProcessApp.Screen.Settle();
+            Save(Unique("Painter"));
+            InProcessApp.WaitFor("== EditProfilePage", shownOrGone: false);
+
+            using var http = new HttpClient();
+            using var picture = SKBitmap.Decode(await http.GetByteArrayAsync(App.User.Picture));
+            Assert.Equal(SKColors.Coral, picture.GetPixel(20, 15));
+        }
+
         [Fact]
         public async Task NicknamesUpTo50CharactersAreSavedAndLongerOnesRefused()
         {
