@@ -54,6 +54,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
         private ViolinTunerConfig _selectedViolinTuner;
         private string _tunerText;
         private bool _micAccessCheckedAndGranted;
+        private int _stopGeneration;
         private int _pitchValue;
         private double _playedHz;
         private double _tunerDeviation;
@@ -221,10 +222,16 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
 		{
 			try
 			{
+				var generation = Volatile.Read(ref _stopGeneration);
 				if (!_micAccessCheckedAndGranted && !await _microphonePermissionManager.CheckPermissionStatusAsync().ConfigureAwait(false))
 				{
 					IsPermissionHintVisible = true;
                     return;
+				}
+				// A stop requested while the status check was pending wins over this start.
+				if (generation != Volatile.Read(ref _stopGeneration))
+				{
+					return;
 				}
                 IsPermissionHintVisible = false;
                 ActivateTuner(_currentInstrument, _selectedViolinTuner);
@@ -241,6 +248,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
 
 		private Task StopAndDisposeTunerAsync()
 		{
+			Interlocked.Increment(ref _stopGeneration);
 			return _loadLock.LockAsync(async () =>
 			{
 				// Cancels a pending ChangeNoteCommand wait, which then ends in
