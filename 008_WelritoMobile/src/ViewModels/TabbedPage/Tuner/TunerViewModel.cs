@@ -47,6 +47,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
         /// ActivateTuner returned without throwing, and no shown code sets it back to false.
         /// </summary>
         private bool _micAccessCheckedAndGranted;
+        private int _stopGeneration;
         private string _tunerText;
         private double _playedHz;
         private double _tunerDeviation;
@@ -156,11 +157,17 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
         {
             try
             {
+                var generation = Volatile.Read(ref _stopGeneration);
                 // A denied permission only shows the hint here; asking for it happens only through
                 // TriggerMicPermissionCommand.
                 if (!_micAccessCheckedAndGranted && !await _microphonePermissionManager.CheckPermissionStatusAsync().ConfigureAwait(false))
                 {
                     IsPermissionHintVisible = true;
+                    return;
+                }
+                // A stop requested while the status check was pending wins over this start.
+                if (generation != Volatile.Read(ref _stopGeneration))
+                {
                     return;
                 }
                 IsPermissionHintVisible = false;
@@ -185,6 +192,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Tuner
         /// </summary>
         private Task StopAndDisposeTunerAsync()
         {
+            Interlocked.Increment(ref _stopGeneration);
             return _loadLock.LockAsync(async () =>
             {
                 if (_tuner == null)
