@@ -53,6 +53,22 @@ namespace Welrito.Tests.Songs
         }
 
         [Fact]
+        public void ASongSheetOpenedWithoutASongNeitherEndsTheAppNorFailsToClose()
+        {
+            SongsTab();
+            Exception thrown = null;
+            void Caught(Exception e) => thrown = e;
+            MainThreadDispatcher.UnhandledException += Caught;
+            var errors = InProcessApp.Errors();
+            InProcessApp.Open("SongDetailSheet", "== SongDetailSheet");
+            Tap("fa-times", "== RootTabPage");
+            Thread.Sleep(1000);
+            MainThreadDispatcher.UnhandledException -= Caught;
+            Assert.Null(thrown);
+            Assert.DoesNotContain(errors.Logs, log => log.StartsWith("destroying"));
+        }
+
+        [Fact]
         public void SearchListsPrefixMatchesFirstClearsAndAnEmptyResultOffersARequest()
         {
             SongsTab();
