@@ -114,16 +114,16 @@ namespace Welrito.Mobile.CanvasComponents
         {
             // Waits for any pending task first, so the result is stored and playing stops only
             // after that work has finished.
-            if (listenRhythmGameTask != null)
+            if (scoreTimerTask != null)
             {
-                await listenRhythmGameTask;
+                await scoreTimerTask;
             }
 
             if (args.ResultValid)
             {
                 // The result is kept before the flag is cleared, because clearing it runs the stop
                 // logic through the property change handler.
-                this.args = args;
+                this.feedbackProcessingDoneEventArgs = args;
                 IsPlaying = false;
             }
             else
@@ -156,7 +156,7 @@ namespace Welrito.Mobile.CanvasComponents
 
             // The note picker callbacks all act on the entry at the current note index and expect
             // it to be a canvas note.
-            CanvasNote note = (CanvasNote) _entries[D2DAnimationDurationInMilliseconds];
+            CanvasNote note = (CanvasNote) _entries[currentEntryIndex];
             // Exactly one of the two progress values is set; the other is cleared, so a note never
             // shows green and red progress at once.
             note.GreenNotePickerProgress = success ? progress : (float?) null;
@@ -170,7 +170,7 @@ namespace Welrito.Mobile.CanvasComponents
 
         private void OnNotePickerFailed(NoteFailDirection direction)
         {
-            CanvasNote note = (CanvasNote) _entries[D2DAnimationDurationInMilliseconds];
+            CanvasNote note = (CanvasNote) _entries[currentEntryIndex];
             note.AnimateFailureAsync();
 
             if (direction == NoteFailDirection.TooHigh)
@@ -186,22 +186,22 @@ namespace Welrito.Mobile.CanvasComponents
         private void OnNotePickerReset()
         {
             canvasPositionIndicatorDrawer?.ResetPosition();
-            ((CanvasNote) _entries[D2DAnimationDurationInMilliseconds]).HideNotePickerFailureLabel();
+            ((CanvasNote) _entries[currentEntryIndex]).HideNotePickerFailureLabel();
         }
 
         private void OnNotePickerSuccess()
         {
-            ((CanvasNote) _entries[D2DAnimationDurationInMilliseconds]).AnimateSuccessAsync();
+            ((CanvasNote) _entries[currentEntryIndex]).AnimateSuccessAsync();
         }
 
         private void OnNotePickerSpotlightShown()
         {
-            ((CanvasNote) _entries[D2DAnimationDurationInMilliseconds]).ShowNotePickerSpotlightAsync();
+            ((CanvasNote) _entries[currentEntryIndex]).ShowNotePickerSpotlightAsync();
         }
 
         private void OnNotePickerSpotlightHidden()
         {
-            ((CanvasNote) _entries[D2DAnimationDurationInMilliseconds]).HideNotePickerSpotlightAsync();
+            ((CanvasNote) _entries[currentEntryIndex]).HideNotePickerSpotlightAsync();
         }
     }
 }

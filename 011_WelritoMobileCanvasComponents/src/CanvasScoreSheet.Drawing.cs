@@ -47,14 +47,14 @@ namespace Welrito.Mobile.CanvasComponents
                     canvas.Clear(SKResources.SKColors.White);
                     // The ratio of canvas pixels to Forms units sets the device scale used by
                     // every DrawInfo in this frame.
-                    loadingForXPos = e.CanvasSize.Width / (float) Width;
-                    ScalingInfo = new ScalingInfo(loadingForXPos, CustomScaleFactorPlayTypeAware);
+                    displayScaleFactor = e.CanvasSize.Width / (float) Width;
+                    ScalingInfo = new ScalingInfo(displayScaleFactor, CustomScaleFactorPlayTypeAware);
                     var scalingInfo = ScalingInfo;
                     var startY = scalingInfo.ScaleWithoutAdaption(CanvasScoreLine.FormsInitialY);
-                    var elapsedOnCanvasScaled = previousSkiaCanvasWidth;
+                    var elapsedOnCanvasScaled = scrollOffset;
                     if (skiaView.UseEmulator.Value)
                     {
-                        DrawWarning(new DrawInfo(0, 0, loadingForXPos, CustomScaleFactorPlayTypeAware, canvas, false));
+                        DrawWarning(new DrawInfo(0, 0, displayScaleFactor, CustomScaleFactorPlayTypeAware, canvas, false));
                     }
 
                     var y = startY - elapsedOnCanvasScaled;
@@ -118,7 +118,7 @@ namespace Welrito.Mobile.CanvasComponents
                     for (var i = startLineI; i < endLineI + 1; i++)
                     {
                         var line = lines[i];
-                        var drawInfo = new DrawInfo(0, lineY, loadingForXPos, CustomScaleFactorPlayTypeAware, canvas, false);
+                        var drawInfo = new DrawInfo(0, lineY, displayScaleFactor, CustomScaleFactorPlayTypeAware, canvas, false);
                         line.Draw(drawInfo);
                         lineY += line.Height;
                     }
@@ -133,18 +133,18 @@ namespace Welrito.Mobile.CanvasComponents
                         lineI++;
                     }
 
-                    cssb.Draw(new DrawInfo(0, 0, loadingForXPos, CustomScaleFactorPlayTypeAware, canvas, false));
+                    startStopButton.Draw(new DrawInfo(0, 0, displayScaleFactor, CustomScaleFactorPlayTypeAware, canvas, false));
 
                     // The position marker is only drawn when the current entry lies inside the
                     // visible entry range, so it is not painted for off-screen notes.
-                    if (D2DAnimationDurationInMilliseconds >= startEntryI && D2DAnimationDurationInMilliseconds <= endEntryI)
+                    if (currentEntryIndex >= startEntryI && currentEntryIndex <= endEntryI)
                     {
                         // Draw infos are collected from every line, not just the visible ones, so
                         // the array index matches the index into _entries.
                         var pointInfo = lines.SelectMany(line => line.EntryDrawInfos).ToArray();
 
-                        canvasPositionIndicatorDrawer?.DrawIndicator(pointInfo, _entries, D2DAnimationDurationInMilliseconds,
-                            feedbackFadeTimeTimer?.GetElapsedTimeWithDelayInMilliseconds() ?? 0,
+                        canvasPositionIndicatorDrawer?.DrawIndicator(pointInfo, _entries, currentEntryIndex,
+                            scoreTimer?.GetElapsedTimeWithDelayInMilliseconds() ?? 0,
                             PositionIndicatorBallActive, PositionIndicatorBeatAnimationActive);
                     }
                 }
@@ -209,7 +209,7 @@ namespace Welrito.Mobile.CanvasComponents
             // compared with them to find changes.
             var previousKeyInfo = firstMeasureInfo.KeyInfo;
             var previousBarInfo = firstMeasureInfo.BarInfo;
-            scoreListenElapsedTime = GetTimeStampsPerMeasure(previousBarInfo);
+            beatsPerMeasure = GetTimeStampsPerMeasure(previousBarInfo);
             var previousClef = AKUtil.MapClef(firstMeasureInfo.ClefInfo);
             var keyEntriesInitial = KeySignatureGenerator.GetKeySignatureEntries(previousKeyInfo.Fifths,
                 previousClef);
@@ -310,7 +310,7 @@ namespace Welrito.Mobile.CanvasComponents
             }
 
             ResetScoreSheet();
-            canvasPositionIndicatorDrawer = new CanvasPositionIndicatorDrawer(ScoreSheet, SessionInfo, scorePendingElapsedTime, SKResources);
+            canvasPositionIndicatorDrawer = new CanvasPositionIndicatorDrawer(ScoreSheet, SessionInfo, countInEntryCount, SKResources);
         }
 
         private void RestartScoreSheet()
@@ -318,8 +318,8 @@ namespace Welrito.Mobile.CanvasComponents
             // Countdown length is about three seconds of beats, rounded up to whole bars. Example:
             // 120 bpm gives round(3 * 2) = 6 beats; with 4 beats per bar, ceiling(6 / 4) = 2 bars,
             // so 8 count-in beats are stored.
-            var countdown = (int) MathF.Ceiling((int) MathF.Round(3f * (SessionInfo.Bpm / 60f)) / (float) scoreListenElapsedTime);
-            scorePendingElapsedTime = countdown * scoreListenElapsedTime;
+            var countdown = (int) MathF.Ceiling((int) MathF.Round(3f * (SessionInfo.Bpm / 60f)) / (float) beatsPerMeasure);
+            countInEntryCount = countdown * beatsPerMeasure;
             var countdownMeasuresCreated = 0;
             while (countdownMeasuresCreated < countdown)
             {
@@ -330,7 +330,7 @@ namespace Welrito.Mobile.CanvasComponents
                 const int countdownStepX = 25;
                 var countdownX = countdownStepX;
                 var countdownBeatsCreated = 0;
-                while (countdownBeatsCreated < scoreListenElapsedTime)
+                while (countdownBeatsCreated < beatsPerMeasure)
                 {
                     var countdownRest = new Note
                     {

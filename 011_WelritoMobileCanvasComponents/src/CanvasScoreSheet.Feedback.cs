@@ -147,14 +147,14 @@ namespace Welrito.Mobile.CanvasComponents
     protected override void OnSizeAllocated(double width, double height)
     {
       base.OnSizeAllocated(width, height);
-      // The size can be allocated before cssb exists; the height is then not passed on.
-      if (cssb == null) return;
-      cssb.DrawingSurfaceFormsHeight = (float)height;
+      // The size can be allocated before startStopButton exists; the height is then not passed on.
+      if (startStopButton == null) return;
+      startStopButton.DrawingSurfaceFormsHeight = (float)height;
     }
     public void StartTapTone()
     {
-      // Without feedbackFadeTimeTimer the tap tone starts at time 0.
-      var elapsedTime = feedbackFadeTimeTimer?.GetElapsedTimeWithDelayInMilliseconds() ?? 0;
+      // Without scoreTimer the tap tone starts at time 0.
+      var elapsedTime = scoreTimer?.GetElapsedTimeWithDelayInMilliseconds() ?? 0;
       rhythmGameFeedbackProcessor?.StartTapTone(elapsedTime);
     }
     private IAudioPlayerProvider AudioPlayerProvider => SKResources.AudioPlayerProvider;
@@ -184,9 +184,9 @@ namespace Welrito.Mobile.CanvasComponents
 
       notePlayer = NotePlayerProvider.CreateNotePlayer(sessionInfo.InstrumentGroup, midiNotesAsList);
 
-      // Counts the leading rest entries and subtracts scorePendingElapsedTime, which is passed to the processor
+      // Counts the leading rest entries and subtracts countInEntryCount, which is passed to the processor
       // separately.
-      var countBars = _entries.TakeWhile(n => n is CanvasRest).Count() - scorePendingElapsedTime;
+      var countBars = _entries.TakeWhile(n => n is CanvasRest).Count() - countInEntryCount;
       var allTies = _entries.Select(n => n.Tie).ToList();
 
       rhythmGameFeedbackProcessor =
@@ -196,7 +196,7 @@ namespace Welrito.Mobile.CanvasComponents
           inMilliSecNoteDurections,
           notePlayer,
           countBars,
-          scorePendingElapsedTime,
+          countInEntryCount,
           sessionInfo);
       rhythmGameFeedbackProcessor.FeedbackReceived += SetFeedback;
       rhythmGameFeedbackProcessor.OnProcessingDone += OnFeedbackProcessingDone;

@@ -66,16 +66,16 @@ namespace Welrito.Mobile.CanvasComponents
         {
             FinalizePlayMode();
             // The index is counted from the end of the entries. For example, with 10 entries and
-            // scorePendingElapsedTime at 3, the index is 7.
-            rhythmGameFeedbackProcessor?.UpdateNoteIndex(_entries.Length - scorePendingElapsedTime);
+            // countInEntryCount at 3, the index is 7.
+            rhythmGameFeedbackProcessor?.UpdateNoteIndex(_entries.Length - countInEntryCount);
         }
 
         private void StartAudioPlayers(object state)
         {
-            AudioSyncHelper.StartMultiplePlayers(new IAudioPlayer[] { fbAudioPlayer, muteFBAudioPlayer, rhythmGameAudioPlayer });
+            AudioSyncHelper.StartMultiplePlayers(new IAudioPlayer[] { soloTrackPlayer, backingTrackPlayer, metronomePlayer });
             // The timer only needs to fire once to start the players, so it is disposed inside its
             // own callback to stop it firing again.
-            songStopTimer?.Dispose();
+            audioStartTimer?.Dispose();
         }
     }
 }

@@ -21,9 +21,9 @@ namespace Welrito.Mobile.CanvasComponents
     {
         private void InitListenMode(WelritoSessionInfo sessionInfo)
         {
-            // Count of leading entries without a note, less scorePendingElapsedTime; this is the starting position
-            // handed to SetCurrentNote. Example: 3 leading empty entries and scorePendingElapsedTime of 1 give 2.
-            var currentNote = _entries.TakeWhile(x => x.Note == null).Count() - scorePendingElapsedTime;
+            // Count of leading entries without a note, less countInEntryCount; this is the starting position
+            // handed to SetCurrentNote. Example: 3 leading empty entries and countInEntryCount of 1 give 2.
+            var currentNote = _entries.TakeWhile(x => x.Note == null).Count() - countInEntryCount;
             // Indexes into _entries of every entry that carries a note, in order; empty entries
             // are skipped but still count toward the index.
             var measures = _entries.Select((x, index) => new
@@ -77,12 +77,12 @@ namespace Welrito.Mobile.CanvasComponents
                     return;
                 }
 
-                fbAudioPlayer = AudioPlayerProvider.CreateMusicPlayer(
+                soloTrackPlayer = AudioPlayerProvider.CreateMusicPlayer(
                     sessionInfo.PlaybackRate, 1.0f, sessionInfo.SoloTrackData);
 
                 if (sessionInfo.BackingTrackData != null)
                 {
-                    muteFBAudioPlayer = AudioPlayerProvider.CreateMusicPlayer(
+                    backingTrackPlayer = AudioPlayerProvider.CreateMusicPlayer(
                         sessionInfo.PlaybackRate, 1.0f, sessionInfo.BackingTrackData);
                 }
 
@@ -96,27 +96,27 @@ namespace Welrito.Mobile.CanvasComponents
             // The count-in player is created only when there is no backing track.
             if (sessionInfo.BackingTrackData == null)
             {
-                singlePitchAudioPlayer = AudioPlayerProvider.CreatePrebeatPlayer(
+                prebeatPlayer = AudioPlayerProvider.CreatePrebeatPlayer(
                     sessionInfo.Bpm, prebeatVolume);
             }
 
             // metronome
-            rhythmGameAudioPlayer = AudioPlayerProvider.CreateMetronomePlayer(
+            metronomePlayer = AudioPlayerProvider.CreateMetronomePlayer(
                 sessionInfo.Bpm,
-                scoreListenElapsedTime,
+                beatsPerMeasure,
                 sessionInfo.MetronomeVolume);
 
             // Solo and backing players are created only when their track is active; inactive
             // tracks leave the field untouched.
             if (sessionInfo.SoloTrackActive)
             {
-                fbAudioPlayer = AudioPlayerProvider.CreateMusicPlayer(
+                soloTrackPlayer = AudioPlayerProvider.CreateMusicPlayer(
                     sessionInfo.PlaybackRate, sessionInfo.SoloTrackVolume, sessionInfo.SoloTrackData);
             }
 
             if (sessionInfo.BackingTrackActive)
             {
-                muteFBAudioPlayer = AudioPlayerProvider.CreateMusicPlayer(
+                backingTrackPlayer = AudioPlayerProvider.CreateMusicPlayer(
                     sessionInfo.PlaybackRate, sessionInfo.BackingTrackVolume, sessionInfo.BackingTrackData);
             }
         }
@@ -145,7 +145,7 @@ namespace Welrito.Mobile.CanvasComponents
             // with listen mode.
             regularFeedbackProcessor = new RegularFeedbackProcessor(
                 SKResources.MicrophoneInterface, sessionInfo, measureInfo,
-                sessionInfo.BeatDuration, audioDelay, true, scorePendingElapsedTime);
+                sessionInfo.BeatDuration, audioDelay, true, countInEntryCount);
 
             regularFeedbackProcessor.FeedbackReceived += SetFeedback;
             regularFeedbackProcessor.OnProcessingDone += OnFeedbackProcessingDone;
@@ -159,8 +159,8 @@ namespace Welrito.Mobile.CanvasComponents
         {
             try
             {
-                D2DAnimationDurationInMilliseconds = 0;
-                prevWidth = 0;
+                currentEntryIndex = 0;
+                scrollLineIndex = 0;
 
                 canvasPositionIndicatorDrawer?.UpdateScoreParameters(sessionInfo, 0);
             }
@@ -175,10 +175,10 @@ namespace Welrito.Mobile.CanvasComponents
         {
             try
             {
-                // args is assumed to be set by the time finalization completes.
+                // feedbackProcessingDoneEventArgs is assumed to be set by the time finalization completes.
                 OnScoreSheetStoppedCommand?.Execute(new OnScoreSheetStoppedCommandParameter
                 {
-                    FeedbackProcessingDoneEventArgs = args!,
+                    FeedbackProcessingDoneEventArgs = feedbackProcessingDoneEventArgs!,
                     IsListenMode = IsPlayingInListenMode
                 });
             }
@@ -190,7 +190,7 @@ namespace Welrito.Mobile.CanvasComponents
             {
                 // Cleared even when the command throws, so a later session does not report stale
                 // results.
-                args = null;
+                feedbackProcessingDoneEventArgs = null;
             }
         }
 
@@ -219,11 +219,11 @@ namespace Welrito.Mobile.CanvasComponents
             try
             {
                 // Stop, dispose, then null the field, so a repeated call does nothing.
-                if (fbAudioPlayer != null)
+                if (soloTrackPlayer != null)
                 {
-                    fbAudioPlayer.Stop();
-                    fbAudioPlayer.Dispose();
-                    fbAudioPlayer = null;
+                    soloTrackPlayer.Stop();
+                    soloTrackPlayer.Dispose();
+                    soloTrackPlayer = null;
                 }
             }
             catch (Exception e)
@@ -237,11 +237,11 @@ namespace Welrito.Mobile.CanvasComponents
         {
             try
             {
-                if (muteFBAudioPlayer != null)
+                if (backingTrackPlayer != null)
                 {
-                    muteFBAudioPlayer.Stop();
-                    muteFBAudioPlayer.Dispose();
-                    muteFBAudioPlayer = null;
+                    backingTrackPlayer.Stop();
+                    backingTrackPlayer.Dispose();
+                    backingTrackPlayer = null;
                 }
             }
             catch (Exception e)
@@ -255,11 +255,11 @@ namespace Welrito.Mobile.CanvasComponents
         {
             try
             {
-                if (rhythmGameAudioPlayer != null)
+                if (metronomePlayer != null)
                 {
-                    rhythmGameAudioPlayer.Stop();
-                    rhythmGameAudioPlayer.Dispose();
-                    rhythmGameAudioPlayer = null;
+                    metronomePlayer.Stop();
+                    metronomePlayer.Dispose();
+                    metronomePlayer = null;
                 }
             }
             catch (Exception e)
@@ -273,17 +273,17 @@ namespace Welrito.Mobile.CanvasComponents
         {
             try
             {
-                if (singlePitchAudioPlayer != null)
+                if (prebeatPlayer != null)
                 {
-                    singlePitchAudioPlayer.Stop();
-                    singlePitchAudioPlayer.Dispose();
-                    singlePitchAudioPlayer = null;
+                    prebeatPlayer.Stop();
+                    prebeatPlayer.Dispose();
+                    prebeatPlayer = null;
                 }
 
-                // songStopTimer is disposed but not nulled, so a second call disposes it again.
-                if (songStopTimer != null)
+                // audioStartTimer is disposed but not nulled, so a second call disposes it again.
+                if (audioStartTimer != null)
                 {
-                    songStopTimer.Dispose();
+                    audioStartTimer.Dispose();
                 }
             }
             catch (Exception e)

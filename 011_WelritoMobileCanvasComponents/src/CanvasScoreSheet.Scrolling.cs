@@ -74,7 +74,7 @@ namespace Welrito.Mobile.CanvasComponents
             lock (this._lockObject)
             {
                 // Clearing the current line makes the first PlaceMeasure start a new line.
-                this.canvasScoreLine = null;
+                this.lastLine = null;
                 this._scoreLines.Clear();
 
                 foreach (var valueTuple in this._canvasMeasureAndDescriptiveMeasuresPair)
@@ -86,7 +86,7 @@ namespace Welrito.Mobile.CanvasComponents
                 }
 
                 this.RefreshLines();
-                this.prevWidth = 0;
+                this.scrollLineIndex = 0;
                 // Must run after RefreshLines, because it flattens the new line array.
                 this._entries = this._scoreLineSnapshot.SelectMany(line => line.Entries).ToArray();
             }
@@ -108,27 +108,27 @@ namespace Welrito.Mobile.CanvasComponents
         /// </summary>
         private bool PlaceMeasure(CanvasMeasure measure, DescriptiveCanvasMeasure descriptiveMeasure = null)
         {
-            if (this.canvasScoreLine != null && this.canvasScoreLine.PlaceMeasureOnLine(measure, this.CustomScaleFactorPlayTypeAware))
+            if (this.lastLine != null && this.lastLine.PlaceMeasureOnLine(measure, this.CustomScaleFactorPlayTypeAware))
             {
                 var regularMeasure = measure as RegularCanvasMeasure;
                 if (regularMeasure != null)
                 {
                     // Links placed regular measures into a doubly linked chain in placement order.
-                    if (this.regularCanvasMeasure != null)
+                    if (this.lastRegularMeasure != null)
                     {
-                        this.regularCanvasMeasure.SuccessorRegularMeasure = regularMeasure;
+                        this.lastRegularMeasure.SuccessorRegularMeasure = regularMeasure;
                     }
 
-                    regularMeasure.PredecessorRegularMeasure = this.regularCanvasMeasure;
-                    this.regularCanvasMeasure = regularMeasure;
+                    regularMeasure.PredecessorRegularMeasure = this.lastRegularMeasure;
+                    this.lastRegularMeasure = regularMeasure;
                 }
 
-                measure.Line = this.canvasScoreLine;
+                measure.Line = this.lastLine;
                 return true;
             }
 
             var newLine = new CanvasScoreLine((float)this.Width, this);
-            this.canvasScoreLine = newLine;
+            this.lastLine = newLine;
             this._scoreLines.Add(newLine);
 
             if (descriptiveMeasure != null)
@@ -145,11 +145,11 @@ namespace Welrito.Mobile.CanvasComponents
         /// <param name="currentRegularIndex">The global note index of the current note.</param>
         private void SetCurrentNote(int currentRegularIndex)
         {
-            this.D2DAnimationDurationInMilliseconds = currentRegularIndex;
+            this.currentEntryIndex = currentRegularIndex;
 
             if (this.rhythmGameFeedbackProcessor != null)
             {
-                this.rhythmGameFeedbackProcessor.UpdateNoteIndex(currentRegularIndex - this.scorePendingElapsedTime);
+                this.rhythmGameFeedbackProcessor.UpdateNoteIndex(currentRegularIndex - this.countInEntryCount);
             }
 
             // Counts entries of regular measures only, line by line, to find the line holding the
@@ -188,7 +188,7 @@ namespace Welrito.Mobile.CanvasComponents
             // Counts lines from the current scroll line that fit completely in the viewport.
             var linesHeight = 0f;
             var visibleLinesCount = 0;
-            for (var lineIndex = this.prevWidth; lineIndex < this._scoreLineSnapshot.Length; lineIndex++)
+            for (var lineIndex = this.scrollLineIndex; lineIndex < this._scoreLineSnapshot.Length; lineIndex++)
             {
                 linesHeight += this._scoreLineSnapshot[lineIndex].Height;
                 if (linesHeight >= this._canvasViewPortHeight)
@@ -206,16 +206,16 @@ namespace Welrito.Mobile.CanvasComponents
             // than 1. For example, a viewport of 800 with lines of 250 counts 2. That gives a step
             // of 2 in landscape and 1 in portrait.
             var scrollStep = MathF.Max(1f, base.Height < base.Width ? visibleLinesCount : visibleLinesCount - 1);
-            // Only lines reached since the last call are checked. prevWidth changes inside ScrollToLine,
+            // Only lines reached since the last call are checked. scrollLineIndex changes inside ScrollToLine,
             // so later lines are measured from the new scroll line.
-            for (var lineIndex = this.curAnimElapsedTimeInMili + 1; lineIndex <= currentLineIndex; lineIndex++)
+            for (var lineIndex = this.lastCurrentLineIndex + 1; lineIndex <= currentLineIndex; lineIndex++)
             {
-                if (this.prevWidth == lineIndex)
+                if (this.scrollLineIndex == lineIndex)
                 {
                     continue;
                 }
 
-                if ((lineIndex - this.prevWidth) % scrollStep != 0f)
+                if ((lineIndex - this.scrollLineIndex) % scrollStep != 0f)
                 {
                     continue;
                 }
@@ -223,12 +223,12 @@ namespace Welrito.Mobile.CanvasComponents
                 this.ScrollToLine(lineIndex);
             }
 
-            this.curAnimElapsedTimeInMili = currentLineIndex;
+            this.lastCurrentLineIndex = currentLineIndex;
         }
 
         private void ScrollToLine(int lineIndex)
         {
-            this.prevWidth = lineIndex;
+            this.scrollLineIndex = lineIndex;
 
             // The target offset is the total height of all lines above lineIndex.
             var firstLinesPreviousMeasureCount = this._scoreLineSnapshot.Take(lineIndex).Sum(l => l.Height);
@@ -247,7 +247,7 @@ namespace Welrito.Mobile.CanvasComponents
             this.cancelAnim.QuietDispose();
 
             this.cancelAnim = new CancellationTokenSource();
-            var startOffset = this.previousSkiaCanvasWidth;
+            var startOffset = this.scrollOffset;
             var offsetChange = targetOffset - startOffset;
             var steps = durationMilliseconds / frameDelay;
             Task.Run(async () =>
@@ -265,8 +265,8 @@ namespace Welrito.Mobile.CanvasComponents
                              // bounds stops the animation after the current frame.
                              Device.BeginInvokeOnMainThread(() =>
                                                             {
-                                                                this.previousSkiaCanvasWidth = newYOffset;
-                                                                if (this.previousSkiaCanvasWidth < this.GetMinimumScrollOffset() || this.GetMaximumScrollOffset() < this.previousSkiaCanvasWidth)
+                                                                this.scrollOffset = newYOffset;
+                                                                if (this.scrollOffset < this.GetMinimumScrollOffset() || this.GetMaximumScrollOffset() < this.scrollOffset)
                                                                 {
                                                                     this.cancelAnim.Cancel();
                                                                 }

@@ -52,47 +52,47 @@ namespace Welrito.Mobile.CanvasComponents
                 this.cancelAnim = new CancellationTokenSource();
                 double quarterDuration = NoteProcessor.NoteDurationToMilliseconds(Welrito.ScoresParser.Lib.Domain.Duration.DQuarter.RatioToFullNote, Welrito.ScoresParser.Lib.Domain.Duration.DQuarter, d.Bpm);
                 List<double> noteDurations = NoteProcessor.GetNoteDurationsInMilliseconds(ScoreMapper.FromMusicXmlModel(this.ScoreSheet), d.Bpm, d.BeatDuration).ToList<double>();
-                // The timer's duration list begins with scorePendingElapsedTime quarter-note beats for the count-in,
+                // The timer's duration list begins with countInEntryCount quarter-note beats for the count-in,
                 // followed by the score's own note durations.
-                List<double> durations = Enumerable.Repeat<double>(quarterDuration, this.scorePendingElapsedTime).Concat<double>(noteDurations).ToList<double>();
+                List<double> durations = Enumerable.Repeat<double>(quarterDuration, this.countInEntryCount).Concat<double>(noteDurations).ToList<double>();
 
                 if (d.PlayType == PlayType.WaitMode)
                 {
-                    this.feedbackFadeTimeTimer = new DefaultTimer();
+                    this.scoreTimer = new DefaultTimer();
                 }
                 else
                 {
                     this.InitPlayMode(d);
-                    this.feedbackFadeTimeTimer = new ScoreTimer(durations, new NoteCallback(this.SetCurrentNote));
+                    this.scoreTimer = new ScoreTimer(durations, new NoteCallback(this.SetCurrentNote));
                 }
 
                 this.ClearAnnotations();
                 this.UpdateScrollOffsetAwayFromTouchGestures(0f);
                 this.ScrollToLine(0);
-                this.cssb.IsStart = false;
-                this.cssb.IsVisible = true;
-                int countInBeats = this.scorePendingElapsedTime;
+                this.startStopButton.IsStart = false;
+                this.startStopButton.IsVisible = true;
+                int countInBeats = this.countInEntryCount;
 
                 if (this.IsPlayingInListenMode)
                 {
                     // Listen mode plays without a count-in, whatever the play type.
                     countInBeats = 0;
-                    this.feedbackFadeTimeTimer.SongFinished += new System.Action(this.StopPlaying);
+                    this.scoreTimer.SongFinished += new System.Action(this.StopPlaying);
                 }
                 else if (d.PlayType == PlayType.Regular)
                 {
                     this.CreateFeedbackProcessor(d);
-                    this.feedbackFadeTimeTimer.SongFinished += new System.Action(this.FinalizePlayMode);
+                    this.scoreTimer.SongFinished += new System.Action(this.FinalizePlayMode);
 
                     if (this.regularFeedbackProcessor != null)
                     {
-                        this.regularFeedbackProcessor.Start(this.feedbackFadeTimeTimer);
+                        this.regularFeedbackProcessor.Start(this.scoreTimer);
                     }
                 }
                 else if (d.PlayType == PlayType.RhythmGame)
                 {
                     this.FillEntries(d);
-                    this.feedbackFadeTimeTimer.SongFinished += new System.Action(this.UpdateRhythmGameNoteIndex);
+                    this.scoreTimer.SongFinished += new System.Action(this.UpdateRhythmGameNoteIndex);
 
                     if (this.rhythmGameFeedbackProcessor != null)
                     {
@@ -116,28 +116,28 @@ namespace Welrito.Mobile.CanvasComponents
                 // Fixed half-second pause before the count-in timer starts, in addition to
                 // UIAnimationDelay.
                 await Task.Delay(500);
-                this.songStopTimer = new System.Threading.Timer(new TimerCallback(this.StartAudioPlayers));
-                this.songStopTimer.Change(countInMilliseconds, -1);
+                this.audioStartTimer = new System.Threading.Timer(new TimerCallback(this.StartAudioPlayers));
+                this.audioStartTimer.Change(countInMilliseconds, -1);
 
-                if (this.singlePitchAudioPlayer != null)
+                if (this.prebeatPlayer != null)
                 {
                     // The count-in indicator stops half a beat before playback begins. Example at
                     // 120 bpm: 500 ms beats, 4 count-in beats, timer fires at 2000 ms, indicator
                     // stops at 1750 ms.
-                    this.singlePitchAudioPlayer.StartNowAndStopAfter(countInMilliseconds - (beatMilliseconds / 2));
+                    this.prebeatPlayer.StartNowAndStopAfter(countInMilliseconds - (beatMilliseconds / 2));
                 }
 
-                // With a count-in, the timer starts at beat 0 and plays the scorePendingElapsedTime quarter-note slots
+                // With a count-in, the timer starts at beat 0 and plays the countInEntryCount quarter-note slots
                 // prepended to durations. Without one (listen mode), those slots are skipped by
-                // starting at beat scorePendingElapsedTime.
-                int startBeat = countInBeats != 0 ? 0 : this.scorePendingElapsedTime;
+                // starting at beat countInEntryCount.
+                int startBeat = countInBeats != 0 ? 0 : this.countInEntryCount;
 
                 if (this.canvasPositionIndicatorDrawer != null)
                 {
                     this.canvasPositionIndicatorDrawer.UpdateScoreParameters(d, startBeat);
                 }
 
-                this.listenRhythmGameTask = this.feedbackFadeTimeTimer.StartAsync(startBeat);
+                this.scoreTimerTask = this.scoreTimer.StartAsync(startBeat);
             }
             catch (Exception ex)
             {
@@ -181,7 +181,7 @@ namespace Welrito.Mobile.CanvasComponents
                 else if (d.PlayType == PlayType.WaitMode)
                 {
                     await this.StopNotePickerFeedback();
-                    ((CanvasNote)this._entries[this.D2DAnimationDurationInMilliseconds]).HideNotePickerSpotlightAsync();
+                    ((CanvasNote)this._entries[this.currentEntryIndex]).HideNotePickerSpotlightAsync();
 
                     if (this.canvasPositionIndicatorDrawer != null)
                     {
@@ -189,8 +189,8 @@ namespace Welrito.Mobile.CanvasComponents
                     }
                 }
 
-                this.cssb.IsStart = true;
-                this.cssb.IsVisible = false;
+                this.startStopButton.IsStart = true;
+                this.startStopButton.IsVisible = false;
                 this.ResetScorePosition(d);
                 this.notePlayer.QuietDispose();
                 await this.StopScoreTimerAndScrolling();

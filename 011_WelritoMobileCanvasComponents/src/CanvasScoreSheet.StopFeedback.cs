@@ -65,13 +65,13 @@ public partial class CanvasScoreSheet : ContentView, IDisposable, IHasSkia
             // Cancel the token before stopping the timer, so any pending tick loop ends first.
             if (cancelAnim != null)
                 cancelAnim.Cancel();
-            if (feedbackFadeTimeTimer is not null)
+            if (scoreTimer is not null)
             {
-                await feedbackFadeTimeTimer.StopAsync();
-                await ((IAsyncDisposable)feedbackFadeTimeTimer).DisposeAsync();
+                await scoreTimer.StopAsync();
+                await ((IAsyncDisposable)scoreTimer).DisposeAsync();
                 // Cleared only after a successful dispose; if StopAsync throws, the timer stays
                 // set and a later call retries.
-                feedbackFadeTimeTimer = null;
+                scoreTimer = null;
             }
         }
         catch (Exception e)
@@ -84,11 +84,11 @@ public partial class CanvasScoreSheet : ContentView, IDisposable, IHasSkia
     {
         // Wait for input recording to finish before taking the result, so the result is not
         // applied while recording is still running.
-        if (listenRhythmGameTask is not null)
-            await listenRhythmGameTask;
+        if (scoreTimerTask is not null)
+            await scoreTimerTask;
         if (e.ResultValid)
         {
-            args = e;
+            feedbackProcessingDoneEventArgs = e;
             // Playback ends only on a valid result; an invalid one goes to HandleException and
             // IsPlaying is left unchanged.
             IsPlaying = false;

@@ -93,7 +93,7 @@ namespace Welrito.Mobile.CanvasComponents
 
             // The button takes Height at construction, which may not be laid out yet.
             // OnOrientationChanged sets it again.
-            cssb = new CanvasStartStopButton(this)
+            startStopButton = new CanvasStartStopButton(this)
             {
                 DrawingSurfaceFormsHeight = (float)Height,
                 IsStart = true
@@ -101,7 +101,7 @@ namespace Welrito.Mobile.CanvasComponents
 
             // The button goes in the touch list so OnTouch offers it each touch before the
             // scroller.
-            _touchAwareUIElements.Add(cssb);
+            _touchAwareUIElements.Add(startStopButton);
 
             Initialize();
         }
@@ -113,9 +113,9 @@ namespace Welrito.Mobile.CanvasComponents
             // the canvas is resized. When the start/stop button is not yet instantiated, this
             // resize will not happen. Once a page has been loaded in landscape mode, this call will
             // never happen and the drawing surface will never be resized!
-            if (cssb != null)
+            if (startStopButton != null)
             {
-                cssb.DrawingSurfaceFormsHeight = (float)Height;
+                startStopButton.DrawingSurfaceFormsHeight = (float)Height;
             }
 
             // The lines are laid out again for the new width.
@@ -358,8 +358,8 @@ namespace Welrito.Mobile.CanvasComponents
             // A sheet shorter than the viewport is pinned at offset 0 and cannot scroll.
             if (_canvasViewPortHeight > ScoreSheetHeight)
             {
-                previousSkiaCanvasWidth = 0.0f;
-                return previousSkiaCanvasWidth;
+                scrollOffset = 0.0f;
+                return scrollOffset;
             }
 
             // Offsets grow as the sheet scrolls down: the lower limit is one line above the top,
@@ -380,10 +380,10 @@ namespace Welrito.Mobile.CanvasComponents
                 }
             }
 
-            // previousSkiaCanvasWidth keeps the last clamped offset for later use.
-            previousSkiaCanvasWidth = currentScrollOffset;
+            // scrollOffset keeps the last clamped offset for later use.
+            scrollOffset = currentScrollOffset;
 
-            return previousSkiaCanvasWidth;
+            return scrollOffset;
         }
 
         private float UpdateScrollOffset(float currentScrollOffset)

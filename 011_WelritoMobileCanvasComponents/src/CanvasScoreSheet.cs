@@ -28,27 +28,27 @@ namespace Welrito.Mobile.CanvasComponents
         /// </summary>
         public static readonly int FramesPerSecond = 60;
         private readonly ISKViewWrapper skiaView;
-        private readonly CanvasStartStopButton cssb;
+        private readonly CanvasStartStopButton startStopButton;
         private readonly SkiaScroller.SkiaScroller canvasScroller;
-        private CanvasScoreLine canvasScoreLine;
+        private CanvasScoreLine lastLine;
 
         /// <summary>
         /// Source to cancel draw loop.
         /// </summary>
-        private CancellationTokenSource _CancelTokenSource;
+        private CancellationTokenSource drawLoopCancellationTokenSource;
         private CancellationTokenSource loadingMeasuresAndReportADrawNecessaryTimerTokenSource;
 
-        private float previousSkiaCanvasWidth;
-        private RegularCanvasMeasure regularCanvasMeasure;
-        private float loadingForXPos;
+        private float scrollOffset;
+        private RegularCanvasMeasure lastRegularMeasure;
+        private float displayScaleFactor;
         /// <summary>
         /// Volatile so that a write from one thread is seen by the draw loop on another.
         /// </summary>
         private volatile bool tryToStopIt;
         private CancellationTokenSource cancelAnim;
         private float zoomLevel;
-        private int D2DAnimationDurationInMilliseconds;
-        private int curAnimElapsedTimeInMili;
+        private int currentEntryIndex;
+        private int lastCurrentLineIndex;
         private CanvasPositionIndicatorDrawer canvasPositionIndicatorDrawer;
         /// <summary>
         /// The maximum zoom level is smaller than the minimum zoom level.
@@ -122,10 +122,10 @@ namespace Welrito.Mobile.CanvasComponents
         {
             // The loop counts as running only while a token source exists and has not been
             // cancelled, so Activate after Deactivate starts a new loop with a new source.
-            if (_CancelTokenSource == null)
+            if (drawLoopCancellationTokenSource == null)
                 return false;
 
-            if (_CancelTokenSource.IsCancellationRequested)
+            if (drawLoopCancellationTokenSource.IsCancellationRequested)
                 return false;
 
             return true;
@@ -138,17 +138,17 @@ namespace Welrito.Mobile.CanvasComponents
                 return;
 
             // start InvalidateSurface timer
-            _CancelTokenSource = new CancellationTokenSource();
+            drawLoopCancellationTokenSource = new CancellationTokenSource();
 
             // The token is the only way this class stops the loop; Deactivate cancels the source
             // but keeps it, so IsDrawLoopRunning then returns false.
-            skiaView.RunDrawLoop(_CancelTokenSource.Token);
+            skiaView.RunDrawLoop(drawLoopCancellationTokenSource.Token);
         }
 
         public void Deactivate()
         {
             // stop InvalidateSurface timer
-            _CancelTokenSource?.Cancel();
+            drawLoopCancellationTokenSource?.Cancel();
 
             OnDeactivate();
         }
@@ -229,7 +229,7 @@ namespace Welrito.Mobile.CanvasComponents
                     var old = (float)oldValue;
                     // The width is divided by the old factor and multiplied by the new one, so 800
                     // at factor 2 becomes 400 at factor 1, and 400 becomes 600 at factor 1.5.
-                    var oldWidth = score.previousSkiaCanvasWidth / old;
+                    var oldWidth = score.scrollOffset / old;
                     var newScoreSheet = (float)newValue;
                     var width = oldWidth * newScoreSheet;
                     score.UpdateScrollOffsetAwayFromTouchGestures(width);
@@ -442,24 +442,24 @@ namespace Welrito.Mobile.CanvasComponents
                 typeof(ICommand),
                 typeof(CanvasScoreSheet));
 
-        private int prevWidth;
+        private int scrollLineIndex;
 
         private bool renderingThreadBusy;
 
         private bool isFullyInitialized;
 
-        private IAudioPlayer fbAudioPlayer;
+        private IAudioPlayer soloTrackPlayer;
 
-        private IAudioPlayer muteFBAudioPlayer;
+        private IAudioPlayer backingTrackPlayer;
 
-        private IAudioPlayer singlePitchAudioPlayer;
-        private IAudioPlayer rhythmGameAudioPlayer;
+        private IAudioPlayer prebeatPlayer;
+        private IAudioPlayer metronomePlayer;
 
         private INotePlayer notePlayer;
 
-        private Timer songStopTimer;
+        private Timer audioStartTimer;
         
-        private Task listenRhythmGameTask;
+        private Task scoreTimerTask;
 
         private RegularFeedbackProcessor regularFeedbackProcessor;
 
@@ -467,17 +467,17 @@ namespace Welrito.Mobile.CanvasComponents
 
         private NotePickerFeedbackProcessor notePickerFeedbackProcessor;
 
-        private ITimer feedbackFadeTimeTimer;
+        private ITimer scoreTimer;
 
-        private int scorePendingElapsedTime;   
+        private int countInEntryCount;   
 
-        private int scoreListenElapsedTime;
+        private int beatsPerMeasure;
 
         /// <summary>
         /// Volatile because the scale change handler sets this flag and other threads can read it.
         /// </summary>
         private volatile bool isFeedbackProcessing;
 
-        private FeedbackProcessingDoneEventArgs args;
+        private FeedbackProcessingDoneEventArgs feedbackProcessingDoneEventArgs;
     }
 }
