@@ -161,13 +161,13 @@ namespace Welrito.Mobile.CanvasComponents
     private INotePlayerProvider NotePlayerProvider => SKResources.NotePlayerProvider;
     public bool DurationBasedNoteWidthEnabled
     {
-      get => renderingThreadBusy;
-      set => renderingThreadBusy = value;
+      get => durationBasedNoteWidthEnabled;
+      set => durationBasedNoteWidthEnabled = value;
     }
     public bool NotePickerFeedbackEnabled
     {
-      get => isFullyInitialized;
-      set => isFullyInitialized = value;
+      get => notePickerFeedbackEnabled;
+      set => notePickerFeedbackEnabled = value;
     }
 
 

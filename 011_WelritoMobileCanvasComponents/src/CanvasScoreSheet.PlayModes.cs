@@ -196,9 +196,9 @@ namespace Welrito.Mobile.CanvasComponents
 
         private void FinalizePlayMode()
         {
-            // _graphicsParsingTasksSignal serialises player shutdown; the release in finally keeps it free even if a stop
+            // _stopAudioPlayersSemaphore serialises player shutdown; the release in finally keeps it free even if a stop
             // throws.
-            _graphicsParsingTasksSignal.Wait();
+            _stopAudioPlayersSemaphore.Wait();
             try
             {
                 // Each stop method catches its own errors, so one failing player does not keep the
@@ -210,7 +210,7 @@ namespace Welrito.Mobile.CanvasComponents
             }
             finally
             {
-                _graphicsParsingTasksSignal.Release();
+                _stopAudioPlayersSemaphore.Release();
             }
         }
 

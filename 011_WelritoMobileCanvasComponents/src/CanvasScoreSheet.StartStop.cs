@@ -18,23 +18,23 @@ namespace Welrito.Mobile.CanvasComponents
     public partial class CanvasScoreSheet
     {
         /// <summary>
-        /// Starts playback for the session's play type. Calls are serialized by _itemsPerMeasureParsingTasksSignal, and a second
-        /// start while tryToStopIt is set does nothing.
+        /// Starts playback for the session's play type. Calls are serialized by _startStopSemaphore, and a second
+        /// start while started is set does nothing.
         /// </summary>
         public async Task StartPlayingAsync(WelritoSessionInfo d)
         {
             try
             {
-                await this._itemsPerMeasureParsingTasksSignal.WaitAsync();
+                await this._startStopSemaphore.WaitAsync();
 
-                if (this.tryToStopIt)
+                if (this.started)
                 {
                     return;
                 }
 
                 // Set before any await, so a concurrent start returns early even while this call
                 // is still in its delays.
-                this.tryToStopIt = true;
+                this.started = true;
                 int milliseconds = (int)this.UIAnimationDelay;
 
                 if (milliseconds > 0)
@@ -145,7 +145,7 @@ namespace Welrito.Mobile.CanvasComponents
             }
             finally
             {
-                this._itemsPerMeasureParsingTasksSignal.Release();
+                this._startStopSemaphore.Release();
             }
         }
 
@@ -158,16 +158,16 @@ namespace Welrito.Mobile.CanvasComponents
         {
             try
             {
-                await this._itemsPerMeasureParsingTasksSignal.WaitAsync();
+                await this._startStopSemaphore.WaitAsync();
 
-                if (!this.tryToStopIt)
+                if (!this.started)
                 {
                     return;
                 }
 
-                // tryToStopIt is cleared only after OnFinalizationCompleted runs and before the per-mode teardown.
+                // started is cleared only after OnFinalizationCompleted runs and before the per-mode teardown.
                 this.OnFinalizationCompleted();
-                this.tryToStopIt = false;
+                this.started = false;
                 this.FinalizePlayMode();
 
                 if (d.PlayType == PlayType.Regular)
@@ -211,7 +211,7 @@ namespace Welrito.Mobile.CanvasComponents
             {
                 // _collectedExceptions is emptied even on failure so the next stop starts with no stale errors.
                 this._collectedExceptions.Clear();
-                this._itemsPerMeasureParsingTasksSignal.Release();
+                this._startStopSemaphore.Release();
             }
         }
     }

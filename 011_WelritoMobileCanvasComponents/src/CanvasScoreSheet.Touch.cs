@@ -51,8 +51,8 @@ namespace Welrito.Mobile.CanvasComponents
 
         private readonly object _lockObject = new object();
         private readonly IList<ITouchAware> _touchAwareUIElements = new List<ITouchAware>();
-        private readonly SemaphoreSlim _itemsPerMeasureParsingTasksSignal = new SemaphoreSlim(1);
-        private readonly SemaphoreSlim _graphicsParsingTasksSignal = new SemaphoreSlim(1);
+        private readonly SemaphoreSlim _startStopSemaphore = new SemaphoreSlim(1);
+        private readonly SemaphoreSlim _stopAudioPlayersSemaphore = new SemaphoreSlim(1);
         private readonly IList<(CanvasMeasure Measure, DescriptiveCanvasMeasure DescriptiveMeasure)> _canvasMeasureAndDescriptiveMeasuresPair = new List<(CanvasMeasure Measure, DescriptiveCanvasMeasure DescriptiveMeasure)>();
         private readonly IList<CanvasScoreLine> _scoreLines = new List<CanvasScoreLine>();
         private readonly IList<Exception> _exceptions = new List<Exception>();
@@ -147,9 +147,9 @@ namespace Welrito.Mobile.CanvasComponents
             {
                 case SKTouchAction.Entered:
                 case SKTouchAction.Pressed:
-                    // A new finger resets zoomLevel, so the next pinch measures from its own start spread
+                    // A new finger resets lastPinchScrollDistance, so the next pinch measures from its own start spread
                     // and not from the previous pinch.
-                    zoomLevel = 0;
+                    lastPinchScrollDistance = 0;
 
                     _fingerInfos[skTouchEventArgs.Id] = new FingerInfo(skTouchEventArgs.Location);
 
@@ -166,7 +166,7 @@ namespace Welrito.Mobile.CanvasComponents
                 case SKTouchAction.Released:
                 case SKTouchAction.Cancelled:
                 case SKTouchAction.Exited:
-                    zoomLevel = 0;
+                    lastPinchScrollDistance = 0;
                     _fingerInfos.Remove(skTouchEventArgs.Id);
 
                     // When one finger remains after a pinch, it is passed on below as a fresh
@@ -232,8 +232,8 @@ namespace Welrito.Mobile.CanvasComponents
         private bool HandleGestures(
             FingerInfo[] fingerInfos)
         {
-            // While isFeedbackProcessing is set, pinches never change the zoom.
-            if (isFeedbackProcessing)
+            // While customScaleFactorDirty is set, pinches never change the zoom.
+            if (customScaleFactorDirty)
             {
                 return false;
             }
@@ -244,11 +244,11 @@ namespace Welrito.Mobile.CanvasComponents
             var startDistance = GetDistance(fingerInfo0.StartLocation, fingerInfo1.StartLocation);
             var currentDistance = GetDistance(fingerInfo0.CurrentLocation, fingerInfo1.CurrentLocation);
 
-            // zoomLevel holds the spread change already turned into zoom steps, so only the part past the
-            // last step counts. Example: spread grows 100 to 250 with zoomLevel at 0; if the threshold
-            // scales to 100, one step fires and zoomLevel becomes 150, so a further step needs the spread
+            // lastPinchScrollDistance holds the spread change already turned into zoom steps, so only the part past the
+            // last step counts. Example: spread grows 100 to 250 with lastPinchScrollDistance at 0; if the threshold
+            // scales to 100, one step fires and lastPinchScrollDistance becomes 150, so a further step needs the spread
             // to pass 250 or fall below 50.
-            var distanceDelta = currentDistance - startDistance - zoomLevel;
+            var distanceDelta = currentDistance - startDistance - lastPinchScrollDistance;
 
             // The threshold runs through ScalingInfo so a zoom step needs about the same physical
             // finger travel on every screen density.
@@ -267,7 +267,7 @@ namespace Welrito.Mobile.CanvasComponents
             }
 
             // valid pinch gesture happened
-            zoomLevel = currentDistance - startDistance;
+            lastPinchScrollDistance = currentDistance - startDistance;
 
             return true;
         }

@@ -44,9 +44,9 @@ namespace Welrito.Mobile.CanvasComponents
         /// <summary>
         /// Volatile so that a write from one thread is seen by the draw loop on another.
         /// </summary>
-        private volatile bool tryToStopIt;
+        private volatile bool started;
         private CancellationTokenSource cancelAnim;
-        private float zoomLevel;
+        private float lastPinchScrollDistance;
         private int currentEntryIndex;
         private int lastCurrentLineIndex;
         private CanvasPositionIndicatorDrawer canvasPositionIndicatorDrawer;
@@ -219,7 +219,7 @@ namespace Welrito.Mobile.CanvasComponents
             {
                 // This flag is set while the sheet is resized and reset, and the finally block
                 // clears it again even if the zoom or the reset throws.
-                score.isFeedbackProcessing = true;
+                score.customScaleFactorDirty = true;
 
                 // Both values are needed to carry the canvas width across the change; for the
                 // first change, with either side null, the zoom is left alone and only the reset
@@ -243,7 +243,7 @@ namespace Welrito.Mobile.CanvasComponents
             }
             finally
             {
-                score.isFeedbackProcessing = false;
+                score.customScaleFactorDirty = false;
             }
         }
         
@@ -444,9 +444,9 @@ namespace Welrito.Mobile.CanvasComponents
 
         private int scrollLineIndex;
 
-        private bool renderingThreadBusy;
+        private bool durationBasedNoteWidthEnabled;
 
-        private bool isFullyInitialized;
+        private bool notePickerFeedbackEnabled;
 
         private IAudioPlayer soloTrackPlayer;
 
@@ -476,7 +476,7 @@ namespace Welrito.Mobile.CanvasComponents
         /// <summary>
         /// Volatile because the scale change handler sets this flag and other threads can read it.
         /// </summary>
-        private volatile bool isFeedbackProcessing;
+        private volatile bool customScaleFactorDirty;
 
         private FeedbackProcessingDoneEventArgs feedbackProcessingDoneEventArgs;
     }
