@@ -21,7 +21,7 @@ namespace Welrito.Mobile.CanvasComponents
         /// Starts playback for the session's play type. Calls are serialized by _startStopSemaphore, and a second
         /// start while started is set does nothing.
         /// </summary>
-        public async Task StartPlayingAsync(WelritoSessionInfo d)
+        public async Task StartPlayingAsync(WelritoSessionInfo sessionInfo)
         {
             try
             {
@@ -50,19 +50,19 @@ namespace Welrito.Mobile.CanvasComponents
                 }
 
                 this.cancelAnim = new CancellationTokenSource();
-                double quarterDuration = NoteProcessor.NoteDurationToMilliseconds(Welrito.ScoresParser.Lib.Domain.Duration.DQuarter.RatioToFullNote, Welrito.ScoresParser.Lib.Domain.Duration.DQuarter, d.Bpm);
-                List<double> noteDurations = NoteProcessor.GetNoteDurationsInMilliseconds(ScoreMapper.FromMusicXmlModel(this.ScoreSheet), d.Bpm, d.BeatDuration).ToList<double>();
+                double quarterDuration = NoteProcessor.NoteDurationToMilliseconds(Welrito.ScoresParser.Lib.Domain.Duration.DQuarter.RatioToFullNote, Welrito.ScoresParser.Lib.Domain.Duration.DQuarter, sessionInfo.Bpm);
+                List<double> noteDurations = NoteProcessor.GetNoteDurationsInMilliseconds(ScoreMapper.FromMusicXmlModel(this.ScoreSheet), sessionInfo.Bpm, sessionInfo.BeatDuration).ToList<double>();
                 // The timer's duration list begins with countInEntryCount quarter-note beats for the count-in,
                 // followed by the score's own note durations.
                 List<double> durations = Enumerable.Repeat<double>(quarterDuration, this.countInEntryCount).Concat<double>(noteDurations).ToList<double>();
 
-                if (d.PlayType == PlayType.WaitMode)
+                if (sessionInfo.PlayType == PlayType.WaitMode)
                 {
                     this.scoreTimer = new DefaultTimer();
                 }
                 else
                 {
-                    this.InitPlayMode(d);
+                    this.InitPlayMode(sessionInfo);
                     this.scoreTimer = new ScoreTimer(durations, new NoteCallback(this.SetCurrentNote));
                 }
 
@@ -79,9 +79,9 @@ namespace Welrito.Mobile.CanvasComponents
                     countInBeats = 0;
                     this.scoreTimer.SongFinished += new System.Action(this.StopPlaying);
                 }
-                else if (d.PlayType == PlayType.Regular)
+                else if (sessionInfo.PlayType == PlayType.Regular)
                 {
-                    this.CreateFeedbackProcessor(d);
+                    this.CreateFeedbackProcessor(sessionInfo);
                     this.scoreTimer.SongFinished += new System.Action(this.FinalizePlayMode);
 
                     if (this.regularFeedbackProcessor != null)
@@ -89,9 +89,9 @@ namespace Welrito.Mobile.CanvasComponents
                         this.regularFeedbackProcessor.Start(this.scoreTimer);
                     }
                 }
-                else if (d.PlayType == PlayType.RhythmGame)
+                else if (sessionInfo.PlayType == PlayType.RhythmGame)
                 {
-                    this.FillEntries(d);
+                    this.FillEntries(sessionInfo);
                     this.scoreTimer.SongFinished += new System.Action(this.UpdateRhythmGameNoteIndex);
 
                     if (this.rhythmGameFeedbackProcessor != null)
@@ -99,9 +99,9 @@ namespace Welrito.Mobile.CanvasComponents
                         this.rhythmGameFeedbackProcessor.Start();
                     }
                 }
-                else if (d.PlayType == PlayType.WaitMode)
+                else if (sessionInfo.PlayType == PlayType.WaitMode)
                 {
-                    this.InitListenMode(d);
+                    this.InitListenMode(sessionInfo);
 
                     if (this.notePickerFeedbackProcessor != null)
                     {
@@ -111,7 +111,7 @@ namespace Welrito.Mobile.CanvasComponents
 
                 // Integer division, so the beat length is truncated; a Bpm of zero throws here and
                 // is reported by the catch.
-                int beatMilliseconds = 60000 / d.Bpm;
+                int beatMilliseconds = 60000 / sessionInfo.Bpm;
                 int countInMilliseconds = countInBeats > 0 ? beatMilliseconds * countInBeats : 0;
                 // Fixed half-second pause before the count-in timer starts, in addition to
                 // UIAnimationDelay.
@@ -134,7 +134,7 @@ namespace Welrito.Mobile.CanvasComponents
 
                 if (this.canvasPositionIndicatorDrawer != null)
                 {
-                    this.canvasPositionIndicatorDrawer.UpdateScoreParameters(d, startBeat);
+                    this.canvasPositionIndicatorDrawer.UpdateScoreParameters(sessionInfo, startBeat);
                 }
 
                 this.scoreTimerTask = this.scoreTimer.StartAsync(startBeat);
@@ -154,7 +154,7 @@ namespace Welrito.Mobile.CanvasComponents
         /// thrown together as one AggregateException, so they pass through the same error reporting
         /// as other failures.
         /// </summary>
-        public async Task StopPlayingAsync(WelritoSessionInfo d)
+        public async Task StopPlayingAsync(WelritoSessionInfo sessionInfo)
         {
             try
             {
@@ -170,15 +170,15 @@ namespace Welrito.Mobile.CanvasComponents
                 this.started = false;
                 this.FinalizePlayMode();
 
-                if (d.PlayType == PlayType.Regular)
+                if (sessionInfo.PlayType == PlayType.Regular)
                 {
                     await this.StopRegularFeedback();
                 }
-                else if (d.PlayType == PlayType.RhythmGame)
+                else if (sessionInfo.PlayType == PlayType.RhythmGame)
                 {
                     await this.StopRhythmGameFeedback();
                 }
-                else if (d.PlayType == PlayType.WaitMode)
+                else if (sessionInfo.PlayType == PlayType.WaitMode)
                 {
                     await this.StopNotePickerFeedback();
                     ((CanvasNote)this._entries[this.currentEntryIndex]).HideNotePickerSpotlightAsync();
@@ -191,10 +191,10 @@ namespace Welrito.Mobile.CanvasComponents
 
                 this.startStopButton.IsStart = true;
                 this.startStopButton.IsVisible = false;
-                this.ResetScorePosition(d);
+                this.ResetScorePosition(sessionInfo);
                 this.notePlayer.QuietDispose();
                 await this.StopScoreTimerAndScrolling();
-                this.ToggleFeedbackLegend(d);
+                this.ToggleFeedbackLegend(sessionInfo);
 
                 // Mode teardown collects errors in _collectedExceptions rather than stopping early, so every step
                 // runs before the errors are reported.

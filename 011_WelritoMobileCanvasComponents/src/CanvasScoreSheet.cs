@@ -213,37 +213,37 @@ namespace Welrito.Mobile.CanvasComponents
 
         private static void ScaleFactorPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var score = (CanvasScoreSheet)bindable;
+            var scoreSheet = (CanvasScoreSheet)bindable;
 
             try
             {
                 // This flag is set while the sheet is resized and reset, and the finally block
                 // clears it again even if the zoom or the reset throws.
-                score.customScaleFactorDirty = true;
+                scoreSheet.customScaleFactorDirty = true;
 
                 // Both values are needed to carry the canvas width across the change; for the
                 // first change, with either side null, the zoom is left alone and only the reset
                 // runs.
                 if (oldValue != null && newValue != null)
                 {
-                    var old = (float)oldValue;
+                    var oldScaleFactor = (float)oldValue;
                     // The width is divided by the old factor and multiplied by the new one, so 800
                     // at factor 2 becomes 400 at factor 1, and 400 becomes 600 at factor 1.5.
-                    var oldWidth = score.scrollOffset / old;
-                    var newScoreSheet = (float)newValue;
-                    var width = oldWidth * newScoreSheet;
-                    score.UpdateScrollOffsetAwayFromTouchGestures(width);
+                    var oldWidth = scoreSheet.scrollOffset / oldScaleFactor;
+                    var newScaleFactor = (float)newValue;
+                    var width = oldWidth * newScaleFactor;
+                    scoreSheet.UpdateScrollOffsetAwayFromTouchGestures(width);
                 }
 
                 // The zoom change runs before the deactivate and reset, so the reset works with
                 // the width that was just changed.
-                score.OnDeactivate();
+                scoreSheet.OnDeactivate();
 
-                score.ResetScoreSheet();
+                scoreSheet.ResetScoreSheet();
             }
             finally
             {
-                score.customScaleFactorDirty = false;
+                scoreSheet.customScaleFactorDirty = false;
             }
         }
         
@@ -267,18 +267,18 @@ namespace Welrito.Mobile.CanvasComponents
             // now.
             if (val != null)
             {
-                var cs = (CanvasScoreSheet)bindable;
+                var scoreSheet = (CanvasScoreSheet)bindable;
                 try
                 {
                     // Any exception from deactivating or loading goes to HandleDrawingException
                     // rather than out of the property setter.
-                    cs.OnDeactivate();
-                    cs.CreateMeasures(val);
+                    scoreSheet.OnDeactivate();
+                    scoreSheet.CreateMeasures(val);
                 }
                 catch (Exception e) 
                 {
-                    var msg = cs.SKResources.Texts.CanvasScoreSheetActivatingFailed;
-                    cs.HandleDrawingException(e, "Error while providing/activating score.", msg);
+                    var msg = scoreSheet.SKResources.Texts.CanvasScoreSheetActivatingFailed;
+                    scoreSheet.HandleDrawingException(e, "Error while providing/activating score.", msg);
                 }
             }
         }
