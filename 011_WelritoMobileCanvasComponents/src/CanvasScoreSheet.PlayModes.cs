@@ -205,8 +205,8 @@ namespace Welrito.Mobile.CanvasComponents
                 // rest running.
                 StopPrebeatPlayer();
                 StopMetronomePlayer();
-                StopSoloPlayerPlayer();
-                StopBackingPlayerPlayer();
+                StopSoloTrackPlayer();
+                StopBackingTrackPlayer();
             }
             finally
             {
@@ -214,7 +214,7 @@ namespace Welrito.Mobile.CanvasComponents
             }
         }
 
-        private void StopSoloPlayerPlayer()
+        private void StopSoloTrackPlayer()
         {
             try
             {
@@ -233,7 +233,7 @@ namespace Welrito.Mobile.CanvasComponents
             }
         }
 
-        private void StopBackingPlayerPlayer()
+        private void StopBackingTrackPlayer()
         {
             try
             {
