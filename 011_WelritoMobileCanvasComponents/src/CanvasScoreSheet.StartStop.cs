@@ -115,7 +115,7 @@ namespace Welrito.Mobile.CanvasComponents
                 int countInMilliseconds = countInBeats > 0 ? beatMilliseconds * countInBeats : 0;
                 // Fixed half-second pause before the count-in timer starts, in addition to
                 // UIAnimationDelay.
-                await Task.Delay(500);
+                await Task.Delay(FeedbackProcessorConstants.StartDelayForAudioStartInMs);
                 this.audioStartTimer = new System.Threading.Timer(new TimerCallback(this.StartAudioPlayers));
                 this.audioStartTimer.Change(countInMilliseconds, -1);
 
