@@ -117,7 +117,7 @@ namespace Welrito.Mobile.CanvasComponents
                 // UIAnimationDelay.
                 await Task.Delay(FeedbackProcessorConstants.StartDelayForAudioStartInMs);
                 this.audioStartTimer = new System.Threading.Timer(new TimerCallback(this.StartAudioPlayers));
-                this.audioStartTimer.Change(countInMilliseconds, -1);
+                this.audioStartTimer.Change(countInMilliseconds, Timeout.Infinite);
 
                 if (this.prebeatPlayer != null)
                 {

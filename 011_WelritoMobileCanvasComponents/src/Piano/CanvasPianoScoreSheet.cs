@@ -797,7 +797,7 @@ namespace Welrito.Mobile.CanvasComponents.Piano
                 // beats and 16 measures that is 500 × 4 × 16 = 32000 ms. The -1 period makes the
                 // timer fire only once.
                 var songDurationInMs = (long)((60000.0f / sessionInfo.Bpm) * _beatsPerMeasure * _numberOfMeasures);
-                _songDurationTimer.Change(songDurationInMs, -1);
+                _songDurationTimer.Change(songDurationInMs, Timeout.Infinite);
 
                 _timer.Start();
             }

@@ -76,7 +76,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.BrowseSongs
                 if (!SetProperty(ref _searchText, value)) return;
                 // Stops a pending search from the previous text before deciding what to do with
                 // the new value.
-                _searchTimer?.Change(-1, -1);
+                _searchTimer?.Change(Timeout.Infinite, Timeout.Infinite);
                 // Clearing the text shows the empty state at once without waiting for the timer.
                 if (value.Length < 1)
                 {
@@ -88,7 +88,7 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Activities.BrowseSongs
                 // earlier timer was stopped above, so only the last keystroke in a burst searches.
                 // Replaced timers are not disposed here; only the latest one is disposed on
                 // destroy.
-                _searchTimer = new Timer(_ => DoSearch(), null, 300, -1);
+                _searchTimer = new Timer(_ => DoSearch(), null, 300, Timeout.Infinite);
             }
         }
 
