@@ -63,7 +63,7 @@ namespace Welrito.Mobile.CanvasComponents
                 else
                 {
                     this.InitPlayMode(sessionInfo);
-                    this.scoreTimer = new ScoreTimer(durations, new NoteCallback(this.SetCurrentNote));
+                    this.scoreTimer = new ScoreTimer(durations, SetCurrentNote);
                 }
 
                 this.ClearAnnotations();
@@ -77,12 +77,12 @@ namespace Welrito.Mobile.CanvasComponents
                 {
                     // Listen mode plays without a count-in, whatever the play type.
                     countInBeats = 0;
-                    this.scoreTimer.SongFinished += new System.Action(this.StopPlaying);
+                    this.scoreTimer.SongFinished += StopPlaying;
                 }
                 else if (sessionInfo.PlayType == PlayType.Regular)
                 {
                     this.CreateFeedbackProcessor(sessionInfo);
-                    this.scoreTimer.SongFinished += new System.Action(this.FinalizePlayMode);
+                    this.scoreTimer.SongFinished += FinalizePlayMode;
 
                     if (this.regularFeedbackProcessor != null)
                     {
@@ -92,7 +92,7 @@ namespace Welrito.Mobile.CanvasComponents
                 else if (sessionInfo.PlayType == PlayType.RhythmGame)
                 {
                     this.FillEntries(sessionInfo);
-                    this.scoreTimer.SongFinished += new System.Action(this.UpdateRhythmGameNoteIndex);
+                    this.scoreTimer.SongFinished += UpdateRhythmGameNoteIndex;
 
                     if (this.rhythmGameFeedbackProcessor != null)
                     {
@@ -116,7 +116,7 @@ namespace Welrito.Mobile.CanvasComponents
                 // Fixed half-second pause before the count-in timer starts, in addition to
                 // UIAnimationDelay.
                 await Task.Delay(FeedbackProcessorConstants.StartDelayForAudioStartInMs);
-                this.audioStartTimer = new System.Threading.Timer(new TimerCallback(this.StartAudioPlayers));
+                this.audioStartTimer = new System.Threading.Timer(StartAudioPlayers);
                 this.audioStartTimer.Change(countInMilliseconds, Timeout.Infinite);
 
                 if (this.prebeatPlayer != null)
