@@ -36,31 +36,31 @@ public class SimpleSvgAttributes {
   }
 
   public SKPaint ParseSvgStyle() {
-    SKPaint p = null;
-    if (!string.IsNullOrWhiteSpace(Fill) && SKColor.TryParse(Fill, out var c)) {
-      p = NewSkPaint();
-      p.Color = c;
-      p.Style = SKPaintStyle.Fill;
+    SKPaint paint = null;
+    if (!string.IsNullOrWhiteSpace(Fill) && SKColor.TryParse(Fill, out var color)) {
+      paint = NewSkPaint();
+      paint.Color = color;
+      paint.Style = SKPaintStyle.Fill;
     }
 
-    if (!string.IsNullOrWhiteSpace(Opacity) && float.TryParse(Opacity, NumberStyles.Float, CultureInfo.InvariantCulture, out var o)) {
-      if (p == null) {
-        p = NewSkPaint();
+    if (!string.IsNullOrWhiteSpace(Opacity) && float.TryParse(Opacity, NumberStyles.Float, CultureInfo.InvariantCulture, out var opacity)) {
+      if (paint == null) {
+        paint = NewSkPaint();
       }
 
       // Opacity is applied after the fill, so it replaces any alpha from the colour. For example,
       // 0.5 gives alpha 127. With opacity but no usable fill, the default paint colour is kept.
-      p.Color = p.Color.WithAlpha((byte) (255*o));
+      paint.Color = paint.Color.WithAlpha((byte) (255*opacity));
     }
 
-    return p;
+    return paint;
   }
 
   /// <summary>
   /// Only comma-separated matrix(...) with plain decimals is matched. Exponents and other transform
   /// kinds are skipped silently.
   /// </summary>
-  static readonly Regex ge = new Regex(@"matrix\((-?\d+(?:\.\d+)?), *(-?\d+(?:\.\d+)?), *(-?\d+(?:\.\d+)?), *(-?\d+(?:\.\d+)?), *(-?\d+(?:\.\d+)?), *(-?\d+(?:\.\d+)?)\)");
+  static readonly Regex matrixRegex = new Regex(@"matrix\((-?\d+(?:\.\d+)?), *(-?\d+(?:\.\d+)?), *(-?\d+(?:\.\d+)?), *(-?\d+(?:\.\d+)?), *(-?\d+(?:\.\d+)?), *(-?\d+(?:\.\d+)?)\)");
 
   public bool TryParseSvgTransformMatrix(out SKMatrix matrix) {
     matrix = SKMatrix.Identity;
@@ -68,28 +68,28 @@ public class SimpleSvgAttributes {
 
     // The stack pops the last added transform first, so the innermost element's matrix ends up
     // rightmost in the concatenation and the root's matrix leftmost.
-    var s = new Stack<string>(Transforms);
-    while (s.TryPop(out var m0)) {
-      if (string.IsNullOrEmpty(m0)) {
+    var transforms = new Stack<string>(Transforms);
+    while (transforms.TryPop(out var transform)) {
+      if (string.IsNullOrEmpty(transform)) {
         continue;
       }
 
-      var m = ge.Match(m0);
-      if (!m.Success) {
+      var match = matrixRegex.Match(transform);
+      if (!match.Success) {
         continue;
       }
 
-      var m2 = new SKMatrix(SKMatrix.Identity.Values);
-      var c = m.Groups;
-      m2.ScaleX = float.Parse(c[1].Value, NumberStyles.Float, CultureInfo.InvariantCulture);
-      m2.SkewY = float.Parse(c[2].Value, NumberStyles.Float, CultureInfo.InvariantCulture);
-      m2.SkewX = float.Parse(c[3].Value, NumberStyles.Float, CultureInfo.InvariantCulture);
-      m2.ScaleY = float.Parse(c[4].Value, NumberStyles.Float, CultureInfo.InvariantCulture);
-      m2.TransX = float.Parse(c[5].Value, NumberStyles.Float, CultureInfo.InvariantCulture);
-      m2.TransY = float.Parse(c[6].Value, NumberStyles.Float, CultureInfo.InvariantCulture);
+      var transformMatrix = new SKMatrix(SKMatrix.Identity.Values);
+      var groups = match.Groups;
+      transformMatrix.ScaleX = float.Parse(groups[1].Value, NumberStyles.Float, CultureInfo.InvariantCulture);
+      transformMatrix.SkewY = float.Parse(groups[2].Value, NumberStyles.Float, CultureInfo.InvariantCulture);
+      transformMatrix.SkewX = float.Parse(groups[3].Value, NumberStyles.Float, CultureInfo.InvariantCulture);
+      transformMatrix.ScaleY = float.Parse(groups[4].Value, NumberStyles.Float, CultureInfo.InvariantCulture);
+      transformMatrix.TransX = float.Parse(groups[5].Value, NumberStyles.Float, CultureInfo.InvariantCulture);
+      transformMatrix.TransY = float.Parse(groups[6].Value, NumberStyles.Float, CultureInfo.InvariantCulture);
 
       success = true;
-      matrix = SKMatrix.Concat(m2, matrix);
+      matrix = SKMatrix.Concat(transformMatrix, matrix);
     }
 
     return success;
@@ -118,56 +118,56 @@ public class SimpleSvgAttributes {
 
 public static class SimpleSvgParser {
   public static SimpleSvg ParseSimpleSvg(XElement xml) {
-    var v = xml.Attribute("viewBox");
+    var viewBoxAttribute = xml.Attribute("viewBox");
     // With no viewBox the size is 0×0. Values must be separated by single spaces.
-    var q = (v != null ? v.Value : "0 0 0 0").Split(' ');
+    var viewBoxValues = (viewBoxAttribute != null ? viewBoxAttribute.Value : "0 0 0 0").Split(' ');
     var viewBox = new SKSize(
-      float.Parse(q[2], NumberStyles.Float, CultureInfo.InvariantCulture),
-      float.Parse(q[3], NumberStyles.Float, CultureInfo.InvariantCulture));
+      float.Parse(viewBoxValues[2], NumberStyles.Float, CultureInfo.InvariantCulture),
+      float.Parse(viewBoxValues[3], NumberStyles.Float, CultureInfo.InvariantCulture));
 
     var attributes = new SimpleSvgAttributes();
     var inner = xml;
-    var g = inner;
-    while (g != null) {
-      inner = g;
+    var group = inner;
+    while (group != null) {
+      inner = group;
       attributes = attributes.Merge(ParseAttributesFromXml(inner));
       // SingleOrDefault throws if an element has more than one direct g child. Only a single chain
       // of groups is followed.
-      g = g.Elements().SingleOrDefault(_ => _.Name.LocalName == "g");
+      group = group.Elements().SingleOrDefault(_ => _.Name.LocalName == "g");
     }
 
-    var es = inner.Elements().Where(_ => _.Name.LocalName == "path").ToArray();
+    var pathElements = inner.Elements().Where(_ => _.Name.LocalName == "path").ToArray();
     // Style attributes are taken from the first path only and applied on top of the group chain.
-    attributes = attributes.Merge(ParseAttributesFromXml(es.FirstOrDefault()));
-    var d = es.Select(_ => _.Attribute("d")?.Value).Where(_ => _ != null).ToArray();
-    var ds = d.Select(SKPath.ParseSvgPathData).ToArray();
-    SKPath p;
+    attributes = attributes.Merge(ParseAttributesFromXml(pathElements.FirstOrDefault()));
+    var pathData = pathElements.Select(_ => _.Attribute("d")?.Value).Where(_ => _ != null).ToArray();
+    var paths = pathData.Select(SKPath.ParseSvgPathData).ToArray();
+    SKPath path;
     // A single path is used as parsed. Several are merged into one path.
-    if (ds.Length == 1) {
-      p = ds[0];
+    if (paths.Length == 1) {
+      path = paths[0];
     } else {
-      p = new SKPath();
-      foreach (var z in ds) {
-        p.AddPath(z);
+      path = new SKPath();
+      foreach (var part in paths) {
+        path.AddPath(part);
       }
     }
 
-    if (attributes.TryParseSvgTransformMatrix(out var m)) {
-      p.Transform(m);
+    if (attributes.TryParseSvgTransformMatrix(out var matrix)) {
+      path.Transform(matrix);
     }
     
-    var s = attributes.ParseSvgStyle();
-    if (s != null) {
-      s.IsAntialias = true;
+    var paint = attributes.ParseSvgStyle();
+    if (paint != null) {
+      paint.IsAntialias = true;
     }
 
     // Cloned so that turning antialiasing off does not change the smoothed paint.
-    var si = s?.Clone();
-    if (si != null) {
-      si.IsAntialias = false;
+    var paintWithoutAntialiasing = paint?.Clone();
+    if (paintWithoutAntialiasing != null) {
+      paintWithoutAntialiasing.IsAntialias = false;
     }
 
-    return new SimpleSvg(p, viewBox, s, si);
+    return new SimpleSvg(path, viewBox, paint, paintWithoutAntialiasing);
   }
 
   private static SimpleSvgAttributes ParseAttributesFromXml(XElement xml) {
@@ -175,28 +175,28 @@ public static class SimpleSvgParser {
       return new SimpleSvgAttributes();
     }
 
-    var r = new SimpleSvgAttributes()
+    var attributes = new SimpleSvgAttributes()
         .WithTransform(xml.Attribute("transform")?.Value)
         .WithOpacity(xml.Attribute("opacity")?.Value)
         .WithFill(xml.Attribute("fill")?.Value)
         ;
 
-    var h = xml.Attribute("style")?.Value;
-    if (!string.IsNullOrWhiteSpace(h)) {
+    var style = xml.Attribute("style")?.Value;
+    if (!string.IsNullOrWhiteSpace(style)) {
       // ToDictionary throws on a repeated property, and a declaration without ':' fails at index
       // 1.
-      var d = h.Split(';').Where(_ => !string.IsNullOrWhiteSpace(_)).Select(_ => _.Split(':').Select(x => x.Trim()).ToArray())
+      var styleProperties = style.Split(';').Where(_ => !string.IsNullOrWhiteSpace(_)).Select(_ => _.Split(':').Select(x => x.Trim()).ToArray())
         .ToDictionary(_ => _[0], _ => _[1]);
       // Style entries override the same-named attributes on this element.
-      if (d.TryGetValue("opacity", out var o)) {
-        r = r.WithOpacity(o);
+      if (styleProperties.TryGetValue("opacity", out var opacity)) {
+        attributes = attributes.WithOpacity(opacity);
       }
 
-      if (d.TryGetValue("fill", out var f)) {
-        r = r.WithFill(f);
+      if (styleProperties.TryGetValue("fill", out var fill)) {
+        attributes = attributes.WithFill(fill);
       }
     }
 
-    return r;
+    return attributes;
   }
 }
