@@ -16,7 +16,7 @@ namespace Welrito.Mobile.CanvasComponents
     /// </summary>
     public class SKViewGpuCpuWrapper : ContentView, ISKViewWrapper, IDisposable, IHasSkia
     {
-        private static readonly Logger fw = LogManager.GetCurrentClassLogger();
+        private static readonly Logger Logger = LogManager.GetCurrentClassLogger();
 
         private readonly IMainThreadService mainThreadService;
 
@@ -136,7 +136,7 @@ namespace Welrito.Mobile.CanvasComponents
                 OnPaintSurface(sender, new PaintSurfaceEventArgs(e.Surface.Canvas, gpuCanvasView.CanvasSize));
             }
             else
-                fw.Error("GRContext was null");
+                Logger.Error("GRContext was null");
         }
 
         private void OnPaintSurface(object sender, PaintSurfaceEventArgs e)
@@ -162,7 +162,7 @@ namespace Welrito.Mobile.CanvasComponents
                 // The sender is the inner Skia view; if it is not a View the cast yields null, and
                 // getType catches the resulting exception and returns an empty trace.
                 var type = getType(sender as View);
-                fw.Error("Skia component not registered. Trace: {0}", type);
+                Logger.Error("Skia component not registered. Trace: {0}", type);
             }
         }
 
@@ -186,7 +186,7 @@ namespace Welrito.Mobile.CanvasComponents
             }
             catch (Exception e)
             {
-                fw.Error(e);
+                Logger.Error(e);
                 return string.Empty;
             }
         }
@@ -219,7 +219,7 @@ namespace Welrito.Mobile.CanvasComponents
                 }
                 catch (Exception e)
                 {
-                    fw.Error(e, "Something went wrong InvalidateSurface (GPU)");
+                    Logger.Error(e, "Something went wrong InvalidateSurface (GPU)");
                 }
             }
         }
@@ -271,7 +271,7 @@ namespace Welrito.Mobile.CanvasComponents
                         }
                         catch (Exception e)
                         {
-                            fw.Error(e, "Something went wrong in drawloop");
+                            Logger.Error(e, "Something went wrong in drawloop");
                             break;
                         }
                     }
@@ -311,7 +311,7 @@ namespace Welrito.Mobile.CanvasComponents
             }
             catch (Exception e)
             {
-                fw.Error(e, "Something went wrong InvalidateSurface (CPU)");
+                Logger.Error(e, "Something went wrong InvalidateSurface (CPU)");
             }
         }
     }
