@@ -1,4 +1,4 @@
-// Own missing logic of 013: the older Microsoft.Rest models (AppStoreInstance, Challenge, FlatLesson,
+// Own missing logic of the REST client: the older Microsoft.Rest models (AppStoreInstance, Challenge, FlatLesson,
 // ...) validate the models they hold with Validate(), as their own Validate() methods do; these
 // models are the later Azure-era ones, so they get the same check here: a required member (one
 // that the model's public constructor requires) that is null raises ValidationException.

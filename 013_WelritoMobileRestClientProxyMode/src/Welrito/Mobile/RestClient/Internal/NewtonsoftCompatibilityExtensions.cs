@@ -1,4 +1,4 @@
-// Own missing logic of 013: the Newtonsoft.Json side of the models' readers and writers. Each model
+// Own missing logic of the REST client: the Newtonsoft.Json side of the models' readers and writers. Each model
 // reads a JToken and writes a Newtonsoft JsonWriter with the same calls as its System.Text.Json
 // half (EnumerateObject, NameEquals, GetString..., WriteStringValue...); these extensions give the
 // Newtonsoft types those calls, with the same wire forms (dates "O", Guids "D", bytes base64).

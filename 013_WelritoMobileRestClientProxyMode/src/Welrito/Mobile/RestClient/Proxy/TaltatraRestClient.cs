@@ -1,4 +1,4 @@
-// Own missing logic of 013: the request builder behind TaltatraClient (every TaltatraClient.X call
+// Own missing logic of the REST client: the request builder behind TaltatraClient (every TaltatraClient.X call
 // forwards to RestClient.X here). Wire convention (shared with stubs/Welrito.Backend):
 // - path {endpoint}/v3.0/{Operation}, the operation being the scope name "TaltatraClient.{Operation}";
 // - scalar parameters in the query string under their parameter names, left out when null
