@@ -5,7 +5,7 @@ namespace Welrito.Common
 {
     /// <summary>
     /// Orders keys but never calls two keys equal, so a SortedList keeps several entries under one key
-    /// (a gap of the first commit: TutorialView's registered items share their order keys).
+    /// (TutorialView's registered items share their order keys).
     /// </summary>
     public class DuplicateKeyComparer<TKey> : IComparer<TKey> where TKey : IComparable
     {

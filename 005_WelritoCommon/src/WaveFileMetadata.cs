@@ -4,7 +4,7 @@ using System.Text;
 namespace Welrito.Common
 {
     /// <summary>
-    /// The header of a RIFF/WAVE file (a gap of the first commit: the metronome providers read it before the samples).
+    /// The header of a RIFF/WAVE file, which the metronome providers read before the samples.
     /// FromReader leaves the reader at the first byte of the "data" chunk.
     /// </summary>
     public class WaveFileMetadata

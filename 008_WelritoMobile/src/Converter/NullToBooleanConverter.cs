@@ -5,7 +5,7 @@ using Xamarin.Forms;
 namespace Welrito.Mobile.Converter
 {
     /// <summary>
-    /// True where the value is null (a gap of the first commit: ErrorView declares it in its resources).
+    /// True where the value is null (ErrorView declares it in its resources).
     /// </summary>
     public class NullToBooleanConverter : IValueConverter
     {

@@ -3,7 +3,7 @@ using Xamarin.Forms;
 namespace Welrito.Mobile.Common.Helpers
 {
     /// <summary>
-    /// The device kind the layout code sizes its controls by (a gap of the first commit: DefaultView reads IsPhone).
+    /// The device kind the layout code sizes its controls by (DefaultView reads IsPhone).
     /// </summary>
     public static class DeviceInfo
     {
