@@ -88,7 +88,7 @@ namespace Welrito.Tests
             MainThreadDispatcher.Invoke(() => Mobile.App.ResolvePrismService<ICurrentInstrumentHelper>()
                 .PersistAsync(new InstrumentModel { Id = Violin, InternalName = "violin", Name = "Violin", InstrumentGroupInternalName = "Violin", InstrumentGroupId = ViolinGroup })
                 .GetAwaiter().GetResult());
-            // The user has allowed the microphone (the first-play prompt, J18, is tested on a fresh install).
+            // The user has allowed the microphone (the first play's permission prompt is tested on a fresh install).
             Xamarin.Essentials.Permissions.RequestAsync<Xamarin.Essentials.Permissions.Microphone>().GetAwaiter().GetResult();
             return screen;
         }

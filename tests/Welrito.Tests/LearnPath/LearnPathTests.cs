@@ -22,7 +22,7 @@ using Xunit;
 namespace Welrito.Tests.LearnPath
 {
     /// <summary>
-    /// J10, J11, J19 through the program's own start (in this process, as the host runs it), as a
+    /// The learn path, explanations and a completed lesson's feedback through the program's own start (in this process, as the host runs it), as a
     /// guest on the violin path the server stand-in serves.
     /// </summary>
     [Collection("In-process app")]
@@ -54,7 +54,7 @@ namespace Welrito.Tests.LearnPath
         public void FinishingALessonsLastEntryStoresItShowsLessonCompleteThenFeedbackGoesToSlackOrToTheStoreReview()
         {
             OpenPath();
-            // The lesson's exercise done as the play page posts it (playing is the play issue's).
+            // The lesson's exercise done as the play page posts it (the play tests cover playing).
             var request = new ExerciseResultCreationRequest(new Guid("61000000-0000-0000-0000-000000000002"), 70, false, 95, 30, true);
             var path = MainThreadDispatcher.InvokeAsync(() => (IHasUiHandlers)((NavigationPage)Application.Current.MainPage).CurrentPage.BindingContext).Result;
             Assert.True(App.ResolvePrismService<IWebRequestManager>().FetchUncachedWithoutCancellation(c => c.CreateExerciseResultAsync(request))

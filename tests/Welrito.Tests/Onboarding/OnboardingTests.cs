@@ -9,8 +9,8 @@ using Xunit;
 namespace Welrito.Tests.Onboarding
 {
     /// <summary>
-    /// J6-J9 through the program's start (the host) against the server stand-in, each on a fresh
-    /// install (or one seeded as a device that has been through them), after guest sign-in.
+    /// Onboarding up to the tab page through the program's start (the host) against the server stand-in, each on a fresh
+    /// install (or one seeded as a device that has been through it), after guest sign-in.
     /// </summary>
     public class OnboardingTests : IClassFixture<BackendFixture>, IDisposable
     {

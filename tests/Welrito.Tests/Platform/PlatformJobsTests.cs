@@ -12,7 +12,7 @@ using static Welrito.Tests.Start.StartTests;
 namespace Welrito.Tests.Platform
 {
     /// <summary>
-    /// J34, J43 and J44 through the host process, as Android hands the app its intents (the launch
+    /// Special offers, push notifications, deep links and shortcuts through the host process, as Android hands the app its intents (the launch
     /// intent as the host's arguments, later ones as commands), on a guest's install through onboarding.
     /// </summary>
     public class PlatformJobsTests : IClassFixture<BackendFixture>, IDisposable

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Welrito.Tests.Platform
 {
-    /// <summary>J45 through the program's own start (the in-process app): the reference page opens its screens.</summary>
+    /// <summary>The developer reference screens through the program's own start (the in-process app): the reference page opens its screens.</summary>
     [Collection("In-process app")]
     public class ReferenceScreensTests : IClassFixture<RestClient.BackendFixture>
     {

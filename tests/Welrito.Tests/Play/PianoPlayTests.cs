@@ -23,7 +23,7 @@ using App = Welrito.Mobile.App;
 namespace Welrito.Tests.Play
 {
     /// <summary>
-    /// J13 in the program as the host runs it: a pianist's song (the server's C Major Scale at 80 bpm)
+    /// Piano play in the program as the host runs it: a pianist's song (the server's C Major Scale at 80 bpm)
     /// opens the piano play page, which draws its grand staff and plays it through. The page records
     /// nothing: its feedback scores the tempo only (011 CanvasPianoScoreSheet, 007 PianoLiveFeedback),
     /// so no WAV is judged. The page is the one the entry navigator gives a piano song (in this build's
@@ -47,7 +47,7 @@ namespace Welrito.Tests.Play
             {
                 App.ResolvePrismService<ICurrentInstrumentHelper>().PersistAsync(new InstrumentModel
                     { Id = Piano, InternalName = "piano", Name = "Piano", InstrumentGroupInternalName = "Piano" }).GetAwaiter().GetResult();
-                // J15: with the metronome's volume up the play loads its click track (64 bpm, 4 beats).
+                // With the metronome's volume up the play loads its click track (64 bpm, 4 beats).
                 settings.MetronomeVolume = 50;
             });
             var errors = InProcessApp.Errors();
@@ -64,7 +64,7 @@ namespace Welrito.Tests.Play
                 }
 
                 // The play starts by itself (a tap on Start would stop it); the whole score at the song's tempo gives three stars; the server ranks the stored result on the
-                // song's leaderboard (J14), the guest first with its score.
+                // song's leaderboard (on the results page), the guest first with its score.
                 Assert.Contains("Exceptional", InProcessApp.WaitFor("== ResultsPage", 90_000));
                 Assert.Matches(@"\n1\r?\nMusician\d+\r?\n(9\d|100)\.\d", InProcessApp.WaitFor("Musician"));
                 MainThreadDispatcher.Invoke(() => Assert.Contains(Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack, p => p.GetType().Name == "PianoMainPage"));

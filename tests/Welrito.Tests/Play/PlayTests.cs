@@ -11,7 +11,7 @@ using HostRun = Welrito.Tests.Start.StartTests.HostRun;
 namespace Welrito.Tests.Play
 {
     /// <summary>
-    /// J18, J12 and J14 through the program's start (the host on a fresh install) against the server
+    /// The microphone permission, the play and its results through the program's start (the host on a fresh install) against the server
     /// stand-in: the learn path's first exercise (Open Strings, half notes at 70 bpm), the microphone
     /// fed from WAV files made from its score.
     /// </summary>
@@ -32,20 +32,20 @@ namespace Welrito.Tests.Play
             var play = FirstPlay(app);
             Assert.Contains("granted", File.ReadAllText(Path.Combine(_install, "data", "permissions.json")));
 
-            // J12: the score sheet draws the score (staff lines and notes: dark pixels); issue 22: mid-play, the notes played right are marked green.
+            // The score sheet draws the score (staff lines and notes: dark pixels); mid-play, the notes played right are marked green.
             Assert.True(Pixels(play, p => p.Red < 100) > 1000);
             app.WaitFor(s => s.StartsWith("== MainPage") && Pixels(s, p => p.Green > p.Red + 50 && p.Green > p.Blue + 50) > 20);
-            // Issue 27: the violet position line is on the score in every look, also between the beat's pulses (looks half a second apart).
+            // The violet position line is on the score in every look, also between the beat's pulses (looks half a second apart).
             Assert.All(Enumerable.Range(0, 3), _ => Assert.True(Pixels(app.WaitFor("== MainPage"), p => p.Blue > p.Red + 20 && p.Red > p.Green + 10) > 20));
 
-            // J12, J14: the notes played in time are judged right: three stars, continue offered.
+            // The notes played in time are judged right: three stars, continue offered.
             var results = app.WaitFor(s => s.StartsWith("== ResultsPage") && s.Contains("[Continue]"), 90_000);
             Assert.Contains("Exceptional", results);
 
             // Share names the score, then the song (and the rank on a leaderboard; none for an exercise).
             app.Send("tap Get Taltatra");
             app.WaitFor(_ => app.Printed(" in Open Strings and ranked "));
-            // The score bar's header opens the score's breakdown; after the score bar's animation the daily goal's bar (issue 22) fills with the play.
+            // The score bar's header opens the score's breakdown; after the score bar's animation the daily goal's bar fills with the play.
             app.Send("wait 2500");
             app.Send("tap fa-chevron-down");
             var shown = app.WaitFor(s => s.Contains("Intonation") && Pixels(s.Substring(s.IndexOf("15 min")), p => p.Blue > 200 && p.Green < 100) > 10);
@@ -56,7 +56,7 @@ namespace Welrito.Tests.Play
                 Assert.True(bar.Width >= 0.9 * goal.Width);
             }
 
-            // Wrong notes (F#4 throughout) on try again: marked red mid-play (issue 22), judged wrong, no star, no continue.
+            // Wrong notes (F#4 throughout) on try again: marked red mid-play, judged wrong, no star, no continue.
             Wav(microphone, Score.Select(_ => 370.0).ToArray(), 1714);
             app.Send("tap Try Again");
             app.WaitFor(s => s.StartsWith("== MainPage") && Pixels(s, p => p.Red > p.Green + 100 && p.Red > p.Blue + 100) > 20);
@@ -64,7 +64,7 @@ namespace Welrito.Tests.Play
             Assert.Contains("Keep practicing!", results);
             Assert.DoesNotContain("[Continue]", results);
 
-            // J12's play menu, back on the play page after the play (its settings: PlaySettings); J41: the support e-mail about the song.
+            // The play page's menu, back on the play page after the play (its settings: PlaySettings); the support e-mail about the song.
             // Back waits for the results page's animations (score bar, daily goal, leaderboard).
             app.Send("wait 4000");
             app.Send("back");
@@ -90,7 +90,7 @@ namespace Welrito.Tests.Play
             app.Send("back");
             app.WaitFor(s => s.StartsWith("== MainPage:"));
 
-            // Issue 22: back on the tab page (past the feedback popup, the lesson's completion and the special offer), the profile's
+            // Back on the tab page (past the feedback popup, the lesson's completion and the special offer), the profile's
             // daily goal bar is filled with the day's play.
             foreach (var (command, next) in new[] { ("back", "== FeedbackPopupPage"), ("back", "== AllLessonEntriesCompletedPage"),
                          ("back", "== LessonDetailPage"), ("tap fa-arrow-left", "== OfferSubscriptionPopupPage"), ("back", "== RootTabPage") })
@@ -125,7 +125,7 @@ namespace Welrito.Tests.Play
             app.WaitFor("== ExplanationDetailPage");
             app.Send("tap Skip");
 
-            // J18: before the first play the permission popup; backed out of, [Start] asks again; granted, the play starts.
+            // Before the first play the permission popup; backed out of, [Start] asks again; granted, the play starts.
             app.WaitFor("== MicrophonePermissionPopUpPage");
             app.Send("back");
             app.WaitFor("== MainPage");

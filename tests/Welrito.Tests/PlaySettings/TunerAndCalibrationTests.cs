@@ -15,7 +15,7 @@ using HostRun = Welrito.Tests.Start.StartTests.HostRun;
 namespace Welrito.Tests.PlaySettings
 {
     /// <summary>
-    /// J15-J17 through the program's own start against the server stand-in, the microphone fed from
+    /// Play settings, delay calibration and tuners through the program's own start against the server stand-in, the microphone fed from
     /// generated WAV files: the play page's menu on a fresh install (the host), the other pages in this process.
     /// </summary>
     [Collection("In-process app")]
@@ -87,10 +87,10 @@ namespace Welrito.Tests.PlaySettings
             app.WaitFor("In tune", 30_000);
             app.Send("back");
 
-            // J16: the calibration (its 440 Hz beeps at 90 bpm) hears them 450 ms late, then nothing.
+            // The delay calibration (its 440 Hz beeps at 90 bpm) hears them 450 ms late, then nothing.
             Microphone(440, 20, i => (i / 44.1 + 666.7 - 450) % 666.7 < 200 && i > 450 * 44.1 ? Math.Sin(2 * Math.PI * 440 * i / 44100) : 0, microphone);
             Menu(app, "Settings", "== MainPageSettingsPage");
-            // J15: a finger drags the metronome's volume (off, the slider below the backing track's); it is kept.
+            // A finger drags the metronome's volume (off, the slider below the backing track's); it is kept.
             app.Send("drag 2 150");
             var volume = Regex.Match(app.WaitFor(s => !s.Contains("slider 0 of")), "Metronome\n.*\n(slider [0-9]+ of)").Groups[1].Value;
             app.Send("tap Calibration");
@@ -119,7 +119,7 @@ namespace Welrito.Tests.PlaySettings
             app.Send("tap Start");
             Assert.Contains("Exceptional", app.WaitFor(s => s.StartsWith("== ResultsPage") && s.Contains("[Try Again]"), 90_000));
 
-            // J15: 60 % on the tempo popup (the play again stopped by the settings page) is 42 of the 70 bpm,
+            // 60 % on the tempo popup (the play again stopped by the settings page) is 42 of the 70 bpm,
             // and the notes played at that tempo are judged right.
             app.Send("tap Try Again");
             Assert.Contains(volume, Menu(app, "Settings", "== MainPageSettingsPage"));

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Welrito.Tests.SignIn
 {
-    /// <summary>J5 on Android (the program as the host runs it, in this process): Apple sign-in is not offered.</summary>
+    /// <summary>Apple sign-in on Android (the program as the host runs it, in this process): Apple sign-in is not offered.</summary>
     [Collection("In-process app")]
     public class AppleSignInTests : IClassFixture<BackendFixture>
     {

@@ -11,7 +11,7 @@ using Xunit;
 namespace Welrito.Tests.SignIn
 {
     /// <summary>
-    /// J3, J4 and J40 (log out, delete account) through the program's start (the host) against the server stand-in, each on a fresh install.
+    /// E-mail and Facebook sign-in, log out and delete account through the program's start (the host) against the server stand-in, each on a fresh install.
     /// </summary>
     public class SignInTests : IClassFixture<BackendFixture>, IDisposable
     {

@@ -23,9 +23,9 @@ using Xunit;
 namespace Welrito.Tests.Social
 {
     /// <summary>
-    /// J25-J31 through the program's own start (in this process, as the host runs it), signed in as a
+    /// The challenges, leaderboards and social pages through the program's own start (in this process, as the host runs it), signed in as a
     /// guest with the violin; the tab page is opened as the preload page opens it, other pages by the
-    /// names the app's callers navigate to (J31's edit profile through the host). Other users are made on the
+    /// names the app's callers navigate to (the edit profile page through the host). Other users are made on the
     /// server stand-in by the test.
     /// </summary>
     [Collection("In-process app")]

@@ -17,7 +17,7 @@ using Xunit;
 namespace Welrito.Tests.Songs
 {
     /// <summary>
-    /// J21, J22, J24 through the program's own start (in this process, as the host runs it, signed in
+    /// The song sheet, song search and song requests through the program's own start (in this process, as the host runs it, signed in
     /// as a guest) against the server and Slack stand-ins; the songs tab is opened as the app opens
     /// the tab page.
     /// </summary>
@@ -48,7 +48,7 @@ namespace Welrito.Tests.Songs
             Assert.True(SpinWait.SpinUntil(() => sheet.IsListeningAudio, 20_000), "no preview");
             Thread.Sleep(1000);
             Tap("Start", "== MainPage");
-            // The play page is the play issue's: leave it for the tab page again.
+            // The play tests cover the play page: leave it for the tab page again.
             SongsTab();
         }
 

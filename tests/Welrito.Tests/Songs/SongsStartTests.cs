@@ -7,7 +7,7 @@ using Xunit;
 namespace Welrito.Tests.Songs
 {
     /// <summary>
-    /// J20 and J23 through the program's start (the host) against the server stand-in, on a fresh
+    /// The songs tab with its playlists, and favourites, through the program's start (the host) against the server stand-in, on a fresh
     /// install taken through guest sign-in and onboarding to the tab page: a user who has not paid.
     /// </summary>
     public class SongsStartTests : IClassFixture<BackendFixture>, IDisposable

@@ -13,7 +13,7 @@ using Xunit;
 namespace Welrito.Tests.Start
 {
     /// <summary>
-    /// J1 and J2 through the program's own start: the host process (MainApplication, MainActivity, the
+    /// The start and continuing as a guest through the program's own start: the host process (MainApplication, MainActivity, the
     /// screen on standard input and output) against the server stand-in, each test on a fresh install.
     /// </summary>
     public class StartTests : IClassFixture<BackendFixture>, IDisposable

@@ -16,7 +16,7 @@ using Xunit;
 namespace Welrito.Tests.Subscriptions
 {
     /// <summary>
-    /// J32/J33 through the program's own start (in this process, as the host runs it), signed in as a
+    /// Buying, restoring and managing a subscription through the program's own start (in this process, as the host runs it), signed in as a
     /// guest; the paywall is opened by name as the app's callers open it. Billing is the stand-in: unpaid
     /// unless the test's own call completes the next purchase.
     /// </summary>
@@ -43,7 +43,7 @@ namespace Welrito.Tests.Subscriptions
             InProcessApp.Screen.Tap("Try Now");
             InProcessApp.WaitFor("== SubscriptionSuccessPopUpPage");
 
-            // The server knows the subscription: settings offer to manage it (the store's page, J33),
+            // The server knows the subscription: settings offer to manage it (the store's page),
             // and restoring finds it.
             InProcessApp.Open("SettingsPage", "Manage subscription");
             InProcessApp.Screen.Tap("Manage subscription");

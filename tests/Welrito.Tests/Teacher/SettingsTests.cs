@@ -7,7 +7,7 @@ using Xunit;
 namespace Welrito.Tests.Teacher
 {
     /// <summary>
-    /// J40 (the clipboard, browser and store review rows) through the program's own start, as a guest: the settings
+    /// The settings' clipboard, browser and store review rows through the program's own start, as a guest: the settings
     /// page opened by the name the profile tab navigates to.
     /// </summary>
     [Collection("In-process app")]

@@ -7,7 +7,7 @@ using Xunit;
 namespace Welrito.Tests.Teacher
 {
     /// <summary>
-    /// J40 and J42 through the program's start (the host) against the server stand-in, each as a guest
+    /// The settings and the online-tutor info through the program's start (the host) against the server stand-in, each as a guest
     /// who went through onboarding (the trumpeter walking it), on a fresh install.
     /// </summary>
     public class SupportStartTests : IClassFixture<BackendFixture>, IDisposable

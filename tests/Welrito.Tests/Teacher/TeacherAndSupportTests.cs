@@ -12,7 +12,7 @@ using Xunit;
 namespace Welrito.Tests.Teacher
 {
     /// <summary>
-    /// J38 and J41 through the program's own start (in this process, as the host runs it), as a
+    /// Contacting the teacher and contacting us through the program's own start (in this process, as the host runs it), as a
     /// guest against the server stand-in; each page is opened by the name its callers navigate to.
     /// </summary>
     [Collection("In-process app")]
