@@ -52,8 +52,8 @@ namespace Welrito.Tests.Platform
             using (var app = new HostRun(_install))
             {
                 app.WaitFor("== RootTabPage");
-                app.Send("referrer utm_source=j46-test");
-                app.WaitFor(_ => File.ReadAllText(Path.Combine(_install, "data", "preferences.json")).Contains("utm_source=j46-test"));
+                app.Send("referrer utm_source=referrer-test");
+                app.WaitFor(_ => File.ReadAllText(Path.Combine(_install, "data", "preferences.json")).Contains("utm_source=referrer-test"));
             }
 
             using (var again = new HostRun(_install))
@@ -65,7 +65,7 @@ namespace Welrito.Tests.Platform
             using var http = new System.Net.Http.HttpClient();
             http.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", jwt);
             var answer = http.PostAsync(new Uri(_backend.BaseUri, "v3.0/GetConfigurationAndUser"), new System.Net.Http.StringContent("{}", System.Text.Encoding.UTF8, "application/json")).Result;
-            Assert.Contains("\"referrer\":\"utm_source=j46-test\"", answer.Content.ReadAsStringAsync().Result);
+            Assert.Contains("\"referrer\":\"utm_source=referrer-test\"", answer.Content.ReadAsStringAsync().Result);
         }
 
         [Fact]

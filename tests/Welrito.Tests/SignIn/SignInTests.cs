@@ -30,7 +30,7 @@ namespace Welrito.Tests.SignIn
             app.Send("tap Continue");
             app.WaitFor("Please provide a valid email address.");
 
-            var email = $"j3-{Guid.NewGuid():N}@example.com";
+            var email = $"signup-{Guid.NewGuid():N}@example.com";
             app.Send($"type 1 {email}");
             app.Send("tap Continue");
             app.WaitFor("== CheckYourEmailPage");
@@ -79,7 +79,7 @@ namespace Welrito.Tests.SignIn
         [Fact]
         public async Task SettingsLogsOutAndDeletesTheAccountAndAnExpiredTokenIsRenewedOnStart()
         {
-            var email = $"j40-{Guid.NewGuid():N}@example.com";
+            var email = $"delete-{Guid.NewGuid():N}@example.com";
             using (var first = OpenLogin(_install))
             {
                 await SignInAsync(first, email);
