@@ -308,8 +308,7 @@ namespace Welrito.Mobile.RestClient.Proxy
 
         internal HttpMessage CreateCheckAppVersionRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "CheckAppVersion");
-            return message;
+            return CreateMessage(RequestMethod.Get, "CheckAppVersion");
         }
         public Task<Response<AppVersionCheckResponse>> CheckAppVersionAsync(CancellationToken cancellationToken = default) => SendAsync(CreateCheckAppVersionRequest(), AppVersionCheckResponse.DeserializeAppVersionCheckResponse, cancellationToken);
         public Response<AppVersionCheckResponse> CheckAppVersion(CancellationToken cancellationToken = default) => Send(CreateCheckAppVersionRequest(), AppVersionCheckResponse.DeserializeAppVersionCheckResponse, cancellationToken);
@@ -428,8 +427,7 @@ namespace Welrito.Mobile.RestClient.Proxy
 
         internal HttpMessage CreateFindAllAccomplishmentsRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "FindAllAccomplishments");
-            return message;
+            return CreateMessage(RequestMethod.Get, "FindAllAccomplishments");
         }
         public Task<Response<IReadOnlyList<ClientAccomplishment>>> FindAllAccomplishmentsAsync(CancellationToken cancellationToken = default) => SendAsync(CreateFindAllAccomplishmentsRequest(), e => ReadList(e, ClientAccomplishment.DeserializeClientAccomplishment), cancellationToken);
         public Response<IReadOnlyList<ClientAccomplishment>> FindAllAccomplishments(CancellationToken cancellationToken = default) => Send(CreateFindAllAccomplishmentsRequest(), e => ReadList(e, ClientAccomplishment.DeserializeClientAccomplishment), cancellationToken);
@@ -463,16 +461,14 @@ namespace Welrito.Mobile.RestClient.Proxy
 
         internal HttpMessage CreateFindLevelEntryIdsWithAccomplishmentsRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "FindLevelEntryIdsWithAccomplishments");
-            return message;
+            return CreateMessage(RequestMethod.Get, "FindLevelEntryIdsWithAccomplishments");
         }
         public Task<Response<IReadOnlyList<LevelEntryIdWithClientAccomplishment>>> FindLevelEntryIdsWithAccomplishmentsAsync(CancellationToken cancellationToken = default) => SendAsync(CreateFindLevelEntryIdsWithAccomplishmentsRequest(), e => ReadList(e, LevelEntryIdWithClientAccomplishment.DeserializeLevelEntryIdWithClientAccomplishment), cancellationToken);
         public Response<IReadOnlyList<LevelEntryIdWithClientAccomplishment>> FindLevelEntryIdsWithAccomplishments(CancellationToken cancellationToken = default) => Send(CreateFindLevelEntryIdsWithAccomplishmentsRequest(), e => ReadList(e, LevelEntryIdWithClientAccomplishment.DeserializeLevelEntryIdWithClientAccomplishment), cancellationToken);
 
         internal HttpMessage CreateFindMostRecentActiveChallengeByInstrumentGroupRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "FindMostRecentActiveChallengeByInstrumentGroup");
-            return message;
+            return CreateMessage(RequestMethod.Get, "FindMostRecentActiveChallengeByInstrumentGroup");
         }
         public Task<Response<ClientChallengeWithNow>> FindMostRecentActiveChallengeByInstrumentGroupAsync(CancellationToken cancellationToken = default) => SendAsync(CreateFindMostRecentActiveChallengeByInstrumentGroupRequest(), ClientChallengeWithNow.DeserializeClientChallengeWithNow, cancellationToken, failOn204: true);
         public Response<ClientChallengeWithNow> FindMostRecentActiveChallengeByInstrumentGroup(CancellationToken cancellationToken = default) => Send(CreateFindMostRecentActiveChallengeByInstrumentGroupRequest(), ClientChallengeWithNow.DeserializeClientChallengeWithNow, cancellationToken, failOn204: true);
@@ -506,24 +502,21 @@ namespace Welrito.Mobile.RestClient.Proxy
 
         internal HttpMessage CreateGetAllInstrumentGroupsRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "GetAllInstrumentGroups");
-            return message;
+            return CreateMessage(RequestMethod.Get, "GetAllInstrumentGroups");
         }
         public Task<Response<IReadOnlyList<InstrumentGroup>>> GetAllInstrumentGroupsAsync(CancellationToken cancellationToken = default) => SendAsync(CreateGetAllInstrumentGroupsRequest(), e => ReadList(e, InstrumentGroup.DeserializeInstrumentGroup), cancellationToken);
         public Response<IReadOnlyList<InstrumentGroup>> GetAllInstrumentGroups(CancellationToken cancellationToken = default) => Send(CreateGetAllInstrumentGroupsRequest(), e => ReadList(e, InstrumentGroup.DeserializeInstrumentGroup), cancellationToken);
 
         internal HttpMessage CreateGetAllPlaylistGroupsRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "GetAllPlaylistGroups");
-            return message;
+            return CreateMessage(RequestMethod.Get, "GetAllPlaylistGroups");
         }
         public Task<Response<IReadOnlyList<ClientPlaylistGroup>>> GetAllPlaylistGroupsAsync(CancellationToken cancellationToken = default) => SendAsync(CreateGetAllPlaylistGroupsRequest(), e => ReadList(e, ClientPlaylistGroup.DeserializeClientPlaylistGroup), cancellationToken);
         public Response<IReadOnlyList<ClientPlaylistGroup>> GetAllPlaylistGroups(CancellationToken cancellationToken = default) => Send(CreateGetAllPlaylistGroupsRequest(), e => ReadList(e, ClientPlaylistGroup.DeserializeClientPlaylistGroup), cancellationToken);
 
         internal HttpMessage CreateGetAllPlaylistsWithGeneralTrackGroupsRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "GetAllPlaylistsWithGeneralTrackGroups");
-            return message;
+            return CreateMessage(RequestMethod.Get, "GetAllPlaylistsWithGeneralTrackGroups");
         }
         public Task<Response<IReadOnlyList<ClientGeneralTrackGroupPlaylist>>> GetAllPlaylistsWithGeneralTrackGroupsAsync(CancellationToken cancellationToken = default) => SendAsync(CreateGetAllPlaylistsWithGeneralTrackGroupsRequest(), e => ReadList(e, ClientGeneralTrackGroupPlaylist.DeserializeClientGeneralTrackGroupPlaylist), cancellationToken);
 
@@ -588,15 +581,13 @@ namespace Welrito.Mobile.RestClient.Proxy
 
         internal HttpMessage CreateGetForteCollaborationUrlRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "GetForteCollaborationUrl");
-            return message;
+            return CreateMessage(RequestMethod.Get, "GetForteCollaborationUrl");
         }
         public Task<Response<StringHolder>> GetForteCollaborationUrlAsync(CancellationToken cancellationToken = default) => SendAsync(CreateGetForteCollaborationUrlRequest(), StringHolder.DeserializeStringHolder, cancellationToken);
 
         internal HttpMessage CreateGetFriendReferralUrlRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "GetFriendReferralUrl");
-            return message;
+            return CreateMessage(RequestMethod.Get, "GetFriendReferralUrl");
         }
         public Task<Response<StringHolder>> GetFriendReferralUrlAsync(CancellationToken cancellationToken = default) => SendAsync(CreateGetFriendReferralUrlRequest(), StringHolder.DeserializeStringHolder, cancellationToken);
 
@@ -637,8 +628,7 @@ namespace Welrito.Mobile.RestClient.Proxy
 
         internal HttpMessage CreateGetInstrumentsRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "GetInstruments");
-            return message;
+            return CreateMessage(RequestMethod.Get, "GetInstruments");
         }
         public Task<Response<IReadOnlyList<ClientPublicInstrument>>> GetInstrumentsAsync(CancellationToken cancellationToken = default) => SendAsync(CreateGetInstrumentsRequest(), e => ReadList(e, ClientPublicInstrument.DeserializeClientPublicInstrument), cancellationToken);
         public Response<IReadOnlyList<ClientPublicInstrument>> GetInstruments(CancellationToken cancellationToken = default) => Send(CreateGetInstrumentsRequest(), e => ReadList(e, ClientPublicInstrument.DeserializeClientPublicInstrument), cancellationToken);
@@ -706,16 +696,14 @@ namespace Welrito.Mobile.RestClient.Proxy
 
         internal HttpMessage CreateGetMaxLevelOfDifficultyCategoriesRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "GetMaxLevelOfDifficultyCategories");
-            return message;
+            return CreateMessage(RequestMethod.Get, "GetMaxLevelOfDifficultyCategories");
         }
         public Task<Response<IntHolder>> GetMaxLevelOfDifficultyCategoriesAsync(CancellationToken cancellationToken = default) => SendAsync(CreateGetMaxLevelOfDifficultyCategoriesRequest(), IntHolder.DeserializeIntHolder, cancellationToken);
         public Response<IntHolder> GetMaxLevelOfDifficultyCategories(CancellationToken cancellationToken = default) => Send(CreateGetMaxLevelOfDifficultyCategoriesRequest(), IntHolder.DeserializeIntHolder, cancellationToken);
 
         internal HttpMessage CreateGetMyAppStoreInstanceRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "GetMyAppStoreInstance");
-            return message;
+            return CreateMessage(RequestMethod.Get, "GetMyAppStoreInstance");
         }
         public Task<Response<ClientAppStoreInstance>> GetMyAppStoreInstanceAsync(CancellationToken cancellationToken = default) => SendAsync(CreateGetMyAppStoreInstanceRequest(), ClientAppStoreInstance.DeserializeClientAppStoreInstance, cancellationToken);
         public Response<ClientAppStoreInstance> GetMyAppStoreInstance(CancellationToken cancellationToken = default) => Send(CreateGetMyAppStoreInstanceRequest(), ClientAppStoreInstance.DeserializeClientAppStoreInstance, cancellationToken);
@@ -758,8 +746,7 @@ namespace Welrito.Mobile.RestClient.Proxy
 
         internal HttpMessage CreateGetMyFavoriteGeneralTrackGroupsRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "GetMyFavoriteGeneralTrackGroups");
-            return message;
+            return CreateMessage(RequestMethod.Get, "GetMyFavoriteGeneralTrackGroups");
         }
         public Task<Response<IReadOnlyList<ClientGeneralTrackGroup>>> GetMyFavoriteGeneralTrackGroupsAsync(CancellationToken cancellationToken = default) => SendAsync(CreateGetMyFavoriteGeneralTrackGroupsRequest(), e => ReadList(e, ClientGeneralTrackGroup.DeserializeClientGeneralTrackGroup), cancellationToken);
 
@@ -799,8 +786,7 @@ namespace Welrito.Mobile.RestClient.Proxy
 
         internal HttpMessage CreateGetPictureUrlsRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "GetPictureUrls");
-            return message;
+            return CreateMessage(RequestMethod.Get, "GetPictureUrls");
         }
         public Task<Response<PictureUrls>> GetPictureUrlsAsync(CancellationToken cancellationToken = default) => SendAsync(CreateGetPictureUrlsRequest(), PictureUrls.DeserializePictureUrls, cancellationToken);
 
@@ -816,8 +802,7 @@ namespace Welrito.Mobile.RestClient.Proxy
 
         internal HttpMessage CreateGetPlaylistsWithLevelEntriesRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "GetPlaylistsWithLevelEntries");
-            return message;
+            return CreateMessage(RequestMethod.Get, "GetPlaylistsWithLevelEntries");
         }
         public Task<Response<IReadOnlyList<ClientPlaylistGroup>>> GetPlaylistsWithLevelEntriesAsync(CancellationToken cancellationToken = default) => SendAsync(CreateGetPlaylistsWithLevelEntriesRequest(), e => ReadList(e, ClientPlaylistGroup.DeserializeClientPlaylistGroup), cancellationToken);
 
@@ -832,8 +817,7 @@ namespace Welrito.Mobile.RestClient.Proxy
 
         internal HttpMessage CreateGetPublicConfigurationRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "GetPublicConfiguration");
-            return message;
+            return CreateMessage(RequestMethod.Get, "GetPublicConfiguration");
         }
         public Task<Response<Configuration>> GetPublicConfigurationAsync(CancellationToken cancellationToken = default) => SendAsync(CreateGetPublicConfigurationRequest(), Configuration.DeserializeConfiguration, cancellationToken);
         public Response<Configuration> GetPublicConfiguration(CancellationToken cancellationToken = default) => Send(CreateGetPublicConfigurationRequest(), Configuration.DeserializeConfiguration, cancellationToken);
@@ -849,24 +833,21 @@ namespace Welrito.Mobile.RestClient.Proxy
 
         internal HttpMessage CreateGetPublicOnboardingSongsRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "GetPublicOnboardingSongs");
-            return message;
+            return CreateMessage(RequestMethod.Get, "GetPublicOnboardingSongs");
         }
         public Task<Response<IReadOnlyList<ClientGeneralTrack>>> GetPublicOnboardingSongsAsync(CancellationToken cancellationToken = default) => SendAsync(CreateGetPublicOnboardingSongsRequest(), e => ReadList(e, ClientGeneralTrack.DeserializeClientGeneralTrack), cancellationToken);
         public Response<IReadOnlyList<ClientGeneralTrack>> GetPublicOnboardingSongs(CancellationToken cancellationToken = default) => Send(CreateGetPublicOnboardingSongsRequest(), e => ReadList(e, ClientGeneralTrack.DeserializeClientGeneralTrack), cancellationToken);
 
         internal HttpMessage CreateGetPublicOnboardingSongsBRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "GetPublicOnboardingSongsB");
-            return message;
+            return CreateMessage(RequestMethod.Get, "GetPublicOnboardingSongsB");
         }
         public Task<Response<IReadOnlyList<ClientGeneralTrack>>> GetPublicOnboardingSongsBAsync(CancellationToken cancellationToken = default) => SendAsync(CreateGetPublicOnboardingSongsBRequest(), e => ReadList(e, ClientGeneralTrack.DeserializeClientGeneralTrack), cancellationToken);
         public Response<IReadOnlyList<ClientGeneralTrack>> GetPublicOnboardingSongsB(CancellationToken cancellationToken = default) => Send(CreateGetPublicOnboardingSongsBRequest(), e => ReadList(e, ClientGeneralTrack.DeserializeClientGeneralTrack), cancellationToken);
 
         internal HttpMessage CreateGetPublicOnboardingSongsCRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "GetPublicOnboardingSongsC");
-            return message;
+            return CreateMessage(RequestMethod.Get, "GetPublicOnboardingSongsC");
         }
         public Task<Response<IReadOnlyList<ClientGeneralTrack>>> GetPublicOnboardingSongsCAsync(CancellationToken cancellationToken = default) => SendAsync(CreateGetPublicOnboardingSongsCRequest(), e => ReadList(e, ClientGeneralTrack.DeserializeClientGeneralTrack), cancellationToken);
         public Response<IReadOnlyList<ClientGeneralTrack>> GetPublicOnboardingSongsC(CancellationToken cancellationToken = default) => Send(CreateGetPublicOnboardingSongsCRequest(), e => ReadList(e, ClientGeneralTrack.DeserializeClientGeneralTrack), cancellationToken);
@@ -934,23 +915,20 @@ namespace Welrito.Mobile.RestClient.Proxy
 
         internal HttpMessage CreateInvalidateUserCacheRequest()
         {
-            var message = CreateMessage(RequestMethod.Post, "InvalidateUserCache");
-            return message;
+            return CreateMessage(RequestMethod.Post, "InvalidateUserCache");
         }
         public Task<Response> InvalidateUserCacheAsync(CancellationToken cancellationToken = default) => SendAsync(CreateInvalidateUserCacheRequest(), cancellationToken);
         public Response InvalidateUserCache(CancellationToken cancellationToken = default) => Send(CreateInvalidateUserCacheRequest(), cancellationToken);
 
         internal HttpMessage CreateIsPreferredLearningMethodQuestionShownRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "IsPreferredLearningMethodQuestionShown");
-            return message;
+            return CreateMessage(RequestMethod.Get, "IsPreferredLearningMethodQuestionShown");
         }
         public Task<Response<BoolHolder>> IsPreferredLearningMethodQuestionShownAsync(CancellationToken cancellationToken = default) => SendAsync(CreateIsPreferredLearningMethodQuestionShownRequest(), BoolHolder.DeserializeBoolHolder, cancellationToken);
 
         internal HttpMessage CreateIsTeacherAiChatEnabledRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "IsTeacherAiChatEnabled");
-            return message;
+            return CreateMessage(RequestMethod.Get, "IsTeacherAiChatEnabled");
         }
         public Task<Response<BoolHolder>> IsTeacherAiChatEnabledAsync(CancellationToken cancellationToken = default) => SendAsync(CreateIsTeacherAiChatEnabledRequest(), BoolHolder.DeserializeBoolHolder, cancellationToken);
 
@@ -982,8 +960,7 @@ namespace Welrito.Mobile.RestClient.Proxy
 
         internal HttpMessage CreatePrepareUserPictureUpdateRequest()
         {
-            var message = CreateMessage(RequestMethod.Post, "PrepareUserPictureUpdate");
-            return message;
+            return CreateMessage(RequestMethod.Post, "PrepareUserPictureUpdate");
         }
         public Task<Response<PictureUrls>> PrepareUserPictureUpdateAsync(CancellationToken cancellationToken = default) => SendAsync(CreatePrepareUserPictureUpdateRequest(), PictureUrls.DeserializePictureUrls, cancellationToken);
         public Response<PictureUrls> PrepareUserPictureUpdate(CancellationToken cancellationToken = default) => Send(CreatePrepareUserPictureUpdateRequest(), PictureUrls.DeserializePictureUrls, cancellationToken);
@@ -1084,8 +1061,7 @@ namespace Welrito.Mobile.RestClient.Proxy
 
         internal HttpMessage CreateRunAssistantRequest()
         {
-            var message = CreateMessage(RequestMethod.Post, "RunAssistant");
-            return message;
+            return CreateMessage(RequestMethod.Post, "RunAssistant");
         }
         public Task<Response<TeacherChatAssistantResponse>> RunAssistantAsync(CancellationToken cancellationToken = default) => SendAsync(CreateRunAssistantRequest(), TeacherChatAssistantResponse.DeserializeTeacherChatAssistantResponse, cancellationToken);
 
@@ -1135,8 +1111,7 @@ namespace Welrito.Mobile.RestClient.Proxy
 
         internal HttpMessage CreateSuggestNewUserNicknameRequest()
         {
-            var message = CreateMessage(RequestMethod.Get, "SuggestNewUserNickname");
-            return message;
+            return CreateMessage(RequestMethod.Get, "SuggestNewUserNickname");
         }
         public Task<Response<StringHolder>> SuggestNewUserNicknameAsync(CancellationToken cancellationToken = default) => SendAsync(CreateSuggestNewUserNicknameRequest(), StringHolder.DeserializeStringHolder, cancellationToken);
         public Response<StringHolder> SuggestNewUserNickname(CancellationToken cancellationToken = default) => Send(CreateSuggestNewUserNicknameRequest(), StringHolder.DeserializeStringHolder, cancellationToken);
