@@ -104,8 +104,7 @@ namespace Welrito.Mobile
             // or once it is cleared, fails at the call site.
             var app = Current ?? throw new Exception("Prism.Current is null");
             var containerProducer = app.Container ?? throw new Exception("Prism.Current.CreateContainerRegistry() returned null. Are you using a valid instance of a IContainerRegistry?");
-            var service = containerProducer.Resolve<T>();
-            return service;
+            return containerProducer.Resolve<T>();
         }
 
         protected override void RegisterTypes(IContainerRegistry containerRegistry)

@@ -268,9 +268,7 @@ namespace Welrito.Mobile.CustomControls
             // The BindingContext recorded on the template is applied to the view it creates, and
             // OnItemCreated later reads it back as the model.
             ItemTemplate.SetValue(BindingContextProperty, item);
-            var view = (View)ItemTemplate.CreateContent();
-
-            return view;
+            return (View)ItemTemplate.CreateContent();
         }
     }
 }

@@ -276,8 +276,7 @@ namespace Welrito.Mobile.FacebookApi
             }
 
             var permissions = result.Result;
-            var permission = permissions.SingleOrDefault(p => p.Permission == "user_friends");
-            return permission;
+            return permissions.SingleOrDefault(p => p.Permission == "user_friends");
         }
     }
 }

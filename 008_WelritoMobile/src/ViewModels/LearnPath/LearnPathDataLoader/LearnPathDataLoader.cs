@@ -227,9 +227,7 @@ namespace Welrito.Mobile.ViewModels.LearnPath.LearnPathDataLoader
             if (removeBusyIndicator)
                 handler.RemoveDefaultBusyHandling();
 
-            var result = (await handler.FetchAsync()).Value;
-
-            return result;
+            return (await handler.FetchAsync()).Value;
         }
 
         /// <summary>
