@@ -1,4 +1,4 @@
-// Stands in for Android's video player (010's TaltatraVideoViewRendererDroid with its ExoPlayer,
+// Stands in for Android's video player (Welrito.Mobile.Droid's TaltatraVideoViewRendererDroid with its ExoPlayer,
 // left out of the build): each TaltatraVideoView that comes on screen gets a player that decodes
 // nothing but keeps a position clock over the video's length (repeating when the video says so),
 // and reports readiness, position, playing, paused and ended to the view as the Android player does.

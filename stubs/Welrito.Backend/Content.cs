@@ -1,6 +1,6 @@
 // Stand-in for the Welrito app's server: the content it serves (instruments, songs, playlists, the learn path,
 // the weekly challenge, accomplishments, configuration), read from the data files in data/, and turned into the
-// JSON shapes that 013's models read. Files (MusicXML, images) are served from data/files; audio is rendered
+// JSON shapes that Welrito.Mobile.RestClient's models read. Files (MusicXML, images) are served from data/files; audio is rendered
 // from each song's MusicXML.
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 // Stand-in for the Welrito app's server: every operation the app calls, by name (/v3.0/{Operation}), with the
-// query parameters and JSON bodies 013's request builder sends (its table at the top of TaltatraRestClient.cs)
-// and the JSON that 013's models read. A handler returns the response body, or null for 204.
+// query parameters and JSON bodies Welrito.Mobile.RestClient's request builder sends (its table at the top of TaltatraRestClient.cs)
+// and the JSON that Welrito.Mobile.RestClient's models read. A handler returns the response body, or null for 204.
 using System;
 using System.Collections.Generic;
 using System.Linq;

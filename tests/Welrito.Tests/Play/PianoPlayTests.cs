@@ -25,7 +25,7 @@ namespace Welrito.Tests.Play
     /// <summary>
     /// Piano play in the program as the host runs it: a pianist's song (the server's C Major Scale at 80 bpm)
     /// opens the piano play page, which draws its grand staff and plays it through. The page records
-    /// nothing: its feedback scores the tempo only (011 CanvasPianoScoreSheet, 007 PianoLiveFeedback),
+    /// nothing: its feedback scores the tempo only (Welrito.Mobile.CanvasComponents CanvasPianoScoreSheet, Welrito.LiveFeedback.Lib PianoLiveFeedback),
     /// so no WAV is judged. The page is the one the entry navigator gives a piano song (in this build's
     /// settings the instrument group is fixed to violin, so its songs tab and learn path lead to the
     /// violin page; without that setting a pianist's only way to a song is the song sheet's Start, shown

@@ -17,7 +17,7 @@ namespace Welrito.Tests.RestClient
     /// <summary>
     /// The app's server (stubs/Welrito.Backend) at the base URL the app's setting names ($Backend__Url, else Backend:Url
     /// of its appsettings.json), started with its run script if it doesn't answer and left running; and TaltatraClients
-    /// built as 008's IdentityInfoHandlerBase builds them.
+    /// built as Welrito.Mobile's IdentityInfoHandlerBase builds them.
     /// </summary>
     public sealed class BackendFixture
     {
@@ -60,7 +60,7 @@ namespace Welrito.Tests.RestClient
             }
         }
 
-        /// <summary> Stands in for 008's AppHeadersPolicy: the app's headers under 005 RestHeaders' names. </summary>
+        /// <summary> Stands in for Welrito.Mobile's AppHeadersPolicy: the app's headers under Welrito.Common RestHeaders' names. </summary>
         private sealed class AppHeadersPolicy : HttpPipelineSynchronousPolicy
         {
             private readonly string _appVersion;

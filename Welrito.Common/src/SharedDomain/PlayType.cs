@@ -8,11 +8,11 @@ namespace Welrito.Common.SharedDomain
         Regular,
         RhythmGame,
         WaitMode,
-        // Read by the canvas (011): the position line without offset, and piano listening
+        // Read by the canvas (Welrito.Mobile.CanvasComponents): the position line without offset, and piano listening
         // without the backing track.
         Visual,
         Listen30Full,
-        // Named by the play screens (008): note picker, rhythm tapping, free and play-along modes.
+        // Named by the play screens (Welrito.Mobile): note picker, rhythm tapping, free and play-along modes.
         Control,
         ControlWithFixedPlayType,
         Rhythm,
