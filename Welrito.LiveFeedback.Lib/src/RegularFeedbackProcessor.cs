@@ -157,13 +157,7 @@ namespace Welrito.LiveFeedback.Lib
             _beatDurationInMilli = NoteProcessor.NoteDurationToMilliseconds(beatDuration.RatioToFullNote,
                beatDuration, welritoSessionInfo.Bpm);
 
-            // The first note start is the first note's duration plus the count-in length plus the
-            // delay. At 120 bpm with 4 pre-beats, the count-in is 4 × 500 = 2000 ms.
-            _noteStartTimestampsInMilli = _noteDurations[0] + _numberOfPreBeats *
-               (int) TimeSpan.FromSeconds(60.0 / _welritoSessionInfo.Bpm).TotalMilliseconds + _timeDelayInMillisec;
-
-            _noteEndTimestampsInMilli = _noteStartTimestampsInMilli + RhythmFeedbackConstants
-                                           .ObservationRangeFutureInMilliseconds;
+            ResetNoteTimestamps();
             // The window must cover the longest note plus the allowed deviation, and never less
             // than the past observation range.
             var timeRangeForCollectingData = Math.Max(_noteDurations.Max() + RhythmFeedbackConstants.DeviationLimitToGetPoints,
@@ -184,6 +178,17 @@ namespace Welrito.LiveFeedback.Lib
             logger.Error(e, "Error while initializing feedback processor.");
             throw;
          }
+      }
+
+      private void ResetNoteTimestamps()
+      {
+         // The first note start is the first note's duration plus the count-in length plus the
+         // delay. At 120 bpm with 4 pre-beats, the count-in is 4 × 500 = 2000 ms.
+         _noteStartTimestampsInMilli = _noteDurations[0] + _numberOfPreBeats *
+            (int) TimeSpan.FromSeconds(60.0 / _welritoSessionInfo.Bpm).TotalMilliseconds + _timeDelayInMillisec;
+
+         _noteEndTimestampsInMilli = _noteStartTimestampsInMilli + RhythmFeedbackConstants
+                                        .ObservationRangeFutureInMilliseconds;
       }
 
       public void UpdateDelayValue(double delay)
@@ -357,10 +362,7 @@ namespace Welrito.LiveFeedback.Lib
          _prevNoteFrequency = 1;
          _markedForNewNote = true;
          _currentNoteIndex = 0;
-         _noteStartTimestampsInMilli = _noteDurations[0] + _numberOfPreBeats *
-            (int) TimeSpan.FromSeconds(60.0 / _welritoSessionInfo.Bpm).TotalMilliseconds + _timeDelayInMillisec;
-         _noteEndTimestampsInMilli = _noteStartTimestampsInMilli + RhythmFeedbackConstants
-                                        .ObservationRangeFutureInMilliseconds;
+         ResetNoteTimestamps();
 
          _feedback.Reset();
 
