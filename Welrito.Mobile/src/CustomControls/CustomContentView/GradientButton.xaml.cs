@@ -122,14 +122,13 @@ namespace Welrito.Mobile.CustomControls.CustomContentView
             BindableProperty.Create(nameof(IconIdentifier), typeof(string), typeof(GradientButton), string.Empty, BindingMode.OneWay, null, IconIdentifierPropertyChanged);
 
         /// <summary>
-        /// Writes to the same label as Text and also swaps in the default view. Whichever of the
-        /// two was set last shows.
+        /// Writes to the icon label beside the text and also swaps in the default view.
         /// </summary>
         private static void IconIdentifierPropertyChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
             GradientButton controlTemplatedView = (GradientButton)bindable;
 
-            controlTemplatedView._defaultView.Value.DefaultTextLabel.Text = (string)newvalue;
+            controlTemplatedView._defaultView.Value.DefaultIconIdentifierLabel.Text = (string)newvalue;
             controlTemplatedView.Content = controlTemplatedView._defaultView.Value;
         }
 
@@ -180,7 +179,7 @@ namespace Welrito.Mobile.CustomControls.CustomContentView
         {
             GradientButton controlTemplatedView = (GradientButton)bindable;
 
-            controlTemplatedView._defaultView.Value.DefaultTextLabel.TextColor = (Color)newvalue;
+            controlTemplatedView._defaultView.Value.DefaultIconIdentifierLabel.TextColor = (Color)newvalue;
         }
 
         public Color IconTextColor
@@ -208,7 +207,7 @@ namespace Welrito.Mobile.CustomControls.CustomContentView
         {
             GradientButton controlTemplatedView = (GradientButton)bindable;
 
-            controlTemplatedView._defaultView.Value.DefaultTextLabel.FontSize = (float)newvalue;
+            controlTemplatedView._defaultView.Value.DefaultIconIdentifierLabel.FontSize = (float)newvalue;
         }
 
         public float IconIdentifierSize
