@@ -34,10 +34,7 @@ namespace Welrito.Mobile.ViewModels.MainPage
         private UserSettingsModel _userSettingsModel;
         
         public string TuneDescription => ResxHelper.Localize("MainPageSettingsPageTuningDescription", SettingsModel?.UserSettingsModel.PersistentUserSettings.Tune);
-        /// <summary>
-        /// Formats the tune value as well, even though the text is described as tempo.
-        /// </summary>
-        public string TempoDescription => ResxHelper.Localize("MainPageSettingsPageTempoDescription", SettingsModel?.UserSettingsModel.PersistentUserSettings.Tune);
+        public string TempoDescription => ResxHelper.Localize("MainPageSettingsPageTempoDescription", SettingsModel?.UserSettingsModel.VolatileUserSettings.Bpm);
 
         public MainPageSettingsModel SettingsModel
         {
