@@ -220,6 +220,8 @@ namespace Welrito.Tests.Social
             await AsAppUserAsync(client => client.FollowUsersAsync("search", new[] { fanUser.Id, leader.Id, followedFriend.Id }));
             var (friendClient, friend) = await FacebookUserAsync("Friend");
 
+            // Opened as the track detail page opens it, with no tab index, the lists load as well.
+            Assert.Contains($"{leader.Nickname}\n[Following]", InProcessApp.Open("FriendsPage", leader.Nickname, new NavigationParameters { { "IsExploreActive", true } }));
             var screen = InProcessApp.Open("FriendsPage", fanUser.Nickname, new NavigationParameters { { "SelectedIndex", 0 } });
             Assert.Contains($"{fanUser.Nickname}\n[Following]", screen);
             Assert.Contains($"{leader.Nickname}\n[Following]", screen);

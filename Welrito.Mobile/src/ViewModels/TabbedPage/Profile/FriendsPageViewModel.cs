@@ -464,16 +464,16 @@ namespace Welrito.Mobile.ViewModels.TabbedPage.Profile
         }
 
         /// <summary>
-        /// Data is loaded only when the navigation carries a "SelectedIndex" parameter. Without it
-        /// the lists stay null until a refresh or a permission request.
+        /// A "SelectedIndex" parameter picks the tab; the data is loaded with or without it.
         /// </summary>
         public async Task InitializeAsync(INavigationParameters parameters)
         {
             if (parameters.TryGetValue("SelectedIndex", out int selectedIndex))
             {
                 SelectedIndex = selectedIndex;
-                await LoadFriendsInfoAsync(false).ConfigureAwait(false);
             }
+
+            await LoadFriendsInfoAsync(false).ConfigureAwait(false);
         }
 
         public Task OnFreeTrialCancellationCheckTriggeredAsync()
