@@ -130,8 +130,9 @@ namespace Welrito.Mobile.Droid
             notificationManager.CreateNotificationChannel(channel);
         }
 
-        // Reads a dynamic link from the launch intent only. The listeners are bound to this
-        // activity, so Play Services drops them once it stops.
+        // Reads a dynamic link from the activity's intent: the launch intent, or the latest one
+        // OnNewIntent sets. The listeners are bound to this activity, so Play Services drops them
+        // once it stops.
         private void ConfigureFirebaseDynamicLinks()
         {
             FirebaseDynamicLinks.Instance.GetDynamicLink(Intent)
@@ -195,6 +196,8 @@ namespace Welrito.Mobile.Droid
             base.OnNewIntent(intent);
             Xamarin.Essentials.Platform.OnNewIntent(intent);
             PushNotificationManagerDroid.HandleNotificationIntent(this, intent);
+            Intent = intent;
+            ConfigureFirebaseDynamicLinks();
         }
 
         protected override void OnStart()

@@ -44,6 +44,9 @@ namespace Welrito.Tests.Platform
             app.WaitFor("== SettingsPage");
             app.Send("shortcut any_problem");
             app.WaitFor("== ContactUsPage");
+            // A link while the app runs reaches the running activity as a new intent.
+            app.Send("link https://app-links.example/invite?navigation-path=SettingsPage");
+            app.WaitFor("== SettingsPage");
         }
 
         [Fact]
