@@ -73,8 +73,10 @@ namespace Welrito.Mobile.CanvasComponents
             // other users of _lockObject never see a half-built layout.
             lock (this._lockObject)
             {
-                // Clearing the current line makes the first PlaceMeasure start a new line.
+                // Clearing the current line makes the first PlaceMeasure start a new line, and
+                // clearing the last regular measure starts a new chain.
                 this.lastLine = null;
+                this.lastRegularMeasure = null;
                 this._scoreLines.Clear();
 
                 foreach (var valueTuple in this._canvasMeasureAndDescriptiveMeasuresPair)
@@ -246,7 +248,7 @@ namespace Welrito.Mobile.CanvasComponents
 
             this.cancelAnim.QuietDispose();
 
-            this.cancelAnim = new CancellationTokenSource();
+            var cancelAnim = this.cancelAnim = new CancellationTokenSource();
             var startOffset = this.scrollOffset;
             var offsetChange = targetOffset - startOffset;
             var steps = durationMilliseconds / frameDelay;
@@ -265,17 +267,22 @@ namespace Welrito.Mobile.CanvasComponents
                              // bounds stops the animation after the current frame.
                              Device.BeginInvokeOnMainThread(() =>
                                                             {
+                                                                if (cancelAnim.IsCancellationRequested)
+                                                                {
+                                                                    return;
+                                                                }
+
                                                                 this.scrollOffset = newYOffset;
                                                                 if (this.scrollOffset < this.GetMinimumScrollOffset() || this.GetMaximumScrollOffset() < this.scrollOffset)
                                                                 {
-                                                                    this.cancelAnim.Cancel();
+                                                                    cancelAnim.Cancel();
                                                                 }
 
                                                                 this.InvalidateSurface();
                                                             });
 
                              await Task.Delay(frameDelay);
-                             if (this.cancelAnim.IsCancellationRequested)
+                             if (cancelAnim.IsCancellationRequested)
                              {
                                  return;
                              }

@@ -755,6 +755,7 @@ namespace Welrito.Mobile.CanvasComponents
             lock (_scoreSheetLock)
             {
                 _lastLine = null;
+                _lastRegularMeasure = null;
                 // Setting the heights to invalid makes the next paint recompute them from the new
                 // line count and scale.
                 _scoreSheetHeight = InvalidValue;
@@ -804,8 +805,7 @@ namespace Welrito.Mobile.CanvasComponents
                 case RegularCanvasMeasure regularMeasure:
                 {
                     // Links regular measures into a chain across lines in placement order.
-                    // _lastRegularMeasure is not cleared in ResetScoreSheet, so the chain
-                    // continues from whatever was linked before.
+                    // ResetScoreSheet clears _lastRegularMeasure, so each layout starts a new chain.
                     if (_lastRegularMeasure != null)
                         _lastRegularMeasure.SuccessorRegularMeasure = regularMeasure;
 
