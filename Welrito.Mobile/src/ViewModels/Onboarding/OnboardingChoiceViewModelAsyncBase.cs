@@ -9,6 +9,7 @@ using Prism.Services;
 using Welrito.Common;
 using Welrito.Mobile.Auth;
 using Welrito.Mobile.CanvasComponents;
+using Welrito.Mobile.Helper;
 using Welrito.Mobile.Model.Onboarding;
 using Welrito.Mobile.MobileStorage;
 using Welrito.Mobile.Tracking.BehaviorTracking.Amplitude;
@@ -74,8 +75,7 @@ namespace Welrito.Mobile.ViewModels.Onboarding
         {
             try
             {
-                // Unlike the sync base class, an exception here is only logged, with no dialog and
-                // no going back, so the page can stay with Choices null or empty.
+                // As in the sync base class, an exception here shows an error and goes back.
                 await SafeInitializeAsync(parameters);
                 var choices = await SetItemsAsync(parameters);
                 // A null or empty result is assigned as is, and IsValid then stays false.
@@ -83,7 +83,8 @@ namespace Welrito.Mobile.ViewModels.Onboarding
             }
             catch (Exception e)
             {
-                Logger.Error(e, "failed when initalizing");
+                HandleError(ResxHelper.Localize("ApplicationAnUnexpectedErrorOccuredMessage"), "failed when initializing", e,
+                    () => { DefaultGoBackAsync(); });
             }
         }
 
