@@ -24,8 +24,8 @@ namespace Welrito.Mobile.Auth
 		}
 
 		/// <summary>
-		/// Facebook tokens take precedence whenever they are present; otherwise the Auth0 token
-		/// pair is used.
+		/// Facebook tokens take precedence whenever they are present, then an Apple token, then an
+		/// anonymous token without an Auth0 token pair; otherwise the Auth0 token pair is used.
 		/// </summary>
 		public async Task<AuthenticationHeaderValue> GetAuthenticationHeaderAsync(CancellationToken cancellationToken)
 		{
@@ -35,6 +35,14 @@ namespace Welrito.Mobile.Auth
 			if (identityInfo.FacebookAuthTokens != null)
 			{
 				authToken = await GetTaltatraFacebookAuthTokenAsync(identityInfo, cancellationToken);
+			}
+			else if (identityInfo.AppleAuthToken != null)
+			{
+				authToken = identityInfo.AppleAuthToken.Jwt;
+			}
+			else if (identityInfo.AuthTokens == null && identityInfo.AnonymousAuthToken != null)
+			{
+				authToken = identityInfo.AnonymousAuthToken.Jwt;
 			}
 			else
 			{
