@@ -148,11 +148,11 @@ namespace Welrito.Mobile.FontMapping
             switch (articulation.Type)
             {
                 case ArticlulationType.STACCATO:
-                    return '\uE4A0';
+                    return '\uE4A2';
                 case ArticlulationType.STACCATISSIMO:
                     return 'N';
                 case ArticlulationType.ACCENT:
-                    return '\uE4A2';
+                    return '\uE4A0';
                 case ArticlulationType.TENUTO:
                     return '\uE4A4';
                 case ArticlulationType.INVERTED_TURN_STRAIGHT:
