@@ -168,8 +168,13 @@ namespace Welrito.Mobile.ViewModels.ContactTeacher {
         CheckNetworkAccess(true);
 
         // The welcome message is sent from inside the initialization task and passes false here.
-        // Otherwise that task would await itself and never finish.
+        // Otherwise that task would await itself and never finish. A failed initialization is
+        // started again.
         if (initializationCheck && _initializationTask.Status != TaskStatus.RanToCompletion) {
+          if (_initializationTask.IsFaulted) {
+            _initializationTask = InitializeServiceAsync();
+          }
+
           await _initializationTask.ConfigureAwait(false);
         }
         
