@@ -87,7 +87,7 @@ namespace Welrito.Mobile.Views.LearnPath
                     NotifyBusyEnd();
                 }
 
-                SetControlsVisibility(true);
+                MainThread.BeginInvokeOnMainThread(() => SetControlsVisibility(true));
                 StartingTimerInHidingControls();
 
                 MainThread.BeginInvokeOnMainThread(() =>
@@ -105,7 +105,7 @@ namespace Welrito.Mobile.Views.LearnPath
                 if (_firstPlayingHandled)
                 {
                     _stoppableTimer?.Stop();
-                    SetControlsVisibility(true);
+                    MainThread.BeginInvokeOnMainThread(() => SetControlsVisibility(true));
                 }
             }
             else if (e.State == MediaManager.Player.MediaPlayerState.Stopped)
