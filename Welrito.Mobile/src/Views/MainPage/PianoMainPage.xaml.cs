@@ -24,7 +24,7 @@ namespace Welrito.Mobile.Views.MainPage
             // PianoMainContent is created only by LoadViewAsync on first navigation. Until then
             // the page holds just this placeholder and header.
             _lazyViewWithParentPage =
-                new LazyViewWithParentPage<PianoMainContent>(new MainPageHeader());
+                new LazyViewWithParentPage<PianoMainContent>(new PianoMainPageHeader());
             Content = _lazyViewWithParentPage;
             _deviceOrientationService = deviceOrientationService;
         }
